@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives the ship component that was updated.
+/// </summary>
+public delegate void ComponentUpdatedDelegate(PLShipComponent inComponent);

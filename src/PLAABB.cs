@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// An axis-aligned box centred on the transform with full size Dimensions. Rotation and scale are
+/// ignored.
+/// </summary>
+public class PLAABB : PLMonoBehaviour
+{
+    public Vector3 Dimensions;
+
+    public virtual bool Contains(Vector3 point)
+    {
+        Vector3 vector3_1 = this.transform.position + this.Dimensions * 0.5f;
+        Vector3 vector3_2 = this.transform.position - this.Dimensions * 0.5f;
+        // The bounds are strict, so points lying exactly on a face count as outside.
+        return (double)point.x > (double)vector3_2.x && (double)point.x < (double)vector3_1.x &&
+               ((double)point.y > (double)vector3_2.y && (double)point.y < (double)vector3_1.y) &&
+               ((double)point.z > (double)vector3_2.z && (double)point.z < (double)vector3_1.z);
+    }
+
+    private void OnDrawGizmosSelected()
+    {
+        Gizmos.color = Color.red;
+        Gizmos.DrawWireCube(this.transform.position, this.Dimensions);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This class declares no members and holds no state.
+/// </summary>
+public class PLAnimationState_RandomMotion
+{
+}

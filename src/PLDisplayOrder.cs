@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PLDisplayOrder : MonoBehaviour
+{
+	/// <summary>
+	/// Empty, so hovering changes nothing here.
+	/// </summary>
+	private void Update()
+	{
+	}
+
+	private bool IsHoveredOver;
+
+	private float LastHoverOverTime;
+
+	public RectTransform RootObj;
+
+	public Image BGTexture;
+
+	public DisplayOrder MyDisplayOrderInfo;
+
+	public delegate void OnHoverOverDelegate();
+}

@@ -1,0 +1,7 @@
+public class PLInfectedCaveEncounter : PLPersistantEncounterInstance
+{
+	public PLInfectedCaveEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		LevelID = 39;
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour of its own. Drawing is inherited unchanged from PLLeftRightSelector.
+/// </summary>
+public class PLLargeLeftRightSelector : PLLeftRightSelector
+{
+	public override void Draw(Rect inRect, bool inputEnabled)
+	{
+		base.Draw(inRect, inputEnabled);
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+/// <summary>
+/// Button that sets the captain's current order; highlighted while that order is active.
+/// </summary>
+public class PLOverview_CaptainsOrderButton : MonoBehaviour
+{
+	public UILabel MyLabel;
+
+	public UITexture MyTexture;
+
+	public int CaptainsOrderIDTarget;
+
+	private void Start()
+	{
+		OnHoverOut();
+	}
+
+	public void OnHoverOver()
+	{
+		if ((Object)MyLabel != (Object)null)
+		{
+			MyLabel.alpha = 1f;
+		}
+	}
+
+	public void OnHoverOut()
+	{
+		if ((Object)MyLabel != (Object)null)
+		{
+			MyLabel.alpha = 0.8f;
+		}
+	}
+
+	private void Update()
+	{
+		// Colour assignment also overwrites alpha, so the hover alpha is saved and restored.
+		float alpha = MyLabel.alpha;
+		if ((Object)PLServer.Instance != (Object)null && CaptainsOrderIDTarget == PLServer.Instance.CaptainsOrdersID)
+		{
+			MyTexture.color = Color.white;
+			MyLabel.color = Color.black;
+		}
+		else
+		{
+			MyTexture.color = Color.gray * 0.15f;
+			MyLabel.color = Color.gray;
+		}
+		MyLabel.alpha = alpha;
+	}
+
+	public void OnRelease()
+	{
+		// Only the captain (class 0), with no menu open, may set orders.
+		if (((Object)PLNetworkManager.Instance != (Object)null && (Object)PLNetworkManager.Instance.LocalPlayer != (Object)null) && (Object)PLServer.Instance != (Object)null && PLNetworkManager.Instance.MainMenu.GetActiveMenuCount() == 0 && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
+		{
+			PLServer.Instance.LastCaptainOrderLocalSetTime = Time.time;
+			// Applied locally at once for responsiveness, then sent to the master client, which
+			// holds the authoritative value.
+			PLServer.Instance.CaptainSetOrderID(CaptainsOrderIDTarget);
+			PLServer.Instance.photonView.RPC("CaptainSetOrderID", PhotonTargets.MasterClient, CaptainsOrderIDTarget);
+		}
+	}
+}

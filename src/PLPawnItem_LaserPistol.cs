@@ -1,0 +1,10 @@
+/// <summary>
+/// Only the name is overridden; all firing behaviour comes from the base gun.
+/// </summary>
+public class PLPawnItem_LaserPistol : PLPawnItem_Gun
+{
+  public override string GetItemName()
+  {
+    return "Лазерный пистолет";
+  }
+}

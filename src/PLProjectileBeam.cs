@@ -1,0 +1,67 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Short beam that follows its weapon attach point, aims at the target ship, and removes itself and
+/// its sparks after 2 seconds.
+/// </summary>
+public class PLProjectileBeam : PLMonoBehaviour
+{
+	private float Lifetime;
+
+	public GameObject WeaponAttach;
+
+	public PLShipInfo Target;
+
+	public GameObject SparksPrefab;
+
+	public GameObject Sparks;
+
+	public GameObject BeamMeshObject;
+
+	protected override void Start()
+	{
+		base.Start();
+		this.Lifetime = 0f;
+		this.Sparks = (UnityEngine.Object.Instantiate(this.SparksPrefab) as GameObject);
+		this.Sparks.SetActive(false);
+	}
+
+	private void LateUpdate()
+	{
+		if (this.Target != null)
+		{
+			// Casts from the beam toward the target's centre, limited to layer 12 and 50,000
+			// units, to find the hull surface.
+			Ray ray = new Ray(this._transform.position, this.Target.ExteriorTransformCached.position - this._transform.position);
+			RaycastHit raycastHit = default(RaycastHit);
+			if (Physics.Raycast(ray, out raycastHit, 50000f, 4096))
+			{
+				this.Sparks.transform.position = raycastHit.point + raycastHit.normal * 2f;
+				this.Sparks.transform.rotation = Quaternion.LookRotation(raycastHit.normal);
+				float magnitude = (this._transform.position - raycastHit.point).magnitude;
+				this._transform.localScale = new Vector3(this._transform.localScale.x, this._transform.localScale.y, magnitude);
+			}
+		}
+	}
+
+	private void Update()
+	{
+		this.Lifetime += Time.deltaTime;
+		if (this.Lifetime > 2f)
+		{
+			// The sparks are unparented, so they must be destroyed separately or they would be
+			// left behind.
+			UnityEngine.Object.Destroy(this.Sparks);
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+		if (this.WeaponAttach != null)
+		{
+			this._transform.position = this.WeaponAttach.transform.position;
+		}
+		if (this.Target != null)
+		{
+			this._transform.rotation = Quaternion.LookRotation(this.Target.ExteriorTransformCached.position - this._transform.position);
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class PLPulsar : MonoBehaviour
+{
+	private void Start()
+	{
+		this.m_ProFlare = base.GetComponent<ProFlare>();
+	}
+
+	private void Update()
+	{
+		// The scale oscillates between 280 and 320 with a period of about 3.14 seconds.
+		this.m_ProFlare.GlobalScale = 300f + 20f * Mathf.Sin(Time.time * 2f);
+	}
+
+	public ProFlare m_ProFlare;
+}

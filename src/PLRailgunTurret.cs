@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class PLRailgunTurret : PLTurret
+{
+	protected override string GetTurretPrefabPath()
+	{
+		return "NetworkPrefabs/Component_Prefabs/RailgunTurret";
+	}
+
+	public override void Fire(int inProjID, Vector3 dir)
+	{
+		// The base firing logic runs first, then the animation speed and particles are added.
+		base.Fire(inProjID, dir);
+		if (this.TurretInstance != null)
+		{
+			Animation component = this.TurretInstance.GetComponent<Animation>();
+			foreach (object obj in component)
+			{
+				AnimationState animationState = (AnimationState)obj;
+				// All animation states are set to 8x speed, and this speed stays in place after
+				// the shot.
+				animationState.speed = 8f;
+			}
+		}
+		// Unlike the block above, this code runs without a TurretInstance null check, and it
+		// requires at least two OptionalGameObjects.
+		ParticleSystem component2 = this.TurretInstance.OptionalGameObjects[0].GetComponent<ParticleSystem>();
+		if (component2 != null)
+		{
+			component2.Emit(2);
+		}
+		ParticleSystem component3 = this.TurretInstance.OptionalGameObjects[1].GetComponent<ParticleSystem>();
+		if (component3 != null)
+		{
+			component3.Emit(12);
+		}
+	}
+}

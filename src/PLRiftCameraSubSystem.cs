@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds nothing over its base camera subsystem.
+/// </summary>
+public class PLRiftCameraSubSystem : PLCameraSubSystem
+{
+	public PLRiftCameraSubSystem()
+	{
+	}
+}

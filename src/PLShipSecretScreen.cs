@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Diagnostics screen; its renderer and light are on only while the mouse is captured.
+/// </summary>
+public class PLShipSecretScreen : PLUIScreen
+{
+	private UISprite MyPanel;
+
+	private List<UISprite> MyAwakeButtons;
+
+	protected override void Start()
+	{
+		base.Start();
+		ScreenID = 2;
+	}
+
+	protected override void SetupUI()
+	{
+		base.SetupUI();
+		MyPanel = CreatePanel("Диагностика корабля", new Vector3(0f, 0f, 0f), new Vector2(512f, 512f), Color.white);
+		// Adds to MyAwakeButtons, so the list must already exist before SetupUI runs.
+		MyAwakeButtons.Add((UISprite)CreateButton("Toggle_ShipInertiaDampeners", "---", new Vector3(10f, -50f, 0f), new Vector2(450f, 60f), Color.white, MyPanel.cachedTransform));
+	}
+
+	public override void OnButtonClick(UIWidget inButton)
+	{
+	}
+
+	public override void Update()
+	{
+		Vector2 mouseInUISpace = screenPointToUI(new Vector3(MouseLoc.x * 512f, MouseLoc.y * 512f, 0f));
+		base.Update();
+		GetComponent<Renderer>().enabled = IsCapturingMouse;
+		GetComponent<Light>().enabled = IsCapturingMouse;
+	}
+}

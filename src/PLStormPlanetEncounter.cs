@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PLStormPlanetEncounter : PLPersistantPlanetEncounterInstance
+{
+	public PLStormPlanetEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		LevelID = 47;
+		// The distress signal is on from the moment the encounter is constructed.
+		DistressSignalActive = true;
+		m_PlanetAmbienceSFXEvent = "sx_planet_storm_ambience_generic";
+	}
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class PLStrangeObjectWithRadEncounter : PLPersistantEncounterInstance
+{
+	private GameObject StrangeObjectRoot;
+	
+	public PLStrangeObjectWithRadEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		LevelID = 61;
+	}
+
+	protected override void CreateAsteroids( int inHubID )
+	{
+	}
+	
+	protected override void CreatePlanet()
+	{
+	}
+	
+	public override void Setup( int inHubID )
+	{
+	}
+
+	public override void PlayerEnter(int inHubID)
+	{
+		base.PlayerEnter (inHubID);
+	}
+	
+	public override void Update()
+	{
+		if (PlayerInEncounter)
+		{
+			if (StrangeObjectRoot == null)
+			{
+				// Looks for "RadSource" every frame until it is found.
+				StrangeObjectRoot = GameObject.Find("RadSource");
+			}
+
+			if (PLEncounterManager.Instance.PlayerShip != null && PLNetworkManager.Instance.CurrentGame != null && StrangeObjectRoot != null)
+			{
+				PLNetworkManager.Instance.CurrentGame.DirectionalLight_Exterior.transform.position = StrangeObjectRoot.transform.position;
+				
+				PLNetworkManager.Instance.CurrentGame.DirectionalLight_Exterior.intensity = 3f;
+				
+				PLNetworkManager.Instance.CurrentGame.DirectionalLight_ExteriorColor = Color.red;
+
+				// The light points from the radiation source toward the player ship.
+				PLNetworkManager.Instance.CurrentGame.DirectionalLight_ExteriorRotation = Quaternion.LookRotation( (PLEncounterManager.Instance.PlayerShip.Exterior.transform.position - StrangeObjectRoot.transform.position).normalized );
+			}
+		}
+	}
+	
+	public override void InitGame(int inHubID)
+	{
+		base.InitGame (inHubID);
+
+		RenderSettings.ambientSkyColor = Color.black;
+		m_SkyboxMaterial = PLGlobal.Instance.BlackSkyMat;
+		m_FogColor = Color.black;
+		m_FogAmt = 0;
+		
+		PLNetworkManager.Instance.CurrentGame.DirectionalLight_ExteriorColor = new Color(0.5F, 0.5F, 0.75F);
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Planet sector that sets only its level and ambience sound.
+/// </summary>
+public class PLToxicPlanet2Encounter : PLPersistantPlanetEncounterInstance
+{
+	public PLToxicPlanet2Encounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		this.LevelID = 43;
+		this.m_PlanetAmbienceSFXEvent = "sx_planet_toxic_ambience";
+	}
+}

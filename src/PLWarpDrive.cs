@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+internal class WarpDriveProgramIndexComparer : IComparer<PLWarpDriveProgram>
+{
+	public int Compare(PLWarpDriveProgram x, PLWarpDriveProgram y)
+	{
+		// Programs are charged in ascending SortID order, so lower ids fill first when charges run
+		// short.
+		int result = x.SortID.CompareTo(y.SortID);
+		return result;
+	}
+}
+public partial class PLWarpDrive : PLPoweredShipComponent
+{
+	public float ChargeSpeed;
+
+	public float WarpRange;
+
+	public float EnergySignatureAmt;
+
+	public int NumberOfChargingNodes;
+
+	public override void AddStats(PLShipStats inStats)
+	{
+		// Charge rate and signature scale with power input, so an unpowered drive adds no charge
+		// and no emissions. Range depends only on level.
+		inStats.WarpChargeRate += ChargeSpeed * LevelMultiplier(0.25f, 1f) * GetPowerPercentInput();
+		inStats.WarpRange += WarpRange * LevelMultiplier(0.2f, 1f);
+		inStats.EMSignature += EnergySignatureAmt * GetPowerPercentInput();
+		inStats.QTSignature += EnergySignatureAmt * 1.35f * GetPowerPercentInput();
+	}
+
+	public static PLShipComponent CreateRandom(float inRarity, int inSeed)
+	{
+		PLRand pLRand = new PLRand(inSeed);
+		// Rarity is used as an exponent on a value in [0,1). Higher rarity pushes it toward 0, so
+		// the level rounds into 0..3. For example, 0.5^1 × 2.7 = 1.35, which rounds to 1.
+		return new PLWarpDrive((EWarpDriveType)(pLRand.Next() % 4), Mathf.RoundToInt(Mathf.Pow((float)pLRand.NextDouble(), inRarity) * 2.7f));
+	}
+
+	public static PLShipComponent CreateWarpDriveFromHash(int inSubType, int inLevel, int inSubTypeData)
+	{
+		return new PLWarpDrive((EWarpDriveType)inSubType, inLevel);
+	}
+
+	public List<PLWarpDriveProgram> GetActiveChargingPrograms()
+	{
+		List<PLWarpDriveProgram> list = new List<PLWarpDriveProgram>();
+		List<PLShipComponent> componentsOfType = ShipStats.GetComponentsOfType(ESlotType.E_COMP_PROGRAM);
+		foreach (PLShipComponent item in componentsOfType)
+		{
+			// This is a direct cast, so any non-program component in the program slot would throw
+			// rather than be skipped.
+			PLWarpDriveProgram pLWarpDriveProgram = (PLWarpDriveProgram)item;
+			if (pLWarpDriveProgram != null)
+			{
+				list.Add(pLWarpDriveProgram);
+			}
+		}
+		return list;
+	}
+
+	public override void Update()
+	{
+		base.Update();
+		// The drive draws full power only while the ship prepares a warp charge.
+		if (ShipStats != null && ShipStats.Ship != null && ShipStats.Ship.WarpChargeStage == EWarpChargeStage.E_WCS_PREPPING)
+		{
+			m_RequestPowerUsage_Percent = 1f;
+			IsPowerActive = true;
+		}
+		else
+		{
+			m_RequestPowerUsage_Percent = 0f;
+			IsPowerActive = false;
+		}
+	}
+
+	/// <summary>
+	/// The charge budget is NumberOfChargingNodes, or overrideChargeCount when it is not -1. It
+	/// fills programs in SortID order until the budget runs out. Example: a budget of 3 with gaps
+	/// of 2 and 4 fills the first and adds 1 to the second. chargeToFull ignores the budget, but
+	/// its loop still ends early if the budget is 0 or less.
+	/// </summary>
+	public void ChargePrograms(bool chargeToFull = false, int overrideChargeCount = -1)
+	{
+		List<PLWarpDriveProgram> list = GetActiveChargingPrograms();
+		list.Sort(new WarpDriveProgramIndexComparer());
+		int num = NumberOfChargingNodes;
+		if (overrideChargeCount != -1)
+		{
+			num = overrideChargeCount;
+		}
+		// Every call counts as a jump toward talent research, including capacitor-driven calls.
+		if (PLServer.Instance.JumpsNeededToResearchTalent > 0)
+		{
+			PLServer.Instance.JumpsNeededToResearchTalent--;
+		}
+		foreach (PLWarpDriveProgram item in list)
+		{
+			if (num <= 0)
+			{
+				break;
+			}
+			if (item != null)
+			{
+				if (chargeToFull)
+				{
+					item.Level = item.MaxLevelCharges;
+					continue;
+				}
+				int num2 = item.MaxLevelCharges - item.Level;
+				if (num2 <= num)
+				{
+					item.Level += num2;
+					num -= num2;
+				}
+				else
+				{
+					item.Level += num;
+					num = 0;
+				}
+			}
+		}
+	}
+
+	public void OnWarpTo(int hubID)
+	{
+		if (PLGlobal.Instance.Galaxy != null && PLGlobal.Instance.Galaxy.AllSectorInfos != null && PLGlobal.Instance.Galaxy.AllSectorInfos.ContainsKey(hubID) && hubID >= 0)
+		{
+			PLSectorInfo pLSectorInfo = PLGlobal.Instance.Galaxy.AllSectorInfos[hubID];
+			if (pLSectorInfo != null)
+			{
+				ChargePrograms();
+				List<PLShipComponent> allComponents = base.ShipStats.AllComponents;
+				foreach (PLShipComponent item in allComponents)
+				{
+					item.OnWarpToSector(pLSectorInfo);
+				}
+			}
+		}
+	}
+
+	public override string GetStatLineLeft()
+	{
+		return "Charge Rate\nRange\nCharges Per Fuel";
+	}
+
+	public override string GetStatLineRight()
+	{
+		// Range is shown ×100 to match the display units, and signature is shown without the power
+		// factor.
+		return (ChargeSpeed * LevelMultiplier(0.25f, 1f)).ToString("0") + "\n" + (WarpRange * 100f * LevelMultiplier(0.2f, 1f)).ToString("0") + "\n" + NumberOfChargingNodes.ToString("0");
+	}
+
+	public override string GetExtraLineRight()
+	{
+		return base.GetExtraLineRight() + EnergySignatureAmt.ToString("0.0") + "\n";
+	}
+
+	public override string GetExtraLineLeft()
+	{
+		return base.GetExtraLineLeft() + "Signature\n";
+	}
+}

@@ -1,0 +1,386 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class PLWarpDriveProgram : PLShipComponent
+{
+	public bool IsVirus;
+
+	public EVirusType VirusType;
+
+	public int MaxLevelCharges;
+
+	public string ShortName;
+
+	private float VirusBroadcastTime;
+
+	private float ShieldBooster_ActiveTime;
+
+	private float ShieldBooster_BoostAmount;
+
+	private float ShieldBooster_LastActivationTime;
+
+	private float ThrusterBooster_ActiveTime;
+
+	private float ThrusterBooster_BoostAmount;
+
+	private float ThrusterBooster_LastActivationTime;
+
+	private float Detector_ActiveTime;
+
+	private float Detector_BoostAmount;
+
+	private float Detector_LastActivationTime;
+
+	private float Barrage_ActiveTime;
+
+	private float Barrage_BoostAmount;
+
+	private float Barrage_LastActivationTime;
+
+	private float Overcharge_ActiveTime;
+
+	private float Overcharge_BoostAmount;
+
+	private float Overcharge_LastActivationTime;
+
+	private float HullFlaw_ActiveTime;
+
+	private float HullFlaw_LastActivationTime;
+
+	private float ShutdownDefenses_ActiveTime;
+
+	private float ShutdownDefenses_LastActivationTime;
+
+	public static string GetNameFromSubtype(EWarpDriveProgramType subtype)
+	{
+		switch (subtype)
+		{
+		case EWarpDriveProgramType.SITTING_DUCK_VIRUS_PROGRAM:
+			return "Sitting Duck [VIRUS]";
+		case EWarpDriveProgramType.GENTLEMENS_WELCOME:
+			return "Gentleman's Welcome [VIRUS]";
+		case EWarpDriveProgramType.SIPHEN:
+			return "Siphon Credits [VIRUS]";
+		case EWarpDriveProgramType.WARP_DISABLE_VIRUS_PROGRAM:
+			return "Warp Disable [VIRUS]";
+		case EWarpDriveProgramType.PHALANX_VIRUS_PROGRAM:
+			return "Phalanx [VIRUS]";
+		case EWarpDriveProgramType.TROJAN_HORSE_VIRUS_PROGRAM:
+			return "Backdoor [VIRUS]";
+		case EWarpDriveProgramType.BLOCK_LONG_RANGE_COMMS:
+			return "Block Long Range Comms";
+		case EWarpDriveProgramType.SHIELD_BOOSTER:
+			return "Emergency Shield Boosting";
+		case EWarpDriveProgramType.INSTANT_WARP_CHARGE:
+			return "Instant Warp Charge";
+		case EWarpDriveProgramType.CAPACITOR:
+			return "Capacitor";
+		case EWarpDriveProgramType.DETECTOR:
+			return "Detector";
+		case EWarpDriveProgramType.THRUSTER_BOOST:
+			return "Thrust Booster";
+		case EWarpDriveProgramType.FULL_HEAL_ALL_SYSTEMS:
+			return "Instant System Self-Healing";
+		case EWarpDriveProgramType.REMOVE_ALL_VIRUSES:
+			return "Instant AntiVirus";
+		case EWarpDriveProgramType.RAND_SMALL:
+			return "0x84B7A2 [VIRUS]";
+		case EWarpDriveProgramType.RAND_LARGE:
+			return "0xF592B1 [VIRUS]";
+		case EWarpDriveProgramType.BARRAGE:
+			return "Barrage";
+		case EWarpDriveProgramType.OVERCHARGE:
+			return "OverCharge";
+		case EWarpDriveProgramType.SYBER_SHEILD:
+			return "Syber's Shield [VIRUS]";
+		case EWarpDriveProgramType.SYBER_THREAT:
+			return "Syber Threat";
+		case EWarpDriveProgramType.HULL_POWERED_ARMOR_FLAW:
+			return "Armor Flaw [VIRUS]";
+		case EWarpDriveProgramType.SHUTDOWN_DEFENSES:
+			return "Shutdown Defenses [VIRUS]";
+		default:
+			return string.Empty;
+		}
+	}
+
+	public override string GetShortDesc()
+	{
+		return PLShipComponent.GetStringForType(ActualSlotType).ToUpper();
+	}
+
+	public override int GetScaledMarketPrice(bool inIsSellPrice)
+	{
+		if (inIsSellPrice)
+		{
+			return m_MarketPrice;
+		}
+		return Mathf.RoundToInt((float)m_MarketPrice * 1.2f);
+	}
+
+	public virtual void Execute()
+	{
+		// A program runs only when fully charged, and running it resets its charge to 0.
+		if (Level >= MaxLevelCharges)
+		{
+			ExecuteBasedOnType();
+		}
+	}
+
+	public override void Unequip()
+	{
+		// Unequipping clears the subtype data.
+		SubTypeData = -1;
+		base.Unequip();
+	}
+
+	protected virtual void ExecuteBasedOnType()
+	{
+		Level = 0;
+		EWarpDriveProgramType subType = (EWarpDriveProgramType)SubType;
+		if (IsVirus)
+		{
+			if (PhotonNetwork.isMasterClient && PLServer.Instance != null)
+			{
+				// The master alone decides. RAND_SMALL has a 50% chance to go out to all clients
+				// as a queued send, or else to infect the sender's own ship. The self-infected
+				// copy marks its own ship as done and tells the other clients its net id and start
+				// time.
+				if (VirusType == EVirusType.RAND_SMALL)
+				{
+					if (Random.Range(0, 2) == 0)
+					{
+						// VirusSendQueueCounter is post-incremented so each queued send gets a
+						// distinct order number.
+						PLServer.Instance.photonView.RPC("AddToSendQueue", PhotonTargets.All, ShipStats.Ship.ShipID, ShipStats.Ship.VirusSendQueueCounter++, (int)VirusType, PLServer.Instance.GetEstimatedServerMs());
+					}
+					else
+					{
+						PLVirus pLVirus = new PLVirus(VirusType, 0, 0);
+						pLVirus.Sender = ShipStats.Ship;
+						pLVirus.InitialTime = PLServer.Instance.GetEstimatedServerMs();
+						pLVirus.InfectionCompletedOnShips.Add(ShipStats.Ship.ShipID);
+						PLShipComponent pLShipComponent = ShipStats.AddShipComponent(pLVirus);
+						PLServer.Instance.photonView.RPC("SetupSelfInfectedVirus", PhotonTargets.Others, ShipStats.Ship.ShipID, pLShipComponent.NetID, PLServer.Instance.GetEstimatedServerMs());
+					}
+				}
+				else
+				{
+					PLServer.Instance.photonView.RPC("AddToSendQueue", PhotonTargets.All, ShipStats.Ship.ShipID, ShipStats.Ship.VirusSendQueueCounter++, (int)VirusType, PLServer.Instance.GetEstimatedServerMs());
+				}
+			}
+		}
+		else
+		{
+			switch (subType)
+			{
+			case EWarpDriveProgramType.REMOVE_ALL_VIRUSES:
+				ShipStats.Ship.RemoveHostileViruses();
+				break;
+			case EWarpDriveProgramType.CAPACITOR:
+			{
+				PLWarpDrive shipComponent = ShipStats.GetShipComponent<PLWarpDrive>(ESlotType.E_COMP_WARP);
+				if (shipComponent != null)
+				{
+					// The capacitor gives 3 charges to other programs by way of the warp drive's
+					// budget. This also counts down talent research jumps.
+					shipComponent.ChargePrograms(chargeToFull: false, 3);
+				}
+				break;
+			}
+			case EWarpDriveProgramType.BLOCK_LONG_RANGE_COMMS:
+				if (PLServer.Instance != null)
+				{
+					PLServer.Instance.LongRangeCommsDisabled = true;
+				}
+				break;
+			case EWarpDriveProgramType.SHIELD_BOOSTER:
+				// Timed boosts only record their start. FinalLateAddStats applies them while
+				// Time.time minus the start is less than the active time.
+				ShieldBooster_LastActivationTime = Time.time;
+				break;
+			case EWarpDriveProgramType.THRUSTER_BOOST:
+				ThrusterBooster_LastActivationTime = Time.time;
+				break;
+			case EWarpDriveProgramType.DETECTOR:
+				Detector_LastActivationTime = Time.time;
+				break;
+			case EWarpDriveProgramType.BARRAGE:
+				Barrage_LastActivationTime = Time.time;
+				break;
+			case EWarpDriveProgramType.OVERCHARGE:
+				Overcharge_LastActivationTime = Time.time;
+				break;
+			case EWarpDriveProgramType.INSTANT_WARP_CHARGE:
+				// Filling all three charge levels and marking the stage READY skips the prepping
+				// phase entirely.
+				ShipStats.Ship.WarpChargeState_Levels[0] = 1f;
+				ShipStats.Ship.WarpChargeState_Levels[1] = 1f;
+				ShipStats.Ship.WarpChargeState_Levels[2] = 1f;
+				ShipStats.Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
+				break;
+			case EWarpDriveProgramType.FULL_HEAL_ALL_SYSTEMS:
+				if (ShipStats.Ship.EngineeringSystem != null)
+				{
+					ShipStats.Ship.EngineeringSystem.Health = ShipStats.Ship.EngineeringSystem.MaxHealth;
+				}
+				if (ShipStats.Ship.ComputerSystem != null)
+				{
+					ShipStats.Ship.ComputerSystem.Health = ShipStats.Ship.ComputerSystem.MaxHealth;
+				}
+				if (ShipStats.Ship.WeaponsSystem != null)
+				{
+					ShipStats.Ship.WeaponsSystem.Health = ShipStats.Ship.WeaponsSystem.MaxHealth;
+				}
+				if (ShipStats.Ship.LifeSupportSystem != null)
+				{
+					ShipStats.Ship.LifeSupportSystem.Health = ShipStats.Ship.LifeSupportSystem.MaxHealth;
+				}
+				break;
+			}
+		}
+		// CPUs are told after every execution, viruses included, whether or not the virus branch
+		// ran.
+		List<PLShipComponent> componentsOfType = ShipStats.GetComponentsOfType(ESlotType.E_COMP_CPU);
+		for (int i = 0; i < componentsOfType.Count; i++)
+		{
+			if (componentsOfType[i] is PLCPU pLCPU)
+			{
+				pLCPU.WhenProgramIsRun(this);
+			}
+		}
+	}
+
+	public override string GetExtraLineLeft()
+	{
+		return string.Empty;
+	}
+
+	public override string GetExtraLineRight()
+	{
+		return string.Empty;
+	}
+
+	public override void Tick()
+	{
+		base.Tick();
+	}
+
+	public override string GetLevelForDisplay()
+	{
+		return "1";
+	}
+
+	public override void FinalLateAddStats(PLShipStats inStats)
+	{
+		base.FinalLateAddStats(inStats);
+		if (Time.time - ThrusterBooster_LastActivationTime < ThrusterBooster_ActiveTime)
+		{
+			// Both the current and maximum thrust are scaled, so the boost is not capped by the
+			// old maximum.
+			inStats.ThrustOutputCurrent *= 1f + ThrusterBooster_BoostAmount;
+			inStats.ThrustOutputMax *= 1f + ThrusterBooster_BoostAmount;
+		}
+		if (Time.time - Detector_LastActivationTime < Detector_ActiveTime)
+		{
+			inStats.EMDetection *= Detector_BoostAmount;
+			inStats.QTDetection *= Detector_BoostAmount;
+			inStats.RADetection *= Detector_BoostAmount;
+			inStats.LFDetection *= Detector_BoostAmount;
+		}
+		if (Time.time - Barrage_LastActivationTime < Barrage_ActiveTime)
+		{
+			inStats.TurretDamageFactor *= Barrage_BoostAmount;
+		}
+		if (Time.time - Overcharge_LastActivationTime < Overcharge_ActiveTime)
+		{
+			inStats.ReactorOutputFactor *= Overcharge_BoostAmount;
+		}
+		// The shield boost is additive, while the other boosts are multipliers.
+		if (Time.time - ShieldBooster_LastActivationTime < ShieldBooster_ActiveTime)
+		{
+			inStats.ShieldsChargeRate += ShieldBooster_BoostAmount;
+			inStats.ShieldsChargeRateMax += ShieldBooster_BoostAmount;
+		}
+	}
+
+	public static PLShipComponent CreateWarpDriveProgramFromHash(int inSubType, int inLevel, short inSubTypeData)
+	{
+		return new PLWarpDriveProgram((EWarpDriveProgramType)inSubType, inLevel, inSubTypeData);
+	}
+
+	public static PLShipComponent CreateRandom(float inRarity, int inSeed)
+	{
+		PLRand pLRand = new PLRand(inSeed);
+		// Random programs come only from the first 8 subtypes, at level 0 with no subtype data.
+		return new PLWarpDriveProgram((EWarpDriveProgramType)(pLRand.Next() % 8), 0, 0);
+	}
+
+	public bool MakesSenseToRun(PLBot inBot, int numVirusTargets, int numVirusesIHave)
+	{
+		if (IsVirus)
+		{
+			// Viruses need priority 20 set and a target. The chance per call is 0.01 divided by
+			// the roll range. Priority 1 gives a range of 1.6, about 0.6%. At priority 5 the range
+			// is 0, so it always passes.
+			return inBot.PlayerOwner.GetPriorityLevel(20) != 0 && numVirusTargets > 0 && Random.Range(0f, 2f - (float)inBot.PlayerOwner.GetPriorityLevel(20) * 0.4f) < 0.01f;
+		}
+		switch (SubType)
+		{
+		default:
+			return true;
+		case 4:
+			if (Time.time - ShipStats.Ship.LastDamageRecievedTime < 10f && ShipStats.ShieldsCurrent < ShipStats.ShieldsMax * 0.1f)
+			{
+				return ShipStats.Ship.AlertLevel > 1;
+			}
+			return false;
+		case 14:
+			if (Time.time - ShipStats.Ship.LastDamageRecievedTime < 10f && ShipStats.ShieldsCurrent < ShipStats.ShieldsMax * 0.5f)
+			{
+				return ShipStats.Ship.AlertLevel > 1;
+			}
+			return false;
+		case 17:
+		case 20:
+			if (ShipStats.Ship.TargetShip != null)
+			{
+				return ShipStats.Ship.AlertLevel > 1;
+			}
+			return false;
+		case 18:
+			if (ShipStats.ReactorTotalUsagePercent > 0.5f && ShipStats.Ship.TargetShip != null)
+			{
+				return ShipStats.Ship.AlertLevel > 1;
+			}
+			return false;
+		case 6:
+			if (ShipStats.Ship.TargetShip != null && ShipStats.Ship.AlertLevel > 0)
+			{
+				float repairSystemImportance = inBot.GetRepairSystemImportance();
+				// The rarely-run check requires an importance above 0.2. As importance nears 1,
+				// the roll range shrinks and the chance per call rises.
+				return Random.Range(0f, 1f - repairSystemImportance) < 0.01f && repairSystemImportance > 0.2f;
+			}
+			return false;
+		case 5:
+		{
+			// This is the mean of the three warp charge levels. The full condition requires a dire
+			// fight: the warp charge is under half, the ship is prepping, it was hit recently,
+			// shields are under 10% and the hull is under 20%.
+			float num = (ShipStats.Ship.WarpChargeState_Levels[0] + ShipStats.Ship.WarpChargeState_Levels[1] + ShipStats.Ship.WarpChargeState_Levels[2]) / 3f;
+			if (num < 0.5f && ShipStats.Ship.WarpChargeStage == EWarpChargeStage.E_WCS_PREPPING && Time.time - ShipStats.Ship.LastDamageRecievedTime < 10f && ShipStats.ShieldsCurrent < ShipStats.ShieldsMax * 0.1f && ShipStats.Ship.AlertLevel > 1 && ShipStats.HullCurrent < ShipStats.HullMax * 0.2f)
+			{
+				return ShipStats.Ship.AlertLevel > 1;
+			}
+			return false;
+		}
+		case 7:
+			if (numVirusesIHave > 0 && Time.time - ShipStats.Ship.LastDamageRecievedTime < 10f && ShipStats.ShieldsCurrent < ShipStats.ShieldsMax * 0.1f)
+			{
+				return ShipStats.Ship.AlertLevel > 1;
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Station sector whose Setup, planet and asteroid creation do nothing.
+/// </summary>
+public class PLWarpStationEncounter : PLPersistantEncounterInstance
+{
+	public PLWarpStationEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		this.LevelID = 17;
+	}
+
+	public override void Setup(int inHubID)
+	{
+	}
+
+	protected override void CreateAsteroids(int inHubID)
+	{
+	}
+
+	protected override void CreatePlanet()
+	{
+	}
+}

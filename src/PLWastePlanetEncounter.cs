@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Planet sector that sets only its level and ambience sound.
+/// </summary>
+public class PLWastePlanetEncounter : PLPersistantPlanetEncounterInstance
+{
+	public PLWastePlanetEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		this.LevelID = 42;
+		this.m_PlanetAmbienceSFXEvent = "planet_waste_ambience";
+	}
+}

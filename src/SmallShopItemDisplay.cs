@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plain holder of Unity UI references for one ware in the shop list.
+/// </summary>
+public class SmallShopItemDisplay
+{
+	public Text Name;
+	public Text Price;
+	public Text Desc;
+
+	public Text StatLeft;
+	public Text StatRight;
+
+	public Image BG;
+	public Button Button;
+
+	public PLWare Ware;
+}

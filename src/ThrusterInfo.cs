@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ThrusterInfo
+{
+	public ParticleSystem PS;
+
+	public Light Light;
+
+	public Color OrigColor;
+}

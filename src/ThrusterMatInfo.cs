@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ThrusterMatInfo
+{
+	public Material Mat;
+
+	public Color OrigColor;
+}
