@@ -1,4 +1,18 @@
 /// <summary>
+/// E_NORMAL is 0, the default. The order of the rest is not fixed by the code; the values are
+/// written to AI data files and sent in priority RPCs as ints.
+/// </summary>
+public enum AIPriorityType
+{
+    E_NORMAL = 0,
+    E_MAIN,
+    E_CLASS_MAIN,
+    E_CLASS_HIGH_BAND,
+    E_TWEAK,
+    E_PROGRAM,
+}
+
+/// <summary>
 /// Entries are numbered implicitly from 0, so MAX is 65; inserting a name renumbers every later
 /// entry and MAX.
 /// </summary>
@@ -75,6 +89,102 @@ public enum EAIPriorityListDisplayed
     /// </summary>
     START_PROGRAMS = 128,
     END_PROGRAMS = 512,
+}
+
+/// <summary>
+/// Alert-level override sub IDs; IsActive maps 0, 1 and 2 to ship alert levels 2, 1 and 0.
+/// </summary>
+public enum EAlertLevelOverrides
+{
+    RED = 0,
+    YELLOW,
+    GREEN,
+}
+
+/// <summary>
+/// Custom override sub IDs 0 to 67, in the order of the numbered cases of
+/// PLAIPriorityOverride.GetName.
+/// </summary>
+public enum EGenericPriorityOverrides
+{
+    HULL_INTEGRITY_UNDER_PERCENT = 0,
+    SHIELDS_INTEGRITY_UNDER_PERCENT,
+    REACTOR_TEMP_OVER_PERCENT,
+    REACTOR_USAGE_OVER_PERCENT,
+    OXYGEN_REFILLING,
+    WARPING,
+    NONEXT_TARGET_SHIP,
+    TOOK_HULL_DAMAGE,
+    TOOK_SHIELD_DAMAGE,
+    TARGET_HULL_UNDER_PERCENT,
+    WARPED,
+    GOT_COMMAND,
+    TOOK_PERSONAL_DAMAGE,
+    PERSONAL_HEALTH_OVER_PERCENT,
+    TIME_ALIVE_OVER_SECONDS,
+    TARGET_SHIELDS_UNDER_PERCENT,
+    COOLANT_UNDER_PERCENT,
+    POWER_SWITCH_1_ON,
+    POWER_SWITCH_2_ON,
+    POWER_SWITCH_3_ON,
+    PILOT_ON_HOSTILE_SHIP,
+    PILOT_AND_CAPTAIN_NOT_IN_SAME_TLI,
+    NON_PILOT_HAS_CONTROL_OF_PILOTS_SHIP,
+    FIRE_COUNT_ABOVE,
+    HIGHEST_PRIORITY_SUBSYSTEM_HELATH_UNDER_PERCENT,
+    INVADERS_ONBOARD_ABOVE_VALUE,
+    SHIP_AVAILABLE_TO_BOARD,
+    HOSTILES_IN_SECTOR_ABOVE_VALUE,
+    NEUTRALS_IN_SECTOR_ABOVE_VALUE,
+    EM_SWEEP_RETURNED_RESULTS,
+    BLACK_HOLE_IN_CURRENT_SECTOR,
+    DANGEROUS_STAR_IN_CURRENT_SECTOR,
+    VIRUSES_AFFECTING_SHIP_ABOVE_VALUE,
+    SCRAP_IN_SECTOR_ABOVE_VALUE,
+    MINES_IN_SECTOR_ABOVE_VALUE,
+    NUKE_IS_ARMED,
+    MISSILES_INSTALLED_ABOVE_VALUE,
+    EMPTY_CARGO_SLOTS_ABOVE_VALUE,
+    REPAIR_DEPOT_IN_RANGE,
+    ACTIVE_WAYPOINT_IS_PRESENT,
+    TARGET_SHIP_ENGINEERING_UNDER_VALUE,
+    TARGET_SHIP_SCIENCE_UNDER_VALUE,
+    TARGET_SHIP_LIFESUPPORT_UNDER_VALUE,
+    TARGET_SHIP_WEAPONS_UNDER_VALUE,
+    ENGINEERING_OVER_VALUE,
+    SCIENCE_OVER_VALUE,
+    LIFE_SUPPORT_OVER_VALUE,
+    WEAPONS_OVER_VALUE,
+    TARGET_SHIP_IS_UNMANNED,
+    IS_INFECTED_TARGET,
+    TARGET_SHIP_WITHIN_SENSORS_RANGE,
+    HOSTILES_VISIBLE,
+    ON_PLANET_SURFACE,
+    TOOK_MOSTLY_ENERGY_DAMAGE,
+    FIRE_PROX_UNDER_VALUE,
+    REPAIRABLE_SENSE_HEALTH_UNDER_VALUE,
+    AMMO_TOTAL_UNDER_PERCENT,
+    AMMO_NEARBY,
+    CRITICALLY_DAMAGED,
+    LINED_UP_TO_TARGET_SECTOR,
+    POTENTIAL_BISCUIT_CUSTOMERS_IN_SECTOR,
+    CAN_SELL_BISCUITS,
+    CLOAKING_DEVICE_EXISTS,
+    CURRENTLY_CHARGING_CLOAKS,
+    HAS_ACTIVATED_CLOAKS,
+    CREWMATE_NEARBY_THAT_CAN_BENEFIT_FROM_REPAIRGUN,
+    REPAIR_GUN_EQUIPPED,
+    DEAD_CREWMATE_NEARBY_THAT_CAN_BE_REVIVED,
+}
+
+/// <summary>
+/// The MetadataType codes of PLPriorityMetadata.CreateFromType (PLPriorityMetadata.MetadataType
+/// is stored as an int): 0 float, 1 float range.
+/// </summary>
+public enum EMetadataType
+{
+    Float = 0,
+    Float_Range,
 }
 
 /// <summary>

@@ -33,6 +33,7 @@ public enum EDistressSignalType
     UNION = 0,
     WD,
     CIVILIAN,
+    PIRATE,
 }
 
 public enum EEnergySphereState
@@ -66,9 +67,47 @@ public enum EMissionType
     E_TESTMISSIONONE,
 }
 
+/// <summary>
+/// Reward kinds of the campaign data (RewardData.RwdType, read as an int from the RwdType
+/// attribute). The order is not fixed by the code; this one follows
+/// PLPickupMissionBase.ProcessReward.
+/// </summary>
+public enum ERewardType
+{
+    E_HULK = 0,
+    E_CREDITS,
+    E_ITEM,
+    E_COMPONENT,
+    E_XP,
+    E_CHAOS,
+    E_REP,
+    E_ENABLE_WANTED,
+    E_DISABLE_WANTED,
+}
+
 public enum ESearchStatus
 {
     E_START_SEARCH = 0,
     E_SEARCHING,
     E_SEARCH_RESULT,
+}
+
+/// <summary>
+/// Read as an int from campaign data; NONE is 0, the default.
+/// </summary>
+public enum EShipActorIDRelationshipType
+{
+    NONE = 0,
+    PLAYERSHIP_FACTION,
+    CREW_FACTION,
+    SECTOR_FACTION,
+    SECTOR_TYPE,
+}
+
+/// <summary>
+/// Crew warning kind sent as an int with AddCrewWarning; 0 is the plain warning.
+/// </summary>
+public enum EWarningType
+{
+    E_NORMAL = 0,
 }

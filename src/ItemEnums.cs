@@ -88,11 +88,35 @@ public enum EItemUtilityType
 }
 
 /// <summary>
-/// There is no count entry; E_HANDS is 0 and the default value.
+/// Legacy names for the pawn item types that PLServerClassInfo puts in the class lockers; the
+/// values are EPawnItemType values, since UpdateItem reads them as such. Each name is matched to
+/// the item a crew needs and the code hands out nowhere else (pistol, repair gun, biscuit sell
+/// tool, armor, fire extinguisher, scanner). The internal-build extras melee and flamethrower have
+/// no item any more and lie past the last item type, so they create nothing.
+/// </summary>
+public enum EPawnInventoryType
+{
+    E_SHIELD = (int)EPawnItemType.E_PHASEPISTOL,
+    E_GUN = (int)EPawnItemType.E_REPAIRGUN,
+    E_MEDGUN = (int)EPawnItemType.E_FB_SELL_TOOL,
+    E_ARMOR = (int)EPawnItemType.E_ARMOR,
+    E_TOOL = (int)EPawnItemType.E_FIREGUN,
+    E_AMMO = (int)EPawnItemType.E_SCANNER,
+    E_SHOTGUN = (int)EPawnItemType.E_HAND_SHOTGUN,
+    E_AUTO_PISTOL = (int)EPawnItemType.E_BURST_PISTOL,
+    E_ASSAULT_RIFLE = (int)EPawnItemType.E_RANGER,
+    E_MELEE_INIT = (int)EPawnItemType.E_FB_SELL_TOOL + 1,
+    E_FLAMETHROWER = (int)EPawnItemType.E_FB_SELL_TOOL + 2,
+}
+
+/// <summary>
+/// There is no count entry; E_HANDS is 0 and the default value. None names the same value: no
+/// item beyond the bare hands.
 /// </summary>
 public enum EPawnItemType
 {
     E_HANDS = 0,
+    None = E_HANDS,
     E_LASERPISTOL,
     E_PHASEPISTOL,
     E_REPAIRGUN,
@@ -120,6 +144,14 @@ public enum EPawnItemType
 }
 
 /// <summary>
+/// Subtype of a class-locker tool item (PLServerClassInfo).
+/// </summary>
+public enum EPawnTool
+{
+    E_WELDER = 1,
+}
+
+/// <summary>
 /// MAX is 19, the count of materials listed before it.
 /// </summary>
 public enum EResearchMaterialType
@@ -144,4 +176,24 @@ public enum EResearchMaterialType
     KILNSEED,
     STRANGE_ORE,
     MAX,
+}
+
+/// <summary>
+/// Ware kinds as PLWare.CreateFromHash reads them; callers pass 1 for ship components.
+/// </summary>
+public enum EWareType
+{
+    PAWN_ITEM = 0,
+    SHIP_COMP,
+}
+
+/// <summary>
+/// Serialized on PLPickupRandomComponent; E_COMMON is 0, the default.
+/// </summary>
+public enum PickupRandomCompRarity
+{
+    E_COMMON = 0,
+    E_UNCOMMON,
+    E_RARE,
+    E_ULTRA_RARE,
 }

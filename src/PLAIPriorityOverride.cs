@@ -7,6 +7,24 @@ using UnityEngine;
 public partial class PLAIPriorityOverride : PLBinarySerializable
 {
 	/// <summary>
+	/// MasterClient_UniqueID starts at -1, which means the master client has not yet numbered the
+	/// override.
+	/// </summary>
+	public PLAIPriorityOverride()
+	{
+		this.m_MasterClient_UniqueID = -1;
+	}
+
+	public PLAIPriorityOverride(EPriorityOverrideType inOverrideType, int inOverrideSubID, int inPriorityLevel, bool inInverted, int inData) : this()
+	{
+		this.m_OverrideType = inOverrideType;
+		this.m_OverrideSubID = inOverrideSubID;
+		this.m_PriorityLevel = inPriorityLevel;
+		this.m_Inverted = inInverted;
+		this.m_Data = inData;
+	}
+
+	/// <summary>
 	/// Reads the override type from the low three bits of a hash made by Hash(). For example, hash
 	/// 42 gives type 2.
 	/// </summary>

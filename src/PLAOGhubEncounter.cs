@@ -2,6 +2,10 @@ using UnityEngine;
 
 public class PLAOGhubEncounter : PLPersistantPlanetEncounterInstance
 {
+	public PLAOGhubEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

@@ -4,6 +4,10 @@ using UnityEngine;
 
 public class PLAbandonedShip1Encounter : PLPersistantEncounterInstance
 {
+	public PLAbandonedShip1Encounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	public override void PlayerEnter(int inHubID)
 	{
 		// Makes sure the sector holds exactly one ship and it is the abandoned destroyer; if the

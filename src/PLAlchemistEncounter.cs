@@ -4,6 +4,10 @@ using UnityEngine;
 
 public class PLAlchemistEncounter : PLPersistantEncounterInstance
 {
+	public PLAlchemistEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	public override void PlayerEnter(int inHubID)
 	{
 		// Same enforcement as other fixed-ship encounters, here for the alchemist ship.

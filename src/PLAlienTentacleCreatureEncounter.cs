@@ -4,6 +4,10 @@ using UnityEngine;
 
 public class PLAlienTentacleCreatureEncounter : PLPersistantEncounterInstance
 {
+	public PLAlienTentacleCreatureEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	/// <summary>
 	/// Runs on every player entry and replaces the sector's ships with a single tentacle-eye ship
 	/// unless the first ship already is one.

@@ -6,6 +6,27 @@ public partial class PLAutoTurret : PLTurret
     private Vector3 m_TrackingPosition;
     private float m_BaseMaxPower;
 
+    /// <summary>
+    /// Auto turret subtype 0 (EAutoTurretType.RAILGUN). It sits in the auto turret slot, on the
+    /// "Auto Turrets" power bar (15), and aims by itself. The sub-type data argument is not used.
+    /// </summary>
+    public PLAutoTurret(int inLevel = 0, int inSubTypeData = 0)
+    {
+        this.ActualSlotType = ESlotType.E_COMP_AUTO_TURRET;
+        this.SysInstConduit = 15;
+        this.Name = "Auto Turret";
+        this.Desc = "A small turret that aims and fires on its own.";
+        this.m_Damage = 80f;
+        this.SubType = (int)EAutoTurretType.RAILGUN;
+        this.m_MarketPrice = 2500;
+        this.m_BaseMaxPower = 2500f;
+        this.m_ProjSpeed = 700f;
+        this.FireDelay = 2f;
+        this.TurretRange = 5000f;
+        this.Level = inLevel;
+        this.UpdateMaxPowerWatts();
+    }
+
     private void UpdateMaxPowerWatts()
     {
         // Recomputed from the base value each tick, so repeated ticks do not compound the level

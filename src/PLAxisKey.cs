@@ -3,6 +3,11 @@
 /// </summary>
 public class PLAxisKey
 {
+	// Values of Type, the "type" attribute of an axiskey element of a button axis.
+	public const string Type_Positive = "positive";
+
+	public const string Type_Negative = "negative";
+
 	public string Key;
 
 	public string Type;

@@ -77,13 +77,13 @@ public class PLBlackHole : MonoBehaviour
 					float damage = Mathf.Pow((damageRange - distance) / damageRange, 1.65f) * 260f;
 					if (damage > 20f)
 					{
-						ship.TakeDamage(damage, createGlobalDamageNumber: true, EDamageType.E_BEAM);
+						ship.TakeDamage(damage, false, EDamageType.E_BEAM, UnityEngine.Random.Range(0f, 1f), -1, null, -1);
 					}
 					// Inside 350 units a ship also takes 1600 damage at once, on top of the
 					// falloff damage.
 					if (distance < 350f)
 					{
-						ship.TakeDamage(1600f, createGlobalDamageNumber: true, EDamageType.E_BEAM);
+						ship.TakeDamage(1600f, false, EDamageType.E_BEAM, UnityEngine.Random.Range(0f, 1f), -1, null, -1);
 					}
 				}
 			}

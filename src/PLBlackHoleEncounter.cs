@@ -3,6 +3,10 @@
 /// </summary>
 public class PLBlackHoleEncounter : PLPersistantEncounterInstance
 {
+	public PLBlackHoleEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

@@ -83,7 +83,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 
 	private void Awake()
 	{
-
+		m_Tree = BLCrewAILibrary.InstantiateTree(BLCrewAILibrary.TreeType.CREW, this);
 
 	}
 
@@ -171,7 +171,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		{
 			LastRepairDepotListTime = Time.time;
 			cachedRepairDepotList.Clear();
-			PLSensorObject[] allSensorObjects = PlayerOwner.GetPawn().CurrentShip.GetAllSensorObjects();
+			List<PLSensorObject> allSensorObjects = PlayerOwner.GetPawn().CurrentShip.GetAllSensorObjects();
 			foreach (PLSensorObject pLSensorObject in allSensorObjects)
 			{
 				if (pLSensorObject != null)
@@ -511,7 +511,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		}
 		if (PlayerOwner != null && PlayerOwner.GetPawn() != null && PlayerOwner.GetPawn().CurrentShip != null && PlayerOwner.GetPawn().CurrentShip.MyScreenBase != null)
 		{
-			PLUIScreen[] allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
+			List<PLUIScreen> allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
 			foreach (PLUIScreen pLUIScreen in allScreens)
 			{
 				if (pLUIScreen != null)
@@ -716,7 +716,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		}
 		if (PlayerOwner != null && PlayerOwner.GetPawn() != null && PlayerOwner.GetPawn().CurrentShip != null && PlayerOwner.GetPawn().CurrentShip.MyScreenBase != null)
 		{
-			PLUIScreen[] allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
+			List<PLUIScreen> allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
 			foreach (PLUIScreen pLUIScreen in allScreens)
 			{
 				if (pLUIScreen != null)
@@ -822,7 +822,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 					{
 						float num5 = 0f;
 						int num6 = 0;
-						PLUIScreen[] allScreens2 = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
+						List<PLUIScreen> allScreens2 = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
 						foreach (PLUIScreen pLUIScreen in allScreens2)
 						{
 							if (pLUIScreen != null && !pLUIScreen.IsClonedScreen && !pLUIScreen.AutoPlayerCaptureScreen)
@@ -1348,6 +1348,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 	private void Start()
 	{
 		StartCoroutine(SolveForJetpackAction());
+		StartCoroutine(BeginTreeUpdates());
 	}
 
 	public static Vector3 CalculatePositionOnQuadraticCurve(Vector3 start, Vector3 end, Vector3 midpoint, float t)
@@ -1665,7 +1666,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 				PLTeleportationLocationInstance pLTeleportationLocationInstance = null;
 				// A location needs more than two unserved buyers to be chosen.
 				int num = 2;
-				List<PLBoardableSpaceObject> manualBoardableSpaceObjects = PLNetworkManager.Instance.CurrentGame.ManualBoardableSpaceObjects;
+				PLBoardableSpaceObject[] manualBoardableSpaceObjects = PLNetworkManager.Instance.CurrentGame.ManualBoardableSpaceObjects;
 				foreach (PLBoardableSpaceObject item in manualBoardableSpaceObjects)
 				{
 					if (item != null && item.MyTLI != null)
@@ -1813,7 +1814,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		{
 			float num = 5f;
 			num *= num;
-			PLUIScreen[] allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
+			List<PLUIScreen> allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
 			foreach (PLUIScreen pLUIScreen in allScreens)
 			{
 				if (pLUIScreen != null)
@@ -2019,7 +2020,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		PLTeleportationTargetInstance result = null;
 		if (PlayerOwner != null && PlayerOwner.GetPawn() != null && PlayerOwner.MyCurrentTLI != null && PlayerOwner.MyCurrentTLI.MyShipInfo != null)
 		{
-			List<PLTeleportationTargetInstance> allTTIs = PlayerOwner.MyCurrentTLI.MyShipInfo.MyTLI.AllTTIs;
+			PLTeleportationTargetInstance[] allTTIs = PlayerOwner.MyCurrentTLI.MyShipInfo.MyTLI.AllTTIs;
 			foreach (PLTeleportationTargetInstance item in allTTIs)
 			{
 				if (item != null)
@@ -2042,7 +2043,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		PLTeleportationTargetInstance result = null;
 		if (PlayerOwner != null && PlayerOwner.GetPawn() != null && PlayerOwner.MyCurrentTLI != null)
 		{
-			List<PLTeleportationTargetInstance> allTTIs = PlayerOwner.MyCurrentTLI.AllTTIs;
+			PLTeleportationTargetInstance[] allTTIs = PlayerOwner.MyCurrentTLI.AllTTIs;
 			foreach (PLTeleportationTargetInstance item in allTTIs)
 			{
 				if (item != null)
@@ -2088,7 +2089,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 			float num = float.MaxValue;
 			float num2 = 0f;
 			int num3 = 0;
-			PLUIScreen[] allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
+			List<PLUIScreen> allScreens = PlayerOwner.GetPawn().CurrentShip.MyScreenBase.AllScreens;
 			foreach (PLUIScreen pLUIScreen2 in allScreens)
 			{
 				if (!(pLUIScreen2 != null) || pLUIScreen2.AutoPlayerCaptureScreen)

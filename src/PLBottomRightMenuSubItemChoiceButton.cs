@@ -1,5 +1,19 @@
 public class PLBottomRightMenuSubItemChoiceButton : PLBottomRightMenuSubItemBase
 {
+	/// <summary>
+	/// Enabled and white, highlighted yellow under the mouse; one 20-pixel row like the other
+	/// sub-items' labels.
+	/// </summary>
+	public PLBottomRightMenuSubItemChoiceButton(string inText, global::BRMenu_ButtonActivateDelegate inDelegate)
+	{
+		this.Text = inText;
+		this.Delegate = inDelegate;
+		this.NormalColor = UnityEngine.Color.white;
+		this.HoverColor = UnityEngine.Color.yellow;
+		this.IsEnabled = true;
+		this.Height = 20;
+	}
+
 	public override void Update()
 	{
 		base.Update();

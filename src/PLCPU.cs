@@ -9,6 +9,98 @@ public partial class PLCPU : PLPoweredShipComponent
 
 	private ECPUClass m_CPUClass;
 
+	/// <summary>
+	/// Speed is the computing power a class adds. Only the jump processor and the shield
+	/// coprocessor draw power (Tick requests it for them); the other classes keep a max of 0, so
+	/// GetPowerPercentInput reads 1 and their effect is always whole.
+	/// </summary>
+	public PLCPU(ECPUClass inClass, int inLevel = 0)
+	{
+		base.ActualSlotType = ESlotType.E_COMP_CPU;
+		base.SubType = (int)inClass;
+		base.Level = inLevel;
+		m_CPUClass = inClass;
+		m_Speed = 1f;
+		SysInstConduit = 3;
+		switch (inClass)
+		{
+		case ECPUClass.E_CPUTYPE_JUMP_PROCESSOR:
+			Name = "Jump Processor";
+			Desc = "Speeds up the jump calculation of a warp charge. Draws power only while a warp charge is prepared.";
+			m_MarketPrice = 2000;
+			UpdateMaxPowerWattsForJP();
+			break;
+		case ECPUClass.E_CPUTYPE_SHIELD_COPROCESSOR:
+			Name = "Shield Coprocessor";
+			Desc = "Adds 10 shield integrity per point of computing power and boosts the shield charge rate while powered.";
+			m_Speed = 3f;
+			m_MaxPowerUsage_Watts = 2000f;
+			m_MarketPrice = 2500;
+			SysInstConduit = 2;
+			break;
+		case ECPUClass.E_CPUTYPE_CYBER_DEF:
+			Name = "Cyber Defense Processor";
+			Desc = "Raises the ship's cyber defense rating against viruses.";
+			m_Speed = 2f;
+			m_MarketPrice = 2000;
+			break;
+		case ECPUClass.E_CPUTYPE_QUANTUM_CHARGER:
+			Name = "Quantum Charger";
+			Desc = "Recharges the shields by a share of their maximum each time a program runs.";
+			m_MarketPrice = 3500;
+			break;
+		case ECPUClass.E_CPUTYPE_HEAT_BACKUP:
+			Name = "Heat Backup Processor";
+			Desc = "Cuts reactor heat output by 10% while the hull is below 30%.";
+			m_MarketPrice = 1500;
+			break;
+		case ECPUClass.E_CPUTYPE_WARPCHARGE_BACKUP:
+			Name = "Warp Charge Backup Processor";
+			Desc = "Raises the warp charge rate by 20% while the hull is below 30%.";
+			m_MarketPrice = 1500;
+			break;
+		case ECPUClass.E_CPUTYPE_THRUST_BACKUP:
+			Name = "Thrust Backup Processor";
+			Desc = "Raises thrust by 10% while the hull is below 30%.";
+			m_MarketPrice = 1500;
+			break;
+		case ECPUClass.E_CPUTYPE_TURRETCHARGE_BACKUP:
+			Name = "Turret Charge Backup Processor";
+			Desc = "Raises turret charge speed by 10% while the hull is below 30%.";
+			m_MarketPrice = 1500;
+			break;
+		case ECPUClass.E_CPUTYPE_TARGETING:
+			Name = "Targeting Processor";
+			Desc = "Raises turret damage by 5%.";
+			m_MarketPrice = 3000;
+			break;
+		case ECPUClass.E_CPUTYPE_QUANTUM_SYS_HEAL_ENG:
+			Name = "Quantum Engineering Repair Processor";
+			Desc = "Repairs the engineering system by 5 each time a program runs.";
+			m_MarketPrice = 2500;
+			break;
+		case ECPUClass.E_CPUTYPE_QUANTUM_SYS_HEAL_WPN:
+			Name = "Quantum Weapons Repair Processor";
+			Desc = "Repairs the weapons system by 5 each time a program runs.";
+			m_MarketPrice = 2500;
+			break;
+		case ECPUClass.E_CPUTYPE_QUANTUM_SYS_HEAL_LIFE:
+			Name = "Quantum Life Support Repair Processor";
+			Desc = "Repairs the life support system by 5 each time a program runs.";
+			m_MarketPrice = 2500;
+			break;
+		case ECPUClass.E_CPUTYPE_QUANTUM_SYS_HEAL_SCI:
+			Name = "Quantum Science Repair Processor";
+			Desc = "Repairs the science system by 5 each time a program runs.";
+			m_MarketPrice = 2500;
+			break;
+		default:
+			Name = "Processor";
+			m_MarketPrice = 1500;
+			break;
+		}
+	}
+
 	public float Speed
 	{
 		get

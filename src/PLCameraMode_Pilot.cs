@@ -46,6 +46,14 @@ public class PLCameraMode_Pilot : PLCameraMode_Exterior
 
     public int CameraMode;
 
+    /// <summary>
+    /// Named CameraMode values (CameraMode is stored as an int); 3 is the first-person view.
+    /// </summary>
+    public enum EPilotMode
+    {
+        Turret = 3,
+    }
+
     public float xAxisSmooth;
 
     public float yAxisSmooth;
@@ -67,6 +75,19 @@ public class PLCameraMode_Pilot : PLCameraMode_Exterior
     private Vector3 TargetPosSmooth;
 
     private Quaternion TargetRotSmooth;
+
+    /// <summary>
+    /// Starts like the ship orbit camera (100 units out, horizontal speed 2); the first Tick snaps
+    /// the camera onto the ship.
+    /// </summary>
+    public PLCameraMode_Pilot(PLShipInfo inShipInfo)
+    {
+        MyShipInfo = inShipInfo;
+        distance = 100f;
+        smoothDistance = 100f;
+        xSpeed = 2f;
+        FirstCameraPositionAssignment = true;
+    }
 
     /// <summary>
     /// Angles are wrapped by only one turn before clamping, so an input outside [-720, 720] can

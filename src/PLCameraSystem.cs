@@ -193,7 +193,7 @@ public class PLCameraSystem : MonoBehaviour
 		PLCameraMode_Pilot pilotMode = this.CurrentCameraMode as PLCameraMode_Pilot;
 		// The VR overrides below only apply to on-foot, game-over and turret views; they replace
 		// the rig rotation, and with VRSetupType 1 also the rig height, set above.
-		if (XRSettings.enabled && (this.CurrentCameraMode.GetModeString() == "LocalPawn" || this.CurrentCameraMode.GetModeString() == "GameOver" || (pilotMode != null && pilotMode.CameraMode == PLCameraMode_Pilot.EPilotMode.Turret)))
+		if (XRSettings.enabled && (this.CurrentCameraMode.GetModeString() == "LocalPawn" || this.CurrentCameraMode.GetModeString() == "GameOver" || (pilotMode != null && pilotMode.CameraMode == (int)PLCameraMode_Pilot.EPilotMode.Turret)))
 		{
 			if (!PLStarmap.Instance.IsActive)
 			{

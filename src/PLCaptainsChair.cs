@@ -6,6 +6,36 @@ public class PLCaptainsChair : PLShipComponent
     public PLCaptainsChairInstance MyInstance;
 
     /// <summary>
+    /// Each chair type raises one stat group by 10% (LateAddStats). The subtype data is kept for
+    /// the hash.
+    /// </summary>
+    public PLCaptainsChair(ECaptainsChairType inType, int inLevel = 0, int inSubTypeData = 0)
+    {
+        this.ActualSlotType = ESlotType.E_COMP_CAPTAINS_CHAIR;
+        this.SubType = (int)inType;
+        this.Level = inLevel;
+        this.SubTypeData = (short)inSubTypeData;
+        switch (inType)
+        {
+            case ECaptainsChairType.E_COLONIAL_MODERN:
+                this.Name = "Colonial Modern Chair";
+                this.Desc = "Raises the shield charge rate by 10%.";
+                this.m_MarketPrice = 2000;
+                break;
+            case ECaptainsChairType.E_WD_CLASSIC:
+                this.Name = "W.D. Classic Chair";
+                this.Desc = "Raises turret charge speed by 10%.";
+                this.m_MarketPrice = 2000;
+                break;
+            default:
+                this.Name = "Colonial Classic Chair";
+                this.Desc = "Raises EM detection by 10%.";
+                this.m_MarketPrice = 1500;
+                break;
+        }
+    }
+
+    /// <summary>
     /// Each chair type scales one stat group by 10%; unknown types add nothing.
     /// </summary>
     public override void LateAddStats(PLShipStats inStats)

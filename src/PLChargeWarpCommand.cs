@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class PLChargeWarpCommand : PLCommand
 {
+	public PLChargeWarpCommand(PLChargeWarpCommand inCommand) : base(inCommand)
+	{
+	}
+
 	public override PLCommand Clone()
 	{
 		return new PLChargeWarpCommand(this);

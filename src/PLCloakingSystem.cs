@@ -10,6 +10,21 @@ public partial class PLCloakingSystem : PLPoweredShipComponent
 
 	public static float LowPowerTime_Max = 16f;
 
+	/// <summary>
+	/// E_NORMAL is the only cloaking type; it draws power while priming or cloaked.
+	/// </summary>
+	public PLCloakingSystem(ECloakingSystemType inType, int inLevel = 0)
+	{
+		base.ActualSlotType = ESlotType.E_COMP_CLOAKING_SYS;
+		base.SubType = (int)inType;
+		base.Level = inLevel;
+		SysInstConduit = 4;
+		Name = "Cloaking System";
+		Desc = "Hides the ship from sensors. Needs 75% power and shields above half to stay cloaked.";
+		m_MaxPowerUsage_Watts = 6000f;
+		m_MarketPrice = 8000;
+	}
+
 	public static PLShipComponent CreateCloakingSystemFromHash(int inSubType, int inLevel, int inSubTypeData)
 	{
 		return new PLCloakingSystem((ECloakingSystemType)inSubType, inLevel);

@@ -51,10 +51,7 @@ public class PLCloakingSystemLever : MonoBehaviour
                         // and more than 2 seconds have passed since the last local activation.
                         if ( ! ShouldBeUp && !MyShipInfo.GetIsCloakingSystemActive() && Time.time - MyShipInfo.LastCloakingSystemActivated_LocalTime > 2f)
                         {
-                            PLServer.Instance.photonView.RPC("ActivateCloakingSystem", PhotonTargets.MasterClient, new object[]
-                            {
-                                this.MyShipInfo.ShipID
-                            });
+                            this.MyShipInfo.photonView.RPC("ActivateCloakingSystem", PhotonTargets.MasterClient);
                             this.MyShipInfo.LastCloakingSystemActivated_LocalTime = Time.time;
                         }
                

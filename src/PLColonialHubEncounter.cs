@@ -5,6 +5,10 @@ using UnityEngine;
 /// </summary>
 public class PLColonialHubEncounter : PLPersistantPlanetEncounterInstance
 {
+	public PLColonialHubEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

@@ -12,6 +12,12 @@ public class PLConfirmActionMenu : PLMenu
 
 	private PLConfirmAction m_Action;
 
+	public PLConfirmActionMenu(string inMsg, PLConfirmAction inAction)
+	{
+		m_Msg = inMsg;
+		m_Action = inAction;
+	}
+
 	public override void Start(PLMainMenu inMainMenu)
 	{
 		base.Start(inMainMenu);
@@ -32,7 +38,7 @@ public class PLConfirmActionMenu : PLMenu
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
 		float inY = 0f;
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 0f), new Vector2(800f, 500f)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));
-		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Text(new Rect(new Vector2(0f, inY + 150f), new Vector2(800f, 120f)), Color.white, m_Msg, 42, TextAnchor.MiddleCenter, wordWrap: false));
+		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Text(new Rect(new Vector2(0f, inY + 150f), new Vector2(800f, 120f)), Color.white, m_Msg, 42, TextAnchor.MiddleCenter, false));
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Button(new Rect(new Vector2(-200f, inY - 50f), new Vector2(280f, 80f)), Color.white, "Confirm", ClickConfirm, PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock));
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Button(new Rect(new Vector2(200f, inY - 50f), new Vector2(280f, 80f)), Color.white, "Cancel", ClickCancel, PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock));
 	}

@@ -6,6 +6,12 @@ using UnityEngine;
 public class PLControlsConfirmCloseMenu : PLMenu
 {
     PLControlsMenu ControlsMenu;
+
+    public PLControlsConfirmCloseMenu(PLControlsMenu inControlsMenu)
+    {
+        ControlsMenu = inControlsMenu;
+    }
+
     public override void Start(PLMainMenu inMainMenu)
     {
         base.Start(inMainMenu);

@@ -6,6 +6,10 @@ using UnityEngine;
 /// </summary>
 public class PLCorneliaStationHubEncounter : PLPersistantPlanetEncounterInstance
 {
+	public PLCorneliaStationHubEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

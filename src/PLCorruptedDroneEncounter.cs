@@ -7,6 +7,10 @@ using UnityEngine;
 /// </summary>
 public class PLCorruptedDroneEncounter : PLPersistantEncounterInstance
 {
+	public PLCorruptedDroneEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

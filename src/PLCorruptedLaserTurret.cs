@@ -6,6 +6,21 @@ public class PLCorruptedLaserTurret : PLLaserTurret
 
 	public float AutoTrackOffset;
 
+	/// <summary>
+	/// Turret subtype 7 (which always draws on the main turret's power bar). Tick sets its range:
+	/// 4500, or far more on alert.
+	/// </summary>
+	public PLCorruptedLaserTurret(int inLevel = 0, int inSubTypeData = 0) : base(inLevel, inSubTypeData)
+	{
+		Name = "Corrupted Laser Turret";
+		Desc = "A corrupted beam turret that reaches much farther on alert.";
+		m_Damage = 8f;
+		SubType = 7;
+		m_MarketPrice = 6000;
+		FireDelay = 8f;
+		TurretRange = 4500f;
+	}
+
 	public override bool ApplyLeadingToAutoAimShot()
 	{
 		return true;

@@ -19,6 +19,18 @@ public class PLCreateGameFromFileMenu : PLMenu
 
 	private float LastStartGameTime;
 
+	/// <summary>
+	/// inSaveData is the header read without the galaxy; the full save, with the galaxy where the
+	/// file has one, is read here once, as the load menu does, and is what the room is started from.
+	/// </summary>
+	public PLCreateGameFromFileMenu(SaveGameData inSaveData)
+	{
+		MyData = inSaveData;
+		MyFullData = new SaveGameData();
+		PLSaveGameIO.Instance.LoadFromFile(inSaveData.FileName, ref MyFullData, inSaveData.HasGalaxyInfo);
+		m_Password = string.Empty;
+	}
+
 	public override void Start(PLMainMenu inMainMenu)
 	{
 		base.Start(inMainMenu);

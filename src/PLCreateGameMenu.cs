@@ -26,7 +26,7 @@ public class PLCreateGameMenu : PLMenu
 
 	private float LastShipSelectionTime;
 
-	private EShipType[] AvailableShipTypes;
+	private EShipType[] AvailableShipTypes = { EShipType.E_INTREPID, EShipType.E_WDCRUISER, EShipType.E_STARGAZER, EShipType.E_ROLAND, EShipType.E_DESTROYER, EShipType.E_CARRIER, EShipType.E_OUTRIDER };
 
 	private List<PLShipInfo> AllCreatedShipInfos;
 
@@ -36,6 +36,7 @@ public class PLCreateGameMenu : PLMenu
 	{
 		base.Start(inMainMenu);
 		MenuTitle = "Старт игры";
+		AllCreatedShipInfos = new List<PLShipInfo>(Array.ConvertAll(AvailableShipTypes, CreateShipInfoFromType));
 		PLUICreateGameMenu.Instance.Enter();
 	}
 
@@ -81,6 +82,7 @@ public class PLCreateGameMenu : PLMenu
 	{
 		// Tears down the uGUI side before the base close, mirroring Enter in Start.
 		PLUICreateGameMenu.Instance.Exit();
+		AllCreatedShipInfos.ForEach(shipInfo => UnityEngine.Object.Destroy(shipInfo.gameObject));
 		base.OnClose();
 	}
 
@@ -111,11 +113,11 @@ public class PLCreateGameMenu : PLMenu
 		Rect pImageRect;
 		// The texture is drawn only when the call returns false, so its return value is treated as
 		// "not ready" rather than success.
-		if (!PLUIMissionPopup.GetFillScreenPix(screenSize * 0.6f, new Vector2(3f, 1f), out pImageRect, 0.35f, 1, "shipselect/ship_icon_" + shipInfo.MyType.ToString().ToLower()))
+		if (!PLUIMissionPopup.GetFillScreenPix(screenSize * 0.6f, new Vector2(3f, 1f), out pImageRect, 0.35f, 1, "shipselect/ship_icon_" + shipInfo.ShipTypeID.ToString().ToLower()))
 		{
 			GUI.DrawTexture(new Rect(shipIconRect.x + 70f, shipIconRect.y, pImageRect.width, pImageRect.height), PLUIMissionPopup.TextureWrapper.texture);
 		}
-		GUI.Label(new Rect(shipIconRect.x, shipIconRect.y, 150f, 150f), shipInfo.GetLabel(), PLGlobal.Instance.guiStyleMenuButton);
+		GUI.Label(new Rect(shipIconRect.x, shipIconRect.y, 150f, 150f), shipInfo.GetShipTypeName(), PLGlobal.Instance.guiStyleMenuButton);
 		if (GUI.Button(scrollLeftRect, string.Empty, PLGlobal.Instance.guiStyleEnableButton))
 		{
 			PLUILookupTable.Find("SSM_ScrollButtonL").Click();
@@ -140,8 +142,8 @@ public class PLCreateGameMenu : PLMenu
 			ShipSelectionUpdated();
 		}
 		y += 163f;
-		GUI.Label(new Rect(y, y, (float)Screen.width * 0.4f, (float)Screen.height * 0.5f), shipInfo.Description, PLGlobal.Instance.guiStyleShipInfo);
-		if (GUI.Button(new Rect(BorderRect.xMin + borderMargin, BorderRect.yMax - 100f, 150f, 50f), "Back", PLGlobal.Instance.guiStyleCancelMenuButton) && inputEnabled)
+		GUI.Label(new Rect(y, y, (float)Screen.width * 0.4f, (float)Screen.height * 0.5f), shipInfo.GetShipShortDesc(), PLGlobal.Instance.guiStyleMenuShipTextLeft);
+		if (GUI.Button(new Rect(BorderRect.xMin + borderMargin, BorderRect.yMax - 100f, 150f, 50f), "Back", PLGlobal.Instance.guiStyleMenuButton) && inputEnabled)
 		{
 			PLUILookupTable.Find("SSM_BackMenuButton").Click();
 			MainMenu.CloseActiveMenu();
@@ -166,9 +168,7 @@ public class PLCreateGameMenu : PLMenu
 				PLXMLOptionsIO.Instance.CurrentOptions.SetStringValue("LastCreatedGameName", GameName);
 				Hashtable hashtable = new Hashtable();
 				hashtable.Add("Ship_Name", ShipName);
-				// Unlike the load menu this is sent as an int, not a string, so readers of
-				// Ship_Type must accept both.
-				hashtable.Add("Ship_Type", CurrentSelectedShipIndex);
+				hashtable.Add("Ship_Type", ((int)AvailableShipTypes[CurrentSelectedShipIndex]).ToString());
 				hashtable.Add("CurrentPlayersPlusBots", 1);
 				hashtable.Add("Private", m_IsPrivateRoom);
 				hashtable.Add("IsIronman", m_IsIronmanModeActive);
@@ -185,8 +185,9 @@ public class PLCreateGameMenu : PLMenu
 				roomOptions.customRoomProperties = hashtable;
 				PhotonNetwork.CreateRoom(GameName, roomOptions, new TypedLobby());
 				PLNetworkManager.Instance.StartCoroutine("ServerWaitForNetwork");
-				// Passes the concrete ship-info type so the server can spawn the matching ship.
-				PLNetworkManager.Instance.OnServerCreatedRoom(GameName, AllCreatedShipInfos[CurrentSelectedShipIndex].GetType());
+				// The server spawns the ship type stored here.
+				PLNetworkManager.Instance.SelectedShipTypeID = (int)AvailableShipTypes[CurrentSelectedShipIndex];
+				PLNetworkManager.Instance.OnServerCreatedRoom(m_IsIronmanModeActive);
 				PLLoader.Instance.IsWaitingOnNetwork = true;
 			}
 			else

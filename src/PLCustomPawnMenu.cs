@@ -64,6 +64,15 @@ public class PLCustomPawnMenu : PLMenu
 
 	private Rect GridDrawRect = default(Rect);
 
+	/// <summary>
+	/// inPlayer is the player whose appearance is edited; null (from the main menu) edits the
+	/// appearance kept in the options.
+	/// </summary>
+	public PLCustomPawnMenu(PLPlayer inPlayer)
+	{
+		this.MyPlayer = inPlayer;
+	}
+
 	public override void Start(PLMainMenu inMainMenu)
 	{
 		base.Start(inMainMenu);

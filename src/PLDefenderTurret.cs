@@ -6,6 +6,31 @@ public class PLDefenderTurret : PLTurret
 {
 	private Vector3[] Offsets_ProjArray;
 
+	/// <summary>
+	/// Turret subtype 13: each charge launches four tracking missiles, one from each offset around
+	/// the firing point. Damage is per missile. The sub-type data argument is not used.
+	/// </summary>
+	public PLDefenderTurret(int inLevel = 0, int inSubTypeData = 0)
+	{
+		Name = "Defender Turret";
+		Desc = "Launches a swarm of small tracking missiles.";
+		m_Damage = 90f;
+		base.SubType = 13;
+		m_MarketPrice = 6000;
+		m_ProjSpeed = 300f;
+		FireDelay = 6f;
+		TurretRange = 7000f;
+		Offsets_ProjArray = new Vector3[]
+		{
+			new Vector3(-4f, 0f, 0f),
+			new Vector3(4f, 0f, 0f),
+			new Vector3(0f, 4f, 0f),
+			new Vector3(0f, -4f, 0f)
+		};
+		base.Level = inLevel;
+		UpdateMaxPowerUsageWatts();
+	}
+
 	public void UpdateMaxPowerUsageWatts()
 	{
 		MaxPowerUsage_Watts = 9300f * LevelMultiplier(0.2f, 1f);

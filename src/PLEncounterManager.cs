@@ -10,18 +10,18 @@ public class PLEncounterManager : PLLevelSync
 {
 	//----------------------------------------------------- ENCOUNTERS -----------------------------------------------------
 	private XmlDocument encounterFile;
-	private string encounterFileName;
+	private string encounterFileName = "encounters";
 	//----------------------------------------------------------------------------------------------------------------------
 
-	public Dictionary<int, PLShipInfoBase> AllShips;
-	public Dictionary<int, PLSpaceTarget> AllSpaceTargets;
+	public Dictionary<int, PLShipInfoBase> AllShips = new Dictionary<int, PLShipInfoBase>();
+	public Dictionary<int, PLSpaceTarget> AllSpaceTargets = new Dictionary<int, PLSpaceTarget>();
 	//------------------------------------------------------ GALAXY DATA ---------------------------------------------------
-	private List<PLEncounter> AllEncounters; // All encounters the player can choose from
-	private List<PLLevel> AllLevels; // All levels
+	private List<PLEncounter> AllEncounters = new List<PLEncounter>(); // All encounters the player can choose from
+	private List<PLLevel> AllLevels = new List<PLLevel>(); // All levels
 	//--------------------------------------------------------------------------------------------------------------------
 
 	// all the persistant instances we have knowledge of
-	public Dictionary<int, PLPersistantEncounterInstance> AllPersistantEncounterInstances;
+	public Dictionary<int, PLPersistantEncounterInstance> AllPersistantEncounterInstances = new Dictionary<int, PLPersistantEncounterInstance>();
 
 	public static PLEncounterManager Instance;
 

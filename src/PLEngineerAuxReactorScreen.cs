@@ -31,10 +31,10 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 	protected override void SetupUI()
 	{
 		base.SetupUI();
-		this.MyPanel = this.CreatePanel("Конфигурация AUX-систем", Vector3.zero, new Vector2(512f, 512f), PLUIScreen.UI_White, null, UIWidget.Pivot.TopLeft);
+		this.MyPanel = this.CreatePanel("Конфигурация AUX-систем", Vector3.zero, new Vector2(512f, 512f), base.UI_White, null, UIWidget.Pivot.TopLeft);
 		UISprite uisprite = this.CreateSprite(this.MyScreenHubBase.ScreenThemeAtlas, "small_button_fill", new Vector3(256f, -75f), new Vector2(480f, 60f), PLUIScreen.UI_PoweredBlue, this.MyPanel.transform, UIWidget.Pivot.Center);
-		this.CreateLabel("Общая прибавка AUX", new Vector3(30f, -75f), 15, PLUIScreen.UI_White, this.MyPanel.transform, UIWidget.Pivot.Left);
-		this.TotalOutput = this.CreateLabel("OUTPUT", new Vector3(480f, -75f), 22, PLUIScreen.UI_White, this.MyPanel.transform, UIWidget.Pivot.Right);
+		this.CreateLabel("Общая прибавка AUX", new Vector3(30f, -75f), 15, base.UI_White, this.MyPanel.transform, UIWidget.Pivot.Left);
+		this.TotalOutput = this.CreateLabel("OUTPUT", new Vector3(480f, -75f), 22, base.UI_White, this.MyPanel.transform, UIWidget.Pivot.Right);
 		this.TotalOutput.trueTypeFont = PLGlobal.Instance.NormalBoldFont;
 		if (this.MyScreenHubBase.OptionalShipInfo != null)
 		{
@@ -43,15 +43,15 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 			// never indexes past that array.
 			for (int i = 0; i < Mathf.Min(this.numAuxSys, PLGlobal.Instance.AuxSystemNames.Length); i++)
 			{
-				UILabel uilabel = this.CreateLabel(PLGlobal.Instance.AuxSystemNames[i], new Vector3(30f, y), 16, PLUIScreen.UI_White, this.MyPanel.transform, UIWidget.Pivot.Left);
+				UILabel uilabel = this.CreateLabel(PLGlobal.Instance.AuxSystemNames[i], new Vector3(30f, y), 16, base.UI_White, this.MyPanel.transform, UIWidget.Pivot.Left);
 				// This text is a placeholder. Update overwrites it every frame with the scaled
 				// value.
-				UILabel uilabel2 = this.CreateLabel(this.MyScreenHubBase.OptionalShipInfo.AuxSystemPowerAmounts[i].ToString("0"), new Vector3(320f, y), 14, PLUIScreen.UI_White, this.MyPanel.transform, UIWidget.Pivot.Right);
+				UILabel uilabel2 = this.CreateLabel(this.MyScreenHubBase.OptionalShipInfo.AuxSystemPowerAmounts[i].ToString("0"), new Vector3(320f, y), 14, base.UI_White, this.MyPanel.transform, UIWidget.Pivot.Right);
 				// The box starts under the "on" label. Update slides it toward whichever label
 				// matches the current state.
-				UITexture uitexture = this.CreateTexture(PLGlobal.Instance.WhitePixel, new Vector3(450f, y), new Vector2(80f, 35f), PLUIScreen.UI_White, this.MyPanel.transform, UIWidget.Pivot.Center);
-				UILabel uilabel3 = this.CreateLabel("Вкл", new Vector3(450f, y), 16, PLUIScreen.UI_White, this.MyPanel.transform, UIWidget.Pivot.Center);
-				UILabel uilabel4 = this.CreateLabel("Выкл", new Vector3(375f, y), 16, PLUIScreen.UI_White, this.MyPanel.transform, UIWidget.Pivot.Center);
+				UITexture uitexture = this.CreateTexture(PLGlobal.Instance.WhitePixel, new Vector3(450f, y), new Vector2(80f, 35f), base.UI_White, this.MyPanel.transform, UIWidget.Pivot.Center);
+				UILabel uilabel3 = this.CreateLabel("Вкл", new Vector3(450f, y), 16, base.UI_White, this.MyPanel.transform, UIWidget.Pivot.Center);
+				UILabel uilabel4 = this.CreateLabel("Выкл", new Vector3(375f, y), 16, base.UI_White, this.MyPanel.transform, UIWidget.Pivot.Center);
 				uilabel.trueTypeFont = PLGlobal.Instance.NormalBoldFont;
 				uilabel3.trueTypeFont = PLGlobal.Instance.NormalBoldFont;
 				uilabel4.trueTypeFont = PLGlobal.Instance.NormalBoldFont;
@@ -90,18 +90,18 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 					// 0.13 of the remaining distance per frame at 60 fps. It eases in and never
 					// lands exactly.
 					this.AllAuxSystemPowerLabel_Box[i].transform.localPosition = Vector3.Lerp(this.AllAuxSystemPowerLabel_Box[i].transform.localPosition, this.AllAuxSystemPowerLabel_On[i].transform.localPosition, Time.deltaTime * 2f * num3);
-					this.AllAuxSystemNameLabel[i].color = Color.Lerp(this.AllAuxSystemNameLabel[i].color, PLUIScreen.UI_Grey, Time.deltaTime * num3);
-					this.AllAuxSystemPowerLabel[i].color = Color.Lerp(this.AllAuxSystemPowerLabel[i].color, PLUIScreen.UI_DarkGrey, Time.deltaTime * num3);
+					this.AllAuxSystemNameLabel[i].color = Color.Lerp(this.AllAuxSystemNameLabel[i].color, base.UI_Grey, Time.deltaTime * num3);
+					this.AllAuxSystemPowerLabel[i].color = Color.Lerp(this.AllAuxSystemPowerLabel[i].color, base.UI_DarkGrey, Time.deltaTime * num3);
 					this.AllAuxSystemPowerLabel_On[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_On[i].color, Color.black, Time.deltaTime * num3);
-					this.AllAuxSystemPowerLabel_Off[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_Off[i].color, PLUIScreen.UI_Grey, Time.deltaTime * num3);
-					this.AllAuxSystemPowerLabel_Box[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_Box[i].color, PLUIScreen.UI_Grey, Time.deltaTime * num3);
+					this.AllAuxSystemPowerLabel_Off[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_Off[i].color, base.UI_Grey, Time.deltaTime * num3);
+					this.AllAuxSystemPowerLabel_Box[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_Box[i].color, base.UI_Grey, Time.deltaTime * num3);
 				}
 				else
 				{
 					this.AllAuxSystemPowerLabel_Box[i].transform.localPosition = Vector3.Lerp(this.AllAuxSystemPowerLabel_Box[i].transform.localPosition, this.AllAuxSystemPowerLabel_Off[i].transform.localPosition, Time.deltaTime * 2f * num3);
 					this.AllAuxSystemNameLabel[i].color = Color.Lerp(this.AllAuxSystemNameLabel[i].color, PLUIScreen.UI_PoweredBlue, Time.deltaTime * num3);
 					this.AllAuxSystemPowerLabel[i].color = Color.Lerp(this.AllAuxSystemPowerLabel[i].color, PLUIScreen.UI_PoweredBlue, Time.deltaTime * num3);
-					this.AllAuxSystemPowerLabel_On[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_On[i].color, PLUIScreen.UI_Grey, Time.deltaTime * num3);
+					this.AllAuxSystemPowerLabel_On[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_On[i].color, base.UI_Grey, Time.deltaTime * num3);
 					this.AllAuxSystemPowerLabel_Off[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_Off[i].color, Color.black, Time.deltaTime * num3);
 					this.AllAuxSystemPowerLabel_Box[i].color = Color.Lerp(this.AllAuxSystemPowerLabel_Box[i].color, PLUIScreen.UI_PoweredBlue, Time.deltaTime * num3);
 				}

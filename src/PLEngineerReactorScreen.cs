@@ -51,16 +51,16 @@ public class PLEngineerReactorScreen : PLUIScreen
 
 	private float LastStartedReactorTempCooloffTime_MsgTime;
 
-	private PLCachedFormatString<int> cTempBarValueLabel = "{0}";
+	private PLCachedFormatString<int> cTempBarValueLabel = new PLCachedFormatString<int>("{0}", int.MinValue);
 
-	private PLCachedFormatString<int> cTempMaxBarValueLabel = "{0}";
+	private PLCachedFormatString<int> cTempMaxBarValueLabel = new PLCachedFormatString<int>("{0}", int.MinValue);
 
-	private PLCachedFormatString<int> cStabilityBarValueLabel = "{0}";
+	private PLCachedFormatString<int> cStabilityBarValueLabel = new PLCachedFormatString<int>("{0}", int.MinValue);
 
 	protected override void Start()
 	{
 		base.Start();
-		this.m_ComponentPanel = this.CreatePanelEditable(string.Empty, Vector3.zero, this.ScreenSize, PLUIScreen.UI_White, out this.TitleLabel, null, UIWidget.Pivot.TopLeft);
+		this.m_ComponentPanel = this.CreatePanelEditable(string.Empty, Vector3.zero, this.ScreenSize, base.UI_White, out this.TitleLabel, null, UIWidget.Pivot.TopLeft);
 		this.m_ComponentPanelLabel = this.CreateLabel(string.Empty, new Vector3(this.ScreenSize.x * 0.5f, -22f, 0f), 16, Color.black, this.m_ComponentPanel.cachedTransform, UIWidget.Pivot.Center);
 		this.m_ComponentPanelLabel.trueTypeFont = PLGlobal.Instance.NormalBoldFont;
 		this.m_MainComponentPanel = this.CreateBlankPanel("MainComponentPanel", new Vector3(11f, -40f, 0f), new Vector2(491f, 250f), this.m_ComponentPanel.cachedTransform, UIWidget.Pivot.TopLeft);
@@ -225,7 +225,7 @@ public class PLEngineerReactorScreen : PLUIScreen
 		base.SetupUI();
 		if (this.m_MainComponentPanel != null)
 		{
-			this.TempBar = this.CreateHorizontalBar(new Vector3(170f, -20f, 0f), new Vector2(300f, 80f), 0.5f, Color.red, this.m_MainComponentPanel.cachedTransform, out this.TempBarMask, PLUIScreen.UI_White);
+			this.TempBar = this.CreateHorizontalBar(new Vector3(170f, -20f, 0f), new Vector2(300f, 80f), 0.5f, Color.red, this.m_MainComponentPanel.cachedTransform, out this.TempBarMask, base.UI_White);
 			this.TempBarOuter = this.TempBar.transform.parent.parent.GetComponent<UIWidget>();
 			this.TempBarValueLabel = this.CreateLabel("000", new Vector3(205f, -50f, 0f), 28, Color.white, this.m_MainComponentPanel.cachedTransform, UIWidget.Pivot.Left);
 			// A duplicate label is reparented under the clipping mask so the text drawn over the
@@ -246,7 +246,7 @@ public class PLEngineerReactorScreen : PLUIScreen
 				this.m_EditableBar[i] = this.CreateReactorEditableHorizontalBar(i, new Vector3(165f, (float)(-120 - 70 * i), 0f), new PLEngineerReactorScreen.GetPowerLevel(this.GetPowerRequest), new PLEngineerReactorScreen.GetPowerUsageLevel(this.GetPowerUsage), out this.m_EngineerLabels[i], Color.white, this.m_MainComponentPanel.cachedTransform);
 			}
 			this.MeltdownPanel = this.CreateBlankPanel("MeltdownPanel", Vector3.zero, new Vector2(512f, 512f), null, UIWidget.Pivot.TopLeft);
-			UITexture meltdownBackground = this.CreateTexture(PLGlobal.Instance.WhitePixel, new Vector3(-231f, 100f), new Vector2(462f, 250f), PLUIScreen.UI_White, this.MeltdownPanel.transform, UIWidget.Pivot.TopLeft);
+			UITexture meltdownBackground = this.CreateTexture(PLGlobal.Instance.WhitePixel, new Vector3(-231f, 100f), new Vector2(462f, 250f), base.UI_White, this.MeltdownPanel.transform, UIWidget.Pivot.TopLeft);
 			this.CreateLabel("ИЗВЛЕКИТЕ ЯДРО!", new Vector3((float)meltdownBackground.width * 0.5f, -50f), 18, Color.black, meltdownBackground.transform, UIWidget.Pivot.Center);
 			// The initial text is only a placeholder; Update rewrites it every frame during a
 			// meltdown.
@@ -380,7 +380,7 @@ public class PLEngineerReactorScreen : PLUIScreen
 		{
 			// Under reactor sensor weakness, the panel flashes red during the first half of each
 			// 2-second cycle.
-			return (Time.time * 0.5f % 1f < 0.5f) ? PLUIScreen.UI_Red : base.TargetRootPanelColor();
+			return (Time.time * 0.5f % 1f < 0.5f) ? base.UI_Red : base.TargetRootPanelColor();
 		}
 		return base.TargetRootPanelColor();
 	}

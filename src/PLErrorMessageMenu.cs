@@ -7,6 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class PLErrorMessageMenu : PLMenu
 {
+	public PLErrorMessageMenu(string inErrorMsg)
+	{
+		this.m_ErrorMsg = inErrorMsg;
+	}
+
 	public override void Start(PLMainMenu inMainMenu)
 	{
 		base.Start(inMainMenu);

@@ -24,7 +24,7 @@ public class PLExosuitVisualAsset : MonoBehaviour
 			PLPlayer pLPlayer = null;
 			if (PLServer.Instance != null)
 			{
-				PLPlayer[] allPlayers = PLServer.Instance.AllPlayers;
+				var allPlayers = PLServer.Instance.AllPlayers;
 				foreach (PLPlayer pLPlayer2 in allPlayers)
 				{
 					// Only the first player that matches is considered.

@@ -3,6 +3,10 @@
 /// </summary>
 public class PLExoticShop1Encounter : PLPersistantEncounterInstance
 {
+	public PLExoticShop1Encounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

@@ -2,6 +2,45 @@ public partial class PLExtractor : PLShipComponent
 {
 	private float m_Stability;
 
+	/// <summary>
+	/// Stability multiplies the salvage success rate of other ships' components (1 is the plain
+	/// rate). The subtype data is kept for the hash. Unnamed subtypes get the E40's stats.
+	/// </summary>
+	public PLExtractor(EExtractorType inType, int inLevel = 0, int inSubTypeData = 0)
+	{
+		this.ActualSlotType = ESlotType.E_COMP_SALVAGE_SYSTEM;
+		this.SubType = (int)inType;
+		this.Level = inLevel;
+		this.SubTypeData = (short)inSubTypeData;
+		switch (inType)
+		{
+		case EExtractorType.E_STARSALVAGE_E70:
+			this.Name = "StarSalvage E70";
+			this.Desc = "An improved salvage extractor.";
+			this.m_Stability = 0.8f;
+			this.m_MarketPrice = 3500;
+			break;
+		case EExtractorType.E_AOG_REMOVER:
+			this.Name = "AOG Remover";
+			this.Desc = "A dependable salvage extractor.";
+			this.m_Stability = 1f;
+			this.m_MarketPrice = 5000;
+			break;
+		case EExtractorType.E_STARSALVAGE_E900:
+			this.Name = "StarSalvage E900";
+			this.Desc = "A top-grade salvage extractor.";
+			this.m_Stability = 1.4f;
+			this.m_MarketPrice = 9000;
+			break;
+		default:
+			this.Name = "StarSalvage E40";
+			this.Desc = "A basic salvage extractor.";
+			this.m_Stability = 0.6f;
+			this.m_MarketPrice = 2000;
+			break;
+		}
+	}
+
 	public override void AddStats(PLShipStats inStats)
 	{
 		// Stability adds straight into the ship total, so several extractors stack.

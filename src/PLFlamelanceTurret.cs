@@ -3,6 +3,27 @@ using UnityEngine;
 
 public class PLFlamelanceTurret : PLTurret
 {
+	/// <summary>
+	/// Turret subtype 14: a close-range fire stream (ships within 2000 take damage) that overheats
+	/// after about 6.7 s of firing and then cools down for Overheat_Time. It charges in a second.
+	/// The sub-type data argument is not used.
+	/// </summary>
+	public PLFlamelanceTurret(int inLevel = 0, int inSubTypeData = 0)
+	{
+		this.Name = "Flamelance Turret";
+		this.Desc = "Sprays a stream of fire at close range. Overheats when fired too long.";
+		this.m_Damage = 50f;
+		base.SubType = 14;
+		this.m_MarketPrice = 7000;
+		this.m_MaxPowerUsage_Watts = 5000f;
+		this.FireDelay = 1f;
+		this.TurretRange = 2000f;
+		this.Overheat_Time = 6f;
+		this.Overheat_MinDelay = 2f;
+		this.MyDamageType = EDamageType.E_FIRE;
+		base.Level = inLevel;
+	}
+
 	public override void GetRightUIInfo(out bool shouldShow, out float fillValue, out float fillValue2, out string labelText)
 	{
 		shouldShow = true;

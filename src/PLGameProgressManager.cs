@@ -663,7 +663,7 @@ public class PLGameProgressManager : MonoBehaviour
       }
     }
     var unlockInfoForCosmetic = PLUIPawnAppearanceMenu.Instance.UnlockCosmeticManager.GetUnlockInfoForCosmetic(pawnType, cosmeticType, cosmeticID);
-    if (unlockInfoForCosmetic.UnlockMethod == EUnlockMethod.Default)
+    if (unlockInfoForCosmetic.UnlockMethod == UnlockMethod.NONE)
     {
       return true;
     }

@@ -771,7 +771,7 @@ public class PLGameStatic : MonoBehaviour
 			float num28 = float.MaxValue;
 			if (PLNetworkManager.Instance.MyLocalPawn != null && PLNetworkManager.Instance.MyLocalPawn.CurrentShip != null && PLNetworkManager.Instance.MyLocalPawn.CurrentShip == PLEncounterManager.Instance.PlayerShip)
 			{
-				using (List<PLLocker>.Enumerator enumerator7 = PLNetworkManager.Instance.MyLocalPawn.CurrentShip.GetLockers().GetEnumerator())
+				using (IEnumerator<PLLocker> enumerator7 = ((IEnumerable<PLLocker>)PLNetworkManager.Instance.MyLocalPawn.CurrentShip.GetLockers()).GetEnumerator())
 				{
 					while (enumerator7.MoveNext())
 					{

@@ -6,6 +6,10 @@ using System.Collections.Generic;
 /// </summary>
 public class PLGeneralStoreEncounter : PLPersistantEncounterInstance
 {
+	public PLGeneralStoreEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

@@ -3,6 +3,10 @@
 /// </summary>
 public class PLGentlemenStartingLocation : PLPersistantEncounterInstance
 {
+	public PLGentlemenStartingLocation(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	protected override void CreateAsteroids(int inHubID)
 	{
 	}

@@ -363,6 +363,8 @@ public class PLGlobal : MonoBehaviour
 	[HideInInspector]
 	public GUIStyle guiStyleEngageMenuButton;
 	[HideInInspector]
+	public GUIStyle guiStyleEnableButton;
+	[HideInInspector]
 	public GUIStyle guiStyleVitalStatTop;
 	[HideInInspector]
 	public GUIStyle guiStyleVitalStatBottom;

@@ -6,6 +6,10 @@ using UnityEngine;
 /// </summary>
 public class PLGraveyardEncounter : PLPersistantEncounterInstance
 {
+	public PLGraveyardEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	/// <summary>
 	/// Setup is empty, so all building happens in InitGame.
 	/// </summary>

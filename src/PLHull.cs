@@ -3,6 +3,59 @@ using UnityEngine;
 
 public partial class PLHull : PLShipComponent
 {
+	/// <summary>
+	/// Per type: integrity (Max), armor (each point stops 150 damage per hit) and price. The
+	/// layered hull (9) works its armor out from damage in AddStats, so it starts at 0. Init
+	/// fills Current. Unnamed subtypes get the light hull's stats.
+	/// </summary>
+	public PLHull(EHullType inType, int inLevel = 0)
+	{
+		this.ActualSlotType = ESlotType.E_COMP_HULL;
+		this.SubType = (int)inType;
+		this.Level = inLevel;
+		void Set(string name, string desc, float max, float armor, int price)
+		{
+			this.Name = name;
+			this.Desc = desc;
+			this.m_Max = max;
+			this.m_Armor = armor;
+			this.m_MarketPrice = price;
+		}
+		switch (inType)
+		{
+		case EHullType.E_CCG_HULL:
+			Set("CCG Hull", "A standard hull.", 1100f, 0.25f, 3000);
+			break;
+		case EHullType.E_CCG_MILITARYGRADE:
+			Set("CCG Military Grade Hull", "A heavily armored military hull.", 1500f, 0.5f, 6000);
+			break;
+		case EHullType.E_NANO_ACTIVE_HULL:
+			Set("Nano Active Hull", "Repairs itself by a fifth of the missing integrity on arrival in an unvisited sector.", 1000f, 0.3f, 7000);
+			break;
+		case EHullType.E_CORRUPTED_DRONE_HULL:
+			Set("Corrupted Drone Hull", "A drone hull that raises the EM signature while on alert.", 900f, 0.35f, 3000);
+			break;
+		case EHullType.E_INFECTED_CARRIER_HULL:
+			Set("Infected Carrier Hull", "A living hull that regenerates quickly.", 1400f, 0.4f, 5000);
+			break;
+		case EHullType.E_DESTROYER_HULL:
+			Set("Destroyer Hull", "A massive, heavily armored hull.", 2000f, 0.6f, 8000);
+			break;
+		case EHullType.E_PHASEDRONE_HULL:
+			Set("Phase Drone Hull", "A light drone hull.", 600f, 0.2f, 2500);
+			break;
+		case EHullType.E_LAYERED_HULL:
+			Set("Layered Hull", "Its armor grows as its integrity falls, up to 2 at zero integrity.", 1300f, 0f, 8000);
+			break;
+		case EHullType.E_NANO_MACHINES:
+			Set("Nano Machine Hull", "A hull woven from nano machines.", 1200f, 0.3f, 9000);
+			break;
+		default:
+			Set("CCG Light Hull", "A light hull.", 800f, 0.15f, 1500);
+			break;
+		}
+	}
+
 	public float Current
 	{
 		get
@@ -102,7 +155,7 @@ public partial class PLHull : PLShipComponent
 
 	public static PLShipComponent CreateRandom(float inRarity, int inSeed)
 	{
-		PLRand plrand = new PLRand((long)inSeed);
+		PLRand plrand = new PLRand(inSeed);
 		// Level is RoundToInt(r^inRarity * 2.7) for r in [0,1), so it falls between 0 and 3. A
 		// higher inRarity pushes r^inRarity toward 0, giving lower levels.
 		return new PLHull((EHullType)(plrand.Next() % 4), Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 2.7f));

@@ -3,6 +3,57 @@ using UnityEngine;
 public partial class PLInertiaThruster : PLPoweredShipComponent
 {
 	/// <summary>
+	/// Per type: rotational thrust (shown ×100; the ship turns at 10000 × total), base power and
+	/// price. Unnamed subtypes get the standard inertia thruster's stats.
+	/// </summary>
+	public PLInertiaThruster(EInertiaThrusterType inType, int inLevel = 0)
+	{
+		base.ActualSlotType = ESlotType.E_COMP_INERTIA_THRUSTER;
+		base.SubType = (int)inType;
+		base.Level = inLevel;
+		this.SysInstConduit = 6;
+		switch (inType)
+		{
+		case EInertiaThrusterType.E_INFECTED:
+			this.Name = "Infected Inertia Thruster";
+			this.Desc = "An organic thruster that turns the ship a little faster.";
+			this.m_MaxOutput = 0.6f;
+			this.m_BaseMaxPower = 2200f;
+			this.m_MarketPrice = 3000;
+			break;
+		case EInertiaThrusterType.E_SUPER:
+			this.Name = "Super Inertia Thruster";
+			this.Desc = "Turns the ship much faster for more power.";
+			this.m_MaxOutput = 0.8f;
+			this.m_BaseMaxPower = 3000f;
+			this.m_MarketPrice = 5000;
+			break;
+		case EInertiaThrusterType.E_MINI:
+			this.Name = "Mini Inertia Thruster";
+			this.Desc = "A small inertia thruster with a low power draw.";
+			this.m_MaxOutput = 0.3f;
+			this.m_BaseMaxPower = 1200f;
+			this.m_MarketPrice = 1000;
+			break;
+		case EInertiaThrusterType.E_GIMBAL:
+			this.Name = "Gimbal Inertia Thruster";
+			this.Desc = "A gimballed thruster that turns the ship faster.";
+			this.m_MaxOutput = 0.65f;
+			this.m_BaseMaxPower = 2400f;
+			this.m_MarketPrice = 4000;
+			break;
+		default:
+			this.Name = "Inertia Thruster";
+			this.Desc = "Turns the ship.";
+			this.m_MaxOutput = 0.5f;
+			this.m_BaseMaxPower = 2000f;
+			this.m_MarketPrice = 2000;
+			break;
+		}
+		this.UpdateMaxPowerWatts();
+	}
+
+	/// <summary>
 	/// Type is always E_NORMAL since any value mod 1 is 0; level is rand^inRarity * 2.7 rounded, so
 	/// 0 to 3, with higher rarity leaning toward 0.
 	/// </summary>

@@ -5,6 +5,13 @@ using System.Collections.Generic;
 /// </summary>
 public class PLInputAxis : PLInputKey
 {
+	// Axis types in the bindings file's "type" attribute, besides the VR ones of PLInputKey.
+	public const string cType_Joystick = "joystick";
+
+	public const string cType_Button = "button";
+
+	public const string cType_Mouse = "mouse";
+
 	public float Sensitivity;
 
 	public float Gravity;

@@ -3,6 +3,14 @@ using Valve.VR;
 
 public class PLInputKey
 {
+	// Values of Type, as the bindings file stores them in the "type" attribute (a key without
+	// one is standard).
+	public const string cType_Standard = "standard";
+
+	public const string cType_SteamVR = "steamvr";
+
+	public const string cType_OculusVR = "oculusvr";
+
 	public string ID;
 
 	public string ID_Upper;

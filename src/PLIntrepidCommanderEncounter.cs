@@ -9,6 +9,10 @@ using System.Xml.Serialization;
 /// </summary>
 public class PLIntrepidCommanderEncounter : PLPersistantEncounterInstance
 {
+	public PLIntrepidCommanderEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 
 	public override void PlayerEnter(int inHubID)
 	{

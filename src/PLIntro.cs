@@ -10,7 +10,7 @@ public class PLIntro : MonoBehaviour
 
     private void Start()
     {
-        PLMusic.Instance.PlayMusic("titlemenu_ui_ambience");
+        PLMusic.Instance.PlayMusic("titlemenu_ui_ambience", false, false);
     }
 
     private void Update()

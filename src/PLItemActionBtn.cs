@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Photon;
 using UnityEngine;
 
-public class PLItemActionBtn : MonoBehaviour
+public class PLItemActionBtn : UnityEngine.MonoBehaviour
 {
 	public string Action;
 

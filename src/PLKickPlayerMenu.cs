@@ -7,6 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class PLKickPlayerMenu : PLMenu
 {
+	public PLKickPlayerMenu(PLPlayer inPlayer)
+	{
+		this.Player = inPlayer;
+	}
+
 	public override void Start(PLMainMenu inMainMenu)
 	{
 		base.Start(inMainMenu);

@@ -5,6 +5,10 @@ using UnityEngine;
 /// </summary>
 public class PLLargeLeftRightSelector : PLLeftRightSelector
 {
+	public PLLargeLeftRightSelector(PLMenu inMenu) : base(inMenu)
+	{
+	}
+
 	public override void Draw(Rect inRect, bool inputEnabled)
 	{
 		base.Draw(inRect, inputEnabled);

@@ -44,6 +44,31 @@ public class PLLaserTurret : PLTurret
     protected string StopProjSFX;
 
 	/// <summary>
+	/// Turret subtype 1. Damage is per check, so a 2 s beam at 30 checks a second deals 60 times
+	/// it. The power cap comes from UpdateMaxPowerUsageWatts, so a subclass's own draw applies.
+	/// The sub-type data argument is not used.
+	/// </summary>
+	public PLLaserTurret(int inLevel = 0, int inSubTypeData = 0)
+	{
+		this.Name = "Laser Turret";
+		this.Desc = "Fires a beam that burns the target for as long as it lasts.";
+		this.m_Damage = 6f;
+		base.SubType = 1;
+		this.m_MarketPrice = 3000;
+		this.FireDelay = 6f;
+		this.TurretRange = 8000f;
+		this.BeamActiveTime = 2f;
+		this.LaserBaseRadius = 1f;
+		this.LaserDamageType = EDamageType.E_BEAM;
+		this.PlayShootSFX = string.Empty;
+		this.StopShootSFX = string.Empty;
+		this.PlayProjSFX = string.Empty;
+		this.StopProjSFX = string.Empty;
+		base.Level = inLevel;
+		this.UpdateMaxPowerUsageWatts();
+	}
+
+	/// <summary>
 	/// Returns the counter for this ID, creating and storing one on first use, so the result is
 	/// never null.
 	/// </summary>

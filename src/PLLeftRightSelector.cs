@@ -13,6 +13,17 @@ public class PLLeftRightSelector : PLHUDItem
     private OnIndexUpdatedDel m_OnIndexUpdated;
     protected GUIStyle LabelStyle;
 
+    /// <summary>
+    /// Starts with no options at index 0; arrows are 30 pixels square, matching the right arrow's
+    /// 30-pixel inset.
+    /// </summary>
+    public PLLeftRightSelector(PLMenu inMenu) : base(inMenu)
+    {
+        m_Options = new List<KeyValuePair<int, string>>();
+        DrawHeight = 30f;
+        LabelStyle = PLGlobal.Instance.guiStyleSelectorLabel;
+    }
+
     public void ClearOptions()
     {
         m_Options.Clear();

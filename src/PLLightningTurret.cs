@@ -6,6 +6,23 @@ using Photon;
 public class PLLightningTurret : PLLaserTurret
 {
 	private Material lightningMat;
+
+	/// <summary>
+	/// Turret subtype 9: lightning damage with the lightning hit effect (explosion 1).
+	/// </summary>
+	public PLLightningTurret(int inLevel = 0, int inSubTypeData = 0) : base(inLevel, inSubTypeData)
+	{
+		Name = "Lightning Turret";
+		Desc = "Fires a bolt of lightning that arcs to the target.";
+		m_Damage = 10f;
+		SubType = 9;
+		m_MarketPrice = 7000;
+		TurretRange = 6000f;
+		BeamActiveTime = 1.5f;
+		LaserDamageType = EDamageType.E_LIGHTNING;
+		laserTurretExplosionID = 1;
+	}
+
 	public override void UpdateMaxPowerUsageWatts()
 	{
 		MaxPowerUsage_Watts = 7500f * LevelMultiplier(0.2f, 1f);

@@ -2,6 +2,43 @@ using UnityEngine;
 
 public partial class PLManeuverThruster : PLPoweredShipComponent
 {
+	/// <summary>
+	/// Per type: maneuvering thrust (shown ×100), base power and price. Unnamed subtypes get the
+	/// standard maneuvering thruster's stats.
+	/// </summary>
+	public PLManeuverThruster(EManeuverThrusterType inType = EManeuverThrusterType.E_NORMAL, int inLevel = 0)
+	{
+		base.ActualSlotType = ESlotType.E_COMP_MANEUVER_THRUSTER;
+		base.SubType = (int)inType;
+		base.Level = inLevel;
+		this.SysInstConduit = 7;
+		switch (inType)
+		{
+		case EManeuverThrusterType.E_HEAVY:
+			this.Name = "Heavy Maneuvering Thruster";
+			this.Desc = "Strong sideways and vertical thrust for more power.";
+			this.m_MaxOutput = 0.7f;
+			this.m_BaseMaxPower = 3000f;
+			this.m_MarketPrice = 3500;
+			break;
+		case EManeuverThrusterType.E_RACING:
+			this.Name = "Racing Maneuvering Thruster";
+			this.Desc = "A light, efficient maneuvering thruster.";
+			this.m_MaxOutput = 0.6f;
+			this.m_BaseMaxPower = 1800f;
+			this.m_MarketPrice = 4000;
+			break;
+		default:
+			this.Name = "Maneuvering Thruster";
+			this.Desc = "Moves the ship sideways, up and down.";
+			this.m_MaxOutput = 0.5f;
+			this.m_BaseMaxPower = 2000f;
+			this.m_MarketPrice = 2000;
+			break;
+		}
+		this.UpdateMaxPowerWatts();
+	}
+
 	private void UpdateMaxPowerWatts()
 	{
 		// The power cap is scaled by level on every tick, so a change of level takes effect on the
@@ -77,7 +114,7 @@ public partial class PLManeuverThruster : PLPoweredShipComponent
 
 	public static PLShipComponent CreateRandom(float inRarity, int inSeed)
 	{
-		PLRand plrand = new PLRand((long)inSeed);
+		PLRand plrand = new PLRand(inSeed);
 		return new PLManeuverThruster((EManeuverThrusterType)(plrand.Next() % 3), Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 2.7f));
 	}
 

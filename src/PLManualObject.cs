@@ -56,6 +56,13 @@ public class PLManualText : PLManualObject
 
 public class PLManualImage : PLManualObject
 {
+    public PLManualImage(Sprite inImage, PLManualCategory inCategory, float inSize)
+    {
+        Image = inImage;
+        Category = inCategory;
+        Size = inSize;
+    }
+
     public override void Draw(Rect inRect)
     {
         // The image never scales above its native width. Height follows the aspect ratio; for

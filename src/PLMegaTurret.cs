@@ -19,6 +19,30 @@ public class PLMegaTurret : PLTurret
     protected Color BeamColor;
     private PLBottomRightMenuSubItemTwoLines EBombCooldownSubMenuItem;
     protected int MegaTurretExplosionID;
+
+    /// <summary>
+    /// Main turret subtype 0: sits in the main turret slot, on the "Main Turret" power bar (10),
+    /// and can launch tracker missiles. Damage is the full-charge value (at least 150 lands). The
+    /// sub-type data argument is not used.
+    /// </summary>
+    public PLMegaTurret(int inLevel = 0, int inSubTypeData = 0)
+    {
+        this.ActualSlotType = ESlotType.E_COMP_MAINTURRET;
+        this.IsMainTurret = true;
+        this.SysInstConduit = 10;
+        this.HasTrackingMissileCapability = true;
+        this.ProcessedProjs = new List<int>();
+        this.BeamColor = Color.red;
+        this.Name = "Main Turret";
+        this.Desc = "The ship's main beam cannon. Release the trigger at the right moment of the charge for full damage.";
+        this.m_Damage = 1500f;
+        this.SubType = 0;
+        this.m_MarketPrice = 8000;
+        this.m_MaxPowerUsage_Watts = 12000f;
+        this.FireDelay = 15f;
+        this.TurretRange = 10600f;
+        this.Level = inLevel;
+    }
     /// <summary>
     /// Unknown subtypes fall through to the base turret, so a bad hash still yields a usable
     /// component.

@@ -11,6 +11,14 @@ public class PLMissionObjective_PickupComponent : PLMissionObjective
 
 	private int SubType;
 
+	public PLMissionObjective_PickupComponent(ESlotType inCompType, int inSubType, string inCompName, int inAmountNeeded)
+	{
+		this.CompType = inCompType;
+		this.SubType = inSubType;
+		this.AmountNeeded = inAmountNeeded;
+		this.m_ObjectiveText = "Collect " + inCompName;
+	}
+
 	public override void OnMissionCompleted()
 	{
 		base.OnMissionCompleted();

@@ -11,6 +11,17 @@ public class PLMissionObjective_PickupItem : PLMissionObjective
 
 	private int SubItemType;
 
+	/// <summary>
+	/// The objective names the item as a level-0 item of that type and subtype would name itself.
+	/// </summary>
+	public PLMissionObjective_PickupItem(EPawnItemType inItemType, int inSubItemType, int inAmountNeeded)
+	{
+		this.ItemTypeToPickup = inItemType;
+		this.SubItemType = inSubItemType;
+		this.AmountNeeded = inAmountNeeded;
+		this.m_ObjectiveText = "Collect " + PLPawnItem.CreateFromInfo(inItemType, inSubItemType, 0)?.GetItemName();
+	}
+
 	public override void OnMissionCompleted()
 	{
 		base.OnMissionCompleted();

@@ -6,6 +6,12 @@ public class PLMissionObjective_TalkToNPC : PLMissionObjective
 {
 	private string ActorTypeID;
 
+	public PLMissionObjective_TalkToNPC(string inActorTypeID)
+	{
+		this.ActorTypeID = inActorTypeID;
+		this.m_ObjectiveText = "Talk to " + inActorTypeID;
+	}
+
 	public override void CheckIfCompleted()
 	{
 		base.CheckIfCompleted();

@@ -3194,6 +3194,13 @@ public class PLNetworkManager : MonoBehaviour
 	[HideInInspector]
 	public int SelectedShipTypeID;
 
+	/// <summary>
+	/// Places held back from a new room: the create-game menu opens rooms for 5 minus this many
+	/// players. Nothing in the game raises it, so rooms keep the usual 5.
+	/// </summary>
+	[HideInInspector]
+	public int DifficultyBetaCounter;
+
 	[HideInInspector]
 	public bool IsPrivateGame;
 

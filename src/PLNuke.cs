@@ -89,7 +89,7 @@ public class PLNuke : PLMissle
 			}
 			else
 			{
-				base.photonView.RPC("NetworkExplode", PhotonTargets.Others, new object[0]);
+				base.photonView.RPC("NetworkExplode", PhotonTargets.Others, new object[] { (pLShipInfoBase != null) ? pLShipInfoBase.ShipID : -1, pos, norm });
 			}
 			this.Exploded = true;
 		}

@@ -2,6 +2,30 @@ using UnityEngine;
 
 public partial class PLOxygenGenerator : PLShipComponent
 {
+	/// <summary>
+	/// The refill rate adds 1% oxygen per second per point at full life-support health.
+	/// </summary>
+	public PLOxygenGenerator(EO2GeneratorType inType = EO2GeneratorType.E_O2_NORMAL, int inLevel = 0)
+	{
+		base.ActualSlotType = ESlotType.E_COMP_O2;
+		base.SubType = (int)inType;
+		base.Level = inLevel;
+		if (inType == EO2GeneratorType.E_O2_LARGE)
+		{
+			this.Name = "Large O2 Generator";
+			this.Desc = "Refills the ship's oxygen twice as fast.";
+			this.m_RefillRate = 4f;
+			this.m_MarketPrice = 3000;
+		}
+		else
+		{
+			this.Name = "O2 Generator";
+			this.Desc = "Refills the ship's oxygen.";
+			this.m_RefillRate = 2f;
+			this.m_MarketPrice = 1500;
+		}
+	}
+
 	public override void AddStats(PLShipStats inStats)
 	{
 		inStats.OxygenRefillRate += this.RefillRate * base.LevelMultiplier(0.5f, 1f);

@@ -21,6 +21,27 @@ public class PLPathNode : PLMonoBehaviour
 
 	public NodeDestType DestType;
 
+	/// <summary>
+	/// Bit numbers for the node's flag bits; INIT_AUTO marks a node already seen by
+	/// PLPathNetwork.Build.
+	/// </summary>
+	public enum NODE_FLAG_BIT
+	{
+		INIT_AUTO = 0,
+	}
+
+	/// <summary>
+	/// Set in the scene to leave the node out; PLPathNetwork.Build deletes it.
+	/// </summary>
+	public bool UserDisabled;
+
+	/// <summary>
+	/// Index into the ship's PriorityPathNodes lists, which PLPathNetwork.Build fills.
+	/// </summary>
+	public int Priority;
+
+	private int m_FlagBits;
+
 	public PLPathNode SearchParentNode;
 
 	public PLPathNode[] IgnoreNodes;
@@ -272,6 +293,59 @@ public class PLPathNode : PLMonoBehaviour
 		{
 			DoneBuilding = true;
 		}
+	}
+
+	public bool FlagBitActive(NODE_FLAG_BIT inBit)
+	{
+		return (m_FlagBits & (1 << (int)inBit)) != 0;
+	}
+
+	/// <summary>
+	/// A non-zero value sets the bit and zero clears it.
+	/// </summary>
+	public void SetFlagBit(NODE_FLAG_BIT inBit, int inValue)
+	{
+		if (inValue != 0)
+		{
+			m_FlagBits |= 1 << (int)inBit;
+		}
+		else
+		{
+			m_FlagBits &= ~(1 << (int)inBit);
+		}
+	}
+
+	/// <summary>
+	/// Destroyed at once, so the node compares equal to null for the rest of PLPathNetwork.Build.
+	/// </summary>
+	public void DeleteSelf()
+	{
+		Object.DestroyImmediate(base.gameObject);
+	}
+
+	/// <summary>
+	/// Runs the over-time link build to the end at once, against the nodes PLPathNetwork.Build has
+	/// listed so far (this one included). Links are made both ways, so each pair of nodes is tested
+	/// once, when the later of the two is listed.
+	/// </summary>
+	public void AutoBuildNeighbors()
+	{
+		buildOverTimeNodeLoopCount = 0;
+		DoneBuilding = false;
+		while (!DoneBuilding)
+		{
+			UpdateBuildOverTime();
+		}
+	}
+
+	/// <summary>
+	/// Called once every node has auto-built: drops links to nodes deleted since and marks the
+	/// neighbours as set up.
+	/// </summary>
+	public void FinalBuildNeighbors()
+	{
+		Neighbors.RemoveAll((PLPathNode node) => node == null);
+		HasSetupNeighbors = true;
 	}
 
 	private void OnEnable()

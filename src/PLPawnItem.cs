@@ -53,6 +53,12 @@ public class PLPawnItem : PLWare
 	public EItemUtilityType MyUtilityType;
 	public EItemUtilityType MyAltUtilityType;
 
+	public PLPawnItem()
+	{
+		// Filled by the subclasses; the tab menu reads the first action for every item.
+		m_AvailableActions = new List<string>();
+	}
+
 	public int AnimID
 	{
 		get

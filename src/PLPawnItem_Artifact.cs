@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_Artifact : PLPawnItem
 {
+	public PLPawnItem_Artifact(EArtifactType inType)
+	{
+		this.PawnItemType = EPawnItemType.E_ARTIFACT;
+		this.SubType = (int)inType;
+	}
+
 	public override string GetItemName()
 	{
 		// Unknown SubType values fall to the default and yield an empty name, so new enum members

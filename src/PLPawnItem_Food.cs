@@ -12,6 +12,96 @@ public class PLPawnItem_Food : PLPawnItem
 
 	private float FBMadnessAmt;
 
+	/// <summary>
+	/// Plain values by kind: meals heal 25 to 50, snacks 5 to 20 and drinks 5 to 10; engine sludge
+	/// (BAR_CUP_1) hurts everyone but the race that PLPawnItem_Food.OnAction heals with it. Drinks
+	/// get the "Drink" action and the rest "Eat"; beers hold 5% alcohol, wine 12%, spirits more;
+	/// every biscuit adds 0.05 biscuit madness. Each item weighs 1.
+	/// </summary>
+	public PLPawnItem_Food(EFoodType inType)
+	{
+		PawnItemType = EPawnItemType.E_FOOD;
+		SubType = (int)inType;
+		Weight = 1f;
+		HealAmt = 20f;
+		bool isDrink = false;
+		switch (inType)
+		{
+		case EFoodType.PERFECT_BISC:
+		case EFoodType.JUMBO_BISC:
+		case EFoodType.JERKY_STICK_COLLECTION:
+		case EFoodType.OVERSIZED_BISCUIT:
+			HealAmt = 40f;
+			break;
+		case EFoodType.DEHY_SANDWICH:
+			HealAmt = 25f;
+			break;
+		case EFoodType.CU_RATIONS_CAN:
+		case EFoodType.WD_RATIONS:
+			HealAmt = 30f;
+			break;
+		case EFoodType.SAND_SHARK_FILET:
+			HealAmt = 35f;
+			break;
+		case EFoodType.CU_RATIONS_EMERGENCY:
+			HealAmt = 50f;
+			break;
+		case EFoodType.JERKY_STICK:
+		case EFoodType.FUNGAL_SPORE_POD:
+			HealAmt = 10f;
+			break;
+		case EFoodType.SPACE_APPLE:
+		case EFoodType.ANT_MEAT:
+			HealAmt = 15f;
+			break;
+		case EFoodType.CANDY_PACK:
+			HealAmt = 5f;
+			break;
+		case EFoodType.EARL_GREY_TEA:
+			HealAmt = 10f;
+			isDrink = true;
+			break;
+		case EFoodType.BAR_CUP_1:
+			HealAmt = -10f;
+			isDrink = true;
+			break;
+		case EFoodType.SYLVAASSI_BREW:
+		case EFoodType.BAR_CUP_2:
+		case EFoodType.BAR_CUP_3:
+		case EFoodType.BOTTLED_SYLVASSI_BREW:
+			HealAmt = 5f;
+			AlcoholContent = 0.05f;
+			isDrink = true;
+			break;
+		case EFoodType.BALMY_GLOOM:
+		case EFoodType.BAR_CUP_7:
+			HealAmt = 5f;
+			AlcoholContent = 0.1f;
+			isDrink = true;
+			break;
+		case EFoodType.BAR_CUP_5:
+			HealAmt = 5f;
+			AlcoholContent = 0.12f;
+			isDrink = true;
+			break;
+		case EFoodType.BAR_CUP_4:
+			HealAmt = 5f;
+			AlcoholContent = 0.2f;
+			isDrink = true;
+			break;
+		case EFoodType.BAR_CUP_6:
+			HealAmt = 5f;
+			AlcoholContent = 0.4f;
+			isDrink = true;
+			break;
+		}
+		if (inType == EFoodType.CLASSIC_BISC || inType == EFoodType.PERFECT_BISC || inType == EFoodType.JUMBO_BISC || inType >= EFoodType.REVIVAL_BISCUIT)
+		{
+			FBMadnessAmt = 0.05f;
+		}
+		AddAvailableAction(isDrink ? "Drink" : "Eat");
+	}
+
 	public override string GetStatLineLeft()
 	{
 		// The alcohol row is shown only above 0.01 so non-alcoholic items keep a two-line stat

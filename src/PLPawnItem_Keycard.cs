@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_Keycard : PLPawnItem
 {
+  public PLPawnItem_Keycard(int inSubType)
+  {
+    this.PawnItemType = EPawnItemType.E_KEYCARD;
+    this.SubType = inSubType;
+  }
+
   public override string GetItemName()
   {
     int subType = this.SubType;

@@ -36,7 +36,7 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 		if (MySetupPawn != null && MySetupPawn.GetPlayer() != null)
 		{
 			AimFireState = EAimFireState.NEUTRAL;
-			PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+			var allPawns = PLGameStatic.Instance.AllPawns;
 			foreach (PLPawn pLPawn in allPawns)
 			{
 				float num = 0f;

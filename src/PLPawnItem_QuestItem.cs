@@ -5,6 +5,12 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_QuestItem : PLPawnItem
 {
+	public PLPawnItem_QuestItem(int inSubType)
+	{
+		this.PawnItemType = EPawnItemType.E_QUEST_ITEM;
+		this.SubType = inSubType;
+	}
+
 	public override string GetItemName()
 	{
 		switch (this.SubType)

@@ -2,6 +2,28 @@ using UnityEngine;
 
 public class PLPawnItem_ResearchMaterial : PLPawnItem
 {
+	/// <summary>
+	/// The name is the type's name in words, e.g. SYLVASSI_STEMS gives "Sylvassi Stems" and IU_03020
+	/// gives "IU-03020". Each material holds one unit of one research type, type (material % 6), so
+	/// the 19 materials cover all six types.
+	/// </summary>
+	public PLPawnItem_ResearchMaterial(EResearchMaterialType inType)
+	{
+		this.PawnItemType = EPawnItemType.E_RESEARCH_MAT;
+		this.SubType = (int)inType;
+		string[] parts = inType.ToString().Split('_');
+		if (parts.Length == 2 && char.IsDigit(parts[1][0]))
+		{
+			base.Name = parts[0] + "-" + parts[1];
+		}
+		else
+		{
+			base.Name = string.Join(" ", System.Array.ConvertAll(parts, (string part) => part.Substring(0, 1) + part.Substring(1).ToLower()));
+		}
+		this.ResearchResult = new int[6];
+		this.ResearchResult[(int)inType % 6] = 1;
+	}
+
 	public override string GetStatLineLeft()
 	{
 		return "Содержит";

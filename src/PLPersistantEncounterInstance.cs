@@ -64,6 +64,22 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 
 	protected string m_AmbienceSFXEvent;
 
+	public PLPersistantEncounterInstance(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		// Space sectors load the space scene (level 2, the first after the intro and the main menu);
+		// planet, station and shop encounters set their own LevelID.
+		this.LevelID = 2;
+		this.MySensorObjects = new List<PLSensorObject>();
+		this.MyCreatedShipInfos = new List<PLShipInfoBase>();
+		this.AllPlayerDroppedItems = new List<PLPlayerDroppedItem_WithTLIData>();
+		this.LevelObjects = new List<GameObject>();
+		this.MyCreatedPlayers = new List<GameObject>();
+		this.MyPersistantData = new PLPersistantEncounterData();
+		// The generic space ambience that PLServer stops by name; the infected encounters set their own.
+		this.SpaceAmbienceSFX = "space_ambience_generic";
+		this.m_AmbienceSFXEvent = string.Empty;
+	}
+
 	
 
 	public bool DistressSignalActive
@@ -1465,17 +1481,17 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 								{
 									// Example: seed 10 and ship ID 5 give Unit 15; with hub 2 the
 									// division is ((13*4) + 6) % 40 = 18.
-									plshipInfo.ShipName = "Unit " + ((ulong)(PLServer.Instance.GalaxySeed + (long)plshipInfo.ShipID) % 100UL).ToString() + ", Div #" + ((ulong)(PLServer.Instance.GalaxySeed + 3UL) * 4UL + (ulong)((long)PLServer.Instance.GetCurrentHubID()) * 3UL) % 40UL;
+									plshipInfo.ShipName = "Unit " + ((ulong)(PLServer.Instance.GalaxySeed + (long)plshipInfo.ShipID) % 100UL).ToString() + ", Div #" + ((ulong)(PLServer.Instance.GalaxySeed + 3L) * 4UL + (ulong)((long)PLServer.Instance.GetCurrentHubID()) * 3UL) % 40UL;
 								}
 							}
 							else
 							{
-								plshipInfo.ShipName = "The " + PLServer.Instance.CUShipNameGenerator.GetName(PLServer.Instance.GalaxySeed + (long)plshipInfo.ShipID);
+								plshipInfo.ShipName = "The " + PLServer.Instance.CUShipNameGenerator.GetName(PLServer.Instance.GalaxySeed + plshipInfo.ShipID);
 							}
 						}
 						else
 						{
-							plshipInfo.ShipName = "U.S.S. " + PLServer.Instance.CUShipNameGenerator.GetName(PLServer.Instance.GalaxySeed + (long)plshipInfo.ShipID);
+							plshipInfo.ShipName = "U.S.S. " + PLServer.Instance.CUShipNameGenerator.GetName(PLServer.Instance.GalaxySeed + plshipInfo.ShipID);
 						}
 					}
 					// Saving the generated name keeps it fixed on later visits even if ship IDs
@@ -1777,7 +1793,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 		yield return new WaitForSeconds(0.5f);
 		PLGamePlanet gamePlanet = PLNetworkManager.Instance.CurrentGame as PLGamePlanet;
 		PLGameStatic.Instance.m_AcidRadius.Clear();
-		PLAcidRadius[] acidRadiuses = FindObjectsOfType<PLAcidRadius>();
+		PLAcidRadius[] acidRadiuses = UnityEngine.Object.FindObjectsOfType<PLAcidRadius>();
 		foreach (PLAcidRadius acidRadius in acidRadiuses)
 		{
 			if (acidRadius != null)
@@ -1787,7 +1803,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 		}
 		int index = 0;
 		PLGameStatic.Instance.m_NeuralRewriters.Clear();
-		PLNeuralRewriter[] neuralRewriters = FindObjectsOfType<PLNeuralRewriter>();
+		PLNeuralRewriter[] neuralRewriters = UnityEngine.Object.FindObjectsOfType<PLNeuralRewriter>();
 		foreach (PLNeuralRewriter neuralRewriter in neuralRewriters)
 		{
 			if (neuralRewriter != null)
@@ -1796,7 +1812,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 			}
 		}
 		PLGameStatic.Instance.m_AppearanceStations.Clear();
-		PLAppearanceStation[] appearanceStations = FindObjectsOfType<PLAppearanceStation>();
+		PLAppearanceStation[] appearanceStations = UnityEngine.Object.FindObjectsOfType<PLAppearanceStation>();
 		foreach (PLAppearanceStation appearanceStation in appearanceStations)
 		{
 			if (appearanceStation != null)
@@ -1809,7 +1825,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 		// picked-up flags only map back to the same probes while the scene layout keeps that
 		// order; the comparer returns -1 when either side is null, which is not a consistent
 		// ordering.
-		List<PLProbePickup> probePickups = new List<PLProbePickup>(FindObjectsOfType<PLProbePickup>());
+		List<PLProbePickup> probePickups = new List<PLProbePickup>(UnityEngine.Object.FindObjectsOfType<PLProbePickup>());
 		probePickups.Sort((PLProbePickup a, PLProbePickup b) => {
 			if (a != null && b != null)
 			{
@@ -1838,7 +1854,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 			}
 		}
 		PLGameStatic.Instance.m_TempRadius.Clear();
-		PLTempRadius[] tempRadiuses = FindObjectsOfType<PLTempRadius>();
+		PLTempRadius[] tempRadiuses = UnityEngine.Object.FindObjectsOfType<PLTempRadius>();
 		foreach (PLTempRadius tempRadius in tempRadiuses)
 		{
 			if (tempRadius != null)

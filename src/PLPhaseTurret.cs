@@ -4,6 +4,22 @@ using UnityEngine;
 
 public class PLPhaseTurret : PLTurret
 {
+	/// <summary>
+	/// Turret subtype 11: an instant hit along the barrel. The sub-type data argument is not used.
+	/// </summary>
+	public PLPhaseTurret(int inLevel = 0, int inSubTypeData = 0)
+	{
+		this.Name = "Phase Turret";
+		this.Desc = "Fires a phase blast that hits at once.";
+		this.m_Damage = 350f;
+		base.SubType = 11;
+		this.m_MarketPrice = 8000;
+		this.FireDelay = 4f;
+		this.TurretRange = 9000f;
+		base.Level = inLevel;
+		this.UpdateMaxPowerUsageWatts();
+	}
+
 	public void UpdateMaxPowerUsageWatts()
 	{
 		this.MaxPowerUsage_Watts = 14000f * base.LevelMultiplier(0.2f, 1f);

@@ -46,7 +46,7 @@ public class PLPickupMissionBase : PLMissionBase
 	{
 		if (PhotonNetwork.isMasterClient)
 		{
-			switch (inRwd.RwdType)
+			switch ((ERewardType)inRwd.RwdType)
 			{
 			case ERewardType.E_HULK:
 			default:
@@ -54,7 +54,7 @@ public class PLPickupMissionBase : PLMissionBase
 			case ERewardType.E_CREDITS:
 				PLServer.Instance.CurrentCrewCredits += inRwd.RewardAmount;
 				// Format "+#;-#" gives "+50" or "-50"; a zero amount gives an empty string.
-				PLServer.Instance.AddToShipLog("CR", inRwd.RewardAmount.ToString("+#;-#") + " Credits (" + humanNameForAction + ")", Color.white, false, null, null, -1, SpaceCraftLogEntry.EntryRecipient.ShipLog);
+				PLServer.Instance.AddToShipLog("CR", inRwd.RewardAmount.ToString("+#;-#") + " Credits (" + humanNameForAction + ")", Color.white, false, null, null, -1);
 				return;
 			case ERewardType.E_ITEM:
 			{
@@ -85,17 +85,17 @@ public class PLPickupMissionBase : PLMissionBase
 			}
 			case ERewardType.E_XP:
 				PLServer.Instance.CurrentCrewXP += inRwd.RewardAmount;
-				PLServer.Instance.AddToShipLog("XP", inRwd.RewardAmount.ToString("+0.##;-#.##") + " XP (" + humanNameForAction + ")", Color.white, false, null, null, -1, SpaceCraftLogEntry.EntryRecipient.ShipLog);
+				PLServer.Instance.AddToShipLog("XP", inRwd.RewardAmount.ToString("+0.##;-#.##") + " XP (" + humanNameForAction + ")", Color.white, false, null, null, -1);
 				return;
 			case ERewardType.E_CHAOS:
 				// Chaos uses RewardDataD, not RewardAmount.
 				PLServer.Instance.ChaosLevel += inRwd.RewardDataD;
-				PLServer.Instance.AddToShipLog("CHAOS", inRwd.RewardDataD.ToString("+0.##;-#.##") + " Chaos (" + humanNameForAction + ")", Color.white, false, null, null, -1, SpaceCraftLogEntry.EntryRecipient.ShipLog);
+				PLServer.Instance.AddToShipLog("CHAOS", inRwd.RewardDataD.ToString("+0.##;-#.##") + " Chaos (" + humanNameForAction + ")", Color.white, false, null, null, -1);
 				return;
 			case ERewardType.E_REP:
 				// RewardDataA is the faction index into RepLevels and must be in range.
 				PLServer.Instance.RepLevels[inRwd.RewardDataA] += inRwd.RewardAmount;
-				PLServer.Instance.AddToShipLog("REP", inRwd.RewardAmount.ToString("+0.##;-#.##") + " Rep for " + PLGlobal.GetFactionTextForFactionID(inRwd.RewardDataA) + " (" + humanNameForAction + ")", Color.white, false, null, null, -1, SpaceCraftLogEntry.EntryRecipient.ShipLog);
+				PLServer.Instance.AddToShipLog("REP", inRwd.RewardAmount.ToString("+0.##;-#.##") + " Rep for " + PLGlobal.GetFactionTextForFactionID(inRwd.RewardDataA) + " (" + humanNameForAction + ")", Color.white, false, null, null, -1);
 				return;
 			case ERewardType.E_ENABLE_WANTED:
 				if (PLEncounterManager.Instance.PlayerShip != null)

@@ -1779,7 +1779,7 @@ public class PLPlayer : PLMonoBehaviour
 				}
 			}
 		}
-		if (this.MyPawn != null && this.MyPawn.photonView != null && this.MyPawn.photonView.isMine && this.SpawnedPrefabName != this.GetPawnPrefabName() && !this.MyPawn.PreviewPawn && this.ClassID != -1 && this.MyPawn.PawnType == PawnType.E_NORMAL)
+		if (this.MyPawn != null && this.MyPawn.photonView != null && this.MyPawn.photonView.isMine && this.SpawnedPrefabName != this.GetPawnPrefabName() && !this.MyPawn.PreviewPawn && this.ClassID != -1 && this.MyPawn.PawnType == EPawnType.E_CREWMAN)
 		{
 			Vector3 position = this.MyPawn.transform.position;
 			Quaternion rotation = this.MyPawn.HorizontalMouseLook.transform.rotation;

@@ -2,6 +2,19 @@ using UnityEngine;
 
 public class PLPoweredShipComponent : PLShipComponent
 {
+	/// <summary>
+	/// Powered components take part in the reactor's power sharing (IsPowered). A conduit of -1
+	/// means no power-bar cap; a subclass sets the bar ID its system panel shows (0 sensors, 1
+	/// sensor dish, 2 shield processors, 3 other processors, 4 cloaking, 5 main thrusters, 6
+	/// rotational thrusters, 7 maneuver thrusters, 8 warp drive, 10 main turret, 15 auto turrets;
+	/// regular turrets take 10 + TurretID when equipped).
+	/// </summary>
+	public PLPoweredShipComponent()
+	{
+		base.IsPowered = true;
+		this.m_SysInstConduit = -1;
+	}
+
 	public float InputPower_Watts
 	{
 		get

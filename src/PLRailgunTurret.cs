@@ -2,6 +2,23 @@ using UnityEngine;
 
 public class PLRailgunTurret : PLTurret
 {
+	/// <summary>
+	/// Turret subtype 0. The sub-type data argument is not used.
+	/// </summary>
+	public PLRailgunTurret(int inLevel = 0, int inSubTypeData = 0)
+	{
+		this.Name = "Railgun Turret";
+		this.Desc = "Fires a fast, heavy slug.";
+		this.m_Damage = 380f;
+		base.SubType = 0;
+		this.m_MarketPrice = 3500;
+		this.m_MaxPowerUsage_Watts = 5000f;
+		this.m_ProjSpeed = 1400f;
+		this.FireDelay = 6f;
+		this.TurretRange = 8000f;
+		base.Level = inLevel;
+	}
+
 	protected override string GetTurretPrefabPath()
 	{
 		return "NetworkPrefabs/Component_Prefabs/RailgunTurret";

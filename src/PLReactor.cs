@@ -20,6 +20,68 @@ public class PLReactor : PLShipComponent
 
 	private float OriginalEnergyOutputMax;
 
+	/// <summary>
+	/// Per type: output in MW, max temperature, heat output factor, emergency cooldown in
+	/// seconds, EM signature at full usage and price. OriginalEnergyOutputMax keeps the rated
+	/// output, which the ThermoCore (subtype 11) scales by temperature in Tick. Unnamed subtypes
+	/// get the CU fusion reactor's stats.
+	/// </summary>
+	public PLReactor(EReactorType inType, int inLevel = 0)
+	{
+		ActualSlotType = ESlotType.E_COMP_REACTOR;
+		SubType = (int)inType;
+		Level = inLevel;
+		isActive = true;
+		void Set(string name, string desc, float output, float tempMax, float heat, float cooldown, float signature, int price)
+		{
+			Name = name;
+			Desc = desc;
+			EnergyOutputMax = output;
+			TempMax = tempMax;
+			HeatOutput = heat;
+			EmergencyCooldownTime = cooldown;
+			EnergySignatureAmt = signature;
+			m_MarketPrice = price;
+		}
+		switch (inType)
+		{
+		case EReactorType.E_REAC_WD_NULL_POINT_REACTOR_A:
+			Set("WD Null Point Reactor A", "A W.D. reactor with solid output.", 20000f, 2000f, 1f, 15f, 8f, 4000);
+			break;
+		case EReactorType.E_REAC_WD_NULL_POINT_REACTOR_B:
+			Set("WD Null Point Reactor B", "A stronger W.D. null point reactor that runs a little hotter.", 23000f, 2200f, 1.05f, 15f, 9f, 5500);
+			break;
+		case EReactorType.E_REAC_CU_FUSION_REACTOR_MK2:
+			Set("CU Fusion Reactor MK2", "An improved Colonial Union fusion reactor.", 21000f, 2000f, 0.9f, 12f, 8f, 4500);
+			break;
+		case EReactorType.E_REAC_FB_MINI_REACTOR:
+			Set("FB Mini Reactor", "A small, cool-running reactor.", 12000f, 1500f, 0.8f, 10f, 5f, 1500);
+			break;
+		case EReactorType.E_REAC_GTC_QUIET_CUPCAKE:
+			Set("GTC Quiet Cupcake", "A reactor with a low EM signature.", 16000f, 1800f, 0.85f, 14f, 4f, 3500);
+			break;
+		case EReactorType.E_REAC_CU_FUSION_REACTOR_MK3:
+			Set("CU Fusion Reactor MK3", "The strongest Colonial Union fusion reactor.", 25000f, 2300f, 0.95f, 12f, 9f, 7000);
+			break;
+		case EReactorType.E_REAC_PF_ANTIMATTER_REACTOR:
+			Set("PF Antimatter Reactor", "Very high output, but hot and loud on sensors.", 32000f, 2500f, 1.2f, 20f, 12f, 12000);
+			break;
+		case EReactorType.ANCIENT_REACTOR:
+			Set("Ancient Reactor", "A reactor of unknown origin that runs remarkably cool.", 30000f, 3000f, 0.7f, 10f, 6f, 15000);
+			break;
+		case EReactorType.ROLAND_REACTOR:
+			Set("Roland Reactor", "A high-output custom reactor.", 26000f, 2400f, 1f, 15f, 10f, 9000);
+			break;
+		case EReactorType.THERMOCORE_REACTOR:
+			Set("ThermoCore Reactor", "Output rises with the reactor temperature.", 36000f, 2600f, 1.1f, 18f, 10f, 11000);
+			break;
+		default:
+			Set("CU Fusion Reactor", "A standard Colonial Union fusion reactor.", 18000f, 1800f, 0.9f, 12f, 7f, 3000);
+			break;
+		}
+		OriginalEnergyOutputMax = EnergyOutputMax;
+	}
+
 	public override string GetExtraLineRight()
 	{
 		return base.GetExtraLineRight() + Mathf.RoundToInt(HeatOutput * 100f) + "%\n" + EnergySignatureAmt.ToString("0.0") + "\n";
@@ -74,7 +136,7 @@ public class PLReactor : PLShipComponent
 		PLPlayer pLPlayer = null;
 		if (PLServer.Instance != null && inShipInfo.GetIsPlayerShip())
 		{
-			pLPlayer = PLServer.Instance.GetCachedFriendlyPlayerOfClass(EPlayerClass.E_ENGINEER);
+			pLPlayer = PLServer.Instance.GetCachedFriendlyPlayerOfClass((int)EClass.Engineer);
 		}
 		float num = 0f;
 		if (inShipInfo.ReactorCoolantLevelPercent > 0f)
@@ -191,7 +253,7 @@ public class PLReactor : PLShipComponent
 			{
 				inShipInfo.MyStats.ReactorTotalUsagePercent = 0f;
 			}
-			System.Collections.Generic.List<PLShipComponent> componentsOfType = inShipInfo.MyStats.GetComponentsOfType(ESlotType.E_COMP_REACTOR, inIncludeSpares: false);
+			System.Collections.Generic.List<PLShipComponent> componentsOfType = inShipInfo.MyStats.GetComponentsOfType(ESlotType.E_COMP_REACTOR, includeCargo: false);
 			foreach (PLShipComponent item4 in componentsOfType)
 			{
 				if (typeof(PLReactor).IsAssignableFrom(item4.GetType()))

@@ -223,7 +223,7 @@ public class PLSaveGameIO : MonoBehaviour
 			}
 			if (lockerInventory != null)
 			{
-				foreach (List<PLPawnItem> lockerItemList in lockerInventory.GetAllItems(inIncludeEquippedItem: false))
+				foreach (List<PLPawnItem> lockerItemList in lockerInventory.GetAllItems(true))
 				{
 					foreach (PLPawnItem lockerItem in lockerItemList)
 					{
@@ -256,7 +256,7 @@ public class PLSaveGameIO : MonoBehaviour
 			{
 				continue;
 			}
-			foreach (List<PLPawnItem> lockerItemList in lockerInventory.GetAllItems(inIncludeEquippedItem: false))
+			foreach (List<PLPawnItem> lockerItemList in lockerInventory.GetAllItems(true))
 			{
 				foreach (PLPawnItem lockerItem in lockerItemList)
 				{

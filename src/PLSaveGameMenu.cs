@@ -71,8 +71,6 @@ public class PLSaveGameMenu : PLMenu
 		if (this.SaveGameNameInput.Field != null && this.SaveGameNameInput.Field.text != string.Empty)
 		{
 			string inNewFile = PLSaveGameIO.Instance.GenerateNewSaveFileName(this.SaveGameNameInput.Field.text);
-			// The new file name is stored under the "InputBindingsFilename" option before saving.
-			PLXMLOptionsIO.Instance.CurrentOptions.SetStringValue("InputBindingsFilename", inNewFile);
 			PLSaveGameIO.Instance.SaveToFile(inNewFile);
 			// All menus close after a save, not just this one.
 			this.MainMenu.CloseAllActiveMenus();

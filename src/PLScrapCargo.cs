@@ -3,6 +3,15 @@
 /// </summary>
 public class PLScrapCargo : PLShipComponent
 {
+	public PLScrapCargo(int inLevel)
+	{
+		this.ActualSlotType = ESlotType.E_COMP_SCRAP;
+		this.Level = inLevel;
+		this.Name = "Scrap";
+		this.Desc = "Salvaged scrap that can be sold.";
+		this.m_MarketPrice = 300;
+	}
+
 	public override string GetExtraLineLeft()
 	{
 		return string.Empty;

@@ -4,6 +4,15 @@
 /// </summary>
 public class PLSensor : PLPoweredShipComponent
 {
+	/// <summary>
+	/// All sensors sit in the sensor slot and on the science lab's "Sensors" power bar (0).
+	/// </summary>
+	public PLSensor()
+	{
+		ActualSlotType = ESlotType.E_COMP_SENS;
+		SysInstConduit = 0;
+	}
+
 	protected float m_Detection;
 
 	protected float Detection

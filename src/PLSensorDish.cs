@@ -2,6 +2,21 @@ using UnityEngine;
 
 public class PLSensorDish : PLPoweredShipComponent
 {
+    /// <summary>
+    /// E_NORMAL is the only dish type; it draws power while its capacitor charges.
+    /// </summary>
+    public PLSensorDish(ESensorDishType inType = ESensorDishType.E_NORMAL, int inLevel = 0)
+    {
+        ActualSlotType = ESlotType.E_COMP_SENSORDISH;
+        SubType = (int)inType;
+        Level = inLevel;
+        SysInstConduit = 1;
+        Name = "Sensor Dish";
+        Desc = "Charges the capacitor that powers sensor probes and target locks.";
+        m_MaxPowerUsage_Watts = 2000f;
+        m_MarketPrice = 3000;
+    }
+
     public static PLShipComponent CreateSensorDishFromHash(int inSubType, int inLevel, int inSubTypeData)
     {
         return new PLSensorDish((ESensorDishType)inSubType, inLevel);

@@ -1,5 +1,21 @@
 public class PLSensor_LifeForm : PLSensor
 {
+	/// <summary>
+	/// Sensor subtype 3. The EM sensor detects twice as much as the others for twice the power.
+	/// </summary>
+	public PLSensor_LifeForm(int inLevel = 0)
+	{
+		SubType = 3;
+		Level = inLevel;
+		Name = "Life Form Sensor";
+		Desc = "Detects life form signatures.";
+		m_Detection = 2f;
+		SensorShortName = "LF";
+		SensorLogName = "Life Form";
+		m_MarketPrice = 2000;
+		UpdateMaxPowerWatts();
+	}
+
 	private void UpdateMaxPowerWatts()
 	{
 		// Set before base.Tick so the power update uses this level's cap.

@@ -1,5 +1,21 @@
 public class PLSensor_Quantum : PLSensor
 {
+	/// <summary>
+	/// Sensor subtype 1. The EM sensor detects twice as much as the others for twice the power.
+	/// </summary>
+	public PLSensor_Quantum(int inLevel = 0)
+	{
+		SubType = 1;
+		Level = inLevel;
+		Name = "Quantum Sensor";
+		Desc = "Detects quantum signatures.";
+		m_Detection = 2f;
+		SensorShortName = "QT";
+		SensorLogName = "Quantum";
+		m_MarketPrice = 2000;
+		UpdateMaxPowerWatts();
+	}
+
 	private void UpdateMaxPowerWatts()
 	{
 		// Set before base.Tick so the power update uses this level's cap.

@@ -1,5 +1,21 @@
 public class PLSensor_Radioactive : PLSensor
 {
+	/// <summary>
+	/// Sensor subtype 2. The EM sensor detects twice as much as the others for twice the power.
+	/// </summary>
+	public PLSensor_Radioactive(int inLevel = 0)
+	{
+		SubType = 2;
+		Level = inLevel;
+		Name = "Radioactive Sensor";
+		Desc = "Detects radioactive signatures.";
+		m_Detection = 2f;
+		SensorShortName = "RA";
+		SensorLogName = "Radioactive";
+		m_MarketPrice = 2000;
+		UpdateMaxPowerWatts();
+	}
+
 	private void UpdateMaxPowerWatts()
 	{
 		// Set before base.Tick so the power update uses this level's cap.

@@ -119,7 +119,7 @@ public partial class PLServer : PLServerBase
 		{
 			if (PhotonNetwork.isMasterClient && status != pLShipInfo.ReactorCoolingEnabled && pLShipInfo.GetIsPlayerShip())
 			{
-				PLPlayer pLPlayerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+				PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 				if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 				{
 					PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
@@ -169,7 +169,7 @@ public partial class PLServer : PLServerBase
 				{
 					if (pmi != null && PhotonNetwork.isMasterClient && status != pLShipInfo.StartupSwitchBoard.GetStatus(switchID) && pLShipInfo.GetIsPlayerShip())
 					{
-						PLPlayer pLPlayerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+						PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 						if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 						{
 							PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
@@ -305,7 +305,7 @@ public partial class PLServer : PLServerBase
 			pLShipInfo.GetSystemFromID(systemID).TakeBoltDamage(inDmg, gunNetID, inBoltID);
 			if (pLShipInfo.GetIsPlayerShip())
 			{
-				this.SendSystemDmgNotification(this.GetPlayerForPhotonPlayer(pmi.sender), systemID, pLShipInfo);
+				this.SendSystemDmgNotification(PLServer.GetPlayerForPhotonPlayer(pmi.sender), systemID, pLShipInfo);
 			}
 		}
 	}
@@ -517,7 +517,7 @@ public partial class PLServer : PLServerBase
 			}
 			if (PhotonNetwork.isMasterClient && pLShipInfo.GetIsPlayerShip())
 			{
-				PLPlayer pLPlayerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+				PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 				if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 				{
 					PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
@@ -598,7 +598,7 @@ public partial class PLServer : PLServerBase
 		{
 			if (PhotonNetwork.isMasterClient && shipFromID.GetIsPlayerShip())
 			{
-				PLPlayer pLPlayerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+				PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 				if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 				{
 					PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);

@@ -86,9 +86,9 @@ public partial class PLServer : PLServerBase
 		int sectorIDProcessed = -1;
 		while (player != null)
 		{
-			if (this.GetCurrentSector() != null && PLEncounterManager.Instance.GetCPEI() != null && sectorIDProcessed != this.GetCurrentSector().ID)
+			if (PLServer.GetCurrentSector() != null && PLEncounterManager.Instance.GetCPEI() != null && sectorIDProcessed != PLServer.GetCurrentSector().ID)
 			{
-				int sectorID = this.GetCurrentSector().ID;
+				int sectorID = PLServer.GetCurrentSector().ID;
 				sectorIDProcessed = sectorID;
 				List<PLPlayerDroppedItem_WithTLIData> droppedItems = new List<PLPlayerDroppedItem_WithTLIData>(PLEncounterManager.Instance.GetCPEI().AllPlayerDroppedItems);
 				base.photonView.RPC("ClearCPEI_PlayerDroppedItemInfo", player, new object[]
@@ -110,7 +110,7 @@ public partial class PLServer : PLServerBase
 						});
 						yield return new WaitForSeconds(0.5f);
 					}
-					if (this.GetCurrentSector() == null || this.GetCurrentSector().ID != sectorID)
+					if (PLServer.GetCurrentSector() == null || PLServer.GetCurrentSector().ID != sectorID)
 					{
 						sectorIDProcessed = -1;
 						break;
@@ -332,7 +332,7 @@ public partial class PLServer : PLServerBase
 		this.lifetime += Time.deltaTime;
 		if (PhotonNetwork.isMasterClient)
 		{
-			if (Time.time - this.TimeLastHeartbeat > this.HeartbeatTimer)
+			if (Time.time - this.TimeLastHeartbeat > PLServer.HeartbeatTimer)
 			{
 				this.TimeLastHeartbeat = Time.time;
 				this.Heartbeat();
@@ -398,7 +398,7 @@ public partial class PLServer : PLServerBase
 				if (fbShip != null)
 				{
 					int biscuitsSold = fbShip.BiscuitsSold;
-					if (biscuitsSold >= this.FBCampaign_ContestTargetBiscuitCount && !this.BiscuitContestIsOver)
+					if (biscuitsSold >= PLServer.FBCampaign_ContestTargetBiscuitCount && !this.BiscuitContestIsOver)
 					{
 						this.BiscuitContestIsOver = true;
 						this.PlayerCrew_BiscuitsSold_WhenContestEnded = this.PlayerCrew_BiscuitsSold;
@@ -410,7 +410,7 @@ public partial class PLServer : PLServerBase
 								fluffyShip.photonView.RPC("FBWin", PhotonTargets.All, new object[0]);
 							}
 							this.PlayerCrew_WonFBContest = true;
-							this.CreateBasicLongRangeDialogueActor("FB_WIN", "FB Command");
+							PLServer.CreateBasicLongRangeDialogueActor("FB_WIN", "FB Command");
 						}
 						else
 						{
@@ -419,7 +419,7 @@ public partial class PLServer : PLServerBase
 							{
 								rival.WonFBContest = true;
 							}
-							this.CreateBasicLongRangeDialogueActor("FB_SURVIVE", "FB Command");
+							PLServer.CreateBasicLongRangeDialogueActor("FB_SURVIVE", "FB Command");
 						}
 					}
 				}
@@ -433,7 +433,7 @@ public partial class PLServer : PLServerBase
 				this.LastNetworkSendWarpDestTime = Time.time;
 				base.photonView.RPC("ClientInitialGetSectorData", PhotonTargets.Others, new object[]
 				{
-					this.StarmapDataFromSector(warpTargetSector),
+					PLServer.StarmapDataFromSector(warpTargetSector),
 					warpTargetSector.Position
 				});
 			}
@@ -856,7 +856,7 @@ public partial class PLServer : PLServerBase
 						if (botPlayer.GetPawn() != null)
 						{
 							botPlayer.GetPawn().CurrentShip = PLEncounterManager.Instance.PlayerShip;
-							botPlayer.GetPawn().MyController.MyBot = bot;
+							((PLBotController)botPlayer.GetPawn().MyController).MyBot = bot;
 						}
 					}
 				}

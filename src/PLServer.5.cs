@@ -650,11 +650,11 @@ public partial class PLServer : PLServerBase
 
 	private IEnumerator SafeAddPawnStatusEffect_LateInfo(int inPawnID, int inType, int inStartTime, int inEndTime)
 	{
-		PLPawn pawn = this.GetPawnBaseWithID(inPawnID) as PLPawn;
+		PLPawn pawn = PLServer.GetPawnBaseWithID(inPawnID) as PLPawn;
 		int loops = 0;
 		while (pawn == null && loops < 10)
 		{
-			pawn = (this.GetPawnBaseWithID(inPawnID) as PLPawn);
+			pawn = (PLServer.GetPawnBaseWithID(inPawnID) as PLPawn);
 			loops++;
 			yield return new WaitForSeconds(1f);
 		}

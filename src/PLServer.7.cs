@@ -251,7 +251,7 @@ public partial class PLServer : PLServerBase
 			bool flag2 = pmi != null && pLShipInfo.IsAuxSystemActive(switchID) && pLShipInfo != null && pLShipInfo.GetIsPlayerShip();
 			if (flag2)
 			{
-				PLPlayer playerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+				PLPlayer playerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 				bool flag3 = playerForPhotonPlayer != null && playerForPhotonPlayer.TeamID == 0 && !playerForPhotonPlayer.IsBot;
 				if (flag3)
 				{
@@ -416,7 +416,7 @@ public partial class PLServer : PLServerBase
 			bool flag2 = PhotonNetwork.isMasterClient && pmi != null && shipFromID.ReactorCoolingPumpState != inCoolantPumpState && shipFromID != null && shipFromID.GetIsPlayerShip();
 			if (flag2)
 			{
-				PLPlayer playerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+				PLPlayer playerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 				bool flag3 = playerForPhotonPlayer != null && playerForPhotonPlayer.TeamID == 0 && !playerForPhotonPlayer.IsBot;
 				if (flag3)
 				{
@@ -770,7 +770,7 @@ public partial class PLServer : PLServerBase
 			bool flag2 = PhotonNetwork.isMasterClient && pmi != null && shipFromID.WarpChargeStage != ewarpChargeStage && shipFromID != null && shipFromID.GetIsPlayerShip();
 			if (flag2)
 			{
-				PLPlayer playerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+				PLPlayer playerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 				bool flag3 = playerForPhotonPlayer != null && playerForPhotonPlayer.TeamID == 0 && !playerForPhotonPlayer.IsBot;
 				if (flag3)
 				{
@@ -821,7 +821,7 @@ public partial class PLServer : PLServerBase
 				bool flag3 = PhotonNetwork.isMasterClient && pmi != null && shipFromID != null && shipFromID.GetIsPlayerShip();
 				if (flag3)
 				{
-					PLPlayer playerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+					PLPlayer playerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
 					bool flag4 = playerForPhotonPlayer != null && playerForPhotonPlayer.TeamID == 0 && !playerForPhotonPlayer.IsBot;
 					if (flag4)
 					{

@@ -121,9 +121,9 @@ public partial class PLServer : PLServerBase
 			this.PlayerCrew_BiscuitsSold += biscuitsSold;
 			this.m_CurrentCrewCredits += biscuitsSold;
 			this.m_CurrentCrewCreditsAvailableToCrew += biscuitsSold;
-			if (this.GetCurrentSector() != null)
+			if (PLServer.GetCurrentSector() != null)
 			{
-				this.GetCurrentSector().BiscuitsSoldCounter += Mathf.RoundToInt(0.45f * (float)biscuitsSold);
+				PLServer.GetCurrentSector().BiscuitsSoldCounter += Mathf.RoundToInt(0.45f * (float)biscuitsSold);
 			}
 			if (!this.PlayersToBiscuitsSoldSinceWarp.ContainsKey(playerID))
 			{
@@ -191,7 +191,7 @@ public partial class PLServer : PLServerBase
 			{
 				int num = -1;
 				float num2 = UnityEngine.Random.Range(0f, 1f);
-				PLSectorInfo currentSector = this.GetCurrentSector();
+				PLSectorInfo currentSector = PLServer.GetCurrentSector();
 				PLShipInfoBase shipFromID = PLEncounterManager.Instance.GetShipFromID(inShipID);
 				PLEncounterManager.Instance.PlayerShip.TakeDamage((PLEncounterManager.Instance.PlayerShip.MyStats.HullCurrent + PLEncounterManager.Instance.PlayerShip.MyStats.ShieldsCurrent) * UnityEngine.Random.Range(0.8f, 1.25f) * UnityEngine.Random.Range(0.4f, 1f) * UnityEngine.Random.Range(0.5f, 1f) + 100f + PLEncounterManager.Instance.PlayerShip.MyStats.HullArmor * 190f, false, EDamageType.E_PHYSICAL, UnityEngine.Random.Range(0f, 1f), -1, null, -1);
 				if (shipFromID == null || shipFromID.InWarp)
@@ -275,7 +275,7 @@ public partial class PLServer : PLServerBase
 								plsectorInfo3.Name = minimumFreeSectorNumber.ToString();
 								base.photonView.RPC("ClientInitialGetSectorData", PhotonTargets.Others, new object[]
 								{
-									this.StarmapDataFromSector(plsectorInfo3),
+									PLServer.StarmapDataFromSector(plsectorInfo3),
 									plsectorInfo3.Position
 								});
 								base.photonView.RPC("ClientUpdateSectorName", PhotonTargets.Others, new object[]

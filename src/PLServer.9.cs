@@ -497,6 +497,25 @@ public partial class PLServer : PLServerBase
         }
     }
 
+    /// <summary>
+    /// A client whose inventory hash differs gets every synced component of the ship again.
+    /// </summary>
+    [PunRPC]
+    private void ServerClientHasOutdatedInventory(int inShipID, PhotonMessageInfo pmi)
+    {
+        PLShipInfoBase plshipInfoBase = PLEncounterManager.Instance.GetShipFromID(inShipID);
+        if (PhotonNetwork.isMasterClient && plshipInfoBase != null && plshipInfoBase.MyStats != null)
+        {
+            foreach (PLShipComponent plshipComponent in plshipInfoBase.MyStats.AllComponents)
+            {
+                if (plshipComponent != null && plshipComponent.NetID != -1 && plshipComponent.ActualSlotType != ESlotType.E_COMP_VIRUS)
+                {
+                    base.photonView.RPC("ClientGetUpdatedComponent", pmi.sender, new object[] { inShipID, (int)plshipComponent.getHash(), plshipComponent.NetID, plshipComponent.SortID });
+                }
+            }
+        }
+    }
+
     [PunRPC]
     private void ServerRepairHull(int inShipID, int amount, int cost)
     {

@@ -673,6 +673,7 @@ public partial class PLServer : PLServerBase
 	[PunRPC]
 	private void SetClientAsFullStarmapReady()
 	{
+		this.ClientHasStarmap = true;
 		this.ClientHasFullStarmap = true;
 	}
 
@@ -955,11 +956,11 @@ public partial class PLServer : PLServerBase
 	[HideInInspector]
 	public bool DrawNetworkStats;
 
-	public Dictionary<string, int> RPCCallCount;
+	public Dictionary<string, int> RPCCallCount = new Dictionary<string, int>();
 
 	public Dictionary<string, int> RPCCallCount_Delta5s;
 
-	public Dictionary<string, int> SerializeCallSize;
+	public Dictionary<string, int> SerializeCallSize = new Dictionary<string, int>();
 
 	public Dictionary<string, int> SerializeCallSize_Delta5s;
 
@@ -968,21 +969,4 @@ public partial class PLServer : PLServerBase
 	private int m_AIPriorityInfo_TargetPlayerID;
 
 	private float m_AIPriorityInfo_TimeRequested;
-
-	public class ShipLogQueueMsg
-	{
-		public string Type;
-
-		public string Msg;
-
-		public Color Color;
-
-		public PLShipInfoBase Optional_Source;
-
-		public PLShipInfoBase Optional_Dest;
-
-		public int Optional_TurretID;
-
-		public int Optional_Damage;
-	}
 }

@@ -16,6 +16,14 @@ public class PLSetupJoystickAxisMenu : PLMenu
     Dictionary<string, float> CachedAxisValue;
     Dictionary<string, float> CachedAxisValueDelta;
 
+    public PLSetupJoystickAxisMenu(PLInputAction inAction, PLInputAxis inAxis)
+    {
+        MyAction = inAction;
+        MyAxis = inAxis;
+        CachedAxisValue = new Dictionary<string, float>();
+        CachedAxisValueDelta = new Dictionary<string, float>();
+    }
+
     public override void Start(PLMainMenu inMainMenu)
     {
         base.Start(inMainMenu);

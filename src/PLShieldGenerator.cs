@@ -26,6 +26,78 @@ public class PLShieldGenerator : PLPoweredShipComponent
 
 	private int m_INTERNALMinIntegrityToCreateBubble;
 
+	/// <summary>
+	/// Per type: integrity (m_Max), charge rate per second, the integrity the bubble needs again
+	/// after it collapses, the share of max needed for quantum shields, power draw and price.
+	/// The resistances themselves come from PLShipStats.TakeShieldDamage by subtype (7, 8, 15
+	/// physical; 9, 12 beam; 16 energy). Unnamed subtypes get the light generator's stats.
+	/// </summary>
+	public PLShieldGenerator(EShieldGeneratorType inType, int inLevel = 0)
+	{
+		ActualSlotType = ESlotType.E_COMP_SHLD;
+		SubType = (int)inType;
+		Level = inLevel;
+		void Set(string name, string desc, float max, float chargeRate, int minAfterDamage, float minQTPercent, float power, int price)
+		{
+			Name = name;
+			Desc = desc;
+			m_Max = max;
+			m_ChargeRateMax = chargeRate;
+			m_MinIntegrityAfterDamage = minAfterDamage;
+			m_MinIntegrityPercentForQuantumShield = minQTPercent;
+			m_MaxPowerUsage_Watts = power;
+			m_MarketPrice = price;
+		}
+		switch (inType)
+		{
+		case EShieldGeneratorType.E_SG_CGF_HEAVY_SHIELD_GEN:
+			Set("CGF Heavy Shield Generator", "Sturdier shields that charge more slowly.", 600f, 16f, 150, 0.8f, 6500f, 3500);
+			break;
+		case EShieldGeneratorType.E_SG_CGF_HEAVY_MK3:
+			Set("CGF Heavy Shield Generator MK3", "An improved heavy shield generator.", 750f, 18f, 150, 0.75f, 7500f, 5500);
+			break;
+		case EShieldGeneratorType.E_SG_CGF_MINI:
+			Set("CGF Mini Shield Generator", "Small, quick-charging shields for light ships.", 250f, 28f, 50, 0.85f, 3500f, 1500);
+			break;
+		case EShieldGeneratorType.E_SG_WD_PARTICLE_SHIELD:
+			Set("WD Particle Shield", "A particle shield of W.D. make.", 500f, 24f, 100, 0.8f, 6000f, 3000);
+			break;
+		case EShieldGeneratorType.E_SG_WD_PARTICLE_SHIELD_UP:
+			Set("WD Particle Shield Upgraded", "An upgraded W.D. particle shield that charges faster.", 650f, 28f, 100, 0.75f, 7000f, 5000);
+			break;
+		case EShieldGeneratorType.E_DENSE_PARTICLE_SHIELD:
+			Set("Dense Particle Shield", "A dense particle shield with high integrity.", 800f, 20f, 200, 0.8f, 8000f, 6500);
+			break;
+		case EShieldGeneratorType.E_SG_HEAVY_TACTICAL_HOLOSCREEN:
+			Set("Heavy Tactical Holoscreen", "Shields slightly resistant to physical damage.", 700f, 18f, 150, 0.8f, 7000f, 5000);
+			break;
+		case EShieldGeneratorType.E_SG_GTC_BLUE_GOOSE:
+			Set("GTC Blue Goose", "Shields resistant to physical damage.", 550f, 22f, 100, 0.8f, 6000f, 4500);
+			break;
+		case EShieldGeneratorType.E_SG_BEAM_SHIELDS:
+			Set("Beam Shields", "Shields resistant to beam damage.", 500f, 22f, 100, 0.8f, 6000f, 4500);
+			break;
+		case EShieldGeneratorType.E_SG_SECOND_HULL:
+			Set("Second Hull", "Very high integrity, but slow to charge and slow to come back after collapsing.", 1000f, 10f, 300, 0.9f, 8000f, 8000);
+			break;
+		case EShieldGeneratorType.E_TETRAGONAL_SURFACE:
+			Set("Tetragonal Surface", "High-integrity shields that charge quickly.", 850f, 26f, 150, 0.7f, 8500f, 9000);
+			break;
+		case EShieldGeneratorType.E_SG_SUPERIOR_BEAM_SHIELDS:
+			Set("Superior Beam Shields", "Shields highly resistant to beam damage.", 700f, 24f, 100, 0.75f, 7500f, 8000);
+			break;
+		case EShieldGeneratorType.E_FORTIFIED_HOLOSCREEN:
+			Set("Fortified Holoscreen", "Shields highly resistant to physical damage.", 900f, 20f, 150, 0.75f, 8500f, 10000);
+			break;
+		case EShieldGeneratorType.E_CORBINS_WALL:
+			Set("Corbin's Wall", "Massive shields resistant to energy damage.", 1100f, 18f, 200, 0.75f, 9000f, 12000);
+			break;
+		default:
+			Set("CGF Light Shield Generator", "Light, dependable shields.", 400f, 20f, 80, 0.8f, 5000f, 2000);
+			break;
+		}
+	}
+
 	public override void Init(PLInventory inInventory, int inNetID)
 	{
 		base.Init(inInventory, inNetID);

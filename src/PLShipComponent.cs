@@ -27,6 +27,17 @@ public class PLShipComponent: PLSlotItem, System.IDisposable
 		private short						m_SubTypeData0;
 		private int							m_Level;
 
+		/// <summary>
+		/// Every ship component is a ship-component ware, has no net ID (-1) until a ship or shop
+		/// gives it one, and salvages at the plain rate. Subclasses set their slot, type and stats.
+		/// </summary>
+		public PLShipComponent()
+		{
+			this.m_WareType = EWareType.SHIP_COMP;
+			this.m_NetID = -1;
+			this.m_SalvagePercentMultiplier = 1f;
+		}
+
 		public bool GetShouldSelfDestruct()
 		{
 			return this.ShouldSelfDestruct;

@@ -180,7 +180,7 @@ public partial class PLShipInfo : PLShipInfoBase
 							TractorBeamRotation = Quaternion.LookRotation(aimDirection.normalized);
 						}
 						SensorDishRotation = TractorBeamRotation;
-						bool isInvestigating = controllerPlayer != null && controllerPlayer.ActiveSubPriority != null && controllerPlayer.ActiveSubPriority.TypeData == SubPriority.ESubType.INVESTIGATE;
+						bool isInvestigating = controllerPlayer != null && controllerPlayer.ActiveSubPriority != null && controllerPlayer.ActiveSubPriority.TypeData == (int)EAIPriorityListDisplayed.SCI_SEARCH_FOR_SHIPS;
 						if ((!isSweeping || isInvestigating) && !GetIsCloakingSystemActive() && SensorDishCapacitorCharge > probeEnergyCost && !IsInfected)
 						{
 							if (isSweeping)

@@ -905,7 +905,7 @@ public partial class PLShipInfo : PLShipInfoBase
 			if (InteriorShipLights != null)
 			{
 				int lightIndex = 0;
-				Light[] interiorShipLights = InteriorShipLights;
+				var interiorShipLights = InteriorShipLights;
 				foreach (Light light in interiorShipLights)
 				{
 					if (light != null)

@@ -622,6 +622,10 @@ public partial class PLShipInfo : PLShipInfoBase
     public int LastDishRotationNetUpdateMs;
     public PLReactorInstance ReactorInstance;
     public PLPathNetwork ShipPathNetwork;
+    /// <summary>
+    /// The ship's path nodes by PLPathNode.Priority (0 to 2), added by PLPathNetwork.Build.
+    /// </summary>
+    public List<PLPathNode>[] PriorityPathNodes = { new List<PLPathNode>(), new List<PLPathNode>(), new List<PLPathNode>() };
     public int LastBeginBlindWarpServerTime;
     private float colorLerpForAlertLevels_smoothAlpha;
     public Transform NukeProjPoint;

@@ -794,6 +794,7 @@ public class PLShipInfoBase : PLSpaceTarget
 		}
 	}
 
+	[PunRPC]
 	public virtual void ActivateCloakingSystem()
 	{
 		this.IsCloakingSystemActive = true;

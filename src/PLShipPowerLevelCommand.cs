@@ -6,6 +6,12 @@ public partial class PLShipPowerLevelCommand : PLCommand
 
 	public int ShipIndex;
 
+	public PLShipPowerLevelCommand(PLShipPowerLevelCommand inCommand) : base(inCommand)
+	{
+		SystemIndex = inCommand.SystemIndex;
+		ShipIndex = inCommand.ShipIndex;
+	}
+
 	public override PLCommand Clone()
 	{
 		return new PLShipPowerLevelCommand(this);

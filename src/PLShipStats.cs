@@ -137,6 +137,23 @@ public class PLShipStats : PLShipInventory
 	private bool[] itemAtIndexExists;
 
 	/// <summary>
+	/// Starts with no components, the stats at their cleared values, full oxygen and detectable.
+	/// ComputingPower holds the three values ClearStats resets.
+	/// </summary>
+	public PLShipStats(PLShipInfoBase inShip)
+	{
+		this.m_Ship = inShip;
+		this.m_AllComponents = new List<PLShipComponent>();
+		this.m_AllPoweredComponents = new List<PLPoweredShipComponent>();
+		this.m_ComponentIDMap = new Dictionary<int, PLShipComponent>();
+		this.m_ComputingPower = new float[3];
+		this.itemAtIndexExists = new bool[0];
+		this.ClearStats();
+		this.m_OxygenLevel = 1f;
+		this.CanBeDetected = true;
+	}
+
+	/// <summary>
 	/// This returns the first component of the type, and it comes from the no-cargo list, so
 	/// canBeCargo does not bring in cargo parts. If the first match is not a T, it returns null.
 	/// </summary>

@@ -72,7 +72,7 @@ public class PLShop : PLTraderInfo
 	[PunRPC]
 	protected void BuyAndEquipComponent(int inShipID, int Hash, int inPrice, int wareID, int inPlayerID)
 	{
-		PLShipComponent pLShipComponent = CaptainBuyComponentInternal(inShipID, Hash, inPrice, wareID, inPlayerID, buyOnly: false);
+		PLShipComponent pLShipComponent = CaptainBuyComponentInternal(inShipID, Hash, inPrice, wareID, inPlayerID, toCargo: false);
 	}
 
 	protected override void Update()

@@ -8,6 +8,12 @@ public class PLSlider : PLHUDItem
     private float m_CurrentValue;
     private string m_ValueString;
 
+    public PLSlider(PLMenu inMenu, float inValue) : base(inMenu)
+    {
+        m_CurrentValue = inValue;
+        m_ValueString = string.Empty;
+    }
+
     public override void Draw(Rect inRect, bool inputEnabled)
     {
         base.Draw(inRect, inputEnabled);

@@ -7,6 +7,26 @@ using UnityEngine;
 /// </summary>
 public class PLSpreadshotTurret : PLTurret
 {
+	/// <summary>
+	/// Turret subtype 3: three volleys (one per barrel) of six pellets per charge. Damage is per
+	/// pellet. The sub-type data argument is not used.
+	/// </summary>
+	public PLSpreadshotTurret(int inLevel = 0, int inSubTypeData = 0)
+	{
+		this.Name = "Spreadshot Turret";
+		this.Desc = "Fires three volleys of scattered pellets, then reloads.";
+		this.m_Damage = 35f;
+		base.SubType = 3;
+		this.m_MarketPrice = 3000;
+		this.m_MaxPowerUsage_Watts = 4500f;
+		this.m_ProjSpeed = 600f;
+		this.FireDelay = 8f;
+		this.TurretRange = 5000f;
+		this.ShotsMax = 3;
+		this.ProjectilesPerShot = 6;
+		base.Level = inLevel;
+	}
+
 	public override void Fire(int inProjID, Vector3 dir)
 	{
 		// The barrel index is ShotsSinceReload, so it must stay below ShotsMax and the three heat

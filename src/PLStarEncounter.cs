@@ -2,6 +2,10 @@ using UnityEngine;
 
 public class PLStarEncounter : PLPersistantEncounterInstance
 {
+	public PLStarEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+	}
+
 	private PLRandomChildItem RandomChildItem;
 	private bool SetupRCI = false;
 	private int hubID = -1;

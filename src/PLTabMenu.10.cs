@@ -462,7 +462,7 @@ public partial class PLTabMenu : MonoBehaviour
 								text.resizeTextMaxSize = 17;
 								text.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 160f);
 								text.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 24f);
-								switch (metadataDisplay.Data.MetadataType)
+								switch ((EMetadataType)metadataDisplay.Data.MetadataType)
 								{
 								case EMetadataType.Float:
 								{
@@ -585,7 +585,7 @@ public partial class PLTabMenu : MonoBehaviour
 								}
 								this.allMetaDs.Add(metadataDisplay);
 							}
-							switch (metadataDisplay.Data.MetadataType)
+							switch ((EMetadataType)metadataDisplay.Data.MetadataType)
 							{
 							case EMetadataType.Float:
 							{
@@ -691,7 +691,7 @@ public partial class PLTabMenu : MonoBehaviour
 				{
 					// Buttons up to and including the stored priority are filled and the rest are
 					// outlined. For example, a priority of 2 fills buttons 0–2.
-					if (j > priorityMetadata_ScientistPrograms.SafeGetDataElement((int)program))
+					if (j > priorityMetadata_ScientistPrograms.SafeGetDataElement(program))
 					{
 						PLGlobal.SafeSetSprite(programMetadataDisplay.PriorityImages[j], this.OrderOutlineSprite);
 					}
@@ -728,7 +728,7 @@ public partial class PLTabMenu : MonoBehaviour
 		if (playerFromPlayerID != null)
 		{
 			PLPriorityMetadata_ProgramPriorityArray priorityMetadata_ScientistPrograms = playerFromPlayerID.priorityMetadata_ScientistPrograms;
-			priorityMetadata_ScientistPrograms.Data[(int)program] = value;
+			priorityMetadata_ScientistPrograms.Data[program] = value;
 		}
 	}
 

@@ -357,4 +357,41 @@ public partial class PLTabMenu : MonoBehaviour
 
 		public bool Extended;
 	}
+
+	/// <summary>
+	/// Plus and minus handlers of a float metadata row: each click moves the value by its step.
+	/// </summary>
+	public class FloatMetadataButtons
+	{
+		public PLPriorityMetadata_Float mdFloat;
+
+		public void OnPlusClicked()
+		{
+			this.mdFloat.SetData(this.mdFloat.Data + this.mdFloat.StepSize);
+		}
+
+		public void OnMinusClicked()
+		{
+			this.mdFloat.SetData(this.mdFloat.Data - this.mdFloat.StepSize);
+		}
+	}
+
+	/// <summary>
+	/// Plus and minus handlers of a float range metadata row: each click moves the value by its step
+	/// and keeps it within Min and Max.
+	/// </summary>
+	public class FloatRangeMetadataButtons
+	{
+		public PLPriorityMetadata_FloatRange mdFloatRange;
+
+		public void OnPlusClicked()
+		{
+			this.mdFloatRange.SetData(Mathf.Clamp(this.mdFloatRange.Data + this.mdFloatRange.StepSize, this.mdFloatRange.Min, this.mdFloatRange.Max));
+		}
+
+		public void OnMinusClicked()
+		{
+			this.mdFloatRange.SetData(Mathf.Clamp(this.mdFloatRange.Data - this.mdFloatRange.StepSize, this.mdFloatRange.Min, this.mdFloatRange.Max));
+		}
+	}
 }

@@ -438,7 +438,7 @@ public partial class PLTabMenu : MonoBehaviour
 			}
 		}
 		this.InvContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 300f + 40f * (float)num2);
-		bool flag16 = this.prevSelectedPID != null && this.m_TabMenuActive && this.CurrentTabIndex == 2 && this.prevSelectedPID.Item.PawnItemType != PLPawnItem.EPawnItemType.None;
+		bool flag16 = this.prevSelectedPID != null && this.m_TabMenuActive && this.CurrentTabIndex == 2 && this.prevSelectedPID.Item.PawnItemType != EPawnItemType.None;
 		if (flag16)
 		{
 			bool flag17 = !this.ItemInfo.gameObject.activeSelf;
@@ -535,7 +535,7 @@ public partial class PLTabMenu : MonoBehaviour
 				this.ItemInfo.gameObject.SetActive(false);
 			}
 		}
-		bool flag23 = this.prevSelectedPID != null && this.prevSelectedPID.Item.PawnItemType != PLPawnItem.EPawnItemType.None;
+		bool flag23 = this.prevSelectedPID != null && this.prevSelectedPID.Item.PawnItemType != EPawnItemType.None;
 		if (flag23)
 		{
 			bool canBeEquipped = this.prevSelectedPID.Item.CanBeEquipped;

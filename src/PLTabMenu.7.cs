@@ -31,7 +31,7 @@ public partial class PLTabMenu : MonoBehaviour
 					}
 					else
 					{
-						shipSlotTitleDisplay.Title.transform.localScale = Vector3.one * Mathf.Lerp(shipSlotTitleDisplay.Title.transform.localScale.x, this.NonExpandedSSTDScale, Mathf.Clamp01(6f * Time.deltaTime));
+						shipSlotTitleDisplay.Title.transform.localScale = Vector3.one * Mathf.Lerp(shipSlotTitleDisplay.Title.transform.localScale.x, PLTabMenu.NonExpandedSSTDScale, Mathf.Clamp01(6f * Time.deltaTime));
 					}
 				}
 			}
@@ -405,7 +405,7 @@ public partial class PLTabMenu : MonoBehaviour
 								}
 								else
 								{
-									titleObject.transform.localScale = Vector3.one * this.NonExpandedSSTDScale;
+									titleObject.transform.localScale = Vector3.one * PLTabMenu.NonExpandedSSTDScale;
 								}
 								titleObject.transform.localRotation = Quaternion.identity;
 								title.Title = titleObject.AddComponent<Text>();

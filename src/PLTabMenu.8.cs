@@ -424,7 +424,7 @@ public partial class PLTabMenu : MonoBehaviour
 				PawnItemDisplay pawnItemDisplay = this.DisplayedPIDS_MyInventory[i];
 				// Giving an item from your own inventory is blocked for items of type None. The
 				// RPC asks the container to receive the item, identified by its NetID.
-				if (pawnItemDisplay == inPid && pawnItemDisplay.Item.PawnItemType != PLPawnItem.EPawnItemType.None)
+				if (pawnItemDisplay == inPid && pawnItemDisplay.Item.PawnItemType != EPawnItemType.None)
 				{
 					// Both swaps are sent to all clients, and each is keyed by the destination
 					// inventory ID plus the item's NetID.

@@ -110,7 +110,7 @@ public class PLTeleportationScreen : PLUIScreen
                     Rect uirectOfWidget3 = this.GetUIRectOfWidget(pLTeleporterTargetDrawObject.SelectButton);
                     if (inCapturingMouse && PLUIScreen.PointWithinUIRect(vector, uirectOfWidget3))
                     {
-                        pLTeleporterTargetDrawObject.SelectButton.color = PLUIScreen.UI_White;
+                        pLTeleporterTargetDrawObject.SelectButton.color = base.UI_White;
                         // A click only teleports when the location is not a ship, has no active
                         // quantum shield, or is the player ship. When the shield blocks,
                         // mouseUpFrame is left set and the click is not consumed.
@@ -133,7 +133,7 @@ public class PLTeleportationScreen : PLUIScreen
                     }
                     else
                     {
-                        pLTeleporterTargetDrawObject.SelectButton.color = PLUIScreen.UI_DarkGrey;
+                        pLTeleporterTargetDrawObject.SelectButton.color = base.UI_DarkGrey;
                     }
                 }
             }
@@ -296,10 +296,10 @@ public class PLTeleportationScreen : PLUIScreen
                             PLTeleporterLocationDrawObject pLTeleporterLocationDrawObject = new PLTeleporterLocationDrawObject();
                             pLTeleporterLocationDrawObject.MyTLI = pLTeleportationLocationInstance;
                             pLTeleporterLocationDrawObject.RootPanel = CreateBlankPanel("RootPanel_TeleporationLocation", Vector3.zero, new Vector2(512f, 512f), ClippingPanel.transform, UIWidget.Pivot.Center);
-                            pLTeleporterLocationDrawObject.BGSprite = CreateSprite(MyScreenHubBase.ScreenThemeAtlas, "small_button", new Vector3(-220f, 25f), new Vector2(440f, 50f), PLUIScreen.UI_White, pLTeleporterLocationDrawObject.RootPanel.transform, UIWidget.Pivot.TopLeft);
+                            pLTeleporterLocationDrawObject.BGSprite = CreateSprite(MyScreenHubBase.ScreenThemeAtlas, "small_button", new Vector3(-220f, 25f), new Vector2(440f, 50f), base.UI_White, pLTeleporterLocationDrawObject.RootPanel.transform, UIWidget.Pivot.TopLeft);
                             AllStylizedElements.Add(pLTeleporterLocationDrawObject.BGSprite);
-                            pLTeleporterLocationDrawObject.NameLabel = CreateLabel("---", new Vector3(-200f, 2f), 16, PLUIScreen.UI_White, pLTeleporterLocationDrawObject.RootPanel.transform, UIWidget.Pivot.Left);
-                            pLTeleporterLocationDrawObject.TypeLabel = CreateLabel("---", new Vector3(200f, 0f), 13, PLUIScreen.UI_White, pLTeleporterLocationDrawObject.RootPanel.transform, UIWidget.Pivot.Right);
+                            pLTeleporterLocationDrawObject.NameLabel = CreateLabel("---", new Vector3(-200f, 2f), 16, base.UI_White, pLTeleporterLocationDrawObject.RootPanel.transform, UIWidget.Pivot.Left);
+                            pLTeleporterLocationDrawObject.TypeLabel = CreateLabel("---", new Vector3(200f, 0f), 13, base.UI_White, pLTeleporterLocationDrawObject.RootPanel.transform, UIWidget.Pivot.Right);
                             AllTLIDrawObjects.Add(pLTeleporterLocationDrawObject);
                         }
                     }

@@ -27,7 +27,7 @@ public class PLTeleporterUnlocker_RangeBased : PLMonoBehaviour
 		// OnPhotonSerializeView.
 		if (MyTTI != null && !MyTTI.Unlocked && PhotonNetwork.isMasterClient)
 		{
-			PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+			var allPawns = PLGameStatic.Instance.AllPawns;
 			foreach (PLPawn pawn in allPawns)
 			{
 				if (!(pawn != null) || !(pawn.GetPlayer() != null) || pawn.GetPlayer().TeamID != 0)

@@ -9,6 +9,43 @@ public class PLThruster : PLPoweredShipComponent
 	private float m_BaseMaxPower;
 
 	/// <summary>
+	/// Per type: thrust (shown ×100; the ship's top speed is 150 × total thrust), base power and
+	/// price. Unnamed subtypes (CreateRandom draws up to 4) get the standard thruster's stats.
+	/// </summary>
+	public PLThruster(EThrusterType inType = EThrusterType.E_THRUSTER_NORMAL, int inLevel = 0)
+	{
+		ActualSlotType = ESlotType.E_COMP_THRUSTER;
+		SubType = (int)inType;
+		Level = inLevel;
+		SysInstConduit = 5;
+		switch (inType)
+		{
+		case EThrusterType.E_THRUSTER_PERF:
+			Name = "Performance Thruster";
+			Desc = "More thrust for more power.";
+			m_MaxOutput = 0.7f;
+			m_BaseMaxPower = 4500f;
+			m_MarketPrice = 4000;
+			break;
+		case EThrusterType.E_THRUSTER_SMALL:
+			Name = "Small Thruster";
+			Desc = "A small thruster with a low power draw.";
+			m_MaxOutput = 0.3f;
+			m_BaseMaxPower = 1800f;
+			m_MarketPrice = 1000;
+			break;
+		default:
+			Name = "Standard Thruster";
+			Desc = "A standard main thruster.";
+			m_MaxOutput = 0.5f;
+			m_BaseMaxPower = 3000f;
+			m_MarketPrice = 2000;
+			break;
+		}
+		UpdateMaxPowerWatts();
+	}
+
+	/// <summary>
 	/// The power cap is refreshed every Tick, so level changes take effect on the next tick.
 	/// </summary>
 	private void UpdateMaxPowerWatts()
@@ -28,7 +65,7 @@ public class PLThruster : PLPoweredShipComponent
 		// give 1.2 times the output.
 		if (PLServer.Instance != null && ShipStats.Ship != null && ShipStats.Ship.GetIsPlayerShip())
 		{
-			PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(EPlayerClass.E_PILOT);
+			PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass((int)EClass.Pilot);
 			if (cachedFriendlyPlayerOfClass != null)
 			{
 				return m_CurrentOutput * (1f + (float)cachedFriendlyPlayerOfClass.Talents[8] * 0.1f);

@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class PLTooCloseToStarEncounter : PLPersistantEncounterInstance
 {
+	public PLTooCloseToStarEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		this.hubID = -1;
+	}
+
 	protected override void CreatePlanet()
 	{
 	}

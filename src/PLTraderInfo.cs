@@ -107,7 +107,7 @@ public class PLTraderInfo : PLMonoBehaviour
 				}
 				else
 				{
-					MyPDE = PLEncounterManager.Instance.GetCPEI().MyPersistantData.GetDataEntry<TraderPersistantDataEntry>(m_TraderID);
+					MyPDE = PLEncounterManager.Instance.GetCPEI().MyPersistantData.GetDataEntry(m_TraderID);
 				}
 			}
 		}
@@ -186,7 +186,7 @@ public class PLTraderInfo : PLMonoBehaviour
 		PLPlayer playerFromPlayerID = PLServer.Instance.GetPlayerFromPlayerID(inPlayer);
 		if ((bool)playerFromPlayerID && MyPDE.Wares.ContainsKey(inWareID) && MyPDE.Wares[inWareID] is PLPawnItem pLPawnItem && AttemptAndDoBuyTransaction(Mathf.Max(inPrice, GetWarePrice(isSellPrice: false, pLPawnItem)), playerFromPlayerID.GetClassID(), requireCaptain: true))
 		{
-			playerFromPlayerID.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)pLPawnItem.PawnItemType, pLPawnItem.SubType, pLPawnItem.Level);
+			playerFromPlayerID.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)pLPawnItem.PawnItemType, pLPawnItem.SubType, pLPawnItem.Level, -1);
 			photonView.RPC("RemoveWare", PhotonTargets.All, inWareID);
 			if ((bool)PLServer.Instance && PhotonNetwork.isMasterClient && playerFromPlayerID.TeamID == 0 && !playerFromPlayerID.IsBot)
 			{
@@ -277,10 +277,10 @@ public class PLTraderInfo : PLMonoBehaviour
 	public int GetWarePrice(bool isSellPrice, PLWare ware)
 	{
 		float wareBuyPriceScalar = GetWareBuyPriceScalar();
-		int num = Mathf.RoundToInt(Mathf.RoundToInt((float)ware.GetScaledMarketPrice(actualClass: false) * wareBuyPriceScalar));
+		int num = Mathf.RoundToInt(Mathf.RoundToInt((float)ware.GetScaledMarketPrice(inIsSellPrice: false) * wareBuyPriceScalar));
 		if (isSellPrice)
 		{
-			return Mathf.Min(ware.GetScaledMarketPrice(actualClass: true), num - 1);
+			return Mathf.Min(ware.GetScaledMarketPrice(inIsSellPrice: true), num - 1);
 		}
 		return num;
 	}

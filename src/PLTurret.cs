@@ -11,6 +11,26 @@ using UnityEngine;
 /// </summary>
 public class PLTurret : PLPoweredShipComponent
 {
+	/// <summary>
+	/// Shared turret set-up: a regular turret slot, free yaw and a pitch of ±90 degrees, auto-aim
+	/// on (so unmanned and AI turrets fire) at full power request, firing within about 11 degrees
+	/// (dot 0.98), one shot per charge and no fire sound. Subclasses set name, damage, charge
+	/// time, range, power and price.
+	/// </summary>
+	public PLTurret()
+	{
+		base.ActualSlotType = ESlotType.E_COMP_TURRET;
+		this.minimumX = -180f;
+		this.maximumX = 180f;
+		this.minimumY = -90f;
+		this.maximumY = 90f;
+		this.AutoAimEnabled = true;
+		this.AutoAimPowerUsageRequest = 1f;
+		this.m_AutoAimMinDotPrd = 0.98f;
+		this.m_BurstShotCount = 1;
+		this.FireTurretSoundSFX = string.Empty;
+	}
+
 	public bool GetHasTrackingMissileCapability()
 	{
 		return this.HasTrackingMissileCapability;

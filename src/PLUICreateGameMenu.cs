@@ -60,7 +60,7 @@ using UnityEngine.UI;
 		/// Throwaway ship info objects used only to show stats; rebuilt on every Enter and
 		/// destroyed on Exit.
 		/// </summary>
-		private List<PLShipInfo> AllCreatedShipInfos;
+		private List<PLShipInfo> AllCreatedShipInfos = new List<PLShipInfo>();
 
 		private void Awake()
 		{
@@ -171,7 +171,7 @@ using UnityEngine.UI;
 		public void ChooseShip(int type)
 		{
 			CurrentSelectedShipIndex = type;
-			PLMusic.PostEvent("play_titlemenu_ui_click");
+			PLMusic.PostEvent("play_titlemenu_ui_click", base.gameObject);
 		}
 
 		protected override void Update()
@@ -251,7 +251,7 @@ using UnityEngine.UI;
 			ShipStats5.text = reactor.EnergyOutputMax.ToString("N0") + " Энергии реактора                   " + AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats.ReactorTempMax.ToString("N0") + " Макс температура реактора";
 			string weaponsText = string.Empty;
 			// Regular turrets are listed first, then main turrets, one upper-case name per line.
-			PLShipComponent[] components = AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats.GetComponentsOfType(ESlotType.E_COMP_TURRET, false);
+			List<PLShipComponent> components = AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats.GetComponentsOfType(ESlotType.E_COMP_TURRET, false);
 			foreach (PLShipComponent turret in components)
 			{
 				weaponsText = weaponsText + turret.Name.ToUpper() + "\n";

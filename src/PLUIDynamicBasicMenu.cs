@@ -171,6 +171,15 @@ public class DBM_Image : DBM_Command
         public Button Button;
         public Text Label;
 
+        public DBM_Button(Rect inRect, Color inColor, string inButtonText, ButtonClick inClickAction, ColorBlock inColors)
+        {
+            this.Rect = inRect;
+            this.Color = inColor;
+            this.ButtonText = inButtonText;
+            this.ClickAction = inClickAction;
+            this.Colors = inColors;
+        }
+
         public override UICommandElement CreateElement(Transform parent)
         {
             UICommandElement element = base.CreateElement(parent);

@@ -194,7 +194,7 @@ public class PLUIEscapeMenu : PLUIMenu
 	{
 		PLMusic.PostEvent("play_titlemenu_ui_click", base.gameObject);
 		// The stat event reports seconds since startup with two decimals, e.g. "1234.57".
-		PLNetworkManager.Instance.SendStatEvent("GameEnd", Time.realtimeSinceStartup.ToString("0.00"), skipQueue: false);
+		PLNetworkManager.Instance.SendStatEvent("GameEnd", Time.realtimeSinceStartup.ToString("0.00"), isAsync: false);
 		// Only a client that is not the master leaves the room before quitting.
 		if (PhotonNetwork.isNonMasterClientInRoom)
 		{

@@ -890,7 +890,7 @@ public class PLUIOutsideWorldUI : PLUIMenu
 							leadingImage.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 32f);
 							shipUIElementForShip.LeadingTarget = leadingImage;
 						}
-						Vector3 predictedPosition = LastTurretHUDActive.CalculateTargetPredictionPosition(ship, out var _, out var _, useGraviton: true);
+						Vector3 predictedPosition = LastTurretHUDActive.CalculateTargetPredictionPosition(ship, out var _, out var _, useRelativeVel: true);
 						shipUIElementForShip.LeadingTarget.transform.position = predictedPosition;
 					}
 					else if (shipUIElementForShip.LeadingTarget != null)

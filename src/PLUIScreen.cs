@@ -61,17 +61,17 @@ public class PLUIScreen : PLMonoBehaviour
 
 	public int ScreenID;
 
-	protected Color UI_White;
+	protected Color UI_White = Color.white;
 
-	protected Color UI_DarkGrey;
+	protected Color UI_DarkGrey = new Color(0.25f, 0.25f, 0.25f, 1f);
 
-	protected Color UI_Grey;
+	protected Color UI_Grey = Color.grey;
 
-	protected Color UI_Red;
+	protected Color UI_Red = Color.red;
 
-	protected Color UI_DarkRed;
+	protected Color UI_DarkRed = new Color(0.5f, 0f, 0f, 1f);
 
-	protected Color UI_Yellow;
+	protected Color UI_Yellow = Color.yellow;
 
 	protected float OriginalScale;
 

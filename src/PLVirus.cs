@@ -25,6 +25,77 @@ public partial class PLVirus : PLShipComponent
 
 	private float LocalLifetime;
 
+	/// <summary>
+	/// A virus may be sent for TimeLimitMs (30 s) and stays on an infected ship for
+	/// InfectionTimeLimitMs (60 s; corruption, which builds up over 200 s, stays 200 s). The
+	/// infection start stays int.MinValue until Equip or the master sets it.
+	/// </summary>
+	public PLVirus(EVirusType inType, int inLevel, int inSubTypeData)
+	{
+		ActualSlotType = ESlotType.E_COMP_VIRUS;
+		SubType = (int)inType;
+		Level = inLevel;
+		SubTypeData = (short)inSubTypeData;
+		TimeLimitMs = 30000;
+		InfectionTimeLimitMs = 60000;
+		InitialInfectionTime = int.MinValue;
+		switch (inType)
+		{
+		case EVirusType.SITTING_DUCK:
+			Name = "Sitting Duck";
+			Desc = "Shuts down the infected ship's thrusters.";
+			break;
+		case EVirusType.GENTLEMENS_WELCOME:
+			Name = "Gentleman's Welcome";
+			Desc = "Keeps the infected ship's quantum shields from coming up.";
+			break;
+		case EVirusType.STEAL_CREDITS:
+			Name = "Siphon Credits";
+			Desc = "Siphons credits from the infected ship.";
+			break;
+		case EVirusType.WARP_DISABLE:
+			Name = "Warp Disable";
+			Desc = "Stops the infected ship's warp charge.";
+			break;
+		case EVirusType.PHALANX:
+			Name = "Phalanx";
+			Desc = "Stops the infected ship's shields from charging.";
+			break;
+		case EVirusType.TROJAN_HORSE:
+			Name = "Backdoor";
+			Desc = "Drops the infected ship's cyber defense to zero.";
+			break;
+		case EVirusType.BREATHLESS:
+			Name = "Breathless";
+			Desc = "Stops the infected ship's oxygen refill.";
+			break;
+		case EVirusType.SYBER_SHIELD:
+			Name = "Syber's Shield";
+			Desc = "Cuts the infected ship's turret damage by 30%.";
+			break;
+		case EVirusType.ARMOR_FLAW:
+			Name = "Armor Flaw";
+			Desc = "Halves the infected ship's hull armor.";
+			break;
+		case EVirusType.SHUTDOWN_DEFENSES:
+			Name = "Shutdown Defenses";
+			Desc = "Takes down the infected ship's shields, armor and cyber defense.";
+			break;
+		case EVirusType.CORRUPTION:
+			Name = "0xF592B1";
+			Desc = "Slowly corrupts the infected ship's screens.";
+			InfectionTimeLimitMs = 200000;
+			break;
+		case EVirusType.RAND_SMALL:
+			Name = "0x84B7A2";
+			Desc = "Disables one pair of the infected ship's systems.";
+			break;
+		default:
+			Name = "Virus";
+			break;
+		}
+	}
+
 	public override void FinalLateAddStats(PLShipStats inStats)
 	{
 		// Runs after other stat passes, so the zeroing and scaling here act on the ship's final

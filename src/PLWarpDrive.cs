@@ -22,6 +22,63 @@ public partial class PLWarpDrive : PLPoweredShipComponent
 
 	public int NumberOfChargingNodes;
 
+	/// <summary>
+	/// Per type: charge speed (a rate of 4 fills the charge in 12.5 s), jump range in galaxy
+	/// units (shown ×100), program charges per jump, signature, power draw while charging and
+	/// price. Unnamed subtypes get the standard jump module's stats.
+	/// </summary>
+	public PLWarpDrive(EWarpDriveType inType, int inLevel = 0)
+	{
+		ActualSlotType = ESlotType.E_COMP_WARP;
+		SubType = (int)inType;
+		Level = inLevel;
+		SysInstConduit = 8;
+		void Set(string name, string desc, float chargeSpeed, float range, int chargingNodes, float signature, float power, int price)
+		{
+			Name = name;
+			Desc = desc;
+			ChargeSpeed = chargeSpeed;
+			WarpRange = range;
+			NumberOfChargingNodes = chargingNodes;
+			EnergySignatureAmt = signature;
+			m_MaxPowerUsage_Watts = power;
+			m_MarketPrice = price;
+		}
+		switch (inType)
+		{
+		case EWarpDriveType.E_WARPDR_CU_LONGRANGE_JUMP_MODULE:
+			Set("CU Long Range Jump Module", "Jumps farther but charges more slowly.", 3f, 0.06f, 1, 3.5f, 5500f, 3500);
+			break;
+		case EWarpDriveType.E_WARPDR_GTC_CUSTOM:
+			Set("GTC Custom Warp Drive", "A tuned drive that charges two programs per jump.", 5f, 0.05f, 2, 3f, 5500f, 4000);
+			break;
+		case EWarpDriveType.E_WARPDR_WDJUMP:
+			Set("WD Jump Drive", "A fast-charging W.D. drive.", 6f, 0.045f, 2, 4f, 6000f, 4500);
+			break;
+		case EWarpDriveType.E_WARPDR_GTC_SILENT_CRICKET:
+			Set("GTC Silent Cricket", "A drive with a very low signature.", 4f, 0.05f, 2, 1.5f, 5500f, 6000);
+			break;
+		case EWarpDriveType.E_WARPDR_CU_EXTREMERANGE_JUMP_MODULE:
+			Set("CU Extreme Range Jump Module", "Jumps very far but charges slowly.", 3f, 0.08f, 1, 4f, 7000f, 8000);
+			break;
+		case EWarpDriveType.E_WARPDR_EXPLORERS:
+			Set("Explorer's Warp Drive", "A long-range drive that charges three programs per jump.", 4f, 0.07f, 3, 3f, 6500f, 9000);
+			break;
+		case EWarpDriveType.E_WARPDR_SNAPDRIVE:
+			Set("SnapDrive", "Charges very quickly at a short range.", 9f, 0.045f, 2, 5f, 7500f, 9000);
+			break;
+		case EWarpDriveType.E_WARPDR_CU_WORKHORSE:
+			Set("CU Workhorse", "A dependable drive that charges three programs per jump.", 4f, 0.05f, 3, 3.5f, 6000f, 5000);
+			break;
+		case EWarpDriveType.E_WARPDR_DARKDRIVE:
+			Set("DarkDrive", "A quick drive with almost no signature.", 6f, 0.06f, 2, 0.5f, 7000f, 12000);
+			break;
+		default:
+			Set("CU Standard Jump Module", "A standard jump module.", 4f, 0.045f, 1, 3f, 5000f, 2500);
+			break;
+		}
+	}
+
 	public override void AddStats(PLShipStats inStats)
 	{
 		// Charge rate and signature scale with power input, so an unpowered drive adds no charge

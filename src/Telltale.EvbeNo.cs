@@ -227,10 +227,10 @@ public partial class PLServer : PLServerBase
         {
             yield return new WaitForSeconds(0.1f);
         }
-        PLSectorInfo currentSector = this.GetCurrentSector();
+        PLSectorInfo currentSector = PLServer.GetCurrentSector();
         while (currentSector == null)
         {
-            currentSector = this.GetCurrentSector();
+            currentSector = PLServer.GetCurrentSector();
             yield return new WaitForSeconds(0.1f);
         }
         PLShipInfo shipInfo = PLEncounterManager.Instance.PlayerShip;
@@ -255,7 +255,7 @@ public partial class PLServer : PLServerBase
             {
                 base.photonView.RPC("ClientInitialGetSectorData", pmi.sender, new object[]
                 {
-                    this.StarmapDataFromSector(sectorInfo),
+                    PLServer.StarmapDataFromSector(sectorInfo),
                     sectorInfo.Position
                 });
                 counter++;
@@ -291,13 +291,13 @@ public partial class PLServer : PLServerBase
             {
                 base.photonView.RPC("ClientInitialGetSectorDataQuad", pmi.sender, new object[]
                 {
-                    this.StarmapDataFromSector(sectorInfo),
+                    PLServer.StarmapDataFromSector(sectorInfo),
                     sectorInfo.Position,
-                    this.StarmapDataFromSector(sectorInfo2),
+                    PLServer.StarmapDataFromSector(sectorInfo2),
                     sectorInfo2.Position,
-                    this.StarmapDataFromSector(sectorInfo3),
+                    PLServer.StarmapDataFromSector(sectorInfo3),
                     sectorInfo3.Position,
-                    this.StarmapDataFromSector(sectorInfo4),
+                    PLServer.StarmapDataFromSector(sectorInfo4),
                     sectorInfo4.Position
                 });
                 counter++;
@@ -312,7 +312,7 @@ public partial class PLServer : PLServerBase
             {
                 base.photonView.RPC("ClientInitialGetSectorData", pmi.sender, new object[]
                 {
-                    this.StarmapDataFromSector(sectorInfo),
+                    PLServer.StarmapDataFromSector(sectorInfo),
                     sectorInfo.Position
                 });
                 counter++;
@@ -435,7 +435,7 @@ public partial class PLServer : PLServerBase
         data[(byte)5] = inThrottle;
         data[(byte)6] = inInertiaThrottle;
         data[(byte)7] = inManeuverThrottle;
-        data[(byte)8] = base.GetEstimatedServerMs();
+        data[(byte)8] = this.GetEstimatedServerMs();
         PhotonNetwork.networkingPeer.OpRaiseEvent(8, data, false, null);
     }
 
@@ -540,7 +540,7 @@ public partial class PLServer : PLServerBase
         data[(byte)2] = grnRigidbody.rotation;
         data[(byte)3] = grnRigidbody.velocity;
         data[(byte)4] = grnRigidbody.angularVelocity;
-        data[(byte)5] = base.GetEstimatedServerMs();
+        data[(byte)5] = this.GetEstimatedServerMs();
         PhotonNetwork.networkingPeer.OpRaiseEvent(25, data, false, null);
     }
 
@@ -549,7 +549,7 @@ public partial class PLServer : PLServerBase
         Hashtable data = base.GetEmptyHashtableOfCapacity(5);
         data[(byte)0] = inShipID;
         data[(byte)1] = inDishRot;
-        data[(byte)2] = base.GetEstimatedServerMs();
+        data[(byte)2] = this.GetEstimatedServerMs();
         PhotonNetwork.networkingPeer.OpRaiseEvent(26, data, false, null);
     }
 
@@ -559,7 +559,7 @@ public partial class PLServer : PLServerBase
         data[(byte)0] = inShipID;
         data[(byte)1] = inTurretID;
         data[(byte)2] = inRot;
-        data[(byte)3] = base.GetEstimatedServerMs();
+        data[(byte)3] = this.GetEstimatedServerMs();
         PhotonNetwork.networkingPeer.OpRaiseEvent(12, data, false, null);
     }
 
@@ -569,7 +569,7 @@ public partial class PLServer : PLServerBase
         data[(byte)0] = inShipID;
         data[(byte)1] = inTurretID;
         data[(byte)2] = inRot;
-        data[(byte)3] = base.GetEstimatedServerMs();
+        data[(byte)3] = this.GetEstimatedServerMs();
         PhotonNetwork.networkingPeer.OpRaiseEvent(9, data, false, null);
     }
 

@@ -1,0 +1,54 @@
+// Stand-in for the TeamSpeak client SDK's callback delegate types, the field types of src's ClientUIFunctions.
+// That table goes to the native client library, which src calls itself. The two delegates that src sets have the
+// SDK's parameters; the others stay null in the table, so their parameters are not reproduced (null marshals as null).
+
+public delegate void onConnectStatusChangeEvent(ulong serverConnectionHandlerID, int newStatus, uint errorNumber);
+public delegate void onServerProtocolVersionEvent();
+public delegate void onNewChannelEvent();
+public delegate void onNewChannelCreatedEvent();
+public delegate void onDelChannelEvent();
+public delegate void onChannelMoveEvent();
+public delegate void onUpdateChannelEvent();
+public delegate void onUpdateChannelEditedEvent();
+public delegate void onUpdateClientEvent();
+public delegate void onClientMoveEvent();
+public delegate void onClientMoveSubscriptionEvent();
+public delegate void onClientMoveTimeoutEvent();
+public delegate void onClientMoveMovedEvent();
+public delegate void onClientKickFromChannelEvent();
+public delegate void onClientKickFromServerEvent();
+public delegate void onClientIDsEvent();
+public delegate void onClientIDsFinishedEvent();
+public delegate void onServerEditedEvent();
+public delegate void onServerUpdatedEvent();
+public delegate void onServerErrorEvent();
+public delegate void onServerStopEvent();
+public delegate void onTextMessageEvent();
+public delegate void onTalkStatusChangeEvent(ulong serverConnectionHandlerID, int status, int isReceivedWhisper, ushort clientID);
+public delegate void onIgnoredWhisperEvent();
+public delegate void onConnectionInfoEvent();
+public delegate void onServerConnectionInfoEvent();
+public delegate void onChannelSubscribeEvent();
+public delegate void onChannelSubscribeFinishedEvent();
+public delegate void onChannelUnsubscribeEvent();
+public delegate void onChannelUnsubscribeFinishedEvent();
+public delegate void onChannelDescriptionUpdateEvent();
+public delegate void onChannelPasswordChangedEvent();
+public delegate void onPlaybackShutdownCompleteEvent();
+public delegate void onSoundDeviceListChangedEvent();
+public delegate void onEditPlaybackVoiceDataEvent();
+public delegate void onEditPostProcessVoiceDataEvent();
+public delegate void onEditMixedPlaybackVoiceDataEvent();
+public delegate void onEditCapturedVoiceDataEvent();
+public delegate void onCustom3dRolloffCalculationClientEvent();
+public delegate void onCustom3dRolloffCalculationWaveEvent();
+public delegate void onUserLoggingMessageEvent();
+public delegate void onCustomPacketEncryptEvent();
+public delegate void onCustomPacketDecryptEvent();
+public delegate void onProvisioningSlotRequestResultEvent();
+public delegate void onCheckServerUniqueIdentifierEvent();
+public delegate void onClientPasswordEncrypt();
+public delegate void onFileTransferStatusEvent();
+public delegate void onFileListEvent();
+public delegate void onFileListFinishedEvent();
+public delegate void onFileInfoEvent();

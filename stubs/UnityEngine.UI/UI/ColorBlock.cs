@@ -1,0 +1,15 @@
+// Stand-in for Unity's UnityEngine.UI.ColorBlock: the tint colours of a Selectable's states.
+using System;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color disabledColor { get; set; }
+        public float colorMultiplier { get; set; }
+    }
+}
