@@ -36,7 +36,7 @@ public class PLCombatTarget : PLMonoBehaviour
 	protected float m_Armor;
 	public float Lifetime;
 	public bool IsDead;
-	private List<TargetLOSTimingInfoBlock> m_LOSTimingToTargets;
+	private List<TargetLOSTimingInfoBlock> m_LOSTimingToTargets = new List<TargetLOSTimingInfoBlock>();
 	private Vector3 off;
 	public float Armor
 	{

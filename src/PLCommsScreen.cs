@@ -235,5 +235,5 @@ public class PLCommsScreen : PLUIScreen
 
     private UILabel RevealCrewRepText;
 
-    private List<CommObject> AllCommDrawObjects;
+    private List<CommObject> AllCommDrawObjects = new List<CommObject>();
 }

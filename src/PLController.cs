@@ -66,11 +66,11 @@ public class PLController : Photon.MonoBehaviour
 
 	public PLGame MyGame;
 
-	protected List<PLCommand> MyPrimaryCommands;
+	protected List<PLCommand> MyPrimaryCommands = new List<PLCommand>();
 
-	protected List<PLCommand> MySecondaryCommands;
+	protected List<PLCommand> MySecondaryCommands = new List<PLCommand>();
 
-	protected List<PLCommand> CommandQueue;
+	protected List<PLCommand> CommandQueue = new List<PLCommand>();
 
 	public int CurrentGoalNodeID;
 
@@ -88,7 +88,7 @@ public class PLController : Photon.MonoBehaviour
 
 	private Vector3 ActualTargetPos;
 
-	private List<PLPathNode> m_RecentlyVisitedNodes;
+	private List<PLPathNode> m_RecentlyVisitedNodes = new List<PLPathNode>();
 
 	private float TimeOutOfGoodRange;
 

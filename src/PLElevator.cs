@@ -26,7 +26,7 @@ public class PLElevator : PLMonoBehaviour
 
 	private Vector3 CurrentVelocity;
 
-	private List<PLPawn> PawnsOnboard;
+	private List<PLPawn> PawnsOnboard = new List<PLPawn>();
 
 	private bool MovingSoundPlaying;
 

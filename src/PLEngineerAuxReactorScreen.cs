@@ -7,15 +7,15 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 
 	private UILabel TotalOutput;
 
-	private List<UILabel> AllAuxSystemNameLabel;
+	private List<UILabel> AllAuxSystemNameLabel = new List<UILabel>();
 
-	private List<UILabel> AllAuxSystemPowerLabel;
+	private List<UILabel> AllAuxSystemPowerLabel = new List<UILabel>();
 
-	private List<UILabel> AllAuxSystemPowerLabel_On;
+	private List<UILabel> AllAuxSystemPowerLabel_On = new List<UILabel>();
 
-	private List<UILabel> AllAuxSystemPowerLabel_Off;
+	private List<UILabel> AllAuxSystemPowerLabel_Off = new List<UILabel>();
 
-	private List<UITexture> AllAuxSystemPowerLabel_Box;
+	private List<UITexture> AllAuxSystemPowerLabel_Box = new List<UITexture>();
 
 	private int numAuxSys;
 

@@ -19,7 +19,7 @@ public class PLEngineerCoolantScreen : PLUIScreen
 
 	private UILabel DistressSignalDesc;
 
-	private List<UISprite> CoolantPumpBtns;
+	private List<UISprite> CoolantPumpBtns = new List<UISprite>();
 
 	private Color CoolantColor;
 

@@ -7,7 +7,7 @@ public class PLEngineerReactorScreen : PLUIScreen
 
 	private UILabel[] m_EngineerLabels;
 
-	private List<PLPoweredShipComponent> AllPoweredShipComponents;
+	private List<PLPoweredShipComponent> AllPoweredShipComponents = new List<PLPoweredShipComponent>();
 
 	protected UILabel m_ComponentPanelLabel;
 

@@ -628,7 +628,7 @@ public class PLFlightAI : PLFlightAI_Assist
 		}
 	}
 
-	private Dictionary<PriorityType, float> m_Ratios;
+	private Dictionary<PriorityType, float> m_Ratios = new Dictionary<PriorityType, float>();
 
 	public List<PLSpaceScrap> cachedSpaceScrapList;
 

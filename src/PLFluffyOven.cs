@@ -788,7 +788,7 @@ public class PLFluffyOven : PLMonoBehaviour
     private Vector3 RandDir;
     private const int CookCooldownTimeMs = 1000;
     private float cookAlpha;
-    private List<PLFluffyOven.RecipeBtnElement> DisplayedRecipes;
+    private List<PLFluffyOven.RecipeBtnElement> DisplayedRecipes = new List<PLFluffyOven.RecipeBtnElement>();
     private class RecipeBtnElement
     {
         public PLFBRecipeModule MyModule;

@@ -27,7 +27,7 @@ public class PLGalaxy : PLMonoBehaviour {
 	private int m_Seed;
 	private int m_NumberOfSectors;
 	private Dictionary<int, PLSectorInfo> m_AllSectorInfos = new Dictionary<int, PLSectorInfo>();
-	private List<UIPanel> m_AllStarmapPanels;
+	private List<UIPanel> m_AllStarmapPanels = new List<UIPanel>();
 	private List<PLFactionInfo> m_AllFactions = new List<PLFactionInfo>();
 	private PLRand m_RandomGenerator;
 	private PLMarkovStringGenerator m_StarNameGenerator;

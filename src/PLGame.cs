@@ -73,7 +73,7 @@ public class PLGame : PLMonoBehaviour
 
 	public ProFlare SurfaceNightFlare;
 
-	private List<global::UnityEngine.Light> dirLights;
+	private List<global::UnityEngine.Light> dirLights = new List<global::UnityEngine.Light>();
 
 	protected override void Awake()
 	{

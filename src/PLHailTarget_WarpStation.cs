@@ -122,7 +122,7 @@ public class PLHailTarget_WarpStation : PLHailTarget
 
 	public PLWarpStation MyStation;
 
-	private List<PLHailChoice_SimpleCustomData> AlignChoices;
+	private List<PLHailChoice_SimpleCustomData> AlignChoices = new List<PLHailChoice_SimpleCustomData>();
 
 	private PLHailChoice_SimpleCustom CancelChoice;
 

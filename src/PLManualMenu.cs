@@ -209,9 +209,9 @@ public class PLManualMenu : PLMenu
 
 	private Rect m_ControlsContentRect;
 
-	private List<PLManualObject> ManualObjs;
+	private List<PLManualObject> ManualObjs = new List<PLManualObject>();
 
-	private List<PLManualCategory> ManualCategorys;
+	private List<PLManualCategory> ManualCategorys = new List<PLManualCategory>();
 
 	private PLManualCategory CurrentCategory;
 }

@@ -58,7 +58,7 @@ public class PLPawnBase : PLCombatTarget
 
 	public Mesh HumanFemale_FaceMesh;
 
-	private List<CustomLightingMaterial_Info> CustomLightingMaterial_Infos;
+	private List<CustomLightingMaterial_Info> CustomLightingMaterial_Infos = new List<CustomLightingMaterial_Info>();
 
 	private Material CloakedCustomLightingMaterial;
 

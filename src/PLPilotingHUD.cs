@@ -30,9 +30,9 @@ public class PLPilotingHUD : PLOutsideHUD
 		base.Update();
 	}
 
-	protected Dictionary<int, float> TimeSinceProjRenderBegin;
+	protected Dictionary<int, float> TimeSinceProjRenderBegin = new Dictionary<int, float>();
 
 	private float LastSpaceScrapListTime;
 
-	private List<PLSpaceScrap> cachedSpaceScrapList;
+	private List<PLSpaceScrap> cachedSpaceScrapList = new List<PLSpaceScrap>();
 }

@@ -35,11 +35,11 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	private UISprite TopLinksInteriorBar;
 
-	private List<UILabel> AllTopLabels;
+	private List<UILabel> AllTopLabels = new List<UILabel>();
 
 	private string[] TopLabelStrings;
 
-	private Dictionary<string, UIWidget> UIElements;
+	private Dictionary<string, UIWidget> UIElements = new Dictionary<string, UIWidget>();
 
 	private Vector2 TopLinksBarSize;
 
@@ -69,7 +69,7 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	private UILabel Status_Cyb;
 
-	private List<UISprite> NumberPadButtons;
+	private List<UISprite> NumberPadButtons = new List<UISprite>();
 
 	private int CurrentSearchType;
 
@@ -117,9 +117,9 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	private Vector2 Programs_DragMouseOffset;
 
-	private List<UIWidget> SearchSubPanels;
+	private List<UIWidget> SearchSubPanels = new List<UIWidget>();
 
-	private List<UISprite> ProgramBGs;
+	private List<UISprite> ProgramBGs = new List<UISprite>();
 
 	private bool mouseDownFrame;
 

@@ -1615,9 +1615,9 @@ public class PLScientistSensorScreen : PLUIScreen
 
 	private PLShipInfoBase TargetShip;
 
-	private List<PLDetectedDrawObject> AllDetectedObjectDrawObjects;
+	private List<PLDetectedDrawObject> AllDetectedObjectDrawObjects = new List<PLDetectedDrawObject>();
 
-	private Dictionary<string, UIWidget> UIElements;
+	private Dictionary<string, UIWidget> UIElements = new Dictionary<string, UIWidget>();
 
 	private bool IsPlayingActiveScanSound;
 

@@ -789,7 +789,7 @@ public partial class PLServer : PLServerBase
 
 	public float LastCaptainOrderNetworkSetTime;
 
-	private List<int> ProcessedProjIDs;
+	private List<int> ProcessedProjIDs = new List<int>();
 
 	private int playerIDCounter;
 

@@ -69,7 +69,7 @@ public partial class PLShipInfo : PLShipInfoBase
     public GameObject[] Alarms;
     public PLSensorDish MySensorDish;
     private AudioSource[] MyAudioSources;
-    private List<PLHailTarget> m_AllHailingTargets;
+    private List<PLHailTarget> m_AllHailingTargets = new List<PLHailTarget>();
     public MeshRenderer ExteriorMeshRenderer;
     public List<MeshRenderer> ExteriorRenderers;
     public List<MeshRenderer> InteriorRenderers;
@@ -632,7 +632,7 @@ public partial class PLShipInfo : PLShipInfoBase
     private float closestWarpTargetDot;
     public Transform DialogueWorldRoot_Text;
     public Transform DialogueWorldRoot_Choices;
-    private List<PLFakeWall> m_FakeWalls;
+    private List<PLFakeWall> m_FakeWalls = new List<PLFakeWall>();
     public Transform SalvageOpUIWorldRoot;
     public Transform SalvageOpSHIPUIWorldRoot_Override;
     public Transform[] CloakingScreenUIWorldRoots;
@@ -643,7 +643,7 @@ public partial class PLShipInfo : PLShipInfoBase
     public BoxCollider ResearchLockerCollider;
     public Animation ResearchLockerAnimator;
     private MeshRenderer ResearchLockerFrame;
-    public Dictionary<Transform, PLRoomArea> SysInstUI_SubTransformRoomAreas;
+    public Dictionary<Transform, PLRoomArea> SysInstUI_SubTransformRoomAreas = new Dictionary<Transform, PLRoomArea>();
     public Image[] DialogueGlitchImages;
     private string CurrentCachedDialogueTextLeft;
     private string CurrentCachedDialogueTextRight;
@@ -652,8 +652,8 @@ public partial class PLShipInfo : PLShipInfoBase
     private Image DialogueChoiceBG;
     private Image DialogueChoiceBG_Timer;
     private Image DialogueTextBG;
-    private List<DisplayHailTargetChoice> AllDisplayedHailTargetChoices;
-    private List<DisplayResearchTalentChoice> AllDisplayedResearchTalentChoices;
+    private List<DisplayHailTargetChoice> AllDisplayedHailTargetChoices = new List<DisplayHailTargetChoice>();
+    private List<DisplayResearchTalentChoice> AllDisplayedResearchTalentChoices = new List<DisplayResearchTalentChoice>();
     public List<PLPlayerDroppedItem> AllPlayerDroppedItems;
     private Text DialogueText;
     private Text DialogueTextRight;
@@ -677,7 +677,7 @@ public partial class PLShipInfo : PLShipInfoBase
     public PLSystemInstance[] RepairableSystemInstances;
     [HideInInspector]
     public PLRoomArea[] AllRoomAreas;
-    public Dictionary<int, PLFire> AllFires;
+    public Dictionary<int, PLFire> AllFires = new Dictionary<int, PLFire>();
     public ParticleSystem StarsSpeed;
     public bool ShowingExterior;
     public bool ShipOSIsBooted;
@@ -715,7 +715,7 @@ public partial class PLShipInfo : PLShipInfoBase
     private Color[] WarpPSColorDefault;
     private float LastFireDoSystemDamageTime;
     private Color WarpObjectCurColor;
-    private List<GameObject> SysInstUIRoots;
+    private List<GameObject> SysInstUIRoots = new List<GameObject>();
     private bool SysInstUIRootVisible;
     private int m_InteriorLocID;
     private bool SpawnedStartingBots;
@@ -739,7 +739,7 @@ public partial class PLShipInfo : PLShipInfoBase
     private bool HasSetupSubHubID;
     public PLHailTarget CurrentHailTargetSelection;
     private int TargetHailTargetID;
-    private List<Image> DialogueOutlines;
+    private List<Image> DialogueOutlines = new List<Image>();
     public int LastIsCursorOverAtomizerTime;
     private bool Lights_OnSFX;
     [HideInInspector]
@@ -758,7 +758,7 @@ public partial class PLShipInfo : PLShipInfoBase
     public float SensorDish_ControllerLocalChangeTime;
     private PLSpaceScrap cachedTractorBeamCurrentSecondaryTarget_Scrap;
     private float LastSensorDishChargeEmptyTime;
-    private List<PLSysInstPowerBarUI> AllSysIntPowerBars;
+    private List<PLSysInstPowerBarUI> AllSysIntPowerBars = new List<PLSysInstPowerBarUI>();
     private Image SysHealthBar_Science;
     private Image SysHealthBar_Weapons;
     private Image SysHealthBar_Eng;
@@ -785,8 +785,8 @@ public partial class PLShipInfo : PLShipInfoBase
     private int SalvageComp_ID;
     private PLShipInfoBase cachedTargetSalvageShip;
     private float lastTargetSalvageShipSetTime;
-    private List<PLShipInfoBase> sortedShips;
-    private List<PLShipComponent> m_CachedSalvageableComponents;
+    private List<PLShipInfoBase> sortedShips = new List<PLShipInfoBase>();
+    private List<PLShipComponent> m_CachedSalvageableComponents = new List<PLShipComponent>();
     private float m_lastCachedSalvageableComponentsTime;
     private DisplayResearchTalentChoice selectedDRTC;
     private Text ResearchDesc;

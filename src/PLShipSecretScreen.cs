@@ -8,7 +8,7 @@ public class PLShipSecretScreen : PLUIScreen
 {
 	private UISprite MyPanel;
 
-	private List<UISprite> MyAwakeButtons;
+	private List<UISprite> MyAwakeButtons = new List<UISprite>();
 
 	protected override void Start()
 	{

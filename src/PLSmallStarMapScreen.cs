@@ -10,7 +10,7 @@ public class PLSmallStarMapScreen : PLUIScreen
 
 	private float cameraScale;
 
-	private List<PLStarMapLocationDrawInfo> AllDrawInfos;
+	private List<PLStarMapLocationDrawInfo> AllDrawInfos = new List<PLStarMapLocationDrawInfo>();
 
 	private UIPanel ClippingPanel;
 

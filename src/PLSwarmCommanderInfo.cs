@@ -65,9 +65,9 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
 
 	public GameObject CloudTemplateOuter;
 
-	private List<InnerSwarm> InnerSwarms;
+	private List<InnerSwarm> InnerSwarms = new List<InnerSwarm>();
 
-	private List<OuterSwarm> OuterSwarms;
+	private List<OuterSwarm> OuterSwarms = new List<OuterSwarm>();
 
 	private const int NumParticles = 5;
 
@@ -117,7 +117,7 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
 
 	private bool ShouldForceFullPositionReset;
 
-	private List<PLSectorInfo> masterClient_KeeperSectors;
+	private List<PLSectorInfo> masterClient_KeeperSectors = new List<PLSectorInfo>();
 
 	private float LastCalculateBoundsTime;
 

@@ -12,7 +12,7 @@ public class PLTeleportationScreen : PLUIScreen
     private UITexture Right;
     private UITexture[] CircleFill;
     private UITexture[] CircleOutline;
-    private List<PLTeleporterLocationDrawObject> AllTLIDrawObjects;
+    private List<PLTeleporterLocationDrawObject> AllTLIDrawObjects = new List<PLTeleporterLocationDrawObject>();
     private List<PLTeleportationLocationInstance> AllTLIs;
 
     private float clippingPanelOffsetX;

@@ -227,8 +227,8 @@ public class UICommandElement
 public class PLUIDynamicBasicMenu : PLUIMenu
 {
     public static PLUIDynamicBasicMenu Instance;
-    private List<DBM_Command> Commands;
-    private List<UICommandElement> CommandElements;
+    private List<DBM_Command> Commands = new List<DBM_Command>();
+    private List<UICommandElement> CommandElements = new List<UICommandElement>();
 
     public GameObject DBM_Button_Prefab;
     public ColorBlock DefaultButtonColorBlock, DefaultButtonColorBlock_Muted;

@@ -12,7 +12,7 @@ public class PLUIElevatorCallScreen : PLUIScreen
 
 	public PLElevator MyElevator;
 
-	private System.Collections.Generic.List<UIWidget> AllFloorLabelWidgets;
+	private System.Collections.Generic.List<UIWidget> AllFloorLabelWidgets = new System.Collections.Generic.List<UIWidget>();
 
 	private int numDotsBetween;
 

@@ -12,9 +12,9 @@ public class PLUIElevatorFloorSelect : PLUIScreen
 
 	private UISprite MyPanel;
 
-	private List<UISprite> FloorSelectButtons;
+	private List<UISprite> FloorSelectButtons = new List<UISprite>();
 
-	private List<UILabel> FloorSelecLabels;
+	private List<UILabel> FloorSelecLabels = new List<UILabel>();
 
 	protected override void Start()
 	{

@@ -348,7 +348,7 @@ public class PLUILoadMenu : PLUIMenu
 
 	private int Page;
 
-	private List<PLUILoadMenu.LoadUIElement> DisplayedLoadUIElements;
+	private List<PLUILoadMenu.LoadUIElement> DisplayedLoadUIElements = new List<PLUILoadMenu.LoadUIElement>();
 
 	[Serializable]
 	public class LoadUIElement

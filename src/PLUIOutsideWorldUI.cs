@@ -142,15 +142,15 @@ public class PLUIOutsideWorldUI : PLUIMenu
 
 	private float LastSpaceScrapListTime;
 
-	private List<PLSpaceScrap> cachedSpaceScrapList;
+	private List<PLSpaceScrap> cachedSpaceScrapList = new List<PLSpaceScrap>();
 
-	protected Dictionary<int, float> TimeSinceProjRenderBegin;
+	protected Dictionary<int, float> TimeSinceProjRenderBegin = new Dictionary<int, float>();
 
-	private List<ShipUIElement> DisplayedShipUIElements;
+	private List<ShipUIElement> DisplayedShipUIElements = new List<ShipUIElement>();
 
-	private List<SectorUIElement> DisplayedSectorUIElements;
+	private List<SectorUIElement> DisplayedSectorUIElements = new List<SectorUIElement>();
 
-	private List<KeenUIElement> DisplayedKeenUIElements;
+	private List<KeenUIElement> DisplayedKeenUIElements = new List<KeenUIElement>();
 
 	private PLShipInfo MyShipInfo;
 

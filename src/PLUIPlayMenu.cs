@@ -19,7 +19,7 @@ public class PLUIPlayMenu : PLUIMenu
 	public Toggle ShowFullGamesToggle;
 	public Toggle ShowPrivateGamesToggle;
 	public Button[] SortModeButtons;
-	private List<PLUIPlayMenu.UIJoinGameElement> m_JoinGameElements;
+	private List<PLUIPlayMenu.UIJoinGameElement> m_JoinGameElements = new List<PLUIPlayMenu.UIJoinGameElement>();
 	private PLUIPlayMenu.UIJoinGameElement PrivateGameTryingToJoinElement;
 	private int SortMode;
 	private void Awake()

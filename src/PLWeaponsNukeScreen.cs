@@ -31,7 +31,7 @@ public class PLWeaponsNukeScreen : PLUIScreen
 	private UILabel DeviceTrackerFuelResultLabel;
 	private UISprite DeviceTrackerDetonateButton;
 	private float xLerp;
-	private List<PLNuclearDeviceDrawObject> AllNuclearDeviceDrawObjects;
+	private List<PLNuclearDeviceDrawObject> AllNuclearDeviceDrawObjects = new List<PLNuclearDeviceDrawObject>();
 	protected override void Start()
 	{
 		base.Start();
