@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class PLEngineerReactorScreen : PLUIScreen
 {
-	private PLUIEditableReactorEditBar[] m_EditableBar;
+	private PLUIEditableReactorEditBar[] m_EditableBar = new PLUIEditableReactorEditBar[5];
 
-	private UILabel[] m_EngineerLabels;
+	private UILabel[] m_EngineerLabels = new UILabel[5];
 
 	private List<PLPoweredShipComponent> AllPoweredShipComponents = new List<PLPoweredShipComponent>();
 

@@ -9,13 +9,13 @@ public class PLOutriderInfo : PLShipInfo
 	/// Per-slot research subtype index for each on-board pickup, where -1 means the slot is empty;
 	/// only the master client fills it and other clients get it through OnPhotonSerializeView.
 	/// </summary>
-	private int[] PickupResearchItems;
+	private int[] PickupResearchItems = new int[] { -1, -1, -1 };
 
 	public PLPickupObject[] ResearchItemPickups;
 
 	private GameObject[] ResearchItemGameObjects;
 
-	private int[] ResearchTypeItemSubtypes;
+	private int[] ResearchTypeItemSubtypes = new int[] { 0, 1, 2, 3, 4, 5 };
 
 	public Transform[] ResearchMaterialTransforms;
 

@@ -10,11 +10,11 @@ public partial class PLServer : PLServerBase
 {
 	public static PLServer Instance;
 
-	public List<QueuedRPCCall> m_QueuedRPCCalls;
+	public List<QueuedRPCCall> m_QueuedRPCCalls = new List<QueuedRPCCall>();
 
 	public List<int> m_ShipCourseGoals;
 
-	public List<NotificationInfo> m_Notifications;
+	public List<NotificationInfo> m_Notifications = new List<NotificationInfo>();
 
 	private PLPersistantShipInfo psPSI;
 
