@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PhotonStandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The engine stand-in and the game's singletons are static: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Test helper: the program started as the host starts it, in a temporary working directory, with every error and
+// exception the game logs recorded.
+public sealed class GameRun : IDisposable
+{
+    public readonly string WorkDir;
+    public readonly List<string> Errors = new List<string>();
+    readonly string m_Previous;
+
+    public GameRun()
+    {
+        m_Previous = Directory.GetCurrentDirectory();
+        WorkDir = Directory.CreateTempSubdirectory("game-run-").FullName;
+        Directory.SetCurrentDirectory(WorkDir);
+        Engine.Reset();
+        LocalCloud.Reset();
+        Application.logMessageReceived += Record;
+        GameHost.Boot();
+    }
+
+    void Record(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Exception || type == LogType.Error)
+        {
+            Errors.Add(type + ": " + condition + "\n" + stackTrace);
+        }
+    }
+
+    public void Frames(int count)
+    {
+        GameHost.Run(count);
+    }
+
+    // Runs frames until the condition holds; false if it still doesn't after maxFrames.
+    public bool RunUntil(Func<bool> condition, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            GameHost.Run(1);
+        }
+        return condition();
+    }
+
+    public string PathOf(string file)
+    {
+        return Path.Combine(WorkDir, file);
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Record;
+        Engine.Reset();
+        LocalCloud.Reset();
+        Directory.SetCurrentDirectory(m_Previous);
+        Directory.Delete(WorkDir, true);
+    }
+}
