@@ -41,15 +41,20 @@ public static class GameHost
         Application.LoadLevel(0);
     }
 
-    // Runs frames until Application.Quit, or at most `frames` frames (no limit when negative).
+    // Runs frames until Application.Quit has taken effect (the frame that ends after the call sends
+    // OnApplicationQuit, also when the call came between frames), or at most `frames` frames (no limit when negative).
     public static void Run(int frames)
     {
-        while (frames != 0 && !Engine.QuitRequested)
+        while (frames != 0)
         {
-            Engine.RunFrame();
+            Engine.Run(1);
             if (frames > 0)
             {
                 frames--;
+            }
+            if (Engine.QuitRequested)
+            {
+                break;
             }
         }
     }

@@ -9,6 +9,8 @@ public static class Prefabs
     public static GameObject FreeCamera;
     public static GameObject DBMButton;
     public static GameObject DBMInputField;
+    public static GameObject JoinGameElement;
+    public static GameObject ScreenUIRoot;
 
     // The player ships by EShipType (0 intrepid .. 8 fluffy delivery), named as the game names them for NPC ships.
     public static readonly string[] PlayerShipNames =
@@ -41,6 +43,21 @@ public static class Prefabs
         DBMInputField.AddComponent<RectTransform>();
         DBMInputField.AddComponent<InputField>();
 
+        // A row of the game browser (PLUIPlayMenu finds its parts by name).
+        JoinGameElement = new GameObject("JoinGameElement");
+        JoinGameElement.AddComponent<RectTransform>();
+        JoinGameElement.AddComponent<Button>();
+        Child<Text>(JoinGameElement, "GameName");
+        Child<Text>(JoinGameElement, "ShipType");
+        Child<Text>(JoinGameElement, "Players");
+        Child<Image>(JoinGameElement, "LockedIcon");
+
+        // The logos the credits show (PLCreditsMenu).
+        foreach (string logo in new[] { "Powered_By_Teamspeak", "POWEREDBY_WWISE_LOGO_REV_Med_PNG", "Leafy_Logo" })
+        {
+            Engine.RegisterResource(logo, Blank.Sprite(logo, 512, 256));
+        }
+
         Network<PLServer>("PLServer");
         PLServerClassInfo classInfo = Network<PLServerClassInfo>("ServerClassInfo");
         classInfo.ClassLockerInventory = classInfo.gameObject.AddComponent<PLPawnInventoryBase>();
@@ -52,6 +69,17 @@ public static class Prefabs
         Pawn("PLPawnSylvassi");
         Pawn("PLPawnAndroid");
 
+        // The ship screens' NGUI root (PLGlobal.UIRootPrefab): its camera renders into a copy of "ScreenTexture"; the
+        // screens' panels go under the root panel.
+        ScreenUIRoot = new GameObject("ScreenUIRoot");
+        ScreenUIRoot.AddComponent<UIRoot>();
+        Child<Camera>(ScreenUIRoot, "ScreenCamera").gameObject.AddComponent<UICamera>();
+        Child<UIPanel>(ScreenUIRoot, "ScreenRootPanel");
+        Engine.RegisterResource("ScreenTexture", new RenderTexture(2048, 2048, 24));
+
+        Turrets();
+        CaptainsChairs();
+
         Ship<PLIntrepidInfo>("Intrepid");
         Ship<PLCruiserInfo>("WD_Cruiser");
         Ship<PLStarGazerInfo>("Stargazer");
@@ -59,8 +87,8 @@ public static class Prefabs
         Ship<PLRolandInfo>("Roland");
         Ship<PLWDDestroyerInfo>("WD_Destroyer");
         Ship<PLCarrierInfo>("Carrier");
-        Ship<PLOutriderInfo>("Outrider");
-        Ship<PLFluffyShipInfo>("FluffyShip_01");
+        Outrider(Ship<PLOutriderInfo>("Outrider"));
+        FluffyShip(Ship<PLFluffyShipInfo>("FluffyShip_01"));
     }
 
     // A prefab that PhotonNetwork.Instantiate makes from "NetworkPrefabs/<name>": its PhotonView observes the script.
@@ -79,7 +107,6 @@ public static class Prefabs
     static T Ship<T>(string name) where T : PLShipInfo
     {
         T ship = Network<T>(name);
-        ship.AuxSystemPowerAmounts = new float[8];
         ship.Exterior = Child(ship.gameObject, "Exterior");
         ship.ExteriorRigidbody = ship.Exterior.AddComponent<Rigidbody>();
         // The main systems by ID (PLShipInfoBase.GetSystemFromID): 0 engineering, 1 weapons, 2 life support, 3 computer.
@@ -93,13 +120,192 @@ public static class Prefabs
         ship.MyTLI.AllTTIs = new[] { Child<PLTeleportationTargetInstance>(ship.MyTLI.gameObject, "Teleporter") };
         ship.MyScreenBase = Child<PLScreenHubBase>(ship.gameObject, "Screens");
         ship.MyScreenBase.OptionalShipInfo = ship;
-        // Where each crew class's pawn appears (PLGameShip.GetSpawnTransformForClass).
+        // The whole ship outlives level loads and goes when it is destroyed; its components are fitted to it.
+        ship.ShipRoot = ship.gameObject;
+        // Where the turret models sit on the hull (regular turrets by TurretID - 1, auto turrets by AutoTurretID - 1).
+        ship.MainTurretPoint = Child(ship.Exterior, "MainTurretPoint").transform;
+        ship.RegularTurretPoints = Points(ship.Exterior, "TurretPoint", 3);
+        ship.AutoTurretPoints = Points(ship.Exterior, "AutoTurretPoint", 3);
+        Interior(ship);
+        return ship;
+    }
+
+    // The research ship's three pickup spots for research materials and its six material gauges (by material type).
+    static void Outrider(PLOutriderInfo ship)
+    {
+        ship.ResearchItemPickups = new PLPickupObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            ship.ResearchItemPickups[i] = Child<PLPickupObject>(ship.InteriorStatic, "ResearchPickup" + i);
+        }
+        ship.ResearchMaterialTransforms = Points(ship.InteriorStatic, "ResearchMaterialGauge", 6);
+    }
+
+    // The delivery ship carries its biscuit bomb on the hull; the bomb is a network object of its own.
+    static void FluffyShip(PLFluffyShipInfo ship)
+    {
+        ship.BiscuitAttachPoint = Child(ship.Exterior, "BiscuitAttachPoint").transform;
+        PLBiscuitBomb bomb = Network<PLBiscuitBomb>("BiscuitBomb_01");
+        bomb.gameObject.AddComponent<Rigidbody>();
+        bomb.gameObject.AddComponent<SphereCollider>();
+        bomb.gameObject.AddComponent<Animator>();
+        bomb.SmokeSys = Child<ParticleSystem>(bomb.gameObject, "Smoke");
+        bomb.SmokeSys2 = Child<ParticleSystem>(bomb.gameObject, "Smoke2");
+        bomb.CoverRigidbody = Child<Rigidbody>(bomb.gameObject, "Cover");
+        bomb.CoverCollider = bomb.CoverRigidbody.gameObject.AddComponent<BoxCollider>();
+        bomb.CoverCollider.enabled = false;
+        bomb.CoverRigidbody.isKinematic = true;
+    }
+
+    static Transform[] Points(GameObject parent, string name, int count)
+    {
+        var points = new Transform[count];
+        for (int i = 0; i < count; i++)
+        {
+            points[i] = Child(parent, name + i).transform;
+        }
+        return points;
+    }
+
+    // The ship's interior (moved below the sector on start): a light, the crew lockers by class, the research locker,
+    // and where each crew class's pawn appears (PLGameShip.GetSpawnTransformForClass).
+    static void Interior(PLShipInfo ship)
+    {
+        ship.InteriorStatic = Child(ship.gameObject, "InteriorStatic");
+        ship.InteriorDynamic = Child(ship.gameObject, "InteriorDynamic");
+        Child<Light>(ship.InteriorStatic, "InteriorLight");
+        for (int i = 0; i < 5; i++)
+        {
+            PLLocker locker = Child<PLLocker>(ship.InteriorStatic, "Locker" + i);
+            locker.ClassID = i;
+            locker.transform.localPosition = new Vector3(i * 2f, 0f, 4f);
+        }
+        GameObject researchLocker = Child(ship.InteriorStatic, "ResearchLocker");
+        researchLocker.transform.localPosition = new Vector3(0f, 0f, -10f);
+        researchLocker.AddComponent<MeshRenderer>();
+        ship.ResearchLockerCollider = researchLocker.AddComponent<BoxCollider>();
+        ship.ResearchLockerAnimator = researchLocker.AddComponent<Animation>();
+        ship.ResearchLockerWorldRoot = researchLocker.transform;
+        Stations(ship);
+        Screens(ship);
         ship.Spawners = new Object[5];
         for (int i = 0; i < 5; i++)
         {
-            ship.Spawners[i] = Child(ship.gameObject, "Spawner" + i);
+            GameObject spawner = Child(ship.InteriorStatic, "Spawner" + i);
+            spawner.transform.localPosition = new Vector3(i * 2f, 0f, 0f);
+            ship.Spawners[i] = spawner;
         }
-        return ship;
+    }
+
+    // The ship's station screens on its screen hub, each beside the spawn point of the class that works it (the
+    // screens choose their own ScreenID, a cell of the hub's 4x4 render grid; the captain's is 0).
+    static void Screens(PLShipInfo ship)
+    {
+        Screen<PLCaptainScreen>(ship, 0);
+        Screen<PLCommsScreen>(ship, 0);
+        Screen<PLUIPilotingScreen>(ship, 1);
+        Screen<PLWarpDriveScreen>(ship, 1);
+        Screen<PLStartupScreen>(ship, 1);
+        Screen<PLScientistComputerScreen>(ship, 2);
+        Screen<PLScientistSensorScreen>(ship, 2);
+        Screen<PLScientistVirusScreen>(ship, 2);
+        Screen<PLMissileLauncherScreen>(ship, 3);
+        Screen<PLWeaponsNukeScreen>(ship, 3);
+        Screen<PLEngineerReactorScreen>(ship, 4);
+        Screen<PLEngineerCoolantScreen>(ship, 4);
+        Screen<PLEngineerAuxReactorScreen>(ship, 4);
+        Screen<PLTeleportationScreen>(ship, 0);
+    }
+
+    static T Screen<T>(PLShipInfo ship, int classID) where T : PLUIScreen
+    {
+        T screen = Child<T>(ship.InteriorStatic, typeof(T).Name);
+        screen.gameObject.AddComponent<MeshRenderer>();
+        screen.gameObject.AddComponent<BoxCollider>();
+        screen.MyScreenHubBase = ship.MyScreenBase;
+        screen.transform.localPosition = new Vector3(classID * 2f, 1.5f, 1f);
+        return screen;
+    }
+
+    // The interior's stations: the bridge camera, the ship log, the startup levers, the captain's chair pivot and the
+    // turret seats (main, then regular by index).
+    static void Stations(PLShipInfo ship)
+    {
+        ship.BridgeCameraTransform = Child(ship.InteriorDynamic, "BridgeCamera").transform;
+        ship.ShipLogStation = Child(ship.InteriorStatic, "ShipLog").transform;
+        ship.ShipLogStation.localPosition = new Vector3(-6f, 0f, -6f);
+        // The startup levers: 0 ship power, 1 warp core, 2 shields.
+        ship.StartupSwitchBoard = Child<PLStartupSwitchBoard>(ship.InteriorStatic, "StartupSwitchBoard");
+        for (int i = 0; i < 3; i++)
+        {
+            PLStartupSwitch lever = Child<PLStartupSwitch>(ship.StartupSwitchBoard.gameObject, "Switch" + i);
+            lever.Board = ship.StartupSwitchBoard;
+            lever.SwitchID = i;
+            lever.BoxCollider = lever.gameObject.AddComponent<BoxCollider>();
+        }
+        ship.CaptainsChairPivot = Child(ship.InteriorStatic, "CaptainsChair").transform;
+        PLWeaponsSystem weapons = (PLWeaponsSystem)ship.WeaponsSystem;
+        weapons.MainTurretStationTransform = Child(ship.InteriorStatic, "MainTurretStation").transform;
+        weapons.RegularTurretStationTransforms = Points(ship.InteriorStatic, "TurretStation", 3);
+    }
+
+    // The turret models by Resources path (PLTurret.GetTurretPrefabPath): a joint that aims, the firing points and
+    // camera on it, the targeting and beam visuals, and the optional parts some turrets use by index (particle
+    // systems, renderers, a light); all fire the same projectile.
+    static void Turrets()
+    {
+        var projectile = new GameObject("Projectile");
+        projectile.AddComponent<Rigidbody>();
+        projectile.AddComponent<SphereCollider>();
+        projectile.AddComponent<PLProjectile>();
+        string[] names =
+        {
+            "Turret", "BioHazardTurret", "BurstTurret", "CorruptedLaserTurret", "DefenderTurret", "FlamelanceTurret",
+            "FocusLaserTurret", "LaserTurret", "LightningTurret", "MegaTurret", "MegaTurret2", "MegaTurret3",
+            "MissileTurret", "PhaseTurret", "RailgunTurret", "SporeTurret", "SpreadshotTurret"
+        };
+        foreach (string name in names)
+        {
+            var go = new GameObject(name);
+            PLTurretInstance turret = go.AddComponent<PLTurretInstance>();
+            turret.TurretAnimation = go.AddComponent<Animation>();
+            turret.RefJoint = Child(go, "RefJoint").transform;
+            turret.FiringLoc = Child(turret.RefJoint.gameObject, "FiringLoc").transform;
+            turret.OptionalSecondaryFiringLoc = Child(turret.RefJoint.gameObject, "SecondaryFiringLoc").transform;
+            turret.MyCameraTransform = Child(turret.RefJoint.gameObject, "TurretCamera").transform;
+            turret.TurretHUD = turret.MyCameraTransform.gameObject.AddComponent<PLTurretHUD>();
+            turret.TurretHUD.enabled = false;
+            turret.Targeting = Child(turret.RefJoint.gameObject, "Targeting");
+            turret.Targeting.SetActive(false);
+            turret.BeamObjectRenderer = Child<MeshRenderer>(turret.RefJoint.gameObject, "Beam");
+            turret.BeamObject = turret.BeamObjectRenderer.gameObject;
+            turret.MyMainRenderers = new Renderer[] { go.AddComponent<MeshRenderer>() };
+            turret.Proj = projectile;
+            turret.OptionalGameObjects = new GameObject[7];
+            for (int i = 0; i < 7; i++)
+            {
+                GameObject part = Child(turret.RefJoint.gameObject, "Optional" + i);
+                part.AddComponent<ParticleSystem>();
+                part.AddComponent<MeshRenderer>();
+                turret.OptionalGameObjects[i] = part;
+            }
+            turret.OptionalGameObjects[6].AddComponent<Light>();
+            Engine.RegisterResource("NetworkPrefabs/Component_Prefabs/" + name, go);
+        }
+    }
+
+    // The captain's chair models by type (PLCaptainsChair.GetChairPrefabName): the seat's pivots.
+    static void CaptainsChairs()
+    {
+        foreach (string name in new[] { "ColonialClassicChair", "ColonialModernChair", "WDClassicChair" })
+        {
+            var go = new GameObject(name);
+            PLCaptainsChairInstance chair = go.AddComponent<PLCaptainsChairInstance>();
+            chair.Rot = Child(go, "Rot").transform;
+            chair.Visual = Child(chair.Rot.gameObject, "Visual").transform;
+            chair.MalePawnPivot = Child(chair.Rot.gameObject, "PawnPivot").transform;
+            Engine.RegisterResource("NetworkPrefabs/" + name, go);
+        }
     }
 
     // A crew pawn: character controller, head camera, body renderer and pawn light.

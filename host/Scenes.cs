@@ -67,6 +67,10 @@ public static class Scenes
     {
         PLUnlockCosmeticManager cosmetics = BuildManagers();
         BuildMenus(cosmetics);
+        BuildSettingsMenus();
+        BuildPlayMenu();
+        BuildEscapeMenu();
+        BuildControlsMenu();
         BuildTabMenu();
         BuildCameraSystem();
         Root("PLIntro").AddComponent<PLIntro>();
@@ -89,6 +93,23 @@ public static class Scenes
         plGlobal.ShipWarpBlockerEffectGO = Prefabs.Empty("ShipWarpBlockerEffect");
         plGlobal.SensorDishEffectExteriorPrefab = Prefabs.Empty("SensorDishEffectExterior");
         plGlobal.TeleportEffect = Prefabs.Empty("TeleportEffect");
+        plGlobal.MoveOrderPreviewPrefab = Prefabs.Empty("MoveOrderPreview");
+        plGlobal.UIRootPrefab = Prefabs.ScreenUIRoot;
+        // Icons by main-system ID (0-3) and by class ID (0-4), as the ship screens show them.
+        plGlobal.SystemIcon = Blank.Textures("SystemIcon", 4);
+        plGlobal.ClassIcons = Blank.Textures("ClassIcon", 5);
+        // The auxiliary systems the engineer switches, by aux ID (PLShipInfoBase.IsAuxSystemActive).
+        plGlobal.AuxSystemNames = new[]
+        {
+            "Atrium Healing", "Oxygen Refill", "Hull Coating", "Exterior Lights", "Target Leading", "Cyber Defense",
+            "Interior Lights", "Missile Lock"
+        };
+        // The research materials' models by material type (0-5).
+        plGlobal.ResearchMaterialsVisualPrefabs = new GameObject[6];
+        for (int i = 0; i < 6; i++)
+        {
+            plGlobal.ResearchMaterialsVisualPrefabs[i] = Prefabs.Empty("ResearchMaterial" + i);
+        }
         plGlobal.DefaultStarFlare = Prefabs.Empty("DefaultStarFlare");
         plGlobal.DefaultStarFlare.AddComponent<ProFlare>();
         plGlobal.ScannerRootObject = Persistent("ScannerRoot");
@@ -111,6 +132,8 @@ public static class Scenes
         plGlobal.SkyboxColors = new Color[14];
         // The player ships' network prefabs, by EShipType (the create-game menu's SelectedShipTypeID).
         plGlobal.PlayerShipNetworkPrefabNames = Prefabs.PlayerShipNames;
+        // The manual's pages by chapter (PLManualMenu sorts each chapter by sprite name): one blank page to read.
+        plGlobal.ManualPages_Images_Intro = new[] { Blank.Sprite("Manual_Intro_01", 892, 1200) };
 
         PLNetworkManager nm = Persistent("PLNetworkManager").AddComponent<PLNetworkManager>();
         nm.VersionString = Application.version;
@@ -126,6 +149,14 @@ public static class Scenes
         Persistent("PLCampaignIO").AddComponent<PLCampaignIO>();
         Persistent("PLGameProgressManager").AddComponent<PLGameProgressManager>();
         PLUnlockCosmeticManager cosmetics = Persistent("PLUnlockCosmeticManager").AddComponent<PLUnlockCosmeticManager>();
+        // The unlock rules of the cosmetic items (the manager's serialized list; items without a rule are unlocked):
+        // a human male hair style that 1,000 credits earned unlock.
+        cosmetics.UnlockInfo.Add(new UnlockInfo_Internal
+        {
+            PawnType = 0, CosmeticType = (int)UnlockCosmeticType.E_HAIR, CosmeticID = 1,
+            UnlockMethod = UnlockMethod.CREDITS_EARNED, UnlockMethodAmtRequired = 1000,
+            Description = "Earn 1,000 credits.", Data = { CosmeticName = "Crew Cut" }
+        });
         Persistent("PLReadableStringManager").AddComponent<PLReadableStringManager>();
         Persistent("PLGameStatic").AddComponent<PLGameStatic>();
         Persistent("PLVoiceChatManager").AddComponent<PLVoiceChatManager>();
@@ -142,6 +173,8 @@ public static class Scenes
         PLUIMainMenu uiMainMenu = mainMenuCanvas.AddComponent<PLUIMainMenu>();
         uiMainMenu.MainMenuVisuals = Child(mainMenuCanvas, "Visuals");
         uiMainMenu.PercentSectorsDiscovered = Child<Text>(uiMainMenu.MainMenuVisuals, "PercentSectorsDiscovered");
+        // The "new cosmetic item" badge on the Customize button.
+        uiMainMenu.NewCosmeticItemVisual = Child(uiMainMenu.MainMenuVisuals, "NewCosmeticItem");
 
         GameObject top = UICanvas("TopLevelUI");
         top.AddComponent<TopLevelUI>().Crosshair = Child<Image>(top, "Crosshair");
@@ -194,6 +227,261 @@ public static class Scenes
         keyboard.EnterButton = Child<Button>(keyboard.Visuals, "Enter");
         keyboard.ShiftButton = Child<Button>(keyboard.Visuals, "Shift");
         keyboard.BackspaceButton = Child<Button>(keyboard.Visuals, "Backspace");
+    }
+
+    // The game browser (PLJoinGameMenu): the room list, its filters and sort buttons, the private-game password window.
+    static void BuildPlayMenu()
+    {
+        PLUIPlayMenu play = UIMenu<PLUIPlayMenu>();
+        play.JoinGameScrollContent = Child<RectTransform>(play.Visuals, "JoinGameScrollContent");
+        play.JoinGameGrid = Child(play.JoinGameScrollContent.gameObject, "JoinGameGrid").transform;
+        play.JoinGameElementPrefab = Prefabs.JoinGameElement;
+        play.ShowFullGamesToggle = Child<Toggle>(play.Visuals, "ShowFullGames");
+        play.ShowPrivateGamesToggle = Child<Toggle>(play.Visuals, "ShowPrivateGames");
+        play.SortModeButtons = Children<Button>(play.Visuals, "SortMode", 3);
+        play.PrivateGameWindow = Child(play.Visuals, "PrivateGameWindow");
+        play.PrivateGamePassword = Child<InputField>(play.PrivateGameWindow, "Password");
+        play.PrivateGameName = Child<Text>(play.PrivateGameWindow, "GameName");
+    }
+
+    // The in-game escape menu (PLPauseMenu): its buttons and the save and load labels it updates while it shows.
+    static void BuildEscapeMenu()
+    {
+        PLUIEscapeMenu escape = UIMenu<PLUIEscapeMenu>();
+        escape.DefaultSelectedGO = Child(escape.Visuals, "Resume");
+        escape.ShipComponentsBtn = Child<Button>(escape.Visuals, "ShipComponents");
+        escape.CustomizeAppearanceBtn = Child<Button>(escape.Visuals, "CustomizeAppearance");
+        escape.EditGameSettingsBtn = Child<Button>(escape.Visuals, "EditGameSettings");
+        escape.SaveBtnText = Child<Text>(Child(escape.Visuals, "Save"), "Text");
+        escape.LoadBtnText = Child<Text>(Child(escape.Visuals, "Load"), "Text");
+    }
+
+    // The settings pages (video, audio, game, VR) and their tab bar: the sliders, dropdowns (with the options their
+    // prefabs list), toggles and labels each page reads and writes while it shows.
+    static void BuildSettingsMenus()
+    {
+        PLUISettingsTopBar topBar = UIMenu<PLUISettingsTopBar>();
+        topBar.VideoSettings = TabButton(topBar.Visuals, "Video");
+        topBar.AudioSettings = TabButton(topBar.Visuals, "Audio");
+        topBar.GameSettings = TabButton(topBar.Visuals, "Game");
+        topBar.ControlsSettings = TabButton(topBar.Visuals, "Controls");
+        topBar.VRSettings = TabButton(topBar.Visuals, "VR");
+
+        PLUIVideoSettingsMenu video = UIMenu<PLUIVideoSettingsMenu>();
+        GameObject v = video.Visuals;
+        video.FOVSlider = Slider(v, "FOV", 60f, 110f);
+        video.FOVSliderValue = Child<Text>(v, "FOVValue");
+        video.BrightnessSlider = Slider(v, "Brightness", 0f, 1f);
+        video.BrightnessSliderValue = Child<Text>(v, "BrightnessValue");
+        video.GraphicsDropdown = Dropdown(v, "Graphics", "Low", "Medium", "High", "Very High", "Ultra");
+        video.ResolutionDropdown = Dropdown(v, "Resolution");
+        video.SMAADropdown = Dropdown(v, "SMAA", "Off", "FXAA", "SMAA Low", "SMAA Medium", "SMAA High");
+        video.LightingDropdown = Dropdown(v, "Lighting", "Off", "Low", "Medium", "High");
+        video.TexturesDropdown = Dropdown(v, "Textures", "Full", "Half", "Quarter");
+        video.FramerateDropdown = Dropdown(v, "Framerate", "Unlimited", "240", "144", "90", "60", "30");
+        video.FullscreenToggle = Child<Toggle>(v, "Fullscreen");
+        video.VSyncToggle = Child<Toggle>(v, "VSync");
+        video.SSAOToggle = Child<Toggle>(v, "SSAO");
+        video.BloomToggle = Child<Toggle>(v, "Bloom");
+        video.SunshaftsToggle = Child<Toggle>(v, "Sunshafts");
+
+        PLUIAudioSettingsMenu audio = UIMenu<PLUIAudioSettingsMenu>();
+        GameObject a = audio.Visuals;
+        audio.MusicSlider = Slider(a, "Music", 0f, 1f);
+        audio.MusicSliderLabel = Child<Text>(a, "MusicValue");
+        audio.SFXSlider = Slider(a, "SFX", 0f, 1f);
+        audio.SFXSliderLabel = Child<Text>(a, "SFXValue");
+        audio.VCEnabledToggle = Child<Toggle>(a, "VoiceChatEnabled");
+        // The voice-chat drawer: shown while voice chat is on.
+        GameObject drawer = Child(a, "VCDrawer");
+        audio.VCDrawer = drawer.transform;
+        audio.VCSlider = Slider(drawer, "VoiceVolume", 0f, 1f);
+        audio.VCSliderLabel = Child<Text>(drawer, "VoiceVolumeValue");
+        audio.VADSlider = Slider(drawer, "VAD", 0f, 1f);
+        audio.VADSliderLabel = Child<Text>(drawer, "VADValue");
+        audio.MicEnabledToggle = Child<Toggle>(drawer, "MicEnabled");
+        audio.PTTEnabledToggle = Child<Toggle>(drawer, "PushToTalk");
+        audio.CaptureDeviceDropdown = Dropdown(drawer, "CaptureDevice");
+
+        PLUIGameSettingsMenu game = UIMenu<PLUIGameSettingsMenu>();
+        GameObject g = game.Visuals;
+        game.GameNameInput = Child<InputField>(g, "PlayerName");
+        game.ChatFontSize = Slider(g, "ChatFontSize", 0f, 4f, true);
+        game.ChatFontSizeLabel = Child<Text>(g, "ChatFontSizeValue");
+        game.ChatScreenWidth = Slider(g, "ChatScreenWidth", 0f, 4f, true);
+        game.ChatScreenWidthLabel = Child<Text>(g, "ChatScreenWidthValue");
+        game.ChatNumLines = Slider(g, "ChatNumLines", 0f, 4f, true);
+        game.ChatNumLinesLabel = Child<Text>(g, "ChatNumLinesValue");
+        game.MouseSen_Foot = Slider(g, "MouseSensitivityFoot", 0f, 1f);
+        game.MouseSen_FootLabel = Child<Text>(g, "MouseSensitivityFootValue");
+        game.MouseSen_Pilot = Slider(g, "MouseSensitivityPilot", 0f, 1f);
+        game.MouseSen_PilotLabel = Child<Text>(g, "MouseSensitivityPilotValue");
+        game.MouseSen_Turret = Slider(g, "MouseSensitivityTurret", 0f, 1f);
+        game.MouseSen_TurretLabel = Child<Text>(g, "MouseSensitivityTurretValue");
+        game.UIScale = Slider(g, "UIScale", 0f, 1f);
+        game.UIScaleLabel = Child<Text>(g, "UIScaleValue");
+        game.UIMargin = Slider(g, "UIMargin", 0f, 20f);
+        game.UIMarginLabel = Child<Text>(g, "UIMarginValue");
+        game.ScreenTilt = Slider(g, "ScreenTilt", 0f, 1f);
+        game.ScreenTiltLabel = Child<Text>(g, "ScreenTiltValue");
+        game.InGameUI = Child<Toggle>(g, "InGameUI");
+        game.InvertY_Foot = Child<Toggle>(g, "InvertYFoot");
+        game.InvertY_Turret = Child<Toggle>(g, "InvertYTurret");
+        game.InvertMouseY_Piloting = Child<Toggle>(g, "InvertYPiloting");
+        game.ShowInGameControls = Child<Toggle>(g, "ShowInGameControls");
+        game.ShowDamageNumbers = Child<Toggle>(g, "ShowDamageNumbers");
+        game.PreferMetric = Child<Toggle>(g, "PreferMetric");
+        game.PreferKelvin = Child<Toggle>(g, "PreferKelvin");
+        game.TurretCameraSmoothing = Child<Toggle>(g, "TurretCameraSmoothing");
+        game.RawMouseInput = Child<Toggle>(g, "RawMouseInput");
+        game.AutoSave = Child<Toggle>(g, "AutoSave");
+        game.ShowNotifications = Child<Toggle>(g, "ShowNotifications");
+        game.ProfanityFilter = Child<Toggle>(g, "ProfanityFilter");
+        game.Analytics = Child<Toggle>(g, "Analytics");
+        game.AutoSaveTimer = Slider(g, "AutoSaveTimer", 0f, 1f);
+        game.AutoSaveTimerLabel = Child<Text>(g, "AutoSaveTimerValue");
+        game.ChangeRegionButton = Child<Button>(g, "ChangeRegion");
+
+        PLUIVRSettings vr = UIMenu<PLUIVRSettings>();
+        vr.MainBG = Child(vr.Visuals, "MainBG");
+        vr.OffsetsBG = Child(vr.Visuals, "OffsetsBG");
+        GameObject m = vr.MainBG;
+        vr.RenderScale = Slider(m, "RenderScale", 0.5f, 2f);
+        vr.RenderScaleLabel = Child<Text>(m, "RenderScaleValue");
+        vr.UIMargin = Slider(m, "UIMargin", 0f, 50f);
+        vr.UIMarginLabel = Child<Text>(m, "UIMarginValue");
+        vr.UIDepth = Slider(m, "UIDepth", 0f, 1f);
+        vr.UIDepthLabel = Child<Text>(m, "UIDepthValue");
+        vr.AutoRenderScale = Child<Toggle>(m, "AutoRenderScale");
+        vr.LeftHandEquip = Child<Toggle>(m, "LeftHandEquip");
+        vr.MotionVignette = Child<Toggle>(m, "MotionVignette");
+        vr.VRControlMethod = Dropdown(m, "ControlMethod", "Gamepad", "Motion Controllers");
+        vr.VRSetupType = Dropdown(m, "SetupType", "Seated", "Standing");
+        // The offset sliders (their ranges are set by the page).
+        GameObject o = vr.OffsetsBG;
+        vr.OculusTouch_Left_PosX = Child<Slider>(o, "OculusTouch_Left_PosX");
+        vr.OculusTouch_Left_PosY = Child<Slider>(o, "OculusTouch_Left_PosY");
+        vr.OculusTouch_Left_PosZ = Child<Slider>(o, "OculusTouch_Left_PosZ");
+        vr.OculusTouch_Right_PosX = Child<Slider>(o, "OculusTouch_Right_PosX");
+        vr.OculusTouch_Right_PosY = Child<Slider>(o, "OculusTouch_Right_PosY");
+        vr.OculusTouch_Right_PosZ = Child<Slider>(o, "OculusTouch_Right_PosZ");
+        vr.OculusTouch_Left_RotX = Child<Slider>(o, "OculusTouch_Left_RotX");
+        vr.OculusTouch_Left_RotY = Child<Slider>(o, "OculusTouch_Left_RotY");
+        vr.OculusTouch_Left_RotZ = Child<Slider>(o, "OculusTouch_Left_RotZ");
+        vr.OculusTouch_Right_RotX = Child<Slider>(o, "OculusTouch_Right_RotX");
+        vr.OculusTouch_Right_RotY = Child<Slider>(o, "OculusTouch_Right_RotY");
+        vr.OculusTouch_Right_RotZ = Child<Slider>(o, "OculusTouch_Right_RotZ");
+        vr.SteamVR_Left_PosX = Child<Slider>(o, "SteamVR_Left_PosX");
+        vr.SteamVR_Left_PosY = Child<Slider>(o, "SteamVR_Left_PosY");
+        vr.SteamVR_Left_PosZ = Child<Slider>(o, "SteamVR_Left_PosZ");
+        vr.SteamVR_Right_PosX = Child<Slider>(o, "SteamVR_Right_PosX");
+        vr.SteamVR_Right_PosY = Child<Slider>(o, "SteamVR_Right_PosY");
+        vr.SteamVR_Right_PosZ = Child<Slider>(o, "SteamVR_Right_PosZ");
+        vr.SteamVR_Left_RotX = Child<Slider>(o, "SteamVR_Left_RotX");
+        vr.SteamVR_Left_RotY = Child<Slider>(o, "SteamVR_Left_RotY");
+        vr.SteamVR_Left_RotZ = Child<Slider>(o, "SteamVR_Left_RotZ");
+        vr.SteamVR_Right_RotX = Child<Slider>(o, "SteamVR_Right_RotX");
+        vr.SteamVR_Right_RotY = Child<Slider>(o, "SteamVR_Right_RotY");
+        vr.SteamVR_Right_RotZ = Child<Slider>(o, "SteamVR_Right_RotZ");
+    }
+
+    // A tab button with its image (the bar tints the image of the page that shows).
+    static Button TabButton(GameObject parent, string name)
+    {
+        Button button = Child<Button>(parent, name);
+        button.targetGraphic = button.gameObject.AddComponent<Image>();
+        return button;
+    }
+
+    static Slider Slider(GameObject parent, string name, float min, float max, bool wholeNumbers = false)
+    {
+        Slider slider = Child<Slider>(parent, name);
+        slider.minValue = min;
+        slider.maxValue = max;
+        slider.wholeNumbers = wholeNumbers;
+        return slider;
+    }
+
+    static PLUI_Dropdown Dropdown(GameObject parent, string name, params string[] options)
+    {
+        PLUI_Dropdown dropdown = Child<PLUI_Dropdown>(parent, name);
+        foreach (string option in options)
+        {
+            dropdown.options.Add(new PLUI_Dropdown.OptionData(option));
+        }
+        return dropdown;
+    }
+
+    // The controls page: the action list (a row per action, with a button for its first key and first axis), the
+    // controller and category buttons, the action editor (a button per key) and the two axis editors. The row,
+    // button, dropdown-pair and controller-button templates are inactive children: the page copies and activates them.
+    static void BuildControlsMenu()
+    {
+        PLUIControlsMenu controls = UIMenu<PLUIControlsMenu>();
+        GameObject root = controls.gameObject;
+        controls.ActionUIElementPrefab = Inactive(Child(root, "ActionRow"));
+        Child<Text>(controls.ActionUIElementPrefab, "Label");
+        controls.ActionUIButtonPrefab = ButtonTemplate(root, "ActionButton");
+        controls.ActionUIDoubleDropdownPrefab_OculusVR = DropdownPairTemplate(root, "OculusVRPair");
+        controls.ActionUIDoubleDropdownPrefab_SteamVR = DropdownPairTemplate(root, "SteamVRPair");
+        controls.ControllerButtonPrefab = ButtonTemplate(root, "ControllerButton");
+        Child<Toggle>(controls.ControllerButtonPrefab, "Enabled");
+        controls.CategoryButtonPrefab = ButtonTemplate(root, "CategoryButton");
+
+        GameObject c = controls.Visuals;
+        controls.ControllerGrid = Child(c, "ControllerGrid").transform;
+        controls.ActionBG = Child(c, "ActionBG").transform;
+        controls.LeftNav = Child(c, "LeftNav");
+        controls.RightNav = Child(c, "RightNav");
+        controls.PageInfo = Child<Text>(c, "PageInfo");
+        controls.ConnectedInputDevices = Child<Text>(c, "ConnectedInputDevices");
+
+        // The action editor's key buttons are made while the editor is still hidden, so their grid is outside it.
+        controls.ActionVisuals = Child(c, "ActionEditor");
+        controls.ActionName = Child<Text>(controls.ActionVisuals, "ActionName");
+        controls.ActionGrid = Child(c, "ActionGrid").transform;
+
+        GameObject axis = controls.AxisVisuals = Child(c, "AxisEditor");
+        controls.AxisName = Child<Text>(axis, "AxisName");
+        controls.AxisSensitivity = Slider(axis, "Sensitivity", 0f, 2f);
+        controls.SensitivityValue = Child<Text>(axis, "SensitivityValue");
+        controls.AxisOffset = Slider(axis, "Offset", -1f, 1f);
+        controls.OffsetValue = Child<Text>(axis, "OffsetValue");
+        controls.AxisInvert = Child<Toggle>(axis, "Invert");
+        controls.PreviewValue = Child<Text>(axis, "PreviewValue");
+        controls.JoystickDropdown = Child<PLUI_Dropdown>(axis, "Joystick");
+        controls.AxisDropdown = Child<PLUI_Dropdown>(axis, "Axis");
+
+        GameObject virtualAxis = controls.Virtual_AxisVisuals = Child(c, "VirtualAxisEditor");
+        controls.Virtual_ActionName = Child<Text>(virtualAxis, "ActionName");
+        controls.Virtual_AxisName = Child<Text>(virtualAxis, "AxisName");
+        controls.Virtual_AxisSensitivity = Slider(virtualAxis, "Sensitivity", 0f, 2f);
+        controls.Virtual_SensitivityValue = Child<Text>(virtualAxis, "SensitivityValue");
+        controls.Virtual_AxisOffset = Slider(virtualAxis, "Offset", -1f, 1f);
+        controls.Virtual_OffsetValue = Child<Text>(virtualAxis, "OffsetValue");
+        controls.Virtual_AxisInvert = Child<Toggle>(virtualAxis, "Invert");
+        controls.Virtual_PreviewValue = Child<Text>(virtualAxis, "PreviewValue");
+    }
+
+    // An inactive button template with its label.
+    static GameObject ButtonTemplate(GameObject parent, string name)
+    {
+        GameObject go = Inactive(Child(parent, name));
+        go.AddComponent<RectTransform>();
+        go.AddComponent<Button>();
+        Child<Text>(go, "Label");
+        return go;
+    }
+
+    // An inactive template of a label and two dropdowns (a device and a key or axis).
+    static GameObject DropdownPairTemplate(GameObject parent, string name)
+    {
+        GameObject go = Inactive(Child(parent, name));
+        go.AddComponent<RectTransform>();
+        Child<Text>(go, "Label");
+        Child<PLUI_Dropdown>(go, "DeviceDropdown");
+        Child<PLUI_Dropdown>(go, "KeyDropdown");
+        return go;
     }
 
     // The tab menu (crew, ship, inventory, missions pages) with its starmap, dialogue and shop panels: the parts

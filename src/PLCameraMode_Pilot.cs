@@ -243,7 +243,7 @@ public class PLCameraMode_Pilot : PLCameraMode_Exterior
                 // Horizontal input is flipped when the camera is upside down, so dragging still
                 // turns in the direction the screen shows.
                 x += num4 * xSpeed * p * Mathf.Sign(Vector3.Dot(inSys.transform.up, Vector3.up));
-                if (PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("InvertMouseY_Piloting") == bool.TrueString)
+                if (PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("InvertMouseY_Piloting") == bool.TrueString || PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("InvertMouseY_Piloting") == "true")
                 {
                     y -= num5 * p * -1f;
                 }

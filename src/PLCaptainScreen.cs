@@ -235,6 +235,80 @@ public class PLCaptainScreen : PLUIScreen
 		return null;
 	}
 
+	/// <summary>
+	/// The alert buttons across the top, then one status column per ship (this hub's ship on the
+	/// left, the selected enemy on the right, with arrows to step through detected ships), and the
+	/// claim panel over both, shown only on ships that can be claimed.
+	/// </summary>
+	protected override void SetupUI()
+	{
+		base.SetupUI();
+		CreateButton("GreenAlertBtn", "Зелёная", new Vector3(8f, -8f), new Vector2(118f, 40f), Color.green);
+		CreateButton("YellowAlertBtn", "Жёлтая", new Vector3(134f, -8f), new Vector2(118f, 40f), Color.yellow);
+		CreateButton("RedAlertBtn", "Красная", new Vector3(260f, -8f), new Vector2(118f, 40f), Color.red);
+		CreateButton("AbandonShipBtn", "Покинуть", new Vector3(386f, -8f), new Vector2(118f, 40f), UI_Grey);
+		SystemIcon = new UITexture[NumSystems, 2];
+		SystemFireIcon = new UITexture[NumSystems, 2];
+		SystemBarOver = new UISprite[NumSystems, 2];
+		SystemBarInterior = new UISprite[NumSystems, 2];
+		SystemHealthLabel = new UILabel[NumSystems, 2];
+		SystemBarMasks = new UIPanel[NumSystems, 2];
+		ShldLeft = new UILabel[2];
+		ShldRight = new UILabel[2];
+		HullLeft = new UILabel[2];
+		HullRight = new UILabel[2];
+		O2Left = new UILabel[2];
+		O2Right = new UILabel[2];
+		QtShldLeft = new UILabel[2];
+		QtShldRight = new UILabel[2];
+		ReacStsLeft = new UILabel[2];
+		ReacStsRight = new UILabel[2];
+		EnemyShipArrow = new UITexture[2];
+		cHullRight = new PLCachedFormatString<int, int>("{0} / {1}", int.MinValue, int.MinValue);
+		cShldRight = new PLCachedFormatString<int, int>("{0} / {1}", int.MinValue, int.MinValue);
+		cO2Right = new PLCachedFormatString<string, float>("{1:F1}", null, float.MinValue);
+		StatusPanel = CreatePanelEditable("Корабль", new Vector3(0f, -56f), new Vector2(254f, 456f), UI_White, out StatusPanel_TitleLabel);
+		EnemyStatusPanel = CreatePanelEditable("Цель", new Vector3(258f, -56f), new Vector2(254f, 456f), UI_White, out EnemyStatusPanel_TitleLabel);
+		EnemyStatusInfo_Root = CreateBlankPanel("EnemyStatusInfo", Vector3.zero, new Vector2(254f, 456f), EnemyStatusPanel.transform);
+		for (int i = 0; i < 2; i++)
+		{
+			Transform column = (i == 0) ? StatusPanel.transform : EnemyStatusInfo_Root.transform;
+			// Four system bars side by side, each with its icon above and its health below.
+			for (int j = 0; j < NumSystems; j++)
+			{
+				float x = 20f + 58f * j;
+				SystemIcon[j, i] = CreateTexture(PLGlobal.Instance.SystemIcon[j], new Vector3(x, -40f), new Vector2(40f, 40f), UI_White, column);
+				SystemBarOver[j, i] = CreateVerticalBar(new Vector3(x + 8f, -90f), new Vector2(24f, 120f), out SystemBarInterior[j, i], UI_White, column, out SystemBarMasks[j, i]);
+				SystemFireIcon[j, i] = CreateTexture(PLGlobal.Instance.FireIcon, new Vector3(x + 4f, -150f), new Vector2(32f, 32f), UI_White, column);
+				SystemFireIcon[j, i].enabled = false;
+				SystemHealthLabel[j, i] = CreateLabel("-", new Vector3(x + 20f, -220f), 14, UI_White, column, UIWidget.Pivot.Top);
+			}
+			float y = -260f;
+			HullLeft[i] = CreateLabel("Корпус", new Vector3(15f, y), 15, UI_Grey, column, UIWidget.Pivot.Left);
+			HullRight[i] = CreateLabel("-", new Vector3(240f, y), 15, UI_White, column, UIWidget.Pivot.Right);
+			y -= 34f;
+			ShldLeft[i] = CreateLabel("Щит", new Vector3(15f, y), 15, UI_Grey, column, UIWidget.Pivot.Left);
+			ShldRight[i] = CreateLabel("-", new Vector3(240f, y), 15, UI_White, column, UIWidget.Pivot.Right);
+			y -= 34f;
+			O2Left[i] = CreateLabel("O2", new Vector3(15f, y), 15, UI_Grey, column, UIWidget.Pivot.Left);
+			O2Right[i] = CreateLabel("-", new Vector3(240f, y), 15, UI_White, column, UIWidget.Pivot.Right);
+			y -= 34f;
+			QtShldLeft[i] = CreateLabel("Квант. щит", new Vector3(15f, y), 15, UI_Grey, column, UIWidget.Pivot.Left);
+			QtShldRight[i] = CreateLabel("-", new Vector3(240f, y), 15, UI_White, column, UIWidget.Pivot.Right);
+			y -= 34f;
+			ReacStsLeft[i] = CreateLabel("Реактор", new Vector3(15f, y), 15, UI_Grey, column, UIWidget.Pivot.Left);
+			ReacStsRight[i] = CreateLabel("-", new Vector3(240f, y), 15, UI_White, column, UIWidget.Pivot.Right);
+		}
+		// Arrow 0 steps forward through the detected ships, arrow 1 back (DoInput).
+		EnemyShipArrow[0] = CreateTexture(PLGlobal.Instance.ScreenRightArrow, new Vector3(474f, -72f), new Vector2(32f, 32f), UI_Grey);
+		EnemyShipArrow[1] = CreateTexture(PLGlobal.Instance.ScreenLeftArrow, new Vector3(402f, -72f), new Vector2(32f, 32f), UI_Grey);
+		ShipClaimRoot = CreateBlankPanel("ShipClaim", Vector3.zero, new Vector2(512f, 512f));
+		ShipClaimBG = CreateBox(new Vector3(0f, -56f), new Vector2(512f, 456f), Color.black, ShipClaimRoot.transform);
+		ShipClaimLabel = CreateLabel(string.Empty, new Vector3(256f, -200f), 20, UI_White, ShipClaimRoot.transform, UIWidget.Pivot.Center);
+		ClaimShipBtn = CreateButtonEditable("ClaimShipBtn", "Заявить права", new Vector3(106f, -300f), new Vector2(300f, 60f), Color.black, out ClaimShipBtnLabel, ShipClaimRoot.transform);
+		ShipClaimRoot.alpha = 0f;
+	}
+
 	public override bool UIIsSetup()
 	{
 		return base.UIIsSetup() && StatusPanel != null;

@@ -103,7 +103,7 @@ public class PLController : Photon.MonoBehaviour
 	public float LastSprintTime;
 
 	[HideInInspector]
-	public RootMotionTarget RootMotionTargetData;
+	public RootMotionTarget RootMotionTargetData = new RootMotionTarget();
 
 	[HideInInspector]
 	public bool IsLocalController;

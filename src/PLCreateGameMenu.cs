@@ -37,6 +37,8 @@ public class PLCreateGameMenu : PLMenu
 		base.Start(inMainMenu);
 		MenuTitle = "Старт игры";
 		AllCreatedShipInfos = new List<PLShipInfo>(Array.ConvertAll(AvailableShipTypes, CreateShipInfoFromType));
+		// Preview stats, as the uGUI menu's ships get: no network ship runs in the menu.
+		AllCreatedShipInfos.ForEach(shipInfo => shipInfo.SetupShipStats(true, true));
 		PLUICreateGameMenu.Instance.Enter();
 	}
 

@@ -41,7 +41,7 @@ public class PLEngineerCoolantScreen : PLUIScreen
 
 	private string CurrentPlayingDistressSignalSFXName;
 
-	private PLCachedFormatString<int> cFuelCountLabel;
+	private PLCachedFormatString<int> cFuelCountLabel = new PLCachedFormatString<int>("{0}", int.MinValue);
 
 	private bool PlayCoolantSFX;
 

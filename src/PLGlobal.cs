@@ -1005,9 +1005,9 @@ public class PLGlobal : MonoBehaviour
 
 	IEnumerator WaitToConnect ()
 	{
-		// Polls once per second while a connect attempt is still in progress, because a new
-		// connect request cannot be issued until it ends.
-		while (PhotonNetwork.connectionState == ConnectionState.Connecting)
+		// Polls once per second while a connect attempt (or the disconnect above) is still in
+		// progress, because a new connect request cannot be issued until it ends.
+		while (PhotonNetwork.connectionState == ConnectionState.Connecting || PhotonNetwork.connectionState == ConnectionState.Disconnecting)
 		{
 			yield return new WaitForSeconds(1.0f);
 		}
@@ -2648,7 +2648,7 @@ public class PLGlobal : MonoBehaviour
 		// = 32. Without a scientist it stays 16.
 		int amt = 16;
 
-		if (isPlayerShip)
+		if (isPlayerShip && PLServer.Instance != null)
 		{
 			//Take into account investments
 			PLPlayer sci = PLServer.Instance.GetCachedFriendlyPlayerOfClass(2);
@@ -2667,7 +2667,7 @@ public class PLGlobal : MonoBehaviour
 		// The same talent takes 5 per rank off. Example: rank 2 gives 40 − 10 = 30.
 		int amt = 40;
 
-		if (isPlayerShip)
+		if (isPlayerShip && PLServer.Instance != null)
 		{
 			//Take into account investments
 			PLPlayer sci = PLServer.Instance.GetCachedFriendlyPlayerOfClass(2);

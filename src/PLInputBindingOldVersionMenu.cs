@@ -35,6 +35,8 @@ public class PLInputBindingOldVersionMenu : PLMenu
 	private void ClickRecreateBindings()
 	{
 		PLInput.Instance.RecreateDefaultBindings();
+		// As the controls menu's own reset does: its buttons still point at the replaced controllers.
+		PLUIControlsMenu.Instance.ResetActiveCategory();
 		this.MainMenu.CloseActiveMenu();
 	}
 

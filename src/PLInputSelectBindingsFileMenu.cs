@@ -46,9 +46,11 @@ public class PLInputSelectBindingsFileMenu : PLMenu
 		{
 			string fileName = this.SaveGameNameInput.Field.text + ".bindings";
 			PLXMLOptionsIO.Instance.CurrentOptions.SetStringValue("InputBindingsFilename", fileName);
+			// Closed before reading: an old file opens the old-version menu on top, which closing
+			// afterwards would shut at once.
+			base.MainMenu.CloseActiveMenu();
 			PLInput.Instance.ReadInputBindingsFile(fileName);
 			PLUIControlsMenu.Instance.ResetActiveCategory();
-			base.MainMenu.CloseActiveMenu();
 		}
 	}
 

@@ -21,7 +21,7 @@ public class PLMissileLauncherScreen : PLUIScreen
 
 	private UITexture[] MissileTargets;
 
-	private PLCachedFormatString<float, float, short, int> cMissileStats;
+	private PLCachedFormatString<float, float, short, int> cMissileStats = new PLCachedFormatString<float, float, short, int>("DMG {0:0} | SPD {1:0} | AMMO {2}/{3}", float.MinValue, float.MinValue, short.MinValue, int.MinValue);
 
 	protected override void Start()
 	{

@@ -1644,7 +1644,7 @@ public class PLPawn : PLPawnBase
 
 	private bool ExosuitIsActive;
 
-	private AtmoSettings AtmoSettings;
+	private AtmoSettings AtmoSettings = new AtmoSettings();
 
 	[HideInInspector]
 	public float LastRepairActiveTime;

@@ -8,7 +8,7 @@ public class PLPawnInventoryBase : PLMonoBehaviour
 
 	protected string m_Name;
 
-	private List<PLPawnItem> m_AllItems;
+	private List<PLPawnItem> m_AllItems = new List<PLPawnItem>();
 
 	private bool ClientToldServerItIsReady;
 

@@ -3345,7 +3345,7 @@ public class PLPlayer : PLMonoBehaviour
 
 	private int PlayerID = -1;
 
-	private int ClassID = 0;
+	private int ClassID = -1;
 
 	public int FactionID;
 

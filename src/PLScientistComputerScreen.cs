@@ -143,19 +143,19 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	private string[,] cached_Programs_ProgramItemFG_stringsChargeSquares;
 
-	private PLCachedFormatString<int, int> cShieldFreqMode0;
+	private PLCachedFormatString<int, int> cShieldFreqMode0 = new PLCachedFormatString<int, int>("-{0}% energy damage\n-{1}% EM detection", int.MinValue, int.MinValue);
 
-	private PLCachedFormatString<int, int> cShieldFreqMode1;
+	private PLCachedFormatString<int, int> cShieldFreqMode1 = new PLCachedFormatString<int, int>("-{0}% physical damage\n+{1}% EM signature", int.MinValue, int.MinValue);
 
-	private PLCachedFormatString<float> cStatus_EMDet;
+	private PLCachedFormatString<float> cStatus_EMDet = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
-	private PLCachedFormatString<float> cStatus_QTDet;
+	private PLCachedFormatString<float> cStatus_QTDet = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
-	private PLCachedFormatString<float> cStatus_RADet;
+	private PLCachedFormatString<float> cStatus_RADet = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
-	private PLCachedFormatString<float> cStatus_LFDet;
+	private PLCachedFormatString<float> cStatus_LFDet = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
-	private PLCachedFormatString<float> cStatus_Cyb;
+	private PLCachedFormatString<float> cStatus_Cyb = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
 	protected override void Start()
 	{

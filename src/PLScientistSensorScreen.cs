@@ -1525,13 +1525,13 @@ public class PLScientistSensorScreen : PLUIScreen
 
 	private UILabel MainScreen_LFLabel;
 
-	private PLCachedFormatString<float> cMainScreen_EMLabel;
+	private PLCachedFormatString<float> cMainScreen_EMLabel = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
-	private PLCachedFormatString<float> cMainScreen_QTLabel;
+	private PLCachedFormatString<float> cMainScreen_QTLabel = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
-	private PLCachedFormatString<float> cMainScreen_RALabel;
+	private PLCachedFormatString<float> cMainScreen_RALabel = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
-	private PLCachedFormatString<float> cMainScreen_LFLabel;
+	private PLCachedFormatString<float> cMainScreen_LFLabel = new PLCachedFormatString<float>("{0:0.0}", float.MinValue);
 
 	private UIWidget MainScreenRootPanel;
 
@@ -1627,11 +1627,11 @@ public class PLScientistSensorScreen : PLUIScreen
 
 	private float lastPowerUsageUpdateTime;
 
-	private PLCachedFormatString<int> cMainScreen_ActiveScanTimeLabels0;
+	private PLCachedFormatString<int> cMainScreen_ActiveScanTimeLabels0 = new PLCachedFormatString<int>("{0}s", int.MinValue);
 
-	private PLCachedFormatString<int> cMainScreen_ActiveScanTimeLabels1;
+	private PLCachedFormatString<int> cMainScreen_ActiveScanTimeLabels1 = new PLCachedFormatString<int>("{0}s", int.MinValue);
 
-	private PLCachedFormatString<int> cShipInfoScreen_ActiveScanTimeLabels0;
+	private PLCachedFormatString<int> cShipInfoScreen_ActiveScanTimeLabels0 = new PLCachedFormatString<int>("{0}s", int.MinValue);
 
-	private PLCachedFormatString<int> cShipInfoScreen_ActiveScanTimeLabels1;
+	private PLCachedFormatString<int> cShipInfoScreen_ActiveScanTimeLabels1 = new PLCachedFormatString<int>("{0}s", int.MinValue);
 }

@@ -654,7 +654,7 @@ public partial class PLShipInfo : PLShipInfoBase
     private Image DialogueTextBG;
     private List<DisplayHailTargetChoice> AllDisplayedHailTargetChoices = new List<DisplayHailTargetChoice>();
     private List<DisplayResearchTalentChoice> AllDisplayedResearchTalentChoices = new List<DisplayResearchTalentChoice>();
-    public List<PLPlayerDroppedItem> AllPlayerDroppedItems;
+    public List<PLPlayerDroppedItem> AllPlayerDroppedItems = new List<PLPlayerDroppedItem>();
     private Text DialogueText;
     private Text DialogueTextRight;
     private Text DialogueTitle;
@@ -695,8 +695,8 @@ public partial class PLShipInfo : PLShipInfoBase
     public PLScreenHubBase MyScreenBase;
     public GameObject[] CargoBases;
     public GameObject[] HiddenCargoBases;
-    private List<CargoObjectDisplay> CargoObjectDisplays;
-    private List<CargoObjectDisplay> HiddenCargoObjectDisplays;
+    private List<CargoObjectDisplay> CargoObjectDisplays = new List<CargoObjectDisplay>();
+    private List<CargoObjectDisplay> HiddenCargoObjectDisplays = new List<CargoObjectDisplay>();
     public bool AutoTarget;
     public float LastCaptainAutoTargetLocallyChangedTime;
     public float LastLocalSalvageCompIDChangedTime;
@@ -720,7 +720,7 @@ public partial class PLShipInfo : PLShipInfoBase
     private int m_InteriorLocID;
     private bool SpawnedStartingBots;
     private float TimePassed;
-    private List<GameObject> MyCreatedPlayers;
+    private List<GameObject> MyCreatedPlayers = new List<GameObject>();
     private string LastShipRenderedName;
     private float LastShipRenderTime;
     private RenderTexture ShipRenderTexture;

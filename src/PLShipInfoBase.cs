@@ -3866,7 +3866,7 @@ public class PLShipInfoBase : PLSpaceTarget
 
 	public float AuxOutputPowerAmount;
 
-	public float[] AuxSystemPowerAmounts;
+	public float[] AuxSystemPowerAmounts = new float[8];
 
 	public byte AuxConfig;
 
@@ -3943,7 +3943,7 @@ public class PLShipInfoBase : PLSpaceTarget
 
 	protected bool ShouldUseExteriorRendererMeshAsHullMesh;
 
-	private bool m_ShouldCreateDefaultComponents;
+	private bool m_ShouldCreateDefaultComponents = true;
 
 	protected MeshCollider ExteriorMeshCollider;
 

@@ -18,8 +18,8 @@ public class PLTeleportationScreen : PLUIScreen
     private float clippingPanelOffsetX;
     private float clippingPanelOffsetXTarget;
     private float maxX;
-    private PLCachedFormatString<float> cDist_KM;
-    private PLCachedFormatString<int> cDist_M;
+    private PLCachedFormatString<float> cDist_KM = new PLCachedFormatString<float>("{0:0.0} km", float.MinValue);
+    private PLCachedFormatString<int> cDist_M = new PLCachedFormatString<int>("{0} m", int.MinValue);
 
     protected override void Start()
     {

@@ -128,8 +128,8 @@ public class PLXMLOptionsIO : MonoBehaviour
 
         bool fileLoaded = true;
 
-        // Only a missing file is treated as "no file"; malformed XML or an unparsable float still
-        // throws out of this method.
+        // A missing or malformed file is treated as "no file"; an unparsable float still throws
+        // out of this method.
         if (System.IO.File.Exists(this.xmlFileName))
         {
             // get the xmlDoc document and load xml
@@ -137,7 +137,7 @@ public class PLXMLOptionsIO : MonoBehaviour
             {
                 this.xmlDoc.Load(this.xmlFileName);
             }
-            catch (FileNotFoundException)
+            catch (Exception e) when (e is FileNotFoundException || e is XmlException)
             {
                 fileLoaded = false;
             }
@@ -259,7 +259,8 @@ public class PLXMLOptionsIO : MonoBehaviour
         {
             this.m_CurrentOptions.SetStringValue("LeftHanded", "false");
         }
-        if (this.m_CurrentOptions.GetStringValueAsInt("Autosave") == -1)
+        // Autosave is stored as "true"/"false" (PLUIGameSettingsMenu), so its presence is checked.
+        if (!this.m_CurrentOptions.HasStringValue("Autosave"))
         {
             this.m_CurrentOptions.SetStringValue("Autosave", "true");
         }

@@ -36,6 +36,14 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    // The program quit and started again in the same working directory (the files it wrote are kept).
+    public void Restart()
+    {
+        Engine.Reset();
+        LocalCloud.Reset();
+        GameHost.Boot();
+    }
+
     public void Frames(int count)
     {
         GameHost.Run(count);
