@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 // The prefabs the game instantiates, by field (kept here for the scene builder) or by Resources path (registered
 // with Engine.RegisterResource). Built while Engine.BuildingAssets is true: templates outside the scene, no Awake.
-public static class Prefabs
+public static partial class Prefabs
 {
     public static GameObject FreeCamera;
     public static GameObject DBMButton;
@@ -89,6 +89,12 @@ public static class Prefabs
         Ship<PLCarrierInfo>("Carrier");
         Outrider(Ship<PLOutriderInfo>("Outrider"));
         FluffyShip(Ship<PLFluffyShipInfo>("FluffyShip_01"));
+        BuildAIGalaxyPrefabs();
+        BuildBridgePrefabs();
+        BuildWeaponsSciencePrefabs();
+        BuildTradeMissionPrefabs();
+        BuildTabMenuPrefabs();
+        BuildEngineeringPrefabs();
     }
 
     // A prefab that PhotonNetwork.Instantiate makes from "NetworkPrefabs/<name>": its PhotonView observes the script.
@@ -127,6 +133,7 @@ public static class Prefabs
         ship.RegularTurretPoints = Points(ship.Exterior, "TurretPoint", 3);
         ship.AutoTurretPoints = Points(ship.Exterior, "AutoTurretPoint", 3);
         Interior(ship);
+        EngineeringParts(ship);
         return ship;
     }
 
@@ -204,7 +211,7 @@ public static class Prefabs
         Screen<PLCaptainScreen>(ship, 0);
         Screen<PLCommsScreen>(ship, 0);
         Screen<PLUIPilotingScreen>(ship, 1);
-        Screen<PLWarpDriveScreen>(ship, 1);
+        Screen<PLWarpDriveScreen>(ship, 4);
         Screen<PLStartupScreen>(ship, 1);
         Screen<PLScientistComputerScreen>(ship, 2);
         Screen<PLScientistSensorScreen>(ship, 2);

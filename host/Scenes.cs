@@ -7,7 +7,7 @@ using AdvancedColorPicker;
 // The scene contents of each level, built in code (Engine.SceneBuilder). Objects are built inactive, their
 // serialized references are filled, then they are activated in order: Awake sees its fields as in Unity, and
 // Start runs in the order the components were added (PLXMLOptionsIO before PLMainMenu).
-public static class Scenes
+public static partial class Scenes
 {
     static readonly List<GameObject> s_Pending = new List<GameObject>();
 
@@ -70,6 +70,7 @@ public static class Scenes
         BuildSettingsMenus();
         BuildPlayMenu();
         BuildEscapeMenu();
+        BuildLoadMenu();
         BuildControlsMenu();
         BuildTabMenu();
         BuildCameraSystem();
@@ -134,6 +135,13 @@ public static class Scenes
         plGlobal.PlayerShipNetworkPrefabNames = Prefabs.PlayerShipNames;
         // The manual's pages by chapter (PLManualMenu sorts each chapter by sprite name): one blank page to read.
         plGlobal.ManualPages_Images_Intro = new[] { Blank.Sprite("Manual_Intro_01", 892, 1200) };
+        BuildSessionEndData(plGlobal);
+        Prefabs.AIGalaxyGlobals(plGlobal);
+        BuildBridgeGlobals(plGlobal);
+        Prefabs.WeaponsScienceGlobals(plGlobal);
+        Prefabs.TradeMissionGlobals(plGlobal);
+        Prefabs.EngineeringGlobals(plGlobal);
+        BuildItemVisualGlobals(plGlobal);
 
         PLNetworkManager nm = Persistent("PLNetworkManager").AddComponent<PLNetworkManager>();
         nm.VersionString = Application.version;
@@ -221,6 +229,8 @@ public static class Scenes
         outside.KeenUIElement_Prefab = Child(outside.Visuals, "KeenUIElement_Prefab");
         outside.Crosshair_Forward = Child<Image>(outside.gameObject, "Crosshair_Forward");
         outside.Crosshair_Back = Child<Image>(outside.gameObject, "Crosshair_Back");
+        BuildWeaponsScienceUI(inGame.GetComponent<PLInGameUI>(), outside);
+        BuildBridgeHUD(outside);
 
         PLVirtualKeyboard keyboard = UIMenu<PLVirtualKeyboard>();
         keyboard.SpaceButton = Child<Button>(keyboard.Visuals, "Space");
@@ -546,6 +556,10 @@ public static class Scenes
         tabMenu.ItemShopMenu.RootWidget = Child<RectTransform>(tabMenu.ItemShopMenu.gameObject, "Root");
         tabMenu.ItemShopMenu.MainScrollViewGrid = Child<RectTransform>(tabMenu.ItemShopMenu.RootWidget.gameObject, "MainGrid");
         tabMenu.ItemShopMenu.TradeMenu = Child(tabMenu.ItemShopMenu.gameObject, "TradeMenu");
+        BuildTabMenuPages(tabMenu);
+        BuildBridgeOrders(tabMenu);
+        BuildAIPage(tabMenu);
+        BuildDialogueAndShopPanels(tabMenu);
     }
 
     // The camera rig: the default camera subsystem (main and local-pawn cameras) and the VR hands (kept inactive).
@@ -633,5 +647,8 @@ public static class Scenes
         game.SectorSpacePathNetwork = new PathNetwork();
         game.DirectionalLight_Exterior = Child<Light>(root, "DirectionalLight_Exterior");
         game.DirectionalLight_Interior = Child<Light>(root, "DirectionalLight_Interior");
+        BuildStation();
+        BuildWarpStation();
+        BuildRepairDepot();
     }
 }

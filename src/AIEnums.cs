@@ -1,11 +1,13 @@
 /// <summary>
-/// E_NORMAL is 0, the default. The order of the rest is not fixed by the code; the values are
-/// written to AI data files and sent in priority RPCs as ints.
+/// E_NORMAL is 0, the default, and E_MAIN is the same type: the default AI data builds its main
+/// priorities as E_MAIN and the tab menu's first AI page lists them as E_NORMAL. The order of the
+/// rest is not fixed by the code; the values are written to AI data files and sent in priority
+/// RPCs as ints.
 /// </summary>
 public enum AIPriorityType
 {
     E_NORMAL = 0,
-    E_MAIN,
+    E_MAIN = E_NORMAL,
     E_CLASS_MAIN,
     E_CLASS_HIGH_BAND,
     E_TWEAK,

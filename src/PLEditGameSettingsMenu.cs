@@ -81,7 +81,7 @@ public class PLEditGameSettingsMenu : PLMenu
 			// still sends a hash rather than string.Empty.
 			PLServer.Instance.photonView.RPC("EditGameSettings", PhotonTargets.MasterClient, new object[]
 			{
-				PLGlobal.GetMd5Hash(this.PasswordInput.Field.text)
+				PLGlobal.GetMd5Hash(this.PasswordInput.Field.text.ToLower())
 			});
 		}
 		else

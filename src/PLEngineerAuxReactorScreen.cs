@@ -17,7 +17,7 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 
 	private List<UITexture> AllAuxSystemPowerLabel_Box = new List<UITexture>();
 
-	private int numAuxSys;
+	private int numAuxSys = 8;
 
 	private AudioSource MyAudioSource;
 

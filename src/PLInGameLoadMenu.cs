@@ -248,7 +248,7 @@ public class PLInGameLoadMenu : PLMenu
 
 	private DBM_Text SaveGameName;
 
-	private List<PLInGameLoadMenu.SaveFileDisplay> DisplayedSaveFiles;
+	private List<PLInGameLoadMenu.SaveFileDisplay> DisplayedSaveFiles = new List<PLInGameLoadMenu.SaveFileDisplay>();
 
 	private PLInGameLoadMenu.SaveFileDisplay SelectedSaveFile;
 

@@ -43,7 +43,7 @@ public class PLKickPlayerMenu : PLMenu
 		this.Player.GetPhotonPlayer().Verified = false;
 		this.Player.photonView.RPC("KickSelf", this.Player.GetPhotonPlayer(), new object[0]);
 		// If the kicked player does not leave by themselves, they are forced out after 4 seconds.
-		PLServer.Instance.ForceLeaveAfterSeconds(4f, this.Player.GetPhotonPlayer());
+		PLServer.Instance.StartCoroutine(PLServer.Instance.ForceLeaveAfterSeconds(4f, this.Player.GetPhotonPlayer()));
 		// Two menus are closed: the one on the network manager's menu and this menu's own.
 		PLNetworkManager.Instance.MainMenu.CloseActiveMenu();
 		base.MainMenu.CloseActiveMenu();

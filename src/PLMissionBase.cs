@@ -13,7 +13,7 @@ public class PLMissionBase : PLMonoBehaviour
 
 	public MissionDataBlock MyData;
 
-	private List<PLMissionObjective> m_Objectives;
+	private List<PLMissionObjective> m_Objectives = new List<PLMissionObjective>();
 
 	public bool m_ObjectivesAreCompleted;
 

@@ -50,6 +50,7 @@ public class PLPawnItem_BurstPistol : PLPawnItem_PhasePistol
 		PLRand plrand = new PLRand(inSeed);
 		return new PLPawnItem_BurstPistol
 		{
+			PawnItemType = EPawnItemType.E_BURST_PISTOL,
 			Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f)
 		};
 	}

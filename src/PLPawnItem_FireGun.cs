@@ -117,6 +117,7 @@ public class PLPawnItem_FireGun : PLPawnItem_Gun
 		PLRand plrand = new PLRand(inSeed);
 		return new PLPawnItem_FireGun
 		{
+			PawnItemType = EPawnItemType.E_FIREGUN,
 			Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f)
 		};
 	}

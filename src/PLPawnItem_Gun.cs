@@ -8,6 +8,12 @@ using UnityEngine.XR;
 /// </summary>
 public class PLPawnItem_Gun : PLPawnItem
 {
+	public PLPawnItem_Gun()
+	{
+		// Held in the hands: it takes an item slot (ServerEquip) and can be the active item.
+		CanBeEquipped = true;
+	}
+
 	protected float LastFireTime;
 
 	protected float LastGiveAmmoTime;

@@ -40,7 +40,7 @@ public class PLPawnItem_HandShotgun : PLPawnItem_PhasePistol
 	public static PLWare CreateRandom(float inRarity, int inSeed)
 	{
 		PLRand pLRand = new PLRand(inSeed);
-		PLPawnItem pLPawnItem = new PLPawnItem_HandShotgun();
+		PLPawnItem pLPawnItem = new PLPawnItem_HandShotgun { PawnItemType = EPawnItemType.E_HAND_SHOTGUN };
 		// Raising a 0 to 1 roll to the power inRarity, then multiplying by 3, gives level 0 to 3;
 		// a higher inRarity pushes the result toward 0.
 		pLPawnItem.Level = Mathf.RoundToInt(Mathf.Pow((float)pLRand.NextDouble(), inRarity) * 3f);

@@ -1,5 +1,11 @@
 public class PLPawnItem_Hands : PLPawnItem
 {
+	public PLPawnItem_Hands()
+	{
+		// Held in the hands: it takes an item slot (ServerEquip) and can be the active item.
+		CanBeEquipped = true;
+	}
+
 	public override string GetItemName()
 	{
 		return "Руки";

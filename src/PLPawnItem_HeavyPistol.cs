@@ -30,7 +30,7 @@ public class PLPawnItem_HeavyPistol : PLPawnItem_PhasePistol
   public static PLWare CreateRandom(float inRarity, int inSeed)
   {
     PLRand plrand = new PLRand(inSeed);
-    PLPawnItem plpawnItem = new PLPawnItem_HeavyPistol();
+    PLPawnItem plpawnItem = new PLPawnItem_HeavyPistol { PawnItemType = EPawnItemType.E_HEAVY_PISTOL };
     // Level is round(r^rarity × 3) with r from the seeded generator, so it stays within 0 to 3 and
     // a higher rarity pushes it toward 0.
     plpawnItem.Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f);

@@ -377,6 +377,7 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 		PLRand pLRand = new PLRand(inSeed);
 		PLPawnItem obj = new PLPawnItem_PhasePistol
 		{
+			PawnItemType = EPawnItemType.E_PHASEPISTOL,
 			Level = Mathf.RoundToInt(Mathf.Pow((float)pLRand.NextDouble(), inRarity) * 3f)
 		};
 		return obj;

@@ -55,6 +55,7 @@ public class PLPawnItem_PierceLaserPistol : PLPawnItem_PhasePistol
 		PLRand pLRand = new PLRand(inSeed);
 		PLPawnItem obj = new PLPawnItem_PierceLaserPistol
 		{
+			PawnItemType = EPawnItemType.E_PIERCING_BEAM_PISTOL,
 			Level = Mathf.RoundToInt(Mathf.Pow((float)pLRand.NextDouble(), inRarity) * 3f)
 		};
 		return obj;

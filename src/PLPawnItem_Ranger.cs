@@ -17,7 +17,7 @@ public class PLPawnItem_Ranger : PLPawnItem_PierceLaserPistol
 	public static PLWare CreateRandom(float inRarity, int inSeed)
 	{
 		PLRand plrand = new PLRand(inSeed);
-		PLPawnItem pawnItem = new PLPawnItem_Ranger();
+		PLPawnItem pawnItem = new PLPawnItem_Ranger { PawnItemType = EPawnItemType.E_RANGER };
 		// A random value in 0 to 1 raised to inRarity, times 3, then rounded, gives a level from 0
 		// to 3. For example 0.5 with rarity 2 gives 0.75, which rounds to level 1.
 		pawnItem.Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f);

@@ -21,7 +21,7 @@ public class PLPawnItem_RepairGun : PLPawnItem_Gun
 	public static PLWare CreateRandom(float inRarity, int inSeed)
 	{
 		PLRand plrand = new PLRand(inSeed);
-		PLPawnItem pawnItem = new PLPawnItem_RepairGun();
+		PLPawnItem pawnItem = new PLPawnItem_RepairGun { PawnItemType = EPawnItemType.E_REPAIRGUN };
 		// Level is drawn the same way as the other random items, from 0 to 3.
 		pawnItem.Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f);
 		return pawnItem;

@@ -3,6 +3,12 @@ using UnityEngine.XR;
 
 public class PLPawnItem_Scanner : PLPawnItem
 {
+	public PLPawnItem_Scanner()
+	{
+		// Held in the hands: it takes an item slot (ServerEquip) and can be the active item.
+		CanBeEquipped = true;
+	}
+
 	public override string GetTypeString()
 	{
 		return "Scanner";
@@ -16,7 +22,7 @@ public class PLPawnItem_Scanner : PLPawnItem
 	public static PLWare CreateRandom(float inRarity, int inSeed)
 	{
 		PLRand plrand = new PLRand(inSeed);
-		PLPawnItem plpawnItem = new PLPawnItem_Scanner();
+		PLPawnItem plpawnItem = new PLPawnItem_Scanner { PawnItemType = EPawnItemType.E_SCANNER };
 		return plpawnItem;
 	}
 

@@ -18,7 +18,7 @@ public class PLPawnItem_SmugglersPistol : PLPawnItem_PhasePistol
 	public static new PLWare CreateRandom(float inRarity, int inSeed)
 	{
 		PLRand plrand = new PLRand(inSeed);
-		PLPawnItem plpawnItem = new PLPawnItem_SmugglersPistol();
+		PLPawnItem plpawnItem = new PLPawnItem_SmugglersPistol { PawnItemType = EPawnItemType.E_SMUGGLERS_PISTOL };
 		// Level is 0..3; raising a 0..1 roll to inRarity above 1 pulls it toward 0, e.g. 0.8^2 * 3
 		// = 1.92 rounds to 2.
 		plpawnItem.Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f);

@@ -1700,7 +1700,7 @@ public class PLPlayer : PLMonoBehaviour
 
 	public T GetPriorityMetadata<T>(EAIPriorityListDisplayed type, int index) where T : PLPriorityMetadata
 	{
-		AIPriority mainPriority = this.GetAIData().GetMainPriority(type);
+		AIPriority mainPriority = this.GetAIData() != null ? this.GetAIData().GetMainPriority(type) : null;
 		if (mainPriority != null && mainPriority.Metadata.Count > index && index >= 0)
 		{
 			return mainPriority.Metadata[index] as T;
@@ -3506,7 +3506,7 @@ public class PLPlayer : PLMonoBehaviour
 
 	public int LoadedHubID;
 
-	public float LastGameOverCheckTime = 99999f;
+	public float LastGameOverCheckTime = -99999f;
 
 	public int LastGameOverCondCheckTimeSucceed;
 

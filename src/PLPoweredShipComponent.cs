@@ -148,7 +148,7 @@ public class PLPoweredShipComponent : PLShipComponent
 
 	protected float m_InternalSysInst_PowerLimitPercent;
 
-	protected bool isPowerActive;
+	protected bool isPowerActive = true;
 
 	private int m_SysInstConduit;
 }

@@ -1265,8 +1265,8 @@ public class PLSaveGameIO : MonoBehaviour
 		if (autosaveEnabled && Time.time - LastAutoSaveTime > Mathf.Max(30f, autosaveDelay))
 		{
 			string autosaveBase = AutoSaveDir + "/autosave";
-			// Picks the first unused slot among autosave0..9. If all ten exist, the previous value
-			// of autoSaveID_Highest is kept, and the modulo below wraps it so the slots rotate.
+			// Picks the first unused slot among autosave0..9. If all ten exist, the slot after the
+			// last one written is used, and the modulo below wraps it so the slots rotate.
 			for (int i = 0; i < 10; i++)
 			{
 				string path = autosaveBase + i + ".plsave";
@@ -1281,13 +1281,12 @@ public class PLSaveGameIO : MonoBehaviour
 			{
 				File.Delete(autosaveFileName);
 				SaveToFile(autosaveFileName);
-				// Advances only when an existing slot was overwritten, so the next save with all
-				// slots full goes to the following slot.
 				autoSaveID_Highest++;
 			}
 			else
 			{
 				SaveToFile(autosaveFileName);
+				autoSaveID_Highest++;
 			}
 			LastAutoSaveTime = Time.time;
 		}

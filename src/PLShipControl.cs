@@ -898,9 +898,11 @@ public class PLShipControl : PLMonoBehaviour
 
 	private float rotationSpeed;
 
-	protected float m_ForwardTranslationForceScale;
+	// Force per unit of thrust output: with the full-health drag of 0.3, a hull of mass 500 at full throttle settles
+	// near the top speed PLShipInfoBase allows (150 x thrust).
+	protected float m_ForwardTranslationForceScale = 22500f;
 
-	protected float m_OtherTranslationForceScale;
+	protected float m_OtherTranslationForceScale = 22500f;
 
 	public float TimeSinceWarp;
 

@@ -738,7 +738,7 @@ public partial class PLShipInfo : PLShipInfoBase
     public PLExosuitVisualAsset[] ExosuitVisualAssets;
     private bool HasSetupSubHubID;
     public PLHailTarget CurrentHailTargetSelection;
-    private int TargetHailTargetID;
+    private int TargetHailTargetID = -1;
     private List<Image> DialogueOutlines = new List<Image>();
     public int LastIsCursorOverAtomizerTime;
     private bool Lights_OnSFX;

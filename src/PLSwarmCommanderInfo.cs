@@ -81,7 +81,7 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
 
 	public GameObject DoomedExplosionSmallPrefab;
 
-	private int[] Client_KeeperSectorIDs;
+	private int[] Client_KeeperSectorIDs = new int[2];
 
 	public Vector3 LockedDir;
 

@@ -61,7 +61,7 @@ public partial class PLTabMenu : MonoBehaviour
 					}
 					if (this.OrderDisplay_EquipmentLabels[k] == null)
 					{
-						this.OrderDisplay_EquipmentLabels[k] = this.OrderDisplay_EquipmentButtons[k].GetComponentInChildren<Text>();
+						this.OrderDisplay_EquipmentLabels[k] = this.OrderDisplay_EquipmentButtons[k].GetComponentInChildren<Text>(true);
 					}
 					PLPawnItem itemAtEquipID = myInventory.GetItemAtEquipID(k);
 					this.OrderDisplay_EquipmentButtons[k].interactable = (itemAtEquipID != null);
@@ -95,7 +95,7 @@ public partial class PLTabMenu : MonoBehaviour
 					}
 					if (this.OrderDisplay_FoodLabels[l] == null)
 					{
-						this.OrderDisplay_FoodLabels[l] = this.OrderDisplay_FoodButtons[l].GetComponentInChildren<Text>();
+						this.OrderDisplay_FoodLabels[l] = this.OrderDisplay_FoodButtons[l].GetComponentInChildren<Text>(true);
 					}
 					PLPawnItem_Food plpawnItem_Food = null;
 					if (this.sortedFoodFromLocalPlayer.Count > l)

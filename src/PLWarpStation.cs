@@ -285,7 +285,7 @@ public class PLWarpStation : PLMonoBehaviour
 
 	public PLSensorObject MySensorObject;
 
-	private int m_TargetedWarpSectorID;
+	private int m_TargetedWarpSectorID = -1;
 
 	private Rigidbody MyRigidbody;
 

@@ -1,0 +1,276 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+// The prefabs of the AI and galaxy jobs: the pathfinding core the crew bots path-find with, each player ship's
+// navigation graph, and the NPC ships that encounters spawn (PLPersistantEncounterInstance.GetPrefabNameForShipType).
+public static partial class Prefabs
+{
+    static void BuildAIGalaxyPrefabs()
+    {
+        // The pathfinding core (PLPathfinder.GetInstance instantiates Resources "Pathfinder").
+        var pathfinder = new GameObject("Pathfinder");
+        PLPathfinder core = pathfinder.AddComponent<PLPathfinder>();
+        core.AStarPath = pathfinder.AddComponent<AstarPath>();
+        Engine.RegisterResource("Pathfinder", pathfinder);
+
+        // The inventory on the player prefab belongs to that player.
+        PLPlayer player = Resources.Load<GameObject>("NetworkPrefabs/PLPlayer").GetComponent<PLPlayer>();
+        ((PLPawnInventory)player.MyInventory).MyPlayer = player;
+
+        // The crew pawns' flashlights (bots switch theirs with the crew's around them) and arm poses.
+        foreach (string name in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
+        {
+            PLPawn pawn = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLPawn>();
+            if (pawn.Flashlight == null)
+            {
+                pawn.Flashlight = Child<Light>(pawn.PawnCamera.gameObject, "Flashlight");
+            }
+            // The arm poses (a bot's button pushes play through them).
+            if (pawn.MyIK == null)
+            {
+                pawn.MyIK = pawn.gameObject.AddComponent<PLPawnIK>();
+                pawn.MyIK.MyPawn = pawn;
+                pawn.MyIK.MyAnimator = pawn.MyAnim;
+            }
+        }
+
+        foreach (string name in PlayerShipNames)
+        {
+            PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
+            NavGraph(ship, name);
+            FlightAI(ship);
+            TeleporterInside(ship);
+        }
+        NPCShips();
+
+        // The sensor probe a ship fires (Resources "Probe"): its trail and flare.
+        var probe = new GameObject("Probe");
+        PLProbeInstance probeInstance = probe.AddComponent<PLProbeInstance>();
+        probeInstance.TrailPS = Child<ParticleSystem>(probe, "Trail");
+        probeInstance.Flare = Child<ProFlare>(probe, "Flare");
+        Engine.RegisterResource("Probe", probe);
+    }
+
+    // The NPC ships that encounters spawn, by the prefab names of PLPersistantEncounterInstance.GetPrefabNameForShipType
+    // (the player ship types are the player ships' prefabs): crewed ship types as player ships, drones and creatures as
+    // a hull with the four main systems and turret mounts.
+    static void NPCShips()
+    {
+        PLBoardingDroneInfo boardingDrone = Ship<PLBoardingDroneInfo>("BoardingDrone");
+        boardingDrone.AIControlled = true;
+        NPCShipWithInterior(boardingDrone);
+        NPCShipWithInterior(Ship<PLWDDestroyerInfo>("AbandonedShips/WD_Destroyer_Abandoned"));
+        NPCShipWithInterior(Ship<PLCarrierInfo>("AbandonedShips/Carrier_Abandoned"));
+        NPCShipWithInterior(Ship<PLIntrepidInfo>("AbandonedShips/Intrepid_Abandoned"));
+        PLAlchemistShipInfo alchemist = Ship<PLAlchemistShipInfo>("Alchemist");
+        alchemist.SurroundingGas = Child<ParticleSystem>(alchemist.Exterior, "SurroundingGas");
+        NPCShipWithInterior(alchemist);
+        NPCParts(Hull<PLWDDroneInfo>("WD_SecurtyDrone_01"));
+        NPCParts(Hull<PLWDDroneInfo02>("WD_SecurtyDrone_02"));
+        NPCParts(Hull<PLWDDroneInfo03>("WD_SecurityDrone_03"));
+        NPCParts(Hull<PLCivilianFuelShipInfo>("CivilianShip_03"));
+        NPCParts(CorruptedDrone(Hull<PLCorruptedDroneShipInfo>("CorruptedDrone")));
+        NPCParts(SwarmCommander(Hull<PLSwarmCommanderInfo>("SwarmCommander")));
+        NPCParts(SwarmKeeper(Hull<PLSwarmKeeperShipInfo>("SwarmKeeper")));
+        NPCParts(MatrixDrone(Hull<PLMatrixDroneInfo>("MatrixDrone")));
+        NPCParts(Hull<PLInfectedCarrier>("InfectedCarrier_01"));
+        NPCParts(Hull<PLTriCorpShockDrone>("ShockDrone"));
+        NPCParts(Hull<PLPhaseDroneInfo>("PhaseDrone"));
+        NPCParts(Hull<PLDeathseekerDrone>("DeathseekerDrone"));
+        NPCParts(Hull<PLAlienTentacleCreatureInfo>("AlienTentacleCreature_Ship"));
+    }
+
+    // A crewless ship, flown by its autopilot: the hull (exterior with its rigidbody), the four main systems by ID and
+    // the turret mounts. The whole ship is its root (it outlives level loads; the encounter destroys it when the
+    // sector is left).
+    static T Hull<T>(string name) where T : PLShipInfoBase
+    {
+        T ship = Network<T>(name);
+        ship.Exterior = Child(ship.gameObject, "Exterior");
+        ship.ExteriorRigidbody = ship.Exterior.AddComponent<Rigidbody>();
+        ship.EngineeringSystem = MainSystem<PLEngineeringSystem>(ship, 0);
+        ship.WeaponsSystem = MainSystem<PLWeaponsSystem>(ship, 1);
+        ship.LifeSupportSystem = MainSystem<PLLifeSupportSystem>(ship, 2);
+        ship.ComputerSystem = MainSystem<PLComputerSystem>(ship, 3);
+        ship.ShipRoot = ship.gameObject;
+        ship.AIControlled = true;
+        ship.MainTurretPoint = Child(ship.Exterior, "MainTurretPoint").transform;
+        ship.RegularTurretPoints = Points(ship.Exterior, "TurretPoint", 3);
+        ship.AutoTurretPoints = Points(ship.Exterior, "AutoTurretPoint", 3);
+        return ship;
+    }
+
+    // The corrupted drone glows through one of its hull's materials.
+    static PLShipInfoBase CorruptedDrone(PLCorruptedDroneShipInfo drone)
+    {
+        drone.Exterior.AddComponent<MeshRenderer>().sharedMaterials = Blank.Materials("CorruptedDrone", drone.CorruptedGreenMaterialIndex + 1);
+        return drone;
+    }
+
+    // The swarm commander: its two beams (sound, hit effect with light and flare), the inner and outer cloud
+    // templates (inactive; each a hit sphere around a mesh) and the effects it spawns.
+    static PLShipInfoBase SwarmCommander(PLSwarmCommanderInfo swarm)
+    {
+        swarm.Beams = new Transform[2];
+        for (int i = 0; i < 2; i++)
+        {
+            swarm.Beams[i] = Child(swarm.Exterior, "Beam" + i).transform;
+            Child<PLBeamSFX>(swarm.Beams[i].gameObject, "BeamSFX");
+            HitEffect(swarm.Beams[i].gameObject);
+        }
+        swarm.CloudTemplateMain = Cloud(swarm.gameObject, "CloudMain");
+        swarm.CloudTemplateOuter = Cloud(swarm.gameObject, "CloudOuter");
+        swarm.DoomedExplosionPrefab = Empty("SwarmDoomedExplosion");
+        swarm.DoomedExplosionSmallPrefab = Empty("SwarmDoomedExplosionSmall");
+        swarm.SwarmColliderHitPrefab = Empty("SwarmHit");
+        swarm.SwarmColliderShieldHitPrefab = Empty("SwarmShieldHit");
+        swarm.SwarmColliderHullHitPrefab = Empty("SwarmHullHit");
+        return swarm;
+    }
+
+    static GameObject Cloud(GameObject parent, string name)
+    {
+        GameObject cloud = Child(parent, name);
+        cloud.AddComponent<PLSwarmCollider>();
+        Child<MeshRenderer>(cloud, "Mesh");
+        cloud.SetActive(false);
+        return cloud;
+    }
+
+    // A beam's hit: particles, light and flare.
+    static ParticleSystem HitEffect(GameObject beam)
+    {
+        ParticleSystem hit = Child<ParticleSystem>(beam, "HitPS");
+        hit.gameObject.AddComponent<Light>();
+        Child<ProFlare>(hit.gameObject, "Flare");
+        return hit;
+    }
+
+    // The swarm keeper's beam: where it fires from and its hit effect.
+    static PLShipInfoBase SwarmKeeper(PLSwarmKeeperShipInfo keeper)
+    {
+        keeper.BeamFireLoc = Child(keeper.Exterior, "BeamFireLoc").transform;
+        keeper.HitPS = HitEffect(keeper.BeamFireLoc.gameObject);
+        keeper.HitLight = keeper.HitPS.GetComponent<Light>();
+        keeper.HitFlare = keeper.HitPS.GetComponentInChildren<ProFlare>();
+        return keeper;
+    }
+
+    // The matrix drone: the point it surrounds itself with (a hit sphere with its explosion), and the projectile it fires.
+    static PLShipInfoBase MatrixDrone(PLMatrixDroneInfo drone)
+    {
+        drone.MatrixPointPrefab = Child(drone.Exterior, "MatrixPoint");
+        drone.MatrixPointPrefab.AddComponent<SphereCollider>();
+        drone.MatrixPointPrefab.AddComponent<PLMatrixPoint>().ExplosionPS = Child<ParticleSystem>(drone.MatrixPointPrefab, "ExplosionPS");
+        PLMissle projectile = Network<PLMissle>("SpecialObjects/MatrixAttackProj_Prefab");
+        projectile.gameObject.AddComponent<Rigidbody>();
+        return drone;
+    }
+
+    // What an NPC ship flies and is seen with: the flight control and autopilot on the exterior, its collider and its
+    // sensor object.
+    static void NPCParts(PLShipInfoBase ship)
+    {
+        PLShipControl control = ship.Exterior.AddComponent<PLShipControl>();
+        control.ShipInfo = ship;
+        ship.MyShipControl = control;
+        FlightAI(ship);
+        ship.Exterior.AddComponent<BoxCollider>();
+        PLSensorObjectShip sensor = ship.Exterior.AddComponent<PLSensorObjectShip>();
+        sensor.MyShipInfo = ship;
+        ship.MySensorObjectShip = sensor;
+    }
+
+    // An NPC ship built like the player ships: its flight parts, and the teleporter pad in its interior.
+    static void NPCShipWithInterior(PLShipInfo ship)
+    {
+        NPCParts(ship);
+        TeleporterInside(ship);
+    }
+
+    // The ship's teleporter pad stands in its interior (a crew member put aboard lands there), behind the captain's
+    // spawn point.
+    static void TeleporterInside(PLShipInfo ship)
+    {
+        ship.MyTLI.AllTTIs[0].transform.SetParent(ship.InteriorStatic.transform, false);
+        ship.MyTLI.AllTTIs[0].transform.localPosition = new Vector3(0f, 0f, -2f);
+    }
+
+    // The autopilot on the exterior (a class-1 bot flies the player ship with it; NPC ships fly with it).
+    static void FlightAI(PLShipInfoBase ship)
+    {
+        PLFlightAI ai = ship.Exterior.AddComponent<PLFlightAI>();
+        ai.MyShipInfo = ship;
+        ship.MyFlightAI = ai;
+    }
+
+    // A ship's baked navigation graph: the interior's loader (on the master, 3 s after the ship starts) reads the
+    // Resources text asset that its asset path names ("Assets/Resources/" + path + ".bytes").
+    static void NavGraph(PLShipInfo ship, string name)
+    {
+        PLShipAStarConnection connection = ship.InteriorStatic.AddComponent<PLShipAStarConnection>();
+        connection.ShipInfo = ship;
+        connection.DataPath = "Assets/Resources/NavGraphs/" + name + ".bytes";
+        Engine.RegisterResource("NavGraphs/" + name, new TextAsset(name));
+    }
+
+    // The models of the items every crew member takes from the class locker (PLPawn: pistol, repair tool, fire
+    // extinguisher, scanner), as PLGlobal holds them; the items are set up on a bot's pawn as soon as it spawns.
+    public static void AIGalaxyGlobals(PLGlobal global)
+    {
+        if (global.PhasePistolPrefab == null)
+        {
+            global.PhasePistolPrefab = ItemModel("PhasePistol");
+            global.RepairGunPrefab = ItemModel("RepairGun");
+            global.FireGunPrefab = ItemModel("FireGun");
+            global.ScannerPrefab = ItemModel("Scanner");
+        }
+    }
+
+    // A hand-held item's model: where its shots leave, its muzzle flash, its spray (the extinguisher's) and its sound.
+    static GameObject ItemModel(string name)
+    {
+        GameObject go = Empty(name);
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        PLPawnItemInstance item = go.AddComponent<PLPawnItemInstance>();
+        item.ProjSpawn = Child(go, "ProjSpawn").transform;
+        item.MuzzleFlash = Child<ParticleSystem>(go, "MuzzleFlash");
+        item.AltPS = Child<ParticleSystem>(go, "AltPS");
+        item.MyAudioSource = go.AddComponent<AudioSource>();
+        Engine.BuildingAssets = building;
+        return go;
+    }
+
+    // A row of the AI page's save/load list: clicking it loads the file; its name label and Delete button.
+    public static GameObject AIFileRow()
+    {
+        GameObject row = Empty("AIFileDisplay");
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        row.AddComponent<RectTransform>();
+        row.AddComponent<Image>();
+        row.AddComponent<Button>();
+        Child<Text>(row, "FileName");
+        Child<Button>(row, "Delete").gameObject.AddComponent<Image>();
+        Engine.BuildingAssets = building;
+        return row;
+    }
+
+    // A program of the program-priority window: its name and five level buttons ("Btn" + level index).
+    public static GameObject ProgramPriorityRow()
+    {
+        GameObject row = Empty("ProgramPriDisplay");
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        row.AddComponent<RectTransform>();
+        Child<Text>(row, "Name");
+        for (int i = 0; i < 5; i++)
+        {
+            Child<Button>(row, "Btn" + i).gameObject.AddComponent<Image>();
+        }
+        Engine.BuildingAssets = building;
+        return row;
+    }
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+// The prefabs of hailing, dialogue and missions: the network objects the server spawns for missions and long-range
+// contacts, the mission markers over dialogue actors, and the player ships' comms panel anchors (where the ship builds
+// its hail dialogue and choice panels).
+public static partial class Prefabs
+{
+    // A reply the player can choose in the dialogue panel (PLDialogueMenu makes one per available line).
+    public static GameObject DialogueChoice;
+
+    static void BuildTradeMissionPrefabs()
+    {
+        DialogueChoice = new GameObject("DialogueChoice");
+        DialogueChoice.AddComponent<RectTransform>();
+        PLDialogueChoiceActor choice = DialogueChoice.AddComponent<PLDialogueChoiceActor>();
+        choice.ChoiceLeft = Child<Text>(DialogueChoice, "ChoiceLeft");
+        choice.ChoiceRight = Child<Text>(DialogueChoice, "ChoiceRight");
+
+        Network<PLMissionBase>("Missions/BasicMission");
+        Network<PLPickupMissionBase>("Missions/PickupMission");
+        Network<PLHailTarget_StartPickupMission>("Missions/PickupMission_StartDialogue");
+        Network<PLHailTarget_BasicLongRangeActor>("BasicLongRangeDialogueActor");
+        Network<PLHailTarget_Ship>("HailTargetShip");
+
+        // The markers a dialogue actor shows while it offers a mission start or a mission end.
+        Engine.RegisterResource("MissionStartPrefab", new GameObject("MissionStartPrefab"));
+        Engine.RegisterResource("MissionEndPrefab", new GameObject("MissionEndPrefab"));
+
+        // Off the ship (on a station or planet) the camera turns the pawn's view about this point.
+        foreach (string name in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
+        {
+            PLPawn pawn = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLPawn>();
+            pawn.CameraRotationPoint = Child(pawn.gameObject, "CameraRotationPoint").transform;
+        }
+
+        // The comms panels by the captain's station (class 0 at x = 0): the hail dialogue text and its choices.
+        foreach (string name in PlayerShipNames)
+        {
+            PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
+            ship.DialogueWorldRoot_Text = Child(ship.InteriorStatic, "DialogueText").transform;
+            ship.DialogueWorldRoot_Text.localPosition = new Vector3(-1f, 2f, 2f);
+            ship.DialogueWorldRoot_Choices = Child(ship.InteriorStatic, "DialogueChoices").transform;
+            ship.DialogueWorldRoot_Choices.localPosition = new Vector3(1f, 2f, 2f);
+        }
+    }
+
+    // The models of the hand-held items that shopkeepers sell (and the biscuit crews' sell tool), as PLGlobal holds
+    // them: a bought item is set up in its owner's hand.
+    public static void TradeMissionGlobals(PLGlobal global)
+    {
+        global.HeavyPistolPrefab = ItemModel("HeavyPistol");
+        global.HeavyPiercingBeamPistolPrefab = ItemModel("HeavyPiercingBeamPistol");
+        global.PiercingBeamPistolPrefab = ItemModel("PiercingBeamPistol");
+        global.SmugglersPistolPrefab = ItemModel("SmugglersPistol");
+        global.FBSellToolPrefab = ItemModel("FBSellTool");
+    }
+}

@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// Trading and dialogue in the scenes: the tab menu's dialogue panel (the history, the actor's name and the player's
+// choices) and shop window (the ware list and the compare view), and the station of the sector scenes the crews start
+// at (the colonial hub; the fluffy biscuit factory): its teleporter, the clerk on foot (a dialogue actor who sells
+// pawn items) and the trading post that answers hails (ship components and supplies).
+public static partial class Scenes
+{
+    // Scene view IDs of the station's networked parts.
+    const int ClerkViewID = 951, TradingPostViewID = 952, TradingPostCommsViewID = 953;
+
+    static void BuildDialogueAndShopPanels(PLTabMenu tab)
+    {
+        PLDialogueMenu dialogue = tab.DialogueMenu;
+        GameObject d = dialogue.RootWidget.gameObject;
+        dialogue.ChoicePrefabActor = Prefabs.DialogueChoice;
+        dialogue.ChoiceGrid = Child<RectTransform>(d, "ChoiceGrid");
+        dialogue.ActorNameLabel = Child<Text>(d, "ActorName");
+        dialogue.DialogueScrollView = Child<ScrollRect>(d, "ScrollView");
+        dialogue.ContentRoot = Child<RectTransform>(dialogue.DialogueScrollView.gameObject, "Content");
+        dialogue.DialogueTextLabel = Child<Text>(dialogue.ContentRoot.gameObject, "TextLeft");
+        dialogue.DialogueTextRightLabel = Child<Text>(dialogue.ContentRoot.gameObject, "TextRight");
+
+        PLItemShopMenu shop = tab.ItemShopMenu;
+        shop.ShopTitle = Child<Text>(shop.RootWidget.gameObject, "Title");
+        shop.ShopDescLabel = Child<Text>(shop.RootWidget.gameObject, "Desc");
+        GameObject trade = shop.TradeMenu;
+        shop.TradeCompType = Child<Text>(trade, "CompType");
+        shop.TradeChangesLeft = Child<Text>(trade, "ChangesLeft");
+        shop.TradeChangesRightA = Child<Text>(trade, "ChangesRightA");
+        shop.TradeChangesRightB = Child<Text>(trade, "ChangesRightB");
+        shop.TradeChangesRightChanges = Child<Text>(trade, "ChangesRightChanges");
+        shop.Trade_LeftRoot = Child<RectTransform>(trade, "LeftRoot").gameObject;
+        shop.Trade_RightRoot = Child<RectTransform>(trade, "RightRoot").gameObject;
+    }
+
+    // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory.
+    static void BuildStation()
+    {
+        PLPersistantEncounterInstance encounter = PLEncounterManager.Instance.GetCPEI();
+        if (!(encounter is PLColonialHubEncounter) && !(encounter is PLFluffyFactoryEncounter_01))
+        {
+            return;
+        }
+        // Its interior, a teleport location of its own (the sub-hub ID of a planet or station surface).
+        GameObject station = Root("Station");
+        station.tag = "TLI";
+        station.transform.position = new Vector3(0f, 500f, 0f);
+        PLTeleportationLocationInstance tli = station.AddComponent<PLTeleportationLocationInstance>();
+        tli.SubHubID = 9001;
+        tli.TeleporterLocationName = encounter is PLColonialHubEncounter ? "Colonial Hub" : "Biscuit Factory";
+        PLTeleportationTargetInstance teleporter = Child<PLTeleportationTargetInstance>(station, "Teleporter");
+        teleporter.TeleporterTargetName = "Teleporter";
+        tli.AllTTIs = new[] { teleporter };
+
+        // The clerk, a step from the teleporter: his lines come from the campaign's "HubClerk" actor type; he sells
+        // pawn items and buys the crew's.
+        GameObject clerk = Child(station, "HubClerk");
+        clerk.transform.localPosition = new Vector3(1f, 0f, 0f);
+        PhotonView clerkView = clerk.AddComponent<PhotonView>();
+        PLDialogueActorInstance actor = clerk.AddComponent<PLDialogueActorInstance>();
+        actor.ActorName = "HubClerk";
+        actor.DisplayName = "Hub Clerk";
+        PLShopkeeper_Random keeper = clerk.AddComponent<PLShopkeeper_Random>();
+        keeper.ItemsForSale.Add(new PLShopkeeperItem { PawnItemType = EPawnItemType.E_PHASEPISTOL, SubType = 0, Level = 1 });
+        clerkView.ObservedComponents.Add(keeper);
+        clerkView.viewID = ClerkViewID;
+
+        // The trading post beside the ship, and its comms channel.
+        GameObject post = Root("TradingPost");
+        post.transform.position = new Vector3(0f, 0f, 20f);
+        PhotonView postView = post.AddComponent<PhotonView>();
+        PLShop_General shop = post.AddComponent<PLShop_General>();
+        shop.MySensorObject = post.AddComponent<PLSensorObject>();
+        postView.ObservedComponents.Add(shop);
+        postView.viewID = TradingPostViewID;
+        GameObject comms = Child(post, "Comms");
+        PhotonView commsView = comms.AddComponent<PhotonView>();
+        PLHailTarget_CustomGeneralShop hail = comms.AddComponent<PLHailTarget_CustomGeneralShop>();
+        hail.MyShop = shop;
+        hail.SensorObject = shop.MySensorObject;
+        commsView.ObservedComponents.Add(hail);
+        commsView.viewID = TradingPostCommsViewID;
+    }
+}

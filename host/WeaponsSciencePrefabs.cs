@@ -1,0 +1,108 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+
+// The weapons and science parts: on the player ship prefabs the turret seats set apart from the other stations, the
+// hull's mesh collider, the ship's sensor object (what other ships' sensors detect and scan), the nuclear launch console
+// (two switches) and the nuke's launch point; the shots' explosion effect, the tracker missiles by type and the nuke.
+public static partial class Prefabs
+{
+    // The tracker missile models by ETrackerMissileType (PLTrackerMissile.PrefabID); unnamed types fly the standard one.
+    static readonly string[] TrackerMissileNames =
+    {
+        "TrackerMissile", "ShieldPiercingMissile", "StraightshotMissile", "WDSpecialMissile", "TrackerMissile",
+        "TrackerMissile", "TrackerMissile", "BioMissile"
+    };
+
+    static void BuildWeaponsSciencePrefabs()
+    {
+        // The turrets' shot lives 10 s and bursts into an effect where it explodes.
+        PLTurretInstance anyTurret = Resources.Load<GameObject>("NetworkPrefabs/Component_Prefabs/Turret").GetComponent<PLTurretInstance>();
+        PLProjectile shot = anyTurret.Proj.GetComponent<PLProjectile>();
+        shot.ExplosionPrefab = Empty("ProjectileExplosion");
+        shot.MaxLifetime = 10f;
+        shot.SFXName = string.Empty;
+
+        foreach (string name in new[] { "TrackerMissile", "ShieldPiercingMissile", "StraightshotMissile", "WDSpecialMissile", "BioMissile" })
+        {
+            Missile<PLMissle>("SpecialObjects/Missiles/" + name);
+        }
+        PLNuke nuke = Missile<PLNuke>("Nuke");
+        nuke.SmokeSys = Child<ParticleSystem>(nuke.gameObject, "Smoke");
+        nuke.MaxLifetime = 120f;
+        // The blast fades to nothing 2000 units out (DamageFunction scales distances by 5).
+        nuke.DmgRadius = 10000f;
+        nuke.nukeExplosionSFX = "play_ship_generic_weapon_nuke_explode";
+
+        // The sensor dish's probe (Resources "Probe"): it flies its course, trailing and flaring, and bursts at its end.
+        var probe = new GameObject("Probe");
+        PLProbeInstance probeInstance = probe.AddComponent<PLProbeInstance>();
+        probeInstance.TrailPS = Child<ParticleSystem>(probe, "Trail");
+        probeInstance.Flare = probe.AddComponent<ProFlare>();
+        probeInstance.Explosion = Empty("ProbeExplosion");
+        Engine.RegisterResource("Probe", probe);
+
+        foreach (string name in PlayerShipNames)
+        {
+            PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
+            // The turret seats in a row behind the class spawners: main, then the regular ones 3 units apart.
+            PLWeaponsSystem weapons = (PLWeaponsSystem)ship.WeaponsSystem;
+            weapons.MainTurretStationTransform.localPosition = new Vector3(-4f, 0f, 8f);
+            for (int i = 0; i < weapons.RegularTurretStationTransforms.Length; i++)
+            {
+                weapons.RegularTurretStationTransforms[i].localPosition = new Vector3(-1f + 3f * i, 0f, 8f);
+            }
+            // The hull's collider: turrets keep their shots and beams off their own ship, and the ship counts its
+            // frames out of warp with it (other ships become hostile only after five).
+            ship.Exterior.AddComponent<MeshCollider>();
+            PLSensorObjectShip sensor = ship.Exterior.AddComponent<PLSensorObjectShip>();
+            sensor.MyShipInfo = ship;
+            sensor.ManualSensorStrings = new PLSensorObjectString[0];
+            ship.MySensorObjectShip = sensor;
+            NukeActivator(ship);
+        }
+    }
+
+    // A missile (network object): its body, collider and the explosion it leaves; nothing else shows.
+    static T Missile<T>(string name) where T : PLMissle
+    {
+        T missile = Network<T>(name);
+        missile.gameObject.AddComponent<Rigidbody>();
+        missile.gameObject.AddComponent<SphereCollider>();
+        missile.ExplosionPrefab = Empty(name + "Explosion");
+        missile.VisibleObjects = new GameObject[0];
+        missile.SFXName = string.Empty;
+        missile.MaxLifetime = 30f;
+        missile.TurnFactor = 2f;
+        return missile;
+    }
+
+    // The nuclear launch console by the weapons station (class 3 spawns at x = 6): two switches (animation and
+    // collider each), its lit mesh (the light is its fourth material), and on the hull the point the nuke leaves from.
+    static void NukeActivator(PLShipInfo ship)
+    {
+        PLNukeActivator console = Child<PLNukeActivator>(ship.InteriorStatic, "NukeActivator");
+        console.transform.localPosition = new Vector3(6f, 1f, -3f);
+        console.MyShipInfo = ship;
+        console.AnimationName = "NukeSwitch";
+        console.SwitchAnimations = new Animation[2];
+        console.SwitchColliders = new Collider[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject lever = Child(console.gameObject, "Switch" + i);
+            console.SwitchAnimations[i] = lever.AddComponent<Animation>();
+            console.SwitchAnimations[i].clip = new AnimationClip { name = console.AnimationName };
+            console.SwitchColliders[i] = lever.AddComponent<BoxCollider>();
+        }
+        console.MainMesh = console.gameObject.AddComponent<MeshRenderer>();
+        console.MainMesh.sharedMaterials = Blank.Materials("NukeActivator", 4);
+        ship.NukeActivator = console;
+        ship.NukeProjPoint = Child(ship.Exterior, "NukeProjPoint").transform;
+    }
+
+    // The scene data of these jobs on PLGlobal: the tracker missile names and the nuke's explosion.
+    public static void WeaponsScienceGlobals(PLGlobal global)
+    {
+        global.TrackerMissilePrefabNames = TrackerMissileNames;
+        global.NukeExplosion = Empty("NukeExplosion");
+    }
+}

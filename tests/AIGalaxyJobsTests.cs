@@ -1,0 +1,349 @@
+using System.IO;
+using System.Linq;
+using PhotonStandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+// The AI and galaxy jobs from the program's start, in game as the captain of the Intrepid: J73 crew bots (added the
+// way the crew page's "Add ...Bot" buttons add them), J74 the tab menu's AI page (priorities, save and load of AI
+// data, the autosave), J75 enemy ships spawned by the encounter of the sector the ship jumps to, J76 the galaxy
+// simulation (neighbours, chaos, faction strength, rivals); then the rules they rest on. Nothing collides headless,
+// so a hit on a ship is the game's own damage handler called with the shooting ship.
+public class AIGalaxyJobsTests
+{
+    const int Pilot = 1, Engineer = 4;
+
+    [Fact]
+    public void CrewBotsManTheirStations()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLPlayer pilot = AddBot(run, Pilot);
+            PLPlayer engineer = AddBot(run, Engineer);
+
+            // The pilot bot takes the helm at the piloting screen; the engineer bot charges the warp drive at its screen.
+            InGame.Step(run, "the pilot bot takes the helm", () => ship.GetCurrentShipControllerPlayerID() == pilot.GetPlayerID(), 60 * 30);
+            InGame.Step(run, "the engineer bot charges the warp drive", () => ship.WarpChargeStage != EWarpChargeStage.E_WCS_COLD_START, 60 * 30);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "NewShipController" && (int)rpc.parameters[0] == pilot.GetPlayerID());
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "Anim_PushButton");
+            // With a bot at the helm the ship's autopilot picks what to fly.
+            InGame.Step(run, "the autopilot picks a priority", () => ship.MyFlightAI.CurrentPriorityType != BLPilotAI.PriorityType.TYPE_30, 60 * 5);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // A class already in the crew gets no second bot; a duty set to level 0 on the AI page is no longer chosen.
+    [Fact]
+    public void CrewBotRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLPlayer engineer = AddBot(run, Engineer);
+            PLServer.Instance.photonView.RPC("ServerAddCrewBotPlayer", PhotonTargets.MasterClient, Engineer);
+            run.Frames(2);
+            Assert.Single(PLServer.Instance.AllPlayers, p => p.IsBot);
+
+            InGame.Step(run, "the engineer bot mans its station", () => engineer.ActiveMainPriority != null
+                && engineer.ActiveMainPriority.TypeData == (int)EAIPriorityListDisplayed.MAN_STATION, 60 * 15);
+            PLTabMenu tab = OpenAIPage(run);
+            ClickRow(run, tab, EAIPriorityListDisplayed.MAN_STATION);
+            // The base pips toggle: the first pip on a level-1 priority sets it to 0.
+            ClickBasePip(run, tab, 1);
+            ClickBasePip(run, tab, 1);
+            Assert.Equal(0, engineer.GetAIData().GetMainPriority(EAIPriorityListDisplayed.MAN_STATION).BasePriority);
+            for (int i = 0; i < 20; i++)
+            {
+                run.Frames(60);
+                Assert.NotEqual(BLCrewAILibrary.PriorityType.OPTIMIZE_STATION, engineer.MyBot.GetCurrentPriority());
+                Assert.NotEqual(EAIPriorityListDisplayed.MAN_STATION, (EAIPriorityListDisplayed)engineer.ActiveMainPriority.TypeData);
+            }
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void EditsBotPrioritiesAndSavesAndLoadsAIData()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLPlayer engineer = AddBot(run, Engineer);
+            InGame.Step(run, "the bot's AI data loads", () => engineer.GetAIData() != null, 60 * 15);
+            PLTabMenu tab = OpenAIPage(run);
+            Assert.Equal("EngBot", tab.OrderAIPlayerName.text);
+            // The first page lists the bot's main and class priorities.
+            Assert.Contains(RowNames(tab), name => name == RowName(EAIPriorityListDisplayed.MAN_TURRET));
+            ClickRow(run, tab, EAIPriorityListDisplayed.MAN_STATION);
+            ClickBasePip(run, tab, 5);
+            Assert.Equal(5, ManStation(PLGlobal.Instance.LoadedAIData).BasePriority);
+
+            // Save: the save page's button opens the dialog; the name is typed and saved under Saves/AI.
+            tab.SetAIPage(3);
+            run.Frames(40);
+            tab.SaveAIFile();
+            run.Frames(3);
+            PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>().text = "My Bots";
+            run.Frames(1);
+            InGame.ClickDBM(run, "SAVE");
+            string file = run.PathOf("Saves/AI/My_Bots.aidata");
+            Assert.True(File.Exists(file));
+            Assert.Equal(5, ManStation(PLAIIO.ReadFromAIFile(file)).BasePriority);
+
+            // Reset to the defaults, then load the file back from its row in the list.
+            run.Frames(40);
+            tab.ResetAIPriorities();
+            ClickDialog(run, "Confirm");
+            Assert.Equal(3, ManStation(PLGlobal.Instance.LoadedAIData).BasePriority);
+            run.Frames(40);
+            Transform row = tab.AIDataSaveLoadRoot.Cast<Transform>().Single();
+            Assert.Equal("Saves/AI/My_Bots.aidata", row.Find("FileName").GetComponent<Text>().text);
+            row.GetComponent<Button>().onClick.Invoke();
+            ClickDialog(run, "Confirm");
+            Assert.Equal(5, ManStation(PLGlobal.Instance.LoadedAIData).BasePriority);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "ClearAllAIData");
+
+            // The captain's AI data is kept in stored.aidata (at most 30 s apart).
+            Assert.True(run.RunUntil(() => File.Exists(run.PathOf("stored.aidata")), 60 * 35), "stored.aidata not written");
+            Assert.Equal(5, ManStation(PLAIIO.ReadFromAIFile(run.PathOf("stored.aidata"))).BasePriority);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // A save needs a name; a priority holds at most 10 overrides.
+    [Fact]
+    public void AIPageRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLPlayer engineer = AddBot(run, Engineer);
+            InGame.Step(run, "the bot's AI data loads", () => engineer.GetAIData() != null, 60 * 15);
+            PLTabMenu tab = OpenAIPage(run);
+
+            tab.SetAIPage(3);
+            run.Frames(40);
+            tab.SaveAIFile();
+            run.Frames(3);
+            // The name field starts as "AI"; cleared, the dialog saves nothing and stays open.
+            InputField name = PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>();
+            Assert.Equal("AI", name.text);
+            name.text = "";
+            ClickDialog(run, "SAVE");
+            Assert.IsType<PLSaveAIDataMenu>(PLNetworkManager.Instance.MainMenu.ActiveMenus.First());
+            Assert.Empty(Directory.GetFiles(run.PathOf("Saves/AI")));
+            ClickDialog(run, "Cancel");
+
+            tab.SetAIPage(0);
+            run.Frames(3);
+            ClickRow(run, tab, EAIPriorityListDisplayed.MAN_STATION);
+            AIPriority priority = engineer.GetAIData().GetMainPriority(EAIPriorityListDisplayed.MAN_STATION);
+            while (priority.Overrides.Count < 10)
+            {
+                tab.ClickNewPriorityOverride();
+                Assert.True(tab.NewOverrideMenu.activeSelf);
+                tab.CreateNewAlertLevelPriorityOverrideFromMenu(0);
+                Assert.False(tab.NewOverrideMenu.activeSelf);
+            }
+            tab.ClickNewPriorityOverride();
+            Assert.False(tab.NewOverrideMenu.activeSelf);
+            Assert.Equal("Priority has the maximum number of overrides!", tab.TimedErrorMsg);
+            Assert.Equal(10, priority.Overrides.Count);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // The AI page is the captain's: the pilot's tab menu stays on the crew overview.
+    [Fact]
+    public void OnlyTheCaptainOpensTheAIPage()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, Pilot);
+            AddBot(run, Engineer);
+            PLTabMenu tab = OpenAIPage(run);
+            Assert.True(tab.CrewPages[0].activeSelf);
+            Assert.False(tab.CrewPages[2].activeSelf);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void EnemyShipsSpawnInTheSectorJumpedTo()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLSectorInfo target = JumpToNeighbourWithShips(run);
+
+            PLPersistantShipInfo[] psis = PLServer.Instance.AllPSIs.Where(p => p.MyCurrentSector == target).ToArray();
+            Assert.NotEmpty(psis);
+            foreach (PLPersistantShipInfo psi in psis)
+            {
+                PLShipInfoBase enemy = psi.ShipInstance;
+                Assert.NotNull(enemy);
+                Assert.Same(enemy, PLEncounterManager.Instance.GetShipFromID(enemy.ShipID));
+                Assert.Equal(psi.Type, enemy.ShipTypeID);
+                Assert.Equal(psi.FactionID, enemy.FactionID);
+                Assert.Equal(1, enemy.TeamID);
+            }
+            // Each flies with its autopilot: a drone by itself, a crewed ship once its pilot bot has taken the helm.
+            InGame.Step(run, "the enemy ships' autopilots pick a priority", () => psis.All(p =>
+                p.ShipInstance.MyFlightAI.CurrentPriorityType != BLPilotAI.PriorityType.TYPE_30), 60 * 15);
+
+            // Hit by the player ship, the enemy turns hostile to it; destroyed, it explodes and counts for the crew.
+            PLShipInfoBase victim = psis[0].ShipInstance;
+            victim.TakeDamage(100f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
+            Assert.True(victim.HostileShips.Contains(ship.ShipID));
+            Assert.Equal(2, victim.AlertLevel);
+            int xp = PLServer.Instance.CurrentCrewXP + PLServer.Instance.CurrentCrewLevel;
+            victim.TakeDamage(100000f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
+            run.Frames(2);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "ClientCreateShipExplosion");
+            Assert.Equal(1, PLNetworkManager.Instance.NumEnemiesDestroyed);
+            Assert.True(run.RunUntil(() => PLServer.Instance.ShipLogRight.Contains(" destroyed "), 60 * 5), "no ship log line");
+            Assert.True(PLServer.Instance.CurrentCrewXP + PLServer.Instance.CurrentCrewLevel > xp);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void GalaxySimulationRuns()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLGalaxy galaxy = PLGlobal.Instance.Galaxy;
+            PLSectorInfo hub = PLServer.GetCurrentSector();
+            // The sectors within the ship's warp range are the hub's neighbours.
+            float range = ship.MyStats.WarpRange;
+            Assert.Equal(galaxy.AllSectorInfos.Values.Where(s => s != hub && (s.Position - hub.Position).sqrMagnitude < range * range).OrderBy(s => s.ID),
+                hub.Neighbors.OrderBy(s => s.ID));
+            // The factions' strengths are the server's, and each sector has its faction's.
+            run.Frames(60 * 6);
+            Assert.All(galaxy.AllFactions, f => Assert.Equal(PLServer.Instance.FactionStrengthLevels[f.FactionID], f.FactionStrength));
+            Assert.All(galaxy.AllSectorInfos.Values.Where(s => s.MySPI.Faction >= 0 && s.MySPI.Faction < galaxy.AllFactions.Count),
+                s => Assert.Equal(galaxy.AllFactions[s.MySPI.Faction].FactionStrength, s.FactionStrength));
+
+            // Each jump raises the chaos and the biscuit rivals sell on.
+            int sold = Rivals().Sum(r => r.BiscuitsSold);
+            Assert.Equal(0f, PLServer.Instance.ChaosLevel);
+            JumpToNeighbourWithShips(run);
+            Assert.Equal(0.05f, PLServer.Instance.ChaosLevel, 3);
+            Assert.True(Rivals().Sum(r => r.BiscuitsSold) > sold);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    static PLPersistantShipInfo_FBRival[] Rivals()
+    {
+        return PLServer.Instance.AllPSIs.OfType<PLPersistantShipInfo_FBRival>().ToArray();
+    }
+
+    // The crew page's "Add ...Bot" button sends this to the host; the bot joins with its pawn on the ship.
+    static PLPlayer AddBot(GameRun run, int classID)
+    {
+        PLServer.Instance.photonView.RPC("ServerAddCrewBotPlayer", PhotonTargets.MasterClient, classID);
+        run.Frames(2);
+        PLPlayer bot = PLServer.Instance.AllPlayers.Single(p => p.IsBot && p.GetClassID() == classID);
+        Assert.NotNull(bot.MyBot);
+        Assert.Same(PLEncounterManager.Instance.PlayerShip, bot.GetPawn().CurrentShip);
+        return bot;
+    }
+
+    // A dialog's button, once the dialog shows its own buttons (the dialog panel rebuilds them on its second frame).
+    static void ClickDialog(GameRun run, string label)
+    {
+        run.Frames(3);
+        InGame.ClickDBM(run, label);
+    }
+
+    // The tab menu (Tab), its crew tab's AI page.
+    static PLTabMenu OpenAIPage(GameRun run)
+    {
+        PLTabMenu tab = PLTabMenu.Instance;
+        Engine.SetKey(KeyCode.Tab, true);
+        run.Frames(1);
+        Engine.SetKey(KeyCode.Tab, false);
+        run.Frames(1);
+        tab.SetCrewPage(2);
+        run.Frames(3);
+        return tab;
+    }
+
+    static string[] RowNames(PLTabMenu tab)
+    {
+        return tab.OrderGrid.GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+    }
+
+    static string RowName(EAIPriorityListDisplayed type)
+    {
+        return (string)typeof(PLTabMenu).GetMethod("GetTextFromOrderType", System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.NonPublic).Invoke(PLTabMenu.Instance, new object[] { type });
+    }
+
+    static void ClickRow(GameRun run, PLTabMenu tab, EAIPriorityListDisplayed type)
+    {
+        tab.OrderGrid.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == RowName(type)).onClick.Invoke();
+        run.Frames(3);
+    }
+
+    // One of the five base-importance pips beside the selected priority.
+    static void ClickBasePip(GameRun run, PLTabMenu tab, int level)
+    {
+        tab.PriorityOverrideGrid.Find("BaseOverrideRoot").GetComponentsInChildren<Button>()[level - 1].onClick.Invoke();
+        run.Frames(3);
+    }
+
+    static AIPriority ManStation(AIData data)
+    {
+        return data.ClassData[Engineer - 1].GetMainPriority(EAIPriorityListDisplayed.MAN_STATION);
+    }
+
+    // The captain turns the ship towards a neighbour where ships wait (drones first), charges the warp drive and
+    // jumps (the warp screen's Jump); returns once the sector has loaded.
+    static PLSectorInfo JumpToNeighbourWithShips(GameRun run)
+    {
+        PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+        PLSectorInfo hub = PLServer.GetCurrentSector();
+        PLSectorInfo target = hub.Neighbors.Where(n => PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n))
+            .OrderByDescending(n => PLServer.Instance.AllPSIs.Count(p => p.MyCurrentSector == n && p.Type == EShipType.E_WDDRONE1)).First();
+        Vector3 offset = target.Position - hub.Position;
+        ship.Exterior.transform.rotation = Quaternion.LookRotation(new Vector3(offset.x, -offset.z, offset.y));
+        run.Frames(30);
+        Assert.Equal(target.ID, ship.WarpTargetID);
+        PLWarpDriveScreen screen = ship.MyScreenBase.AllScreens.OfType<PLWarpDriveScreen>().First();
+        Click(run, screen, "Jump");
+        InGame.Step(run, "the warp drive charges", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, 60 * 60);
+        Click(run, screen, "Jump");
+        InGame.Step(run, "the new sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
+        return target;
+    }
+
+    // The player looks at the screen's button (what the pawn's look-at ray sets) and clicks it.
+    static void Click(GameRun run, PLUIScreen screen, string button)
+    {
+        UIWidget widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == button);
+        LookAt(screen, widget);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        run.Frames(1);
+        LookAt(screen, widget);
+        Engine.SetKey(KeyCode.Mouse0, false);
+        run.Frames(1);
+    }
+
+    static void LookAt(PLUIScreen screen, UIWidget widget)
+    {
+        Rect r = screen.GetUIRectOfWidget(widget);
+        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
+        screen.MouseLoc = new Vector2((r.x + r.width * 0.5f - root.x + 256f) / 512f, (256f - r.y + r.height * 0.5f + root.y) / 512f);
+        screen.LastMouseLockFixedUpdateTime = Time.time;
+    }
+}

@@ -1,0 +1,582 @@
+using System.Linq;
+using PhotonStandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+// The bridge jobs from the program's start, the way the crew does them on the player ship: J41 the startup checklist
+// (levers and the startup screen), J44 the captain's chair, J45 the helm and flight keys, J46 aiming at a sector,
+// J47 charging the warp drive and jumping to it, J48 the blind jump; then the rules they rest on.
+// Station screens are clicked through their own DoInput: the test sets where the pawn looks on the screen (what the
+// look-at ray sets) and presses the mouse button. A lever pull is the RPC the lever sends when its collider is
+// clicked (the stand-ins cast no rays).
+public class BridgeJobsTests
+{
+    // J41: after a power-down the crew runs the checklist: ship power lever, boot the OS, warp-core lever, prime the
+    // warp core, shields lever; the startup screen's step goes from 0 to 5.
+    [Fact]
+    public void RunsTheStartupChecklist()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 1);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLStartupScreen screen = Screen<PLStartupScreen>(ship);
+            InGame.Step(run, "the new ship is running", () => ship.StartupStepIndex == 5, 60);
+
+            PullLever(run, ship, 0);
+            Assert.Equal(0, ship.StartupStepIndex);
+            Assert.False(ship.ShipOSIsBooted);
+            Assert.Equal(0f, ship.MyStats.ReactorTotalOutput);
+
+            PullLever(run, ship, 0);
+            Assert.Equal(1, ship.StartupStepIndex);
+            Click(run, screen, "BootShipOS_Btn");
+            InGame.Step(run, "the OS boots", () => ship.StartupStepIndex == 2, 60);
+            Assert.True(ship.ShipOSIsBooted);
+            PullLever(run, ship, 1);
+            Assert.Equal(3, ship.StartupStepIndex);
+            Click(run, screen, "PrimeWarpCore_Btn");
+            InGame.Step(run, "the warp core is primed", () => ship.StartupStepIndex == 4, 60);
+            Assert.True(ship.WarpDriveIsPrimed);
+            PullLever(run, ship, 2);
+            Assert.Equal(5, ship.StartupStepIndex);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "SetLastStartBootTime");
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "SetLastStartWarpPrimeTime");
+            Assert.True(ship.MyStats.ReactorTotalOutput > 0f);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // The OS boots only with ship power on, the warp core primes only with its lever down; the later levers spring back
+    // until their step is done; cutting ship power rolls the whole checklist back.
+    [Fact]
+    public void StartupChecklistRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 1);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLStartupScreen screen = Screen<PLStartupScreen>(ship);
+            InGame.Step(run, "the new ship is running", () => ship.StartupStepIndex == 5, 60);
+            PullLever(run, ship, 0);
+            InGame.Step(run, "the warp core lever springs back", () => !ship.WarpDriveIsPrimed, 60);
+            Assert.False(ship.StartupSwitchBoard.GetStatus(1));
+            Assert.False(ship.StartupSwitchBoard.GetStatus(2));
+
+            LocalCloud.ClearRecord();
+            Click(run, screen, "BootShipOS_Btn");
+            Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "SetLastStartBootTime");
+            Assert.False(ship.IsShipOSBootingUp);
+
+            PullLever(run, ship, 0);
+            PullLever(run, ship, 1);
+            Assert.False(ship.StartupSwitchBoard.GetStatus(1));
+            Click(run, screen, "PrimeWarpCore_Btn");
+            Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "SetLastStartWarpPrimeTime");
+            Assert.Equal(1, ship.StartupStepIndex);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J42: the captain sets the alert level on the captain's screen (red, yellow, green, abandon ship) and from the
+    // order menu's alert buttons.
+    [Fact]
+    public void SetsTheAlertLevel()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLCaptainScreen screen = Screen<PLCaptainScreen>(ship);
+            Click(run, screen, "RedAlertBtn");
+            Assert.Equal(2, ship.AlertLevel);
+            Click(run, screen, "YellowAlertBtn");
+            Assert.Equal(1, ship.AlertLevel);
+            Click(run, screen, "GreenAlertBtn");
+            Assert.Equal(0, ship.AlertLevel);
+            Click(run, screen, "AbandonShipBtn");
+            Assert.Equal(3, ship.AlertLevel);
+
+            Engine.SetKey(KeyCode.O, true);
+            run.Frames(2);
+            Assert.True(PLTabMenu.Instance.OrderDisplayRoot.gameObject.activeSelf);
+            PLTabMenu.Instance.CaptainAlertGridButtons[2].onClick.Invoke();
+            run.Frames(2);
+            Engine.SetKey(KeyCode.O, false);
+            run.Frames(2);
+            Assert.Equal(2, ship.AlertLevel);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "MasterClientShipSetAlertLevel");
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J43: the captain gives an order from the order menu, writes a custom order on the crew page, and picks the
+    // ship's target with the crew page's target arrows (a ship in the sector, then back to automatic targeting).
+    [Fact]
+    public void GivesOrdersAndPicksTargets()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLTabMenu tab = PLTabMenu.Instance;
+            Engine.SetKey(KeyCode.O, true);
+            run.Frames(2);
+            tab.CaptainOrderGridButtons[3].onClick.Invoke();
+            run.Frames(2);
+            Engine.SetKey(KeyCode.O, false);
+            run.Frames(2);
+            Assert.Equal(3, PLServer.Instance.CaptainsOrdersID);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "CaptainSetOrderID");
+            Assert.Equal("Man Stations", tab.CaptainOrderGridLabels[3].text);
+
+            PressKey(run, KeyCode.Tab);
+            tab.SetCrewPage(4);
+            tab.CustomCaptainOrderInputFields[0].text = "Hold the airlock";
+            run.Frames(2);
+            PressKey(run, KeyCode.Tab);
+            Assert.Equal("Hold the airlock", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("CCU0"));
+            Assert.Equal("Hold the airlock", PLServer.CustomCaptainsOrderText(0));
+
+            PLShipInfoBase enemy = SpawnShip(run, ship);
+            InGame.Step(run, "the sensors tag the ship", () => enemy.TagID != -1, 120);
+            tab.OnClickTargetShipRight();
+            run.Frames(2);
+            Assert.Equal(enemy.ShipID, ship.CaptainTargetedShipID);
+            Assert.Same(enemy, ship.TargetShip);
+            Assert.False(ship.AutoTarget);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "Captain_SetTargetShip");
+            tab.OnClickTargetShipLeft();
+            run.Frames(2);
+            Assert.True(ship.AutoTarget);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "Captain_SetAutoMode");
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // Orders, alert buttons and target arrows are the captain's: another crew member's clicks change nothing and
+    // send nothing. The claim button of the player ship's captain screen is hidden (a player ship is never claimed).
+    [Fact]
+    public void CaptainOnlyRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 1);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLTabMenu tab = PLTabMenu.Instance;
+            SpawnShip(run, ship);
+            run.Frames(60);
+            LocalCloud.ClearRecord();
+            Engine.SetKey(KeyCode.O, true);
+            run.Frames(2);
+            tab.CaptainOrderGridButtons[3].onClick.Invoke();
+            tab.CaptainAlertGridButtons[2].onClick.Invoke();
+            run.Frames(2);
+            Engine.SetKey(KeyCode.O, false);
+            tab.OnClickTargetShipRight();
+            run.Frames(2);
+            Assert.Equal(0, PLServer.Instance.CaptainsOrdersID);
+            Assert.Equal(0, ship.AlertLevel);
+            Assert.Equal(-1, ship.CaptainTargetedShipID);
+            Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "CaptainSetOrderID"
+                || rpc.methodName == "MasterClientShipSetAlertLevel" || rpc.methodName == "Captain_SetTargetShip");
+
+            InGame.LocalPlayer().GetPawn().transform.position = Screen<PLCaptainScreen>(ship).transform.position;
+            run.Frames(2);
+            Click(run, Screen<PLCaptainScreen>(ship), "ClaimShipBtn");
+            Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "ClaimShip");
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J44: the captain walks to the chair and sits (the pawn is held on the seat, the piloting HUD comes on), then
+    // gets up.
+    [Fact]
+    public void SitsInTheCaptainsChair()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLPlayer player = InGame.LocalPlayer();
+            PLCaptainsChairInstance chair = ship.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR).MyInstance;
+            player.GetPawn().transform.position = chair.transform.position + new Vector3(0f, 0f, -1f);
+            run.Frames(2);
+
+            PressKey(run, KeyCode.E);
+            Assert.Equal(player.GetPlayerID(), ship.CaptainsChairPlayerID);
+            Assert.True(player.IsSittingInCaptainsChair());
+            Assert.True(ship.PilotingHUD.enabled);
+            Assert.Equal(chair.MalePawnPivot.position, player.GetPawn().transform.position);
+
+            PressKey(run, KeyCode.E);
+            Assert.Equal(-1, ship.CaptainsChairPlayerID);
+            Assert.False(ship.PilotingHUD.enabled);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J45: the pilot takes the helm (the pilot camera, the ship's flight control on), gives full throttle (a force
+    // along the ship's nose), turns (a torque about its up axis), and leaves the helm.
+    [Fact]
+    public void FliesTheShip()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 1);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLShipControl control = ship.MyShipControl;
+            TakeHelm(run, ship);
+            Assert.Equal(InGame.LocalPlayer().GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
+            Assert.Equal("Pilot", PLCameraSystem.Instance.GetModeString());
+            Assert.True(control.ControlEnabled);
+
+            Vector3 force = ship.ExteriorRigidbody.GetAccumulatedForce();
+            Engine.SetKey(KeyCode.W, true);
+            run.Frames(60);
+            Engine.SetKey(KeyCode.W, false);
+            Assert.Equal(1f, control.Throttle);
+            Vector3 thrust = ship.ExteriorRigidbody.GetAccumulatedForce() - force;
+            Assert.True(thrust.magnitude > 0f);
+            Assert.True(Vector3.Dot(thrust.normalized, ship.Exterior.transform.forward) > 0.999f);
+
+            Vector3 torque = ship.ExteriorRigidbody.GetAccumulatedTorque();
+            Engine.SetKey(KeyCode.D, true);
+            run.Frames(60);
+            Engine.SetKey(KeyCode.D, false);
+            Assert.True(Vector3.Dot(ship.ExteriorRigidbody.GetAccumulatedTorque() - torque, ship.Exterior.transform.up) > 0f);
+
+            PressKey(run, KeyCode.E);
+            Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
+            Assert.Equal("LocalPawn", PLCameraSystem.Instance.GetModeString());
+            Assert.False(control.ControlEnabled);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // The helm answers only within reach; the piloting screen's precise mode ramps the throttle instead of snapping
+    // it, and the screens take no clicks while the pilot flies; without reverse thrust, backing off pushes the ship
+    // back with the maneuver thrusters at zero throttle; cutting ship power throws the pilot off the helm.
+    [Fact]
+    public void FlightRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 1, EShipType.E_ROLAND);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLShipControl control = ship.MyShipControl;
+            PLUIPilotingScreen screen = Screen<PLUIPilotingScreen>(ship);
+            InGame.LocalPlayer().GetPawn().transform.position = ship.PilotingSystem.ActivationPoint.position + new Vector3(0f, 0f, -3f);
+            run.Frames(2);
+            PressKey(run, KeyCode.E);
+            Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
+
+            Click(run, screen, "PreciseThrust");
+            Assert.Equal(1, ship.FlightThrustMode);
+            TakeHelm(run, ship);
+            Engine.SetKey(KeyCode.W, true);
+            run.Frames(30);
+            Engine.SetKey(KeyCode.W, false);
+            Assert.InRange(control.Throttle, 0.3f, 0.7f);
+            Click(run, screen, "BinaryThrust");
+            Assert.Equal(1, ship.FlightThrustMode);
+            PressKey(run, KeyCode.Z);
+            Assert.Equal(0, ship.FlightThrustMode);
+
+            Assert.False(ship.ReverseThrustEnabled);
+            Engine.SetKey(KeyCode.S, true);
+            run.Frames(30);
+            Assert.Equal(0f, control.Throttle);
+            Assert.Equal(1f, control.ManeuverThrottle);
+            Assert.True(Vector3.Dot(control.InputManueverTranslation, ship.Exterior.transform.forward) < 0f);
+            Engine.SetKey(KeyCode.S, false);
+
+            PullLever(run, ship, 0);
+            Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
+            Assert.False(control.ControlEnabled);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J46: the ship's nose picks the warp target: a neighbour sector straight ahead becomes the target, a few degrees
+    // off it does not; the sectors in warp range are discovered.
+    [Fact]
+    public void AimsAtAWarpTarget()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLSectorInfo hub = PLServer.GetCurrentSector();
+            PLSectorInfo target = hub.Neighbors[0];
+            Aim(ship, hub, target);
+            run.Frames(30);
+            Assert.Equal(target.ID, ship.WarpTargetID);
+            Assert.True(target.Discovered);
+
+            ship.Exterior.transform.rotation *= Quaternion.Euler(0f, 6f, 0f);
+            run.Frames(30);
+            Assert.NotEqual(target.ID, ship.WarpTargetID);
+            Assert.All(PLGlobal.Instance.Galaxy.AllSectorInfos.Values.Where(s =>
+                (new Vector2(s.Position.x, s.Position.y) - new Vector2(hub.Position.x, hub.Position.y)).magnitude < ship.MyStats.WarpRange),
+                s => Assert.True(s.Discovered));
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J47: aimed at a neighbour, the warp drive charges (Jump), jumps (Jump once ready) and, once the jump has run
+    // long enough, skips the rest of it (Jump): the ship arrives in the new sector, its scene loaded, one fuel capsule
+    // spent, the jump counted.
+    [Fact]
+    public void ChargesTheWarpDriveAndJumps()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLWarpDriveScreen screen = Screen<PLWarpDriveScreen>(ship);
+            PLSectorInfo hub = PLServer.GetCurrentSector();
+            PLSectorInfo target = QuietNeighbour(hub);
+            int fuel = ship.NumberOfFuelCapsules;
+            int jumps = PLGameProgressManager.Instance.JumpsCompleted;
+            Aim(ship, hub, target);
+            run.Frames(30);
+
+            Click(run, screen, "Jump");
+            InGame.Step(run, "the charge starts", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_PREPPING, 30);
+            InGame.Step(run, "the warp drive charges", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, 60 * 60);
+            Click(run, screen, "Jump");
+            InGame.Step(run, "the jump begins", () => ship.InWarp, 60);
+            InGame.Step(run, "the new sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
+            // The jump can be skipped 8 s (of server time) after it began.
+            System.Threading.Thread.Sleep(8100);
+            Click(run, screen, "Jump");
+            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+
+            Assert.Equal(target.ID, PLServer.Instance.GetCurrentHubID());
+            Assert.Equal(target.ID, PLEncounterManager.Instance.GetCPEI().GetSectorID());
+            Assert.Equal(EWarpChargeStage.E_WCS_COLD_START, ship.WarpChargeStage);
+            Assert.Equal(fuel - 1, ship.NumberOfFuelCapsules);
+            Assert.Equal(2, PLNetworkManager.Instance.NumJumps);
+            Assert.Equal(jumps + 1, PLGameProgressManager.Instance.JumpsCompleted);
+            Assert.NotNull(PLNetworkManager.Instance.CurrentGame);
+            run.Frames(90);
+            Assert.True(target.Visited);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J48: the captain unlocks the blind jump, then jumps blind: the jump is logged and the ship takes heavy damage;
+    // it warps to another sector unless the damage destroyed it (a blind jump may: the damage is drawn at random
+    // around the ship's whole hull and shields).
+    [Fact]
+    public void JumpsBlind()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLWarpDriveScreen screen = Screen<PLWarpDriveScreen>(ship);
+            int hub = PLServer.Instance.GetCurrentHubID();
+            float hull = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
+
+            Click(run, screen, "BlindJump");
+            InGame.Step(run, "the blind jump is unlocked", () => ship.BlindJumpUnlocked, 30);
+            Click(run, screen, "BlindJump");
+            InGame.Step(run, "the blind jump begins", () => ship.InWarp || ship.HasBeenDestroyed, 60);
+            Assert.Contains(InGame.PlayerName + " has initiated a blind jump!", PLServer.Instance.ShipLogRight);
+            Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < hull);
+            if (!ship.HasBeenDestroyed)
+            {
+                Assert.NotEqual(hub, ship.WarpTargetID);
+                Assert.NotEqual(int.MinValue, ship.LastBeginBlindWarpServerTime);
+                Assert.False(ship.BlindJumpUnlocked);
+                InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
+            }
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J49: at the colonial hub (a sector on the long-range warp network) the captain hails the warp station and pays
+    // for an alignment to a warp station sector; the station turns to it, the ship flies into the station and is
+    // sent through the network to that sector, without spending fuel.
+    [Fact]
+    public void JumpsThroughTheWarpNetwork()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLWarpStation station = Object.FindObjectOfType<PLWarpStation>();
+            PLSectorInfo hub = PLServer.GetCurrentSector();
+            // The crew has earned some credits (a new crew starts with none).
+            PLServer.Instance.CurrentCrewCredits = 5000;
+            int credits = PLServer.Instance.CurrentCrewCredits;
+            int fuel = ship.NumberOfFuelCapsules;
+            Hail(run, ship, "Warp Station");
+            Button align = HailChoices(ship).First(b => HailChoiceText(b).StartsWith("Align to "));
+            PLSectorInfo target = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s != hub && s.IsPartOfLongRangeWarpNetwork
+                && HailChoiceText(align).StartsWith("Align to " + s.Name + " "));
+            align.onClick.Invoke();
+            InGame.Step(run, "the station takes the order", () => station.TargetedWarpSectorID == target.ID, 30);
+            Assert.True(station.RefundAvailable);
+            Assert.Equal(credits - station.GetPriceForSectorID(target.ID), PLServer.Instance.CurrentCrewCredits);
+
+            // The station turns to the sector (the stand-ins do not turn it by its torque); the pilot flies in.
+            Aim(station.transform, hub, target);
+            InGame.Step(run, "the station is aligned", () => station.IsAligned, 30);
+            ship.Exterior.transform.position = station.transform.position;
+            InGame.Step(run, "the station sends the ship", () => ship.InWarp, 60);
+            Assert.Equal(target.ID, ship.WarpTargetID);
+            InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
+            System.Threading.Thread.Sleep(8100);
+            Click(run, Screen<PLWarpDriveScreen>(ship), "Jump");
+            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            Assert.Equal(target.ID, PLServer.Instance.GetCurrentHubID());
+            Assert.IsType<PLWarpStationEncounter>(PLEncounterManager.Instance.GetCPEI());
+            Assert.Equal(fuel, ship.NumberOfFuelCapsules);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // An alignment the crew can't pay for is refused; a paid one is cancelled for a refund; while one is set, the
+    // station offers no other.
+    [Fact]
+    public void WarpNetworkRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLWarpStation station = Object.FindObjectOfType<PLWarpStation>();
+            const int credits = 5000;
+            Hail(run, ship, "Warp Station");
+            Assert.Equal(0, PLServer.Instance.CurrentCrewCredits);
+            HailChoices(ship).First(b => HailChoiceText(b).StartsWith("Align to ")).onClick.Invoke();
+            // The choices hide for 2.5 s after each pick.
+            run.Frames(160);
+            Assert.Equal(-1, station.TargetedWarpSectorID);
+            Assert.Equal(0, PLServer.Instance.CurrentCrewCredits);
+
+            PLServer.Instance.CurrentCrewCredits = credits;
+            HailChoices(ship).First(b => HailChoiceText(b).StartsWith("Align to ")).onClick.Invoke();
+            InGame.Step(run, "the station takes the order", () => station.TargetedWarpSectorID != -1, 30);
+            Assert.True(credits > PLServer.Instance.CurrentCrewCredits);
+            run.Frames(160);
+            Assert.DoesNotContain(HailChoices(ship), b => HailChoiceText(b).StartsWith("Align to "));
+            HailChoices(ship).First(b => HailChoiceText(b).StartsWith("Cancel Alignment")).onClick.Invoke();
+            InGame.Step(run, "the alignment is cancelled", () => station.TargetedWarpSectorID == -1, 30);
+            Assert.Equal(credits, PLServer.Instance.CurrentCrewCredits);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // Hails the target with this name from the captain's comms screen; returns once its choices show.
+    static void Hail(GameRun run, PLShipInfo ship, string name)
+    {
+        PLCommsScreen screen = Screen<PLCommsScreen>(ship);
+        UIWidget button = null;
+        InGame.Step(run, "the comms screen lists " + name, () => (button = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
+            .FirstOrDefault(w => w.name == "Button" && w.GetComponentInChildren<UILabel>().text == name)) != null, 120);
+        Click(run, screen, button);
+        InGame.Step(run, "the hail's choices show", () => HailChoices(ship).Length > 0, 60);
+    }
+
+    // The hail's choice buttons on the ship's comms panel.
+    static Button[] HailChoices(PLShipInfo ship)
+    {
+        return ship.InteriorStatic.GetComponentsInChildren<Button>().Where(b => b.name == "DHTC").ToArray();
+    }
+
+    static string HailChoiceText(Button button)
+    {
+        return button.GetComponentsInChildren<Text>().First(t => t.name == "DHTCText").text;
+    }
+
+    // A ship arrives in the sector (a persistent ship of the sector that the encounter instantiates, as encounters
+    // place theirs), 100 units ahead of the player ship, within its sensors' range.
+    static PLShipInfoBase SpawnShip(GameRun run, PLShipInfo ship)
+    {
+        var psi = new PLPersistantShipInfo(EShipType.E_WDCRUISER, 1, PLServer.GetCurrentSector());
+        PLServer.Instance.AllPSIs.Add(psi);
+        psi.CreateShipInstance(PLEncounterManager.Instance.GetCPEI());
+        psi.ShipInstance.Exterior.transform.position = ship.Exterior.transform.position + ship.Exterior.transform.forward * 100f;
+        run.Frames(10);
+        return psi.ShipInstance;
+    }
+
+    // A neighbour of the sector where no ship waits, or else the one with the fewest, among the plain sectors.
+    static PLSectorInfo QuietNeighbour(PLSectorInfo hub)
+    {
+        return hub.Neighbors.Where(n => n.VisualIndication == ESectorVisualIndication.NONE)
+            .OrderBy(n => PLServer.Instance.AllPSIs.Count(p => p.MyCurrentSector == n)).First();
+    }
+
+    // The pilot turns the ship's nose towards the sector (the stand-ins do not turn it by its torque).
+    static void Aim(PLShipInfo ship, PLSectorInfo from, PLSectorInfo to)
+    {
+        Aim(ship.Exterior.transform, from, to);
+    }
+
+    // Galaxy positions map to the sector's space as (x, -z, y).
+    static void Aim(Transform transform, PLSectorInfo from, PLSectorInfo to)
+    {
+        Vector3 offset = to.Position - from.Position;
+        transform.rotation = Quaternion.LookRotation(new Vector3(offset.x, -offset.z, offset.y));
+    }
+
+    // The pawn walks to the helm and presses the activate key.
+    static void TakeHelm(GameRun run, PLShipInfo ship)
+    {
+        InGame.LocalPlayer().GetPawn().transform.position = ship.PilotingSystem.ActivationPoint.position;
+        run.Frames(2);
+        PressKey(run, KeyCode.E);
+    }
+
+    // The lever is clicked: it flips for everyone (as PLStartupSwitch sends it), then takes half a second to travel.
+    static void PullLever(GameRun run, PLShipInfo ship, int lever)
+    {
+        PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.All, ship.ShipID, lever, !ship.StartupSwitchBoard.GetStatus(lever));
+        run.Frames(40);
+    }
+
+    static void PressKey(GameRun run, KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        run.Frames(1);
+        Engine.SetKey(key, false);
+        run.Frames(3);
+    }
+
+    static T Screen<T>(PLShipInfo ship) where T : PLUIScreen
+    {
+        return ship.MyScreenBase.AllScreens.OfType<T>().First();
+    }
+
+    // The player looks at the named button of the screen (where the look-at ray meets it) and clicks.
+    static void Click(GameRun run, PLUIScreen screen, string button)
+    {
+        Click(run, screen, screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == button));
+    }
+
+    static void Click(GameRun run, PLUIScreen screen, UIWidget widget)
+    {
+        LookAt(screen, widget);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        run.Frames(1);
+        LookAt(screen, widget);
+        Engine.SetKey(KeyCode.Mouse0, false);
+        run.Frames(2);
+    }
+
+    static void LookAt(PLUIScreen screen, UIWidget widget)
+    {
+        Rect r = screen.GetUIRectOfWidget(widget);
+        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
+        float x = r.x + r.width * 0.5f, y = r.y - r.height * 0.5f;
+        screen.MouseLoc = new Vector2((x - root.x + 256f) / 512f, (256f - y + root.y) / 512f);
+        screen.LastMouseLockFixedUpdateTime = Time.time;
+    }
+}

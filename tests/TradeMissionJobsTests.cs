@@ -1,0 +1,589 @@
+using System;
+using System.Linq;
+using PhotonStandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+// Hailing, dialogue, trade and missions from the program's start, the way a player does them: J66 hail the hub's
+// trading post from the comms screen, J67 teleport to the station and talk to its clerk, J68 buy and sell ship
+// components and fuel at the trading post, J69 buy and sell pawn items at the clerk and sell him biscuits, J70 take,
+// finish and get paid for the clerk's parcel job, J71 sign up for the supply run (a pickup mission), J72 the missions'
+// objectives; then the rules they rest on. The clerk's lines and the missions come from host/Resources/
+// default_campaign.xml.
+//
+// The stand-ins have no ground, so a pawn off the ship falls as soon as a teleport's hold ends; while talking to the
+// clerk the tests keep the pawn standing a step from him, where the station's floor would hold it.
+public class TradeMissionJobsTests
+{
+    // A program starts with no mission objectives; the game clears its list of them only at game over, and the tests
+    // share one process.
+    public TradeMissionJobsTests()
+    {
+        PLMissionObjective.ClearObjectives();
+    }
+
+    const string ClerkGreeting = "Welcome to the station. What can I do for you?";
+
+    [Fact]
+    public void HailsTheTradingPost()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShop_General post = UnityEngine.Object.FindObjectOfType<PLShop_General>();
+            PLHailTarget_CustomGeneralShop comms = post.GetComponentInChildren<PLHailTarget_CustomGeneralShop>();
+            Assert.Null(Ship.CurrentHailTargetSelection);
+
+            Hail(run, post.Name);
+
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "OnHailTargetSelected" && (int)r.parameters[0] == comms.GetHailTargetID());
+            Assert.Same(comms, Ship.CurrentHailTargetSelection);
+            Assert.Equal("GOODS FOR SALE. PURCHASE YES", ShipText("DialogueText").text);
+            Assert.Equal(post.Name, ShipText("DialogueTitle").text);
+            Assert.Equal(new[] { "Browse Goods", "Install Ship Components" }, HailChoices().Select(b => Label(b)));
+
+            ClickHailChoice(run, "Browse Goods");
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "OnHailChoiceSelected");
+            Assert.Same(post, Shop.GetTraderInfo());
+            InGame.Step(run, "the trading post's wares are listed", () => Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Count() == post.MyPDE.Wares.Count, 600);
+            Assert.True(Shop.RootWidget.gameObject.activeSelf);
+            Assert.Equal(post.Name, Shop.ShopTitle.text);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void TalksToTheClerkOnFoot()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLDialogueActorInstance clerk = ToStation(run);
+            Assert.Null(InGame.LocalPlayer().GetPawn().CurrentShip);
+            // He has a job to offer: the mission marker shows over him.
+            Assert.NotNull(clerk.transform.Find("MissionStartPrefab(Clone)"));
+
+            Talk(run);
+
+            Assert.Same(clerk, Menu.CurrentActorInstance);
+            Assert.True(Menu.RootWidget.gameObject.activeSelf);
+            Assert.Equal("Hub Clerk", Menu.ActorNameLabel.text);
+            Assert.Equal(ClerkGreeting, Menu.DialogueTextLabel.text.Trim());
+            Assert.Equal(new[] { "Any work for us?", "Anything else?", "Care for some Fluffy Biscuits?", "Show me your goods.", "Goodbye." }, Choices());
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "TalkToNPCOfActorType" && (string)r.parameters[0] == "HubClerk");
+            Assert.NotNull(clerk.GetPDA());
+
+            // A reply the player picks goes to the history, and the clerk answers.
+            Choose(run, "Care for some Fluffy Biscuits?");
+            Assert.Contains("I will take ten.", Menu.DialogueTextLabel.text);
+            Assert.Contains("Any work for us?", Choices());
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void BuysAndSellsShipComponentsAndFuel()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShop_General post = OpenTradingPost(run);
+            // The crew's savings (a new crew starts with none).
+            PLServer.Instance.CurrentCrewCredits = 20000;
+
+            // Buy the cheapest component that has a price (missiles have none): paid, into the cargo hold, gone from
+            // the shop.
+            PLShopItemDisplay_Ware row = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Where(s => !s.IsSellView && s.GetPrice(false) > 0).OrderBy(s => s.GetPrice(false)).First();
+            PLShipComponent offered = (PLShipComponent)row.MyWare;
+            int price = row.GetPrice(false);
+            row.BuySellButton.onClick.Invoke();
+            run.Frames(2);
+            Assert.Equal(20000 - price, PLServer.Instance.CurrentCrewCredits);
+            PLShipComponent bought = Assert.Single(Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true));
+            Assert.Equal(offered.GetItemName(), bought.GetItemName());
+            Assert.Equal(offered.Level, bought.Level);
+            Assert.DoesNotContain(offered, post.MyPDE.Wares.Values);
+
+            // Sell it back: the shop pays less than it asked.
+            Shop.OnClickSELL();
+            PLShopItemDisplay_Ware sellRow = null;
+            InGame.Step(run, "the cargo is offered for sale", () => (sellRow = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().FirstOrDefault(s => s.IsSellView && s.MyWare == bought)) != null, 120);
+            int paid = sellRow.GetPrice(true);
+            Assert.InRange(paid, 1, price - 1);
+            sellRow.BuySellButton.onClick.Invoke();
+            run.Frames(2);
+            Assert.Equal(20000 - price + paid, PLServer.Instance.CurrentCrewCredits);
+            Assert.Empty(Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true));
+            Assert.Contains(post.MyPDE.Wares.Values, w => w.GetItemName() == bought.GetItemName());
+
+            // A fuel capsule.
+            Shop.OnClickBUY();
+            PLShopItemDisplay_Custom fuel = Shop.AllSIDs.OfType<PLShopItemDisplay_Custom>().First(s => s.GetItemName().StartsWith("Fuel"));
+            int capsules = Ship.NumberOfFuelCapsules;
+            int credits = PLServer.Instance.CurrentCrewCredits;
+            fuel.BuySellButton.onClick.Invoke();
+            run.Frames(2);
+            Assert.Equal(capsules + 1, Ship.NumberOfFuelCapsules);
+            Assert.Equal(credits - fuel.GetPrice(false), PLServer.Instance.CurrentCrewCredits);
+
+            // Compare a component with the ship's own of that kind and swap them: the old one is sold, the new one
+            // fitted in its place.
+            PLShopItemDisplay_Ware swapRow = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(s => !s.IsSellView
+                && Ship.MyStats.AllComponents.Any(c => c.ActualSlotType == ((PLShipComponent)s.MyWare).ActualSlotType && !c.InCargoSlot()));
+            PLShipComponent newPart = (PLShipComponent)swapRow.MyWare;
+            swapRow.TradeButton.onClick.Invoke();
+            InGame.Step(run, "the compare view shows the ship's part", () => Shop.TradeMenu.activeSelf && Shop.SelectedRightDisplay != null, 60);
+            PLShipComponent oldPart = (PLShipComponent)Shop.SelectedRightDisplay.Ware;
+            credits = PLServer.Instance.CurrentCrewCredits;
+            int cost = post.GetWarePrice(false, newPart) - post.GetWarePrice(true, oldPart);
+            Shop.OnConfirmTrade();
+            run.Frames(2);
+            Assert.Null(Ship.MyStats.GetComponentFromNetID(oldPart.NetID));
+            Assert.Contains(Ship.MyStats.GetComponentsOfType(newPart.ActualSlotType, false), c => c.GetItemName() == newPart.GetItemName() && c.Level == newPart.Level);
+            Assert.Equal(credits - cost, PLServer.Instance.CurrentCrewCredits);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void TradesPawnItemsAndSellsBiscuits()
+    {
+        using (var run = new GameRun())
+        {
+            // A biscuit crew starts at the biscuit factory, whose station has a clerk too.
+            InGame.Start(run, 0, EShipType.E_FLUFFY_DELIVERY);
+            PLDialogueActorInstance clerk = ToStation(run);
+            PLShopkeeper keeper = clerk.GetComponent<PLShopkeeper>();
+            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            StandUntil(run, "the crew member has his gear", () => inventory.AllItems.Any(i => i.PawnItemType == EPawnItemType.E_FIREGUN), 600);
+            Talk(run);
+            Choose(run, "Show me your goods.");
+            Assert.Same(keeper, Shop.GetTraderInfo());
+            Assert.False(Menu.RootWidget.gameObject.activeSelf);
+
+            // He stocks the pistol he always has and a random choice of food and hand-held items. Buy one of the
+            // random hand-held items: it goes to the crew member's inventory as that item.
+            StandUntil(run, "his stock is listed", () => keeper.MyPDE.Wares.Values.All(w => Shop.AllSIDs.Any(s => s.GetWare() == w)), 600);
+            Assert.Contains(keeper.MyPDE.Wares.Values, w => w is PLPawnItem_PhasePistol p && p.Level == 1);
+            PLPawnItem offered = (PLPawnItem)keeper.MyPDE.Wares.Values.First(w => !(w is PLPawnItem_Food) && !(w is PLPawnItem_PhasePistol));
+            PLShopItemDisplay_Ware row = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(s => !s.IsSellView && s.MyWare == offered);
+            int wareID = keeper.GetWareIDOfWare(offered);
+            row.BuySellButton.onClick.Invoke();
+            Stand(run, 2);
+            PLPawnItem bought = inventory.AllItems.Last();
+            Assert.Equal(offered.GetType(), bought.GetType());
+            Assert.Equal(offered.GetItemName(), bought.GetItemName());
+            Assert.False(keeper.MyPDE.Wares.ContainsKey(wareID));
+
+            Shop.OnClickSELL();
+            PLShopItemDisplay_Ware own = null;
+            StandUntil(run, "the crew member's items are offered", () => (own = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>()
+                .FirstOrDefault(s => s.IsSellView && s.MyWare is PLPawnItem i && i.PawnItemType == EPawnItemType.E_FIREGUN)) != null, 300);
+            PLPawnItem sold = (PLPawnItem)own.MyWare;
+            own.BuySellButton.onClick.Invoke();
+            Stand(run, 2);
+            Assert.DoesNotContain(sold, inventory.AllItems);
+            Assert.Contains(keeper.MyPDE.Wares.Values, w => w.getHash() == sold.getHash());
+
+            // Back in the conversation: he buys ten biscuits, once.
+            Shop.OnClickCLOSE();
+            Stand(run, 2);
+            Choose(run, "Care for some Fluffy Biscuits?");
+            Assert.Equal(10, PLServer.Instance.PlayerCrew_BiscuitsSold);
+            Assert.Equal(10, PLGameProgressManager.Instance.BiscuitsSoldIndividualTotal);
+            Choose(run, "Care for some Fluffy Biscuits?");
+            Assert.Equal(10, PLServer.Instance.PlayerCrew_BiscuitsSold);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void StartsAndCompletesAMission()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            ToStation(run);
+            Talk(run);
+
+            Choose(run, "Any work for us?");
+            PLMissionBase parcel = Assert.Single(PLServer.Instance.AllMissions);
+            Assert.Equal(1, parcel.MissionTypeID);
+            Assert.Equal("Parcel", parcel.MyMissionData.Name);
+            Assert.False(parcel.IsPickupMission);
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "NEW MISSION ACCEPTED");
+
+            Choose(run, "Checking in.");
+            int xp = PLServer.Instance.CurrentCrewXP;
+            Choose(run, "We are here for our pay.");
+            Assert.True(parcel.Ended);
+            Assert.Equal(500, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(xp + 1, PLServer.Instance.CurrentCrewXP);
+            Assert.True(PLServer.Instance.HasCompletedMissionWithID(1));
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "MissionCompletedClient");
+            Assert.Contains(1, PLGameProgressManager.Instance.MissionIDsCompleted);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void TakesAPickupMission()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            ToStation(run);
+            Talk(run);
+
+            // The supply run starts from the clerk's line; its one objective is to talk to him again.
+            Choose(run, "Anything else?");
+            PLPickupMissionBase supply = Assert.IsType<PLPickupMissionBase>(Assert.Single(PLServer.Instance.AllMissions));
+            Assert.True(supply.IsPickupMission);
+            Assert.IsType<PickupMissionData>(supply.MyMissionData);
+            Assert.Equal("Talk to HubClerk", Assert.Single(supply.Objectives).ObjectiveText);
+            Assert.False(supply.Ended);
+            Assert.DoesNotContain("Anything else?", Choices());
+
+            Talk(run);      // closes the conversation
+            Talk(run);      // and opens it again
+            StandUntil(run, "the supply run is done", () => supply.Ended, 120);
+            Assert.True(supply.Objectives[0].IsCompleted);
+            Assert.Equal(300, PLServer.Instance.CurrentCrewCredits);
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "MISSION COMPLETED");
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    [Fact]
+    public void CompletesMissionObjectives()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLDialogueActorInstance clerk = ToStation(run);
+            Talk(run);
+            Choose(run, "Any work for us?");
+            PLMissionBase parcel = PLServer.Instance.AllMissions[0];
+            PLMissionObjective checkIn = Assert.Single(parcel.Objectives);
+            Assert.IsType<PLMissionObjective_Custom>(checkIn);
+            Assert.Equal("check_in", checkIn.ScriptName);
+            Assert.Equal("Check in with the hub clerk", checkIn.CustomText);
+            Assert.False(checkIn.IsCompleted);
+            Assert.False(parcel.m_ObjectivesAreCompleted);
+            Assert.DoesNotContain("We are here for our pay.", Choices());
+
+            Choose(run, "Checking in.");
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AttemptCompleteObjective" && (string)r.parameters[0] == "check_in");
+            Assert.True(checkIn.IsCompleted);
+            Assert.Equal(1, checkIn.GetAmt());
+            Assert.True(parcel.m_ObjectivesAreCompleted);
+            Assert.True(PLMissionObjective.IDIsCompleted("check_in"));
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "OBJECTIVE COMPLETED");
+            // The check-in line is gone, the pay line offered, and the clerk shows the mission-end marker.
+            Assert.DoesNotContain("Checking in.", Choices());
+            Assert.Contains("We are here for our pay.", Choices());
+            StandUntil(run, "the mission-end marker shows", () => clerk.transform.Find("MissionEndPrefab(Clone)") != null, 300);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // The second choice opens the ship page of the tab menu; closing the transmission clears the selection and its
+    // choices.
+    [Fact]
+    public void HailRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShop_General post = UnityEngine.Object.FindObjectOfType<PLShop_General>();
+            Hail(run, post.Name);
+            ClickHailChoice(run, "Install Ship Components");
+            Assert.True(PLTabMenu.Instance.TabMenuActive);
+            Assert.Equal(1, PLTabMenu.Instance.CurrentTabIndex);
+            Assert.Null(Shop.GetTraderInfo());
+
+            PLCommsScreen screen = Ship.InteriorStatic.GetComponentInChildren<PLCommsScreen>();
+            UIWidget close = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == "CloseTransmission");
+            screen.OnButtonClick(close);
+            run.Frames(2);
+            Assert.Null(Ship.CurrentHailTargetSelection);
+            Assert.Empty(HailChoices());
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "OnHailTargetSelected" && (int)r.parameters[0] == -1);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // Lines show only while their requirements hold; "Goodbye." ends the lines; the talk key closes the conversation and
+    // opens it again from the start; walking away closes it.
+    [Fact]
+    public void DialogueRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLDialogueActorInstance clerk = ToStation(run);
+            Talk(run);
+            Assert.DoesNotContain("Checking in.", Choices());
+            Choose(run, "Any work for us?");
+            Assert.DoesNotContain("Any work for us?", Choices());
+            Assert.Contains("Checking in.", Choices());
+
+            Choose(run, "Goodbye.");
+            Assert.Null(clerk.GetCurrentLine());
+            Assert.Empty(Choices());
+            Assert.Same(clerk, Menu.CurrentActorInstance);
+
+            Talk(run);
+            Assert.Null(Menu.CurrentActorInstance);
+            Talk(run);
+            Assert.Same(clerk, Menu.CurrentActorInstance);
+            Assert.Equal(ClerkGreeting, clerk.GetTextHistory());
+            Assert.Contains("Checking in.", Choices());
+
+            // Three steps away, out of his reach.
+            InGame.LocalPlayer().GetPawn().transform.position = clerk.transform.position + new Vector3(0f, 0f, 3f);
+            run.Frames(1);
+            Assert.Null(Menu.CurrentActorInstance);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // A job can't be turned in before its objective is done, nor started twice; the pay line stays after the job is
+    // done, but the crew is paid once.
+    [Fact]
+    public void MissionRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            ToStation(run);
+            Talk(run);
+            Choose(run, "Any work for us?");
+            PLMissionBase parcel = PLServer.Instance.AllMissions[0];
+
+            // The requests the clerk's lines send, out of turn.
+            PLServer.Instance.photonView.RPC("AttemptEndMissionOfTypeID", PhotonTargets.MasterClient, 1);
+            PLServer.Instance.photonView.RPC("AttemptStartMissionOfTypeID", PhotonTargets.MasterClient, 1, true);
+            Stand(run, 2);
+            Assert.False(parcel.Ended);
+            Assert.Equal(0, PLServer.Instance.CurrentCrewCredits);
+            Assert.Single(PLServer.Instance.AllMissions);
+
+            Choose(run, "Checking in.");
+            Choose(run, "We are here for our pay.");
+            Assert.Contains("We are here for our pay.", Choices());
+            Choose(run, "We are here for our pay.");
+            Assert.Equal(500, PLServer.Instance.CurrentCrewCredits);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // A dropped job is abandoned: its lines go, it isn't offered again, and its objective no longer completes it.
+    [Fact]
+    public void AbandonRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            ToStation(run);
+            Talk(run);
+            Choose(run, "Any work for us?");
+            PLMissionBase parcel = PLServer.Instance.AllMissions[0];
+            Choose(run, "We have to drop the parcel job.");
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AttemptAbandonMissionOfTypeID");
+            Assert.True(parcel.Abandoned);
+            Assert.False(PLServer.Instance.HasActiveMissionWithID(1));
+            Assert.DoesNotContain("Checking in.", Choices());
+            Assert.DoesNotContain("Any work for us?", Choices());
+
+            PLServer.Instance.photonView.RPC("AttemptCompleteObjective", PhotonTargets.MasterClient, "check_in");
+            Stand(run, 10);
+            Assert.False(parcel.Objectives[0].IsCompleted);
+            Assert.False(parcel.m_ObjectivesAreCompleted);
+            Assert.DoesNotContain("We are here for our pay.", Choices());
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // A crew member who isn't the captain: a purchase beyond the crew's credits is refused at once; with credits, the
+    // trader still refuses to sell him a component, and fuel is for the captain to buy.
+    [Fact]
+    public void ShopRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 1);
+            PLShop_General post = OpenTradingPost(run);
+            PLShopItemDisplay_Ware row = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(s => !s.IsSellView);
+            LocalCloud.ClearRecord();
+            row.BuySellButton.onClick.Invoke();
+            run.Frames(2);
+            Assert.Equal("Not enough credits to complete transaction!", PLTabMenu.Instance.TimedErrorMsg);
+            Assert.DoesNotContain(LocalCloud.Rpcs, r => r.methodName == "BuyComponent");
+
+            PLServer.Instance.CurrentCrewCredits = 20000;
+            PLServer.Instance.CurrentCrewCreditsAvailableToCrew = 20000;
+            row.BuySellButton.onClick.Invoke();
+            run.Frames(2);
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "BuyComponent");
+            Assert.Equal(20000, PLServer.Instance.CurrentCrewCredits);
+            Assert.Contains(row.MyWare, post.MyPDE.Wares.Values);
+            Assert.Empty(Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true));
+
+            int capsules = Ship.NumberOfFuelCapsules;
+            Shop.AllSIDs.OfType<PLShopItemDisplay_Custom>().First(s => s.GetItemName().StartsWith("Fuel")).BuySellButton.onClick.Invoke();
+            run.Frames(2);
+            Assert.Equal("You are not the Captain! Can't buy fuel.", PLTabMenu.Instance.TimedErrorMsg);
+            Assert.Equal(capsules, Ship.NumberOfFuelCapsules);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // Biscuits sell only from a biscuit crew's ship; the crew member's own tally counts the offer anyway.
+    [Fact]
+    public void BiscuitRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            ToStation(run);
+            Talk(run);
+            Choose(run, "Care for some Fluffy Biscuits?");
+            Assert.Equal(0, PLServer.Instance.PlayerCrew_BiscuitsSold);
+            Assert.Equal(10, PLGameProgressManager.Instance.BiscuitsSoldIndividualTotal);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // ---- helpers ----
+
+    static PLShipInfo Ship => PLEncounterManager.Instance.PlayerShip;
+
+    static PLDialogueMenu Menu => PLTabMenu.Instance.DialogueMenu;
+
+    static PLItemShopMenu Shop => PLTabMenu.Instance.ItemShopMenu;
+
+    // Clicks the comms screen's button of the hail target with this name.
+    static void Hail(GameRun run, string name)
+    {
+        PLCommsScreen screen = Ship.InteriorStatic.GetComponentInChildren<PLCommsScreen>();
+        UIWidget button = null;
+        InGame.Step(run, "the comms screen lists " + name, () => (button = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
+            .FirstOrDefault(w => w.name == "Button" && w.GetComponentInChildren<UILabel>().text == name)) != null, 120);
+        screen.OnButtonClick(button);
+        InGame.Step(run, "the hail's choices show", () => HailChoices().Length > 0, 60);
+    }
+
+    // The choice buttons on the ship's comms panel.
+    static Button[] HailChoices()
+    {
+        return Ship.InteriorStatic.GetComponentsInChildren<Button>(true).Where(b => b.name == "DHTC").ToArray();
+    }
+
+    static string Label(Button button)
+    {
+        return button.GetComponentsInChildren<Text>().First(t => t.name == "DHTCText").text;
+    }
+
+    static void ClickHailChoice(GameRun run, string text)
+    {
+        HailChoices().First(b => Label(b) == text).onClick.Invoke();
+        run.Frames(2);
+    }
+
+    static Text ShipText(string name)
+    {
+        return Ship.InteriorStatic.GetComponentsInChildren<Text>(true).First(t => t.name == name);
+    }
+
+    // Hails the trading post and browses its goods.
+    static PLShop_General OpenTradingPost(GameRun run)
+    {
+        PLShop_General post = UnityEngine.Object.FindObjectOfType<PLShop_General>();
+        Hail(run, post.Name);
+        ClickHailChoice(run, "Browse Goods");
+        InGame.Step(run, "the trading post's wares are listed", () => Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Count() == post.MyPDE.Wares.Count
+            && Shop.AllSIDs.OfType<PLShopItemDisplay_Custom>().Any(s => s.GetItemName().StartsWith("Fuel")), 600);
+        return post;
+    }
+
+    // Selects the station's teleporter on the ship's teleport screen (the captain looks at its Select button and
+    // clicks); returns the clerk, the pawn standing a step from him.
+    static PLDialogueActorInstance ToStation(GameRun run)
+    {
+        PLTeleportationScreen screen = Ship.InteriorStatic.GetComponentInChildren<PLTeleportationScreen>();
+        UIWidget select = null;
+        InGame.Step(run, "the teleport screen lists the station", () => (select = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
+            .FirstOrDefault(w => w.name == "Target_Select_Btn" && w.transform.parent.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Teleporter"))) != null, 600);
+        PLPawn pawn = InGame.LocalPlayer().GetPawn();
+        LookAt(screen, select);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        run.Frames(1);
+        LookAt(screen, select);
+        Engine.SetKey(KeyCode.Mouse0, false);
+        InGame.Step(run, "the pawn is on the station", () => pawn.CurrentShip == null, 120);
+        PLDialogueActorInstance clerk = UnityEngine.Object.FindObjectOfType<PLDialogueActorInstance>();
+        StandUntil(run, "the clerk knows his lines", () => clerk.ActorTypeData != null && clerk.GetPDA() != null && clerk.HasMissionStartAvailable, 600);
+        return clerk;
+    }
+
+    // Presses and releases the talk key, standing by the clerk.
+    static void Talk(GameRun run)
+    {
+        Engine.SetKey(KeyCode.E, true);
+        Stand(run, 1);
+        Engine.SetKey(KeyCode.E, false);
+        Stand(run, 10);
+    }
+
+    static string[] Choices()
+    {
+        return Menu.AllDisplayedDialogueChoiceActors.Where(c => c != null).Select(c => c.LineData.TextOptions[0]).ToArray();
+    }
+
+    // Clicks the reply with this text and waits for its actions and the clerk's answer.
+    static void Choose(GameRun run, string text)
+    {
+        PLDialogueChoiceActor choice = Menu.AllDisplayedDialogueChoiceActors.FirstOrDefault(c => c != null && c.LineData.TextOptions[0] == text);
+        Assert.True(choice != null, "The clerk offers no reply \"" + text + "\"; he offers: " + string.Join(" | ", Choices()));
+        choice.OnClick();
+        Stand(run, 75);
+    }
+
+    static void Stand(GameRun run, int frames)
+    {
+        StandUntil(run, null, () => false, frames, false);
+    }
+
+    static void StandUntil(GameRun run, string step, Func<bool> condition, int maxFrames, bool mustHappen = true)
+    {
+        PLPawn pawn = InGame.LocalPlayer().GetPawn();
+        PLDialogueActorInstance clerk = UnityEngine.Object.FindObjectOfType<PLDialogueActorInstance>();
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (condition())
+            {
+                return;
+            }
+            pawn.transform.position = clerk.transform.position - Vector3.right;
+            run.Frames(1);
+        }
+        if (mustHappen && !condition())
+        {
+            Assert.Fail("On the station: " + step + " did not happen within " + maxFrames + " frames."
+                + (run.Errors.Count > 0 ? " First error logged: " + run.Errors[0] : ""));
+        }
+    }
+
+    // Points the pawn's look-at ray at the middle of the widget.
+    static void LookAt(PLUIScreen screen, UIWidget widget)
+    {
+        Rect r = screen.GetUIRectOfWidget(widget);
+        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
+        float ux = r.x + r.width * 0.5f, uy = r.y - r.height * 0.5f;
+        screen.MouseLoc = new Vector2((ux - root.x + screen.ScreenSize.x * 0.5f) / 512f, (screen.ScreenSize.y * 0.5f - uy + root.y) / 512f);
+        screen.LastMouseLockFixedUpdateTime = Time.time;
+    }
+}
