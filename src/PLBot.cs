@@ -1914,18 +1914,19 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 				if (MannedTurret == null)
 				{
 					MannedTurret = closestTurret;
+					mannedTurretTransform = closestTurretTransform;
 				}
 				if (MannedTurret != null && MannedTurret != closestTurret)
 				{
 					MannedTurret.ShipStats.Ship.RequestTurretControl(MannedTurret.TurretID, -1);
 					MannedTurret.ShipStats.Ship.RequestTurretControl(closestTurret.TurretID, PlayerOwner.GetPlayerID());
 					MannedTurret = closestTurret;
+					mannedTurretTransform = closestTurretTransform;
 				}
 				if (MyBotController != null && closestTurretSqDist > 1f)
 				{
 					MyBotController.TargetRot = PLGlobal.SafeLookRotation(Vector3.ProjectOnPlane((AI_TargetPos - MyBotController.transform.position).normalized, Vector3.up), Vector3.up);
 					// Moves this component's object, not the pawn, to one unit behind the seat.
-					// This relies on mannedTurretTransform having been found.
 					base.transform.position = mannedTurretTransform.position - mannedTurretTransform.forward;
 				}
 			}

@@ -1700,7 +1700,7 @@ public class PLPlayer : PLMonoBehaviour
 
 	public T GetPriorityMetadata<T>(EAIPriorityListDisplayed type, int index) where T : PLPriorityMetadata
 	{
-		AIPriority mainPriority = this.GetAIData() != null ? this.GetAIData().GetMainPriority(type) : null;
+		AIPriority mainPriority = this.GetAIData().GetMainPriority(type);
 		if (mainPriority != null && mainPriority.Metadata.Count > index && index >= 0)
 		{
 			return mainPriority.Metadata[index] as T;

@@ -183,7 +183,7 @@ public class BridgeJobsTests
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "CaptainSetOrderID"
                 || rpc.methodName == "MasterClientShipSetAlertLevel" || rpc.methodName == "Captain_SetTargetShip");
 
-            InGame.LocalPlayer().GetPawn().transform.position = Screen<PLCaptainScreen>(ship).transform.position;
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), Screen<PLCaptainScreen>(ship).transform.position);
             run.Frames(2);
             Click(run, Screen<PLCaptainScreen>(ship), "ClaimShipBtn");
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "ClaimShip");
@@ -202,7 +202,7 @@ public class BridgeJobsTests
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             PLPlayer player = InGame.LocalPlayer();
             PLCaptainsChairInstance chair = ship.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR).MyInstance;
-            player.GetPawn().transform.position = chair.transform.position + new Vector3(0f, 0f, -1f);
+            InGame.MovePawn(player.GetPawn(), chair.transform.position + new Vector3(0f, 0f, -1f));
             run.Frames(2);
 
             PressKey(run, KeyCode.E);
@@ -268,7 +268,7 @@ public class BridgeJobsTests
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             PLShipControl control = ship.MyShipControl;
             PLUIPilotingScreen screen = Screen<PLUIPilotingScreen>(ship);
-            InGame.LocalPlayer().GetPawn().transform.position = ship.PilotingSystem.ActivationPoint.position + new Vector3(0f, 0f, -3f);
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), ship.PilotingSystem.ActivationPoint.position + new Vector3(0f, 0f, -3f));
             run.Frames(2);
             PressKey(run, KeyCode.E);
             Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
@@ -351,7 +351,7 @@ public class BridgeJobsTests
             InGame.Step(run, "the jump begins", () => ship.InWarp, 60);
             InGame.Step(run, "the new sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
             // The jump can be skipped 8 s (of server time) after it began.
-            System.Threading.Thread.Sleep(8100);
+            run.Frames(60 * 8 + 10);
             Click(run, screen, "Jump");
             InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
 
@@ -431,7 +431,7 @@ public class BridgeJobsTests
             InGame.Step(run, "the station sends the ship", () => ship.InWarp, 60);
             Assert.Equal(target.ID, ship.WarpTargetID);
             InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
-            System.Threading.Thread.Sleep(8100);
+            run.Frames(60 * 8 + 10);
             Click(run, Screen<PLWarpDriveScreen>(ship), "Jump");
             InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
             Assert.Equal(target.ID, PLServer.Instance.GetCurrentHubID());
@@ -530,7 +530,7 @@ public class BridgeJobsTests
     // The pawn walks to the helm and presses the activate key.
     static void TakeHelm(GameRun run, PLShipInfo ship)
     {
-        InGame.LocalPlayer().GetPawn().transform.position = ship.PilotingSystem.ActivationPoint.position;
+        InGame.MovePawn(InGame.LocalPlayer().GetPawn(), ship.PilotingSystem.ActivationPoint.position);
         run.Frames(2);
         PressKey(run, KeyCode.E);
     }

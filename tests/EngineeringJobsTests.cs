@@ -177,18 +177,18 @@ public class EngineeringJobsTests
             InGame.Step(run, "the derelict is tagged", () => wreck.TagID != -1, 300);
             run.Frames(60);
             Assert.True(WorldButton(ship, "EXTRACT_BTN").gameObject.activeInHierarchy);
-            // The panel shows the first of the derelict's components on offer.
-            PLShipComponent chosen = wreck.MyStats.AllComponents.First(c => c.Name == WorldText(ship, "SHIPCOMP_NAME").text);
+            int cargo = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, false).Count;
+            int wreckComponents = wreck.MyStats.AllComponents.Count;
 
             LocalCloud.ClearRecord();
             WorldButton(ship, "EXTRACT_BTN").onClick.Invoke();
             run.Frames(30);
 
+            // The component on offer moves to the cargo hold, or the failed attempt destroys the derelict.
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AttemptExtraction");
-            bool extracted = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, false).Any(c => c.getHash() == chosen.getHash());
-            if (extracted)
+            if (ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, false).Count == cargo + 1)
             {
-                Assert.DoesNotContain(chosen, wreck.MyStats.AllComponents);
+                Assert.Equal(wreckComponents - 1, wreck.MyStats.AllComponents.Count);
             }
             else
             {

@@ -76,6 +76,10 @@ public static class InGame
         }
         Step(run, "the pawn spawns as class " + classID,
             () => LocalPlayer().GetClassID() == classID && LocalPlayer().GetPawn() != null, 600);
+        // The crew's AI data is made some seconds into the game (8 s for a captain, 2 s for another host); until then a
+        // bot finds none, so tests add bots and meet crewed ships only after it.
+        Step(run, "the crew's AI data is ready",
+            () => PLGlobal.Instance.LoadedAIData != null && PLGlobal.Instance.DefaultAIData != null, 60 * 12);
     }
 
     // The first-start dialogs answered (voice chat off, a region), then the main-menu scene, connected.
@@ -95,6 +99,14 @@ public static class InGame
         return PhotonNetwork.inRoom && PLServer.Instance != null && LocalPlayer() != null
             && PLServer.Instance.AllPlayers.Contains(LocalPlayer()) && PLEncounterManager.Instance.PlayerShip != null
             && LocalPlayer().LoadedHubID == PLServer.Instance.GetCurrentHubID() && !PLLoader.Instance.IsWaitingOnNetwork;
+    }
+
+    // Moves a pawn the way a teleport does: it holds its height for half a second, then gravity ramps in again (there
+    // is no floor for it to stand on).
+    public static void MovePawn(PLPawn pawn, Vector3 position)
+    {
+        pawn.transform.position = position;
+        pawn.OnTeleport();
     }
 
     public static PLPlayer LocalPlayer()

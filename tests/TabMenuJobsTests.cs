@@ -81,7 +81,7 @@ public class TabMenuJobsTests
 
             // At the ship log, the activate key opens the crew's ship-log page with the log's entries.
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
-            player.GetPawn().transform.position = ship.ShipLogStation.position;
+            InGame.MovePawn(player.GetPawn(), ship.ShipLogStation.position);
             run.Frames(2);
             Press(run, KeyCode.E);
             PLTabMenu tab = PLTabMenu.Instance;
@@ -510,7 +510,7 @@ public class TabMenuJobsTests
     {
         for (int i = 0; i < frames; i++)
         {
-            InGame.LocalPlayer().GetPawn().transform.position = clerk.transform.position - Vector3.right;
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), clerk.transform.position - Vector3.right);
             run.Frames(1);
         }
     }

@@ -343,7 +343,7 @@ public class TradeMissionJobsTests
             Assert.Contains("Checking in.", Choices());
 
             // Three steps away, out of his reach.
-            InGame.LocalPlayer().GetPawn().transform.position = clerk.transform.position + new Vector3(0f, 0f, 3f);
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), clerk.transform.position + new Vector3(0f, 0f, 3f));
             run.Frames(1);
             Assert.Null(Menu.CurrentActorInstance);
             Assert.Empty(run.Errors);
@@ -567,7 +567,7 @@ public class TradeMissionJobsTests
             {
                 return;
             }
-            pawn.transform.position = clerk.transform.position - Vector3.right;
+            InGame.MovePawn(pawn, clerk.transform.position - Vector3.right);
             run.Frames(1);
         }
         if (mustHappen && !condition())

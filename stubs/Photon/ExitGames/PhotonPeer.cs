@@ -25,8 +25,23 @@ namespace ExitGames.Client.Photon
         public int PacketLossByCrc => 0;
         public int RoundTripTime => 0;
 
-        // The stand-in is its own server, so the server time is this machine's tick count.
-        public int ServerTimeInMilliSeconds => Environment.TickCount;
+        // The stand-in is its own server: its clock starts at this machine's tick count and runs with the engine's
+        // clock, so that server time and game time agree however fast the frames run. An engine restart (a new
+        // program start) doesn't turn it back.
+        static int s_ServerTimeBase = Environment.TickCount;
+        static float s_LastRealtime;
+
+        public int ServerTimeInMilliSeconds
+        {
+            get
+            {
+                float now = UnityEngine.Time.realtimeSinceStartup;
+                if (now < s_LastRealtime)
+                    s_ServerTimeBase += (int)(s_LastRealtime * 1000f);
+                s_LastRealtime = now;
+                return s_ServerTimeBase + (int)(now * 1000f);
+            }
+        }
 
         // False when the type or the code is already registered, as in Photon.
         public static bool RegisterType(Type customType, byte code, SerializeMethod serializeMethod, DeserializeMethod constructor)
