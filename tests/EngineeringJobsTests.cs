@@ -177,7 +177,7 @@ public class EngineeringJobsTests
             InGame.Step(run, "the derelict is tagged", () => wreck.TagID != -1, 300);
             run.Frames(60);
             Assert.True(WorldButton(ship, "EXTRACT_BTN").gameObject.activeInHierarchy);
-            int cargo = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, false).Count;
+            int cargo = ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO).Count;
             int wreckComponents = wreck.MyStats.AllComponents.Count;
 
             LocalCloud.ClearRecord();
@@ -186,7 +186,7 @@ public class EngineeringJobsTests
 
             // The component on offer moves to the cargo hold, or the failed attempt destroys the derelict.
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AttemptExtraction");
-            if (ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, false).Count == cargo + 1)
+            if (ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO).Count == cargo + 1)
             {
                 Assert.Equal(wreckComponents - 1, wreck.MyStats.AllComponents.Count);
             }
