@@ -23,6 +23,7 @@ public sealed class GameRun : IDisposable
         WorkDir = Directory.CreateTempSubdirectory("game-run-").FullName;
         Directory.SetCurrentDirectory(WorkDir);
         Engine.Reset();
+        Engine.SeedRandom(1);
         LocalCloud.Reset();
         Application.logMessageReceived += Record;
         GameHost.Boot();

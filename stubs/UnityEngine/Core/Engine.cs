@@ -9,6 +9,13 @@ namespace UnityEngine.StandIn
         // Game time per frame (unscaled); Time.deltaTime is this times Time.timeScale.
         public static float FrameDelta { get; set; } = 1f / 60f;
 
+        // Tests: UnityEngine.Random repeats its sequence from this seed, so that a run repeats (a start draws from an
+        // unseeded source, as in Unity).
+        public static void SeedRandom(int seed)
+        {
+            Random.Seed(seed);
+        }
+
         // Set by Application.Quit; the frame that ends after it sends OnApplicationQuit, and Run stops there.
         public static bool QuitRequested => Runtime.s_QuitRequested;
 

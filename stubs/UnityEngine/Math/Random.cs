@@ -5,7 +5,13 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random rng = new System.Random();
+        private static System.Random rng = new System.Random();
+
+        // Restarts the sequence from a seed (UnityEngine.StandIn.Engine.SeedRandom, for repeatable test runs).
+        internal static void Seed(int seed)
+        {
+            rng = new System.Random(seed);
+        }
 
         // In [0, 1], both ends included as in Unity.
         public static float value => rng.Next(0x1000001) / (float)0x1000000;
