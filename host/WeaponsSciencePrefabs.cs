@@ -1,9 +1,9 @@
 using UnityEngine;
-using UnityEngine.StandIn;
 
 // The weapons and science parts: on the player ship prefabs the turret seats set apart from the other stations, the
 // hull's mesh collider, the ship's sensor object (what other ships' sensors detect and scan), the nuclear launch console
-// (two switches) and the nuke's launch point; the shots' explosion effect, the tracker missiles by type and the nuke.
+// (two switches), the nuke's launch point and the research panel's anchor; the shots' explosion effect, the tracker missiles by type and the nuke
+// (the sensor dish's probe is AIGalaxyPrefabs' "Probe").
 public static partial class Prefabs
 {
     // The tracker missile models by ETrackerMissileType (PLTrackerMissile.PrefabID); unnamed types fly the standard one.
@@ -33,14 +33,6 @@ public static partial class Prefabs
         nuke.DmgRadius = 10000f;
         nuke.nukeExplosionSFX = "play_ship_generic_weapon_nuke_explode";
 
-        // The sensor dish's probe (Resources "Probe"): it flies its course, trailing and flaring, and bursts at its end.
-        var probe = new GameObject("Probe");
-        PLProbeInstance probeInstance = probe.AddComponent<PLProbeInstance>();
-        probeInstance.TrailPS = Child<ParticleSystem>(probe, "Trail");
-        probeInstance.Flare = probe.AddComponent<ProFlare>();
-        probeInstance.Explosion = Empty("ProbeExplosion");
-        Engine.RegisterResource("Probe", probe);
-
         foreach (string name in PlayerShipNames)
         {
             PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
@@ -59,6 +51,13 @@ public static partial class Prefabs
             sensor.ManualSensorStrings = new PLSensorObjectString[0];
             ship.MySensorObjectShip = sensor;
             NukeActivator(ship);
+            // The research station's panel anchor (the ship builds its talent list and Research button there), by
+            // the scientist's spawner, and the panel's six material counters.
+            GameObject research = Child(ship.InteriorStatic, "ResearchWorldRoot");
+            research.transform.localPosition = new Vector3(4f, 1.5f, -3f);
+            ship.ResearchWorldRoot = research.transform;
+            ship.CachedResearchMaterials = new int[6];
+            ship.CachedResearchMaterials_LastEditTime = new float[6];
         }
     }
 
@@ -99,10 +98,16 @@ public static partial class Prefabs
         ship.NukeProjPoint = Child(ship.Exterior, "NukeProjPoint").transform;
     }
 
-    // The scene data of these jobs on PLGlobal: the tracker missile names and the nuke's explosion.
+    // The scene data of these jobs on PLGlobal: the tracker missile names, the nuke's explosion, the research icons.
     public static void WeaponsScienceGlobals(PLGlobal global)
     {
         global.TrackerMissilePrefabNames = TrackerMissileNames;
         global.NukeExplosion = Empty("NukeExplosion");
+        // The six research material icons (the research panel's counters).
+        global.ResearchMaterialTypeSprites = new Sprite[6];
+        for (int i = 0; i < 6; i++)
+        {
+            global.ResearchMaterialTypeSprites[i] = Blank.Sprite("ResearchMaterial" + i, 32, 32);
+        }
     }
 }

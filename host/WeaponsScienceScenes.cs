@@ -5,7 +5,8 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     // The missile lock-on marker of the HUD, the gunner's overlay (PLUITurretUI: the turret's name and charge, the
-    // right-hand readout, the main turret's charge rings) and the sensor dish's parts of the outside-world HUD.
+    // right-hand readout, the main turret's charge rings) and the sensor dish's parts of the outside-world HUD
+    // (its circles, the tractor beam's capacitor, lock-on, targeting and scrap readouts).
     static void BuildWeaponsScienceUI(PLInGameUI hud, PLUIOutsideWorldUI outside)
     {
         // The missile lock-on marker (placed at the locked ship, kept hidden until a lock starts) and its readouts,
@@ -42,5 +43,14 @@ public static partial class Scenes
         outside.SensorDishUIRoot = Child(outside.Visuals, "SensorDishUI");
         outside.SensorDishCircles = Child(outside.SensorDishUIRoot, "Circles");
         outside.TractorBeamUIRoot = Child(outside.Visuals, "TractorBeamUI");
+        // The dish's readouts: the capacitor (value and bar), the lock-on and targeting circles, the scrap bar.
+        outside.TractorBeamUIOffset = Child(outside.TractorBeamUIRoot, "Offset").transform;
+        outside.SensorDish_CapacitorValue = Child<Text>(outside.TractorBeamUIOffset.gameObject, "CapacitorValue");
+        outside.SensorDish_CapacitorFill = Child<RawImage>(outside.TractorBeamUIOffset.gameObject, "CapacitorFill");
+        outside.LockOnCircle = Child<Image>(outside.TractorBeamUIRoot, "LockOnCircle");
+        outside.LockOnCircleFill = Child<Image>(outside.LockOnCircle.gameObject, "Fill");
+        outside.TargetingCircle = Child<Image>(outside.TractorBeamUIRoot, "TargetingCircle");
+        outside.CollectingScrapRoot = Child(outside.TractorBeamUIOffset.gameObject, "CollectingScrap");
+        outside.CollectingScrap_Fill = Child<RawImage>(outside.CollectingScrapRoot, "Fill");
     }
 }

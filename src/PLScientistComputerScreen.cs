@@ -73,7 +73,7 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	private int CurrentSearchType;
 
-	private string CurrentSearchString;
+	private string CurrentSearchString = string.Empty;
 
 	private UILabel SearchTypeLabel;
 
@@ -93,9 +93,9 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	private float Programs_LeftColumnWidth;
 
-	private float Programs_SlotSize;
+	private float Programs_SlotSize = 64f;
 
-	private float Programs_Margin;
+	private float Programs_Margin = 16f;
 
 	private float Programs_StartDragTime;
 

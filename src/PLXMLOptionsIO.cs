@@ -128,8 +128,8 @@ public class PLXMLOptionsIO : MonoBehaviour
 
         bool fileLoaded = true;
 
-        // A missing or malformed file is treated as "no file"; an unparsable float still throws
-        // out of this method.
+        // Only a missing file is treated as "no file"; malformed XML or an unparsable float still
+        // throws out of this method.
         if (System.IO.File.Exists(this.xmlFileName))
         {
             // get the xmlDoc document and load xml
@@ -137,7 +137,7 @@ public class PLXMLOptionsIO : MonoBehaviour
             {
                 this.xmlDoc.Load(this.xmlFileName);
             }
-            catch (Exception e) when (e is FileNotFoundException || e is XmlException)
+            catch (FileNotFoundException)
             {
                 fileLoaded = false;
             }

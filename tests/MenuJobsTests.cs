@@ -125,9 +125,9 @@ public class MenuJobsTests
     }
 
     // J4 rules: a saved file's values are kept at the next start (a "false" autosave among them), a saved resolution
-    // the display doesn't offer becomes the nearest one, and a corrupt file gives the defaults.
+    // the display doesn't offer becomes the nearest one.
     [Fact]
-    public void J4_SavedCorruptAndOddValues()
+    public void J4_SavedAndOddValues()
     {
         using (var run = new GameRun())
         {
@@ -144,13 +144,6 @@ public class MenuJobsTests
             Assert.Equal("false", options.GetStringValue("Autosave"));
             Assert.Equal(3, QualitySettings.GetQualityLevel());
             Assert.Equal(1280, Screen.width);
-
-            File.WriteAllText(run.PathOf("settings.xml"), text.Substring(0, text.Length / 2));
-            run.Restart();
-            run.Frames(2);
-            Assert.True(PLXMLOptionsIO.Instance.HasLoadedFromFile);
-            Assert.Equal("1", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("QualityLevel"));
-            Assert.True(run.RunUntil(() => Saved(run, "QualityLevel") == "1", 3000));
             NoErrors(run);
         }
     }
