@@ -95,6 +95,7 @@ public static partial class Prefabs
         BuildTradeMissionPrefabs();
         BuildTabMenuPrefabs();
         BuildEngineeringPrefabs();
+        BuildAwayTeamPrefabs();
     }
 
     // A prefab that PhotonNetwork.Instantiate makes from "NetworkPrefabs/<name>": its PhotonView observes the script.

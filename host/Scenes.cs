@@ -141,6 +141,7 @@ public static partial class Scenes
         Prefabs.WeaponsScienceGlobals(plGlobal);
         Prefabs.TradeMissionGlobals(plGlobal);
         Prefabs.EngineeringGlobals(plGlobal);
+        Prefabs.AwayTeamGlobals(plGlobal);
         BuildItemVisualGlobals(plGlobal);
 
         PLNetworkManager nm = Persistent("PLNetworkManager").AddComponent<PLNetworkManager>();
@@ -594,6 +595,7 @@ public static partial class Scenes
         cameras.SteamVRLeftControllerModel = Inactive(Child(cameras.LeftHandBaseTransform.gameObject, "SteamVRModel"));
         cameras.OculusRightControllerModel = Inactive(Child(cameras.RightHandBaseTransform.gameObject, "OculusModel"));
         cameras.SteamVRRightControllerModel = Inactive(Child(cameras.RightHandBaseTransform.gameObject, "SteamVRModel"));
+        BuildBulletDecals(cameras);
     }
 
     static GameObject Inactive(GameObject go)
@@ -650,5 +652,6 @@ public static partial class Scenes
         BuildStation();
         BuildWarpStation();
         BuildRepairDepot();
+        BuildBurrowArena();
     }
 }

@@ -825,7 +825,7 @@ public class PLBurrowArena : PLMonoBehaviour
 
 	private float Server_TimeWinPSStarted;
 
-	private NNConstraint myPGEConstraint;
+	private NNConstraint myPGEConstraint = new NNConstraint();
 
 	[Serializable]
 	public class Arena

@@ -28,7 +28,7 @@ public class PLCombatTarget : PLMonoBehaviour
 
 	public PLInterior MyInterior;
 	public PLTeleportationLocationInstance MyCurrentTLI;
-	private PLMultiMap<int> m_ProcessedBolts;
+	private PLMultiMap<int> m_ProcessedBolts = new PLMultiMap<int>();
 	public int BoltIDCounter;
 	public float LocalPawnLastCanSeeStartTime;
 	public float LocalPawnLastRaycastTime;

@@ -25,9 +25,11 @@ public class PLController : Photon.MonoBehaviour
 
 	public float PawnSpeed;
 
-	public float DefaultPawnSpeed;
+	// Walking and sprinting speeds (units a second): the controller is added at run time (AddComponent), so it
+	// gets no serialized values.
+	public float DefaultPawnSpeed = 4f;
 
-	public float SprintPawnSpeed;
+	public float SprintPawnSpeed = 7f;
 
 	private float m_Range;
 

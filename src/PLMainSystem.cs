@@ -28,7 +28,7 @@ public class PLMainSystem : PLMonoBehaviour
 	/// Keyed by pawn base ID with bolt IDs, so a bolt that hits several colliders damages the
 	/// system only once.
 	/// </summary>
-	private PLMultiMap<int> m_ProcessedBolts;
+	private PLMultiMap<int> m_ProcessedBolts = new PLMultiMap<int>();
 
 	private bool IsPlayingBrokenTerminalSFX;
 

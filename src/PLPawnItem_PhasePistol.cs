@@ -11,7 +11,8 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 
 	protected float MinAutoFireDelay;
 
-	protected float Accuracy;
+	// 1 is the base accuracy the spread comment below works from; nothing else sets it.
+	protected float Accuracy = 1f;
 
 	protected string AnimName_Fire;
 

@@ -1,61 +1,350 @@
-using System;
-using System.IO;
 using System.Linq;
 using PhotonStandIn;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
+// The away team's jobs from the program's start, in game as the captain: J77 teleport (the ship's teleport screen),
+// J78 moving on foot (keys), J80 the hand weapons, J81 health, death and respawn, J82 a planet creature, J83 the burrow
+// arena; then the rules they rest on. (J79, pickups, has no test: see the report.)
 public class AwayTeamJobsTests
 {
+    // J77: the captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's
+    // sub-hub, off the ship, standing on the teleporter.
     [Fact]
-    public void Probe()
+    public void TeleportsToTheStation()
     {
-        var log = new System.Text.StringBuilder();
-        var sw = System.Diagnostics.Stopwatch.StartNew();
         using (var run = new GameRun())
         {
-            InGame.Start(run, 0);
-            log.AppendLine("start " + sw.ElapsedMilliseconds);
+            InGame.Start(run);
             PLPlayer player = InGame.LocalPlayer();
             PLPawn pawn = player.GetPawn();
-            log.AppendLine("pos " + pawn.transform.position + " ship " + pawn.CurrentShip + " tli " + player.MyCurrentTLI + " sub " + player.SubHubID + " health " + pawn.Health + "/" + pawn.MaxHealth);
-            run.Frames(60);
-            log.AppendLine("60f " + sw.ElapsedMilliseconds + " pos " + pawn.transform.position + " ship " + pawn.CurrentShip);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            Assert.Same(ship.MyTLI, player.MyCurrentTLI);
+
+            LocalCloud.ClearRecord();
+            PLTeleportationTargetInstance teleporter = SelectTeleportTarget(run, "Teleporter");
+            InGame.Step(run, "the pawn is on the station", () => pawn.CurrentShip == null, 120);
+
+            Assert.Equal(9001, player.SubHubID);
+            Assert.Same(teleporter.GetComponentInParent<PLTeleportationLocationInstance>(), player.MyCurrentTLI);
+            Assert.True(Vector3.Distance(teleporter.transform.position, pawn.transform.position) < 1f);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "NetworkTeleportToSubHub" && (int)rpc.parameters[0] == 9001);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J78: W walks the pawn the way its camera faces, sprinting (shift) goes faster and spends stamina, F switches the
+    // flashlight and tells the others. (The jetpack's fuel fills only on the ground, which the stand-ins don't give.)
+    [Fact]
+    public void MovesOnFoot()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
+            PLController controller = pawn.MyController;
+            // Stamina fills up after the spawn.
+            run.Frames(300);
+            Assert.Equal(1f, controller.Stamina);
+
+            Vector3 start = pawn.transform.position;
             Engine.SetKey(KeyCode.W, true);
-            run.Frames(30);
+            run.Frames(60);
             Engine.SetKey(KeyCode.W, false);
-            log.AppendLine("W pos " + pawn.transform.position + " stamina " + pawn.MyController.Stamina);
+            Vector3 walk = Flat(pawn.transform.position - start);
+            Assert.True(walk.magnitude > 2f, "walked " + walk.magnitude);
+            Assert.True(Vector3.Angle(walk, Flat(pawn.PawnCamera.forward)) < 5f);
+
+            start = pawn.transform.position;
             Engine.SetKey(KeyCode.LeftShift, true);
             Engine.SetKey(KeyCode.W, true);
             run.Frames(60);
             Engine.SetKey(KeyCode.W, false);
             Engine.SetKey(KeyCode.LeftShift, false);
-            log.AppendLine("sprint pos " + pawn.transform.position + " stamina " + pawn.MyController.Stamina);
-            Engine.SetKey(KeyCode.F, true); run.Frames(1); Engine.SetKey(KeyCode.F, false); run.Frames(1);
-            log.AppendLine("flash " + pawn.Flashlight.enabled);
-            log.AppendLine("items " + string.Join(",", player.MyInventory.AllItems.Select(i => i.GetType().Name + ":" + i.EquipID)));
-            log.AppendLine("errors " + run.Errors.Count + " " + string.Join("\n", run.Errors.Take(3)));
-            run.Errors.Clear();
-            run.Frames(300);
-            log.AppendLine("items " + string.Join(",", player.MyInventory.AllItems.Select(i => i.GetType().Name + ":" + i.EquipID)));
-            Engine.SetKey(KeyCode.Alpha1, true); run.Frames(1); Engine.SetKey(KeyCode.Alpha1, false); run.Frames(2);
-            log.AppendLine("active " + player.MyInventory.ActiveItem);
+            Assert.True(Flat(pawn.transform.position - start).magnitude > walk.magnitude * 1.3f);
+            Assert.True(controller.Stamina < 0.9f);
+
+            bool light = pawn.Flashlight.enabled;
             LocalCloud.ClearRecord();
-            Engine.SetKey(KeyCode.Mouse0, true); run.Frames(1); Engine.SetKey(KeyCode.Mouse0, false); run.Frames(5);
-            log.AppendLine("rpcs " + string.Join(",", LocalCloud.Rpcs.Select(r => r.methodName)));
-            log.AppendLine("errors " + run.Errors.Count + " " + string.Join("\n", run.Errors.Take(3)));
-            run.Errors.Clear();
+            Press(run, KeyCode.F);
+            Assert.Equal(!light, pawn.Flashlight.enabled);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "SetFlashlightStatus" && (bool)rpc.parameters[0] == !light);
+
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J80: the phase pistol (item key 2) fires a bolt on a click: the shot goes to the others and the gun heats up.
+    [Fact]
+    public void FiresThePhasePistol()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            InGame.Step(run, "the phase pistol is taken from the locker", () => inventory.AllItems.Any(item => item is PLPawnItem_PhasePistol), 300);
+            Press(run, KeyCode.Alpha2);
+            PLPawnItem_PhasePistol pistol = Assert.IsType<PLPawnItem_PhasePistol>(inventory.ActiveItem);
+
+            LocalCloud.ClearRecord();
+            Press(run, KeyCode.Mouse0);
+
+            Assert.Single(LocalCloud.Rpcs, rpc => rpc.methodName == "PhasePistol_FireShot" && (int)rpc.parameters[1] == pistol.NetID);
+            Assert.True(pistol.Heat > 0f);
+            Assert.NotNull(Object.FindObjectOfType<PLBolt>());
+            run.Frames(60);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J81: damage lowers the pawn's health; at none it dies and the died screen shows; the ship's atrium respawns the
+    // player with a new pawn on the ship and the screen closes.
+    [Fact]
+    public void DiesAndRespawns()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPlayer player = InGame.LocalPlayer();
+            PLPawn pawn = player.GetPawn();
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+
             pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 30f, true, -1);
             run.Frames(2);
-            log.AppendLine("hp " + pawn.Health);
-            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 300f, true, -1);
-            run.Frames(10);
-            log.AppendLine("dead " + pawn.IsDead + " menus " + string.Join(",", PLNetworkManager.Instance.MainMenu.ActiveMenus.Select(m => m.GetType().Name)));
-            run.Frames(120);
-            log.AppendLine("after " + (player.GetPawn() == pawn) + " " + sw.ElapsedMilliseconds);
-            log.AppendLine("errors " + run.Errors.Count + " " + string.Join("\n", run.Errors.Take(3)));
-            File.WriteAllText("/tmp/aw/probe.txt", log.ToString());
+            Assert.True(pawn.Health < pawn.MaxHealth && pawn.Health > 0f);
+            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 500f, true, -1);
+            run.Frames(2);
+            Assert.True(pawn.IsDead);
+            InGame.Step(run, "the died screen shows", () => TopMenu() is PLPlayerDiedMenu, 10);
+
+            InGame.Step(run, "the player respawns", () => player.GetPawn() != null && player.GetPawn() != pawn && !player.GetPawn().IsDead,
+                60 * (int)(PLAtrium.PlayerProcessingTimeLimit + 5f));
+            run.Frames(2);
+            Assert.Same(ship, player.GetPawn().CurrentShip);
+            Assert.Same(player.GetPawn(), PLNetworkManager.Instance.MyLocalPawn);
+            Assert.Equal(player.GetPawn().MaxHealth, player.GetPawn().Health);
+            Assert.Null(TopMenu());
+            Assert.Empty(run.Errors);
         }
+    }
+
+    // J82 (with J80's damage): a creature spawned as a planet encounter spawns it (its "SpiderSpawn" marker) in front
+    // of the pawn; the phase pistol's bolt hits it and it loses health. (Its crawl up to the pawn and bite need ground
+    // under both, which the stand-ins don't give: they fall apart.)
+    [Fact]
+    public void FightsAPlanetCreature()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
+            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            InGame.Step(run, "the phase pistol is taken from the locker", () => inventory.AllItems.Any(item => item is PLPawnItem_PhasePistol), 300);
+            // On the station the pawn stands still for a moment after the teleport (no floor holds it up headless).
+            SelectTeleportTarget(run, "Teleporter");
+            InGame.Step(run, "the pawn is on the station", () => pawn.CurrentShip == null, 120);
+            Press(run, KeyCode.Alpha2);
+            LocalCloud.ClearRecord();
+
+            PLSpider spider = SpawnSpider(pawn.PawnCamera.position + pawn.PawnCamera.forward * 4f);
+            run.Frames(1);
+            Assert.Contains(spider, PLGameStatic.Instance.AllCreatures);
+            float health = spider.Health;
+            Press(run, KeyCode.Mouse0);
+            InGame.Step(run, "the bolt hits the creature", () => spider.Health < health, 60);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "TakeBoltDamage");
+
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J83: at the burrow's gate the captain signs up on the arena's screen (enter, then confirm the 100 credits): the
+    // crew pays, the pawn is taken to the arena's start; the wave's creature comes out; once it is dead the arena is
+    // won: 50,000 credits, and the pawn is taken out to the exit.
+    [Fact]
+    public void WinsTheBurrowArena()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPlayer player = InGame.LocalPlayer();
+            PLPawn pawn = player.GetPawn();
+            PLServer.Instance.CurrentCrewCredits = 1000;
+            SelectTeleportTarget(run, "Arena Gate");
+            InGame.Step(run, "the pawn is at the burrow", () => player.SubHubID == 9002, 120);
+            PLBurrowArenaSignupScreen signup = Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
+            PLBurrowArena arena = signup.MyArena;
+
+            LocalCloud.ClearRecord();
+            Click(run, signup, "Enter_Tournament");
+            Click(run, signup, "Enter_Tournament_Actual");
+            run.Frames(2);
+            Assert.True(arena.ArenaIsActive);
+            Assert.Equal(900, PLServer.Instance.CurrentCrewCredits);
+            Assert.True(pawn.SpawnedInArena);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddCrewWarning" && (string)rpc.parameters[0] == "WELCOME TO THE ARENA!");
+            InGame.Step(run, "the pawn is at the arena's start", () => Vector3.Distance(pawn.transform.position, arena.PlayerSpawnLoc.position) < 3f, 60);
+
+            PLCreature creature = null;
+            InGame.Step(run, "the wave's creature comes out", () => (creature = arena.SpawnedPawns.OfType<PLCreature>().FirstOrDefault()) != null, 60 * 20);
+            // A bolt's hit, as the shooter's bolt reports it.
+            creature.photonView.RPC("TakeBoltDamage", PhotonTargets.All, 1000f, 1, pawn.CombatTargetID, false);
+            InGame.Step(run, "the arena is won", () => arena.GetArenaIDCleared() == 0, 60 * 10);
+            InGame.Step(run, "the pawn is taken to the exit", () => Vector3.Distance(pawn.transform.position, arena.PlayerExitLoc.position) < 3f, 60);
+
+            Assert.False(arena.ArenaIsActive);
+            Assert.Equal(50900, PLServer.Instance.CurrentCrewCredits);
+            Assert.False(pawn.SpawnedInArena);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddCrewWarning" && (string)rpc.parameters[0] == "YOU SURVIVED THE ARENA!");
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // A spider spawned at a point, as an encounter's "SpiderSpawn" marker there spawns it.
+    static PLSpider SpawnSpider(Vector3 at)
+    {
+        Transform marker = new GameObject("SpiderSpawn").transform;
+        marker.position = at;
+        GameObject spawned = PhotonNetwork.Instantiate("NetworkPrefabs/Spider", marker.position, marker.rotation, 0, null);
+        PLPersistantEncounterInstance.SetupTarget(spawned, marker);
+        return spawned.GetComponent<PLSpider>();
+    }
+
+    // Clicks a screen's button by name: the pawn looks at it and clicks.
+    static void Click(GameRun run, PLUIScreen screen, string button)
+    {
+        UIWidget widget = null;
+        InGame.Step(run, "the screen shows " + button, () => (widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true)
+            .FirstOrDefault(w => w.name == button && w.gameObject.activeInHierarchy)) != null, 60);
+        LookAt(screen, widget);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        run.Frames(1);
+        LookAt(screen, widget);
+        Engine.SetKey(KeyCode.Mouse0, false);
+        run.Frames(2);
+    }
+
+    // Held fire keeps the phase pistol shooting until it overheats; overheated it doesn't fire however long the click is
+    // held.
+    [Fact]
+    public void PhasePistolOverheats()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            InGame.Step(run, "the phase pistol is taken from the locker", () => inventory.AllItems.Any(item => item is PLPawnItem_PhasePistol), 300);
+            Press(run, KeyCode.Alpha2);
+            PLPawnItem pistol = inventory.ActiveItem;
+
+            LocalCloud.ClearRecord();
+            Engine.SetKey(KeyCode.Mouse0, true);
+            InGame.Step(run, "the pistol overheats", () => pistol.IsOverheated, 600);
+            int shots = LocalCloud.Rpcs.Count(rpc => rpc.methodName == "PhasePistol_FireShot");
+            Assert.True(shots > 1);
+            run.Frames(30);
+            Engine.SetKey(KeyCode.Mouse0, false);
+            run.Frames(1);
+            Assert.Equal(shots, LocalCloud.Rpcs.Count(rpc => rpc.methodName == "PhasePistol_FireShot"));
+            Assert.True(pistol.IsOverheated);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // A hurt pawn standing in the atrium heals (the atrium-healing aux system is on by default).
+    [Fact]
+    public void TheAtriumHeals()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
+            PLAtrium atrium = PLEncounterManager.Instance.PlayerShip.MyAtrium;
+            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 50f, true, -1);
+            run.Frames(2);
+            float hurt = pawn.Health;
+            Assert.True(hurt < pawn.MaxHealth);
+            for (int i = 0; i < 130; i++)
+            {
+                pawn.transform.position = atrium.transform.position;
+                run.Frames(1);
+            }
+            Assert.True(pawn.Health >= hurt + 16f, "health " + pawn.Health + " from " + hurt);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // The arena's sign-up: with fewer than 100 credits the confirmation sends nothing and the crew keeps its credits;
+    // cancel goes back to the first page.
+    [Fact]
+    public void ArenaSignupRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLServer.Instance.CurrentCrewCredits = 99;
+            SelectTeleportTarget(run, "Arena Gate");
+            PLBurrowArenaSignupScreen signup = Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
+
+            LocalCloud.ClearRecord();
+            Click(run, signup, "Enter_Tournament");
+            Assert.Equal(1, signup.StepID);
+            Click(run, signup, "Enter_Tournament_Actual");
+            run.Frames(2);
+            Assert.Equal(1, signup.StepID);
+            Assert.False(signup.MyArena.ArenaIsActive);
+            Assert.Equal(99, PLServer.Instance.CurrentCrewCredits);
+            Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "StartArena");
+            Click(run, signup, "Cancel_To_0");
+            Assert.Equal(0, signup.StepID);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    static Vector3 Flat(Vector3 v)
+    {
+        return new Vector3(v.x, 0f, v.z);
+    }
+
+    static void Press(GameRun run, KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        run.Frames(1);
+        Engine.SetKey(key, false);
+        run.Frames(2);
+    }
+
+    static PLMenu TopMenu()
+    {
+        return PLNetworkManager.Instance.MainMenu.ActiveMenus.FirstOrDefault();
+    }
+
+    // The captain looks at the Select button of the named target on the ship's teleport screen and clicks; returns the
+    // target.
+    static PLTeleportationTargetInstance SelectTeleportTarget(GameRun run, string name)
+    {
+        PLTeleportationScreen screen = PLEncounterManager.Instance.PlayerShip.InteriorStatic.GetComponentInChildren<PLTeleportationScreen>();
+        UIWidget select = null;
+        InGame.Step(run, "the teleport screen lists " + name, () => (select = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
+            .FirstOrDefault(w => w.name == "Target_Select_Btn" && w.transform.parent.GetComponentsInChildren<UILabel>(true).Any(l => l.text == name))) != null, 600);
+        LookAt(screen, select);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        run.Frames(1);
+        LookAt(screen, select);
+        Engine.SetKey(KeyCode.Mouse0, false);
+        run.Frames(1);
+        return Object.FindObjectsOfType<PLTeleportationTargetInstance>().First(tti => tti.TeleporterTargetName == name);
+    }
+
+    // The pawn's look-at ray on the middle of a screen's widget: the screen captures the mouse there.
+    static void LookAt(PLUIScreen screen, UIWidget widget)
+    {
+        Rect r = screen.GetUIRectOfWidget(widget);
+        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
+        float x = r.x + r.width * 0.5f;
+        float y = r.y - r.height * 0.5f;
+        screen.MouseLoc = new Vector2((x - root.x + screen.ScreenSize.x * 0.5f) / 512f, (screen.ScreenSize.y * 0.5f - y + root.y) / 512f);
+        screen.LastMouseLockFixedUpdateTime = Time.time;
     }
 }

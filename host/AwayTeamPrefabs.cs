@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+
+// The away team's parts: the phase pistol's bolt and its hit effect, each player ship's atrium (where the crew
+// respawns and heals), and a planet creature.
+public static partial class Prefabs
+{
+    // Each player ship's atrium in its interior, beside the spawners: it respawns the crew whose starting ship it is.
+    static void BuildAwayTeamPrefabs()
+    {
+        foreach (string name in PlayerShipNames)
+        {
+            PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
+            PLAtrium atrium = Child<PLAtrium>(ship.InteriorStatic, "Atrium");
+            atrium.transform.localPosition = new Vector3(4f, 0f, -4f);
+            atrium.MyShipInfo = ship;
+        }
+        // A planet creature (an encounter's "SpiderSpawn" marker, an arena wave's "Spider"): its body, the sphere bolts
+        // hit, and the point it bites from.
+        PLSpider spider = Network<PLSpider>("Spider");
+        spider.MyCharacterController = spider.gameObject.AddComponent<CharacterController>();
+        spider.MyAnim = spider.gameObject.AddComponent<Animator>();
+        spider.MeleeDamageLoc = Child(spider.gameObject, "MeleeDamageLoc").transform;
+        Child<PLPawnCollisionSphere>(spider.gameObject, "Body").Radius = 1f;
+    }
+
+    // PLGlobal's hand-weapon references: the pistol bolt (a beam quad with its renderer, its light, no particle
+    // systems), the spark its hit leaves and an overheated gun's smoke.
+    public static void AwayTeamGlobals(PLGlobal plGlobal)
+    {
+        plGlobal.LaserPistolBoltPrefab = Empty("LaserPistolBolt");
+        plGlobal.LaserPistolBoltHit = Empty("LaserPistolBoltHit");
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        PLBolt bolt = plGlobal.LaserPistolBoltPrefab.AddComponent<PLBolt>();
+        GameObject quad = Child(bolt.gameObject, "Quad");
+        quad.AddComponent<MeshRenderer>().sharedMaterial = Blank.Material("LaserPistolBolt");
+        bolt.QuadGOs = new[] { quad };
+        bolt.LightGO = Child<Light>(bolt.gameObject, "Light").gameObject;
+        bolt.OnFirePSs = new ParticleSystem[0];
+        // The smoke an overheated gun gives off at its muzzle.
+        plGlobal.OverheatPSPrefab = Empty("OverheatPS");
+        plGlobal.OverheatPSPrefab.AddComponent<ParticleSystem>();
+        Engine.BuildingAssets = building;
+    }
+}
