@@ -320,30 +320,10 @@ public class AIGalaxyJobsTests
         run.Frames(30);
         Assert.Equal(target.ID, ship.WarpTargetID);
         PLWarpDriveScreen screen = ship.MyScreenBase.AllScreens.OfType<PLWarpDriveScreen>().First();
-        Click(run, screen, "Jump");
+        InGame.ClickScreen(run, screen, "Jump");
         InGame.Step(run, "the warp drive charges", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, 60 * 60);
-        Click(run, screen, "Jump");
+        InGame.ClickScreen(run, screen, "Jump");
         InGame.Step(run, "the new sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
         return target;
-    }
-
-    // The player looks at the screen's button (what the pawn's look-at ray sets) and clicks it.
-    static void Click(GameRun run, PLUIScreen screen, string button)
-    {
-        UIWidget widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == button);
-        LookAt(screen, widget);
-        Engine.SetKey(KeyCode.Mouse0, true);
-        run.Frames(1);
-        LookAt(screen, widget);
-        Engine.SetKey(KeyCode.Mouse0, false);
-        run.Frames(1);
-    }
-
-    static void LookAt(PLUIScreen screen, UIWidget widget)
-    {
-        Rect r = screen.GetUIRectOfWidget(widget);
-        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
-        screen.MouseLoc = new Vector2((r.x + r.width * 0.5f - root.x + 256f) / 512f, (256f - r.y + r.height * 0.5f + root.y) / 512f);
-        screen.LastMouseLockFixedUpdateTime = Time.time;
     }
 }

@@ -177,8 +177,8 @@ public class AwayTeamJobsTests
             PLBurrowArena arena = signup.MyArena;
 
             LocalCloud.ClearRecord();
-            Click(run, signup, "Enter_Tournament");
-            Click(run, signup, "Enter_Tournament_Actual");
+            InGame.ClickScreen(run, signup, "Enter_Tournament");
+            InGame.ClickScreen(run, signup, "Enter_Tournament_Actual");
             run.Frames(2);
             Assert.True(arena.ArenaIsActive);
             Assert.Equal(900, PLServer.Instance.CurrentCrewCredits);
@@ -209,20 +209,6 @@ public class AwayTeamJobsTests
         GameObject spawned = PhotonNetwork.Instantiate("NetworkPrefabs/Spider", marker.position, marker.rotation, 0, null);
         PLPersistantEncounterInstance.SetupTarget(spawned, marker);
         return spawned.GetComponent<PLSpider>();
-    }
-
-    // Clicks a screen's button by name: the pawn looks at it and clicks.
-    static void Click(GameRun run, PLUIScreen screen, string button)
-    {
-        UIWidget widget = null;
-        InGame.Step(run, "the screen shows " + button, () => (widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true)
-            .FirstOrDefault(w => w.name == button && w.gameObject.activeInHierarchy)) != null, 60);
-        LookAt(screen, widget);
-        Engine.SetKey(KeyCode.Mouse0, true);
-        run.Frames(1);
-        LookAt(screen, widget);
-        Engine.SetKey(KeyCode.Mouse0, false);
-        run.Frames(2);
     }
 
     // Held fire keeps the phase pistol shooting until it overheats; overheated it doesn't fire however long the click is
@@ -288,15 +274,15 @@ public class AwayTeamJobsTests
             PLBurrowArenaSignupScreen signup = Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
 
             LocalCloud.ClearRecord();
-            Click(run, signup, "Enter_Tournament");
+            InGame.ClickScreen(run, signup, "Enter_Tournament");
             Assert.Equal(1, signup.StepID);
-            Click(run, signup, "Enter_Tournament_Actual");
+            InGame.ClickScreen(run, signup, "Enter_Tournament_Actual");
             run.Frames(2);
             Assert.Equal(1, signup.StepID);
             Assert.False(signup.MyArena.ArenaIsActive);
             Assert.Equal(99, PLServer.Instance.CurrentCrewCredits);
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "StartArena");
-            Click(run, signup, "Cancel_To_0");
+            InGame.ClickScreen(run, signup, "Cancel_To_0");
             Assert.Equal(0, signup.StepID);
             Assert.Empty(run.Errors);
         }
@@ -328,23 +314,7 @@ public class AwayTeamJobsTests
         UIWidget select = null;
         InGame.Step(run, "the teleport screen lists " + name, () => (select = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
             .FirstOrDefault(w => w.name == "Target_Select_Btn" && w.transform.parent.GetComponentsInChildren<UILabel>(true).Any(l => l.text == name))) != null, 600);
-        LookAt(screen, select);
-        Engine.SetKey(KeyCode.Mouse0, true);
-        run.Frames(1);
-        LookAt(screen, select);
-        Engine.SetKey(KeyCode.Mouse0, false);
-        run.Frames(1);
+        InGame.ClickScreen(run, screen, select);
         return Object.FindObjectsOfType<PLTeleportationTargetInstance>().First(tti => tti.TeleporterTargetName == name);
-    }
-
-    // The pawn's look-at ray on the middle of a screen's widget: the screen captures the mouse there.
-    static void LookAt(PLUIScreen screen, UIWidget widget)
-    {
-        Rect r = screen.GetUIRectOfWidget(widget);
-        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
-        float x = r.x + r.width * 0.5f;
-        float y = r.y - r.height * 0.5f;
-        screen.MouseLoc = new Vector2((x - root.x + screen.ScreenSize.x * 0.5f) / 512f, (screen.ScreenSize.y * 0.5f - y + root.y) / 512f);
-        screen.LastMouseLockFixedUpdateTime = Time.time;
     }
 }

@@ -32,12 +32,12 @@ public class BridgeJobsTests
 
             PullLever(run, ship, 0);
             Assert.Equal(1, ship.StartupStepIndex);
-            Click(run, screen, "BootShipOS_Btn");
+            InGame.ClickScreen(run, screen, "BootShipOS_Btn");
             InGame.Step(run, "the OS boots", () => ship.StartupStepIndex == 2, 60);
             Assert.True(ship.ShipOSIsBooted);
             PullLever(run, ship, 1);
             Assert.Equal(3, ship.StartupStepIndex);
-            Click(run, screen, "PrimeWarpCore_Btn");
+            InGame.ClickScreen(run, screen, "PrimeWarpCore_Btn");
             InGame.Step(run, "the warp core is primed", () => ship.StartupStepIndex == 4, 60);
             Assert.True(ship.WarpDriveIsPrimed);
             PullLever(run, ship, 2);
@@ -66,14 +66,14 @@ public class BridgeJobsTests
             Assert.False(ship.StartupSwitchBoard.GetStatus(2));
 
             LocalCloud.ClearRecord();
-            Click(run, screen, "BootShipOS_Btn");
+            InGame.ClickScreen(run, screen, "BootShipOS_Btn");
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "SetLastStartBootTime");
             Assert.False(ship.IsShipOSBootingUp);
 
             PullLever(run, ship, 0);
             PullLever(run, ship, 1);
             Assert.False(ship.StartupSwitchBoard.GetStatus(1));
-            Click(run, screen, "PrimeWarpCore_Btn");
+            InGame.ClickScreen(run, screen, "PrimeWarpCore_Btn");
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "SetLastStartWarpPrimeTime");
             Assert.Equal(1, ship.StartupStepIndex);
             Assert.Empty(run.Errors);
@@ -90,13 +90,13 @@ public class BridgeJobsTests
             InGame.Start(run, 0);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             PLCaptainScreen screen = Screen<PLCaptainScreen>(ship);
-            Click(run, screen, "RedAlertBtn");
+            InGame.ClickScreen(run, screen, "RedAlertBtn");
             Assert.Equal(2, ship.AlertLevel);
-            Click(run, screen, "YellowAlertBtn");
+            InGame.ClickScreen(run, screen, "YellowAlertBtn");
             Assert.Equal(1, ship.AlertLevel);
-            Click(run, screen, "GreenAlertBtn");
+            InGame.ClickScreen(run, screen, "GreenAlertBtn");
             Assert.Equal(0, ship.AlertLevel);
-            Click(run, screen, "AbandonShipBtn");
+            InGame.ClickScreen(run, screen, "AbandonShipBtn");
             Assert.Equal(3, ship.AlertLevel);
 
             Engine.SetKey(KeyCode.O, true);
@@ -185,7 +185,7 @@ public class BridgeJobsTests
 
             InGame.MovePawn(InGame.LocalPlayer().GetPawn(), Screen<PLCaptainScreen>(ship).transform.position);
             run.Frames(2);
-            Click(run, Screen<PLCaptainScreen>(ship), "ClaimShipBtn");
+            InGame.ClickScreen(run, Screen<PLCaptainScreen>(ship), "ClaimShipBtn");
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "ClaimShip");
             Assert.Empty(run.Errors);
         }
@@ -273,14 +273,14 @@ public class BridgeJobsTests
             PressKey(run, KeyCode.E);
             Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
 
-            Click(run, screen, "PreciseThrust");
+            InGame.ClickScreen(run, screen, "PreciseThrust");
             Assert.Equal(1, ship.FlightThrustMode);
             TakeHelm(run, ship);
             Engine.SetKey(KeyCode.W, true);
             run.Frames(30);
             Engine.SetKey(KeyCode.W, false);
             Assert.InRange(control.Throttle, 0.3f, 0.7f);
-            Click(run, screen, "BinaryThrust");
+            InGame.ClickScreen(run, screen, "BinaryThrust");
             Assert.Equal(1, ship.FlightThrustMode);
             PressKey(run, KeyCode.Z);
             Assert.Equal(0, ship.FlightThrustMode);
@@ -344,15 +344,15 @@ public class BridgeJobsTests
             Aim(ship, hub, target);
             run.Frames(30);
 
-            Click(run, screen, "Jump");
+            InGame.ClickScreen(run, screen, "Jump");
             InGame.Step(run, "the charge starts", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_PREPPING, 30);
             InGame.Step(run, "the warp drive charges", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, 60 * 60);
-            Click(run, screen, "Jump");
+            InGame.ClickScreen(run, screen, "Jump");
             InGame.Step(run, "the jump begins", () => ship.InWarp, 60);
             InGame.Step(run, "the new sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
             // The jump can be skipped 8 s (of server time) after it began.
             run.Frames(60 * 8 + 10);
-            Click(run, screen, "Jump");
+            InGame.ClickScreen(run, screen, "Jump");
             InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
 
             Assert.Equal(target.ID, PLServer.Instance.GetCurrentHubID());
@@ -382,9 +382,9 @@ public class BridgeJobsTests
             int hub = PLServer.Instance.GetCurrentHubID();
             float hull = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
 
-            Click(run, screen, "BlindJump");
+            InGame.ClickScreen(run, screen, "BlindJump");
             InGame.Step(run, "the blind jump is unlocked", () => ship.BlindJumpUnlocked, 30);
-            Click(run, screen, "BlindJump");
+            InGame.ClickScreen(run, screen, "BlindJump");
             InGame.Step(run, "the blind jump begins", () => ship.InWarp || ship.HasBeenDestroyed, 60);
             Assert.Contains(InGame.PlayerName + " has initiated a blind jump!", PLServer.Instance.ShipLogRight);
             Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < hull);
@@ -432,7 +432,7 @@ public class BridgeJobsTests
             Assert.Equal(target.ID, ship.WarpTargetID);
             InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
             run.Frames(60 * 8 + 10);
-            Click(run, Screen<PLWarpDriveScreen>(ship), "Jump");
+            InGame.ClickScreen(run, Screen<PLWarpDriveScreen>(ship), "Jump");
             InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
             Assert.Equal(target.ID, PLServer.Instance.GetCurrentHubID());
             Assert.IsType<PLWarpStationEncounter>(PLEncounterManager.Instance.GetCPEI());
@@ -480,7 +480,7 @@ public class BridgeJobsTests
         UIWidget button = null;
         InGame.Step(run, "the comms screen lists " + name, () => (button = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
             .FirstOrDefault(w => w.name == "Button" && w.GetComponentInChildren<UILabel>().text == name)) != null, 120);
-        Click(run, screen, button);
+        InGame.ClickScreen(run, screen, button);
         InGame.Step(run, "the hail's choices show", () => HailChoices(ship).Length > 0, 60);
     }
 
@@ -553,30 +553,5 @@ public class BridgeJobsTests
     static T Screen<T>(PLShipInfo ship) where T : PLUIScreen
     {
         return ship.MyScreenBase.AllScreens.OfType<T>().First();
-    }
-
-    // The player looks at the named button of the screen (where the look-at ray meets it) and clicks.
-    static void Click(GameRun run, PLUIScreen screen, string button)
-    {
-        Click(run, screen, screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == button));
-    }
-
-    static void Click(GameRun run, PLUIScreen screen, UIWidget widget)
-    {
-        LookAt(screen, widget);
-        Engine.SetKey(KeyCode.Mouse0, true);
-        run.Frames(1);
-        LookAt(screen, widget);
-        Engine.SetKey(KeyCode.Mouse0, false);
-        run.Frames(2);
-    }
-
-    static void LookAt(PLUIScreen screen, UIWidget widget)
-    {
-        Rect r = screen.GetUIRectOfWidget(widget);
-        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
-        float x = r.x + r.width * 0.5f, y = r.y - r.height * 0.5f;
-        screen.MouseLoc = new Vector2((x - root.x + 256f) / 512f, (256f - y + root.y) / 512f);
-        screen.LastMouseLockFixedUpdateTime = Time.time;
     }
 }

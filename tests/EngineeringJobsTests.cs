@@ -28,8 +28,8 @@ public class EngineeringJobsTests
             // The bars from the top: engineering, science, shields, weapons, total.
             UIWidget[] bars = Widgets(screen, "Bar_Editable_Horizontal");
             LocalCloud.ClearRecord();
-            Drag(run, screen, bars[3], 0.19f);
-            Drag(run, screen, bars[4], 0.39f);
+            InGame.ClickScreen(run, screen, bars[3], 0.19f, 0.5f, 3);
+            InGame.ClickScreen(run, screen, bars[4], 0.39f, 0.5f, 3);
             run.Frames(120);
 
             Assert.Equal(0.2f, ship.SystemPowerLevels[3], 3);
@@ -54,11 +54,11 @@ public class EngineeringJobsTests
             run.Frames(60);
             float coolant = ship.ReactorCoolantLevelPercent;
 
-            Click(run, screen, Widgets(screen, "CoolantPumpBtn_High")[0]);
-            Click(run, screen, Widgets(screen, "LoadFuel")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "CoolantPumpBtn_High")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "LoadFuel")[0]);
             // The up arrow selects the first distress signal (by NetID), then the signal goes on.
-            Click(run, screen, DistressArrows(screen)[0]);
-            Click(run, screen, Widgets(screen, "DistressSignal_On")[0]);
+            InGame.ClickScreen(run, screen, DistressArrows(screen)[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "DistressSignal_On")[0]);
             run.Frames(60);
 
             Assert.Equal(2, ship.ReactorCoolingPumpState);
@@ -84,9 +84,9 @@ public class EngineeringJobsTests
             float output = ship.MyStats.ReactorBoostedOutputMax;
             Assert.True(ship.IsAuxSystemActive(1));
 
-            // Row 1 (oxygen refill): its "off" toggle.
+            // Row 1 (oxygen refill): its "off" toggle (a toggle's hit box is centred on its label's anchor).
             UILabel off = screen.MyRootPanel.GetComponentsInChildren<UILabel>(true).Where(l => l.text == "Выкл").ElementAt(1);
-            Click(run, screen, off);
+            InGame.ClickScreen(run, screen, off, 0f, 0f);
             run.Frames(10);
 
             Assert.False(ship.IsAuxSystemActive(1));
@@ -272,30 +272,30 @@ public class EngineeringJobsTests
             UITexture[] arrows = DistressArrows(screen);
             run.Frames(60);
 
-            Click(run, screen, Widgets(screen, "DistressSignal_On")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "DistressSignal_On")[0]);
             run.Frames(2);
             Assert.Equal(-1, ship.SelectedDistressSignalNetID);
             Assert.False(ship.DistressSignalActive);
 
             int lastSignal = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_DISTRESS_SIGNAL, false).Max(c => c.NetID);
-            Click(run, screen, arrows[1]);
+            InGame.ClickScreen(run, screen, arrows[1]);
             Assert.Equal(lastSignal, ship.SelectedDistressSignalNetID);
-            Click(run, screen, Widgets(screen, "DistressSignal_On")[0]);
-            Click(run, screen, arrows[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "DistressSignal_On")[0]);
+            InGame.ClickScreen(run, screen, arrows[0]);
             Assert.True(ship.DistressSignalActive);
             Assert.Equal(lastSignal, ship.SelectedDistressSignalNetID);
-            Click(run, screen, Widgets(screen, "DistressSignal_Off")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "DistressSignal_Off")[0]);
             Assert.False(ship.DistressSignalActive);
 
-            Click(run, screen, Widgets(screen, "LoadFuel")[0]);
-            Click(run, screen, Widgets(screen, "LoadFuel")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "LoadFuel")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "LoadFuel")[0]);
             Assert.False(ship.WarpCapsuleIsLoaded);
 
-            Click(run, screen, Widgets(screen, "CoolantPumpBtn_Low")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "CoolantPumpBtn_Low")[0]);
             run.Frames(60);
             float coolant = ship.ReactorCoolantLevelPercent;
             Assert.True(coolant < 1f);
-            Click(run, screen, Widgets(screen, "CoolantPumpBtwn_Off")[0]);
+            InGame.ClickScreen(run, screen, Widgets(screen, "CoolantPumpBtwn_Off")[0]);
             coolant = ship.ReactorCoolantLevelPercent;
             run.Frames(60);
             Assert.Equal(0, ship.ReactorCoolingPumpState);
@@ -318,14 +318,15 @@ public class EngineeringJobsTests
             run.Frames(60);
             float output = ship.MyStats.ReactorBoostedOutputMax;
 
-            Click(run, screen, labels.Where(l => l.text == "Выкл").ElementAt(1));
+            // (A toggle's hit box is centred on its label's anchor.)
+            InGame.ClickScreen(run, screen, labels.Where(l => l.text == "Выкл").ElementAt(1), 0f, 0f);
             float air = ship.MyStats.OxygenLevel;
             run.Frames(120);
             Assert.True(ship.MyStats.OxygenLevel < air);
 
             air = ship.MyStats.OxygenLevel;
             LocalCloud.ClearRecord();
-            Click(run, screen, labels.Where(l => l.text == "Вкл").ElementAt(1));
+            InGame.ClickScreen(run, screen, labels.Where(l => l.text == "Вкл").ElementAt(1), 0f, 0f);
             run.Frames(120);
             Assert.True(ship.IsAuxSystemActive(1));
             Assert.Single(LocalCloud.Rpcs, rpc => rpc.methodName == "SetAuxReactorConfigOn");
@@ -359,7 +360,7 @@ public class EngineeringJobsTests
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "CloakingSystemPanel_PullSwitchTwo_CancelPriming");
 
             PLEngineerReactorScreen reactor = Screen<PLEngineerReactorScreen>(ship);
-            Drag(run, reactor, Widgets(reactor, "Bar_Editable_Horizontal")[1], 0.01f);
+            InGame.ClickScreen(run, reactor, Widgets(reactor, "Bar_Editable_Horizontal")[1], 0.01f, 0.5f, 3);
             // What the lever sends on a click (its look-at ray never hits headless).
             ship.photonView.RPC("ActivateCloakingSystem", PhotonTargets.MasterClient);
             run.Frames(1);
@@ -460,7 +461,7 @@ public class EngineeringJobsTests
         UIWidget depot = null;
         InGame.Step(run, "the comms screen lists the repair depot", () => (depot = Widgets(comms, "Button")
             .FirstOrDefault(b => b.GetComponentInChildren<UILabel>().text == "Repair Depot")) != null, 60);
-        Click(run, comms, depot);
+        InGame.ClickScreen(run, comms, depot);
         InGame.Step(run, "the depot answers", () => ship.CurrentHailTargetSelection is PLHailTarget_CustomRepairDepot
             && ship.InteriorStatic.GetComponentsInChildren<UnityEngine.UI.Button>().Any(b => b.name == "DHTC"), 60);
     }
@@ -502,41 +503,5 @@ public class EngineeringJobsTests
     {
         return screen.MyRootPanel.GetComponentsInChildren<UITexture>(true)
             .Where(t => t.mainTexture == PLGlobal.Instance.VerticalArrow_256).ToArray();
-    }
-
-    // The engineer looks at the screen at a point of the widget (fx of the way across; a label at its anchor): the
-    // screen captures the mouse there, as when the pawn's look-at ray hits it.
-    static void LookAt(PLUIScreen screen, UIWidget widget, float fx)
-    {
-        Rect r = screen.GetUIRectOfWidget(widget);
-        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
-        float x = widget is UILabel ? r.x : r.x + r.width * fx;
-        float y = widget is UILabel ? r.y : r.y - r.height * 0.5f;
-        screen.MouseLoc = new Vector2((x - root.x + screen.ScreenSize.x * 0.5f) / 512f, (screen.ScreenSize.y * 0.5f - y + root.y) / 512f);
-        screen.LastMouseLockFixedUpdateTime = Time.time;
-    }
-
-    // Presses the click on the widget, holds it for some frames, and lets go there.
-    static void Press(GameRun run, PLUIScreen screen, UIWidget widget, float fx, int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            LookAt(screen, widget, fx);
-            Engine.SetKey(KeyCode.Mouse0, true);
-            run.Frames(1);
-        }
-        LookAt(screen, widget, fx);
-        Engine.SetKey(KeyCode.Mouse0, false);
-        run.Frames(1);
-    }
-
-    static void Click(GameRun run, PLUIScreen screen, UIWidget widget)
-    {
-        Press(run, screen, widget, 0.5f, 1);
-    }
-
-    static void Drag(GameRun run, PLUIScreen screen, UIWidget bar, float fx)
-    {
-        Press(run, screen, bar, fx, 3);
     }
 }

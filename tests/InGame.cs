@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
@@ -121,6 +122,54 @@ public static class InGame
         Step(run, "the dialog button '" + label + "' appears", () => (button = DBMButton(label)) != null, 10);
         button.onClick.Invoke();
         run.Frames(1);
+    }
+
+    // Clicks the station screen's button with this name (waiting a second for it to show), as ClickScreen below.
+    public static void ClickScreen(GameRun run, PLUIScreen screen, string widget)
+    {
+        UIWidget shown = null;
+        Step(run, "the screen shows " + widget, () => (shown = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true)
+            .FirstOrDefault(w => w.name == widget && w.gameObject.activeInHierarchy)) != null, 60);
+        ClickScreen(run, screen, shown);
+    }
+
+    // Clicks a station screen's widget the way the player does: the pawn looks at it (fx of the way across, fy down; the
+    // middle unless told: some hit boxes lie around a corner, e.g. a centred label's anchor), presses the click, holds
+    // it for holdFrames (a slider is dragged while held) and lets go there.
+    public static void ClickScreen(GameRun run, PLUIScreen screen, UIWidget widget, float fx = 0.5f, float fy = 0.5f,
+        int holdFrames = 1)
+    {
+        Rect r = screen.GetUIRectOfWidget(widget);
+        ClickScreenAt(run, screen, MouseLocOf(screen, new Vector2(r.x + r.width * fx, r.y - r.height * fy)), holdFrames);
+    }
+
+    // The same at a point of the screen's mouse space (0-1 across and down): what the pawn's look-at ray sets, the
+    // screen then taking the mouse there.
+    public static void ClickScreenAt(GameRun run, PLUIScreen screen, Vector2 mouse, int holdFrames = 1)
+    {
+        for (int i = 0; i < holdFrames; i++)
+        {
+            LookAtScreen(screen, mouse);
+            Engine.SetKey(KeyCode.Mouse0, true);
+            run.Frames(1);
+        }
+        LookAtScreen(screen, mouse);
+        Engine.SetKey(KeyCode.Mouse0, false);
+        run.Frames(2);
+    }
+
+    // The mouse location of a point of the screen's UI (x right, y up, as GetUIRectOfWidget gives it): the inverse of
+    // PLUIScreen.screenPointToUI of the mouse location times 512.
+    public static Vector2 MouseLocOf(PLUIScreen screen, Vector2 ui)
+    {
+        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
+        return new Vector2((ui.x - root.x + screen.ScreenSize.x * 0.5f) / 512f, (screen.ScreenSize.y * 0.5f - ui.y + root.y) / 512f);
+    }
+
+    static void LookAtScreen(PLUIScreen screen, Vector2 mouse)
+    {
+        screen.MouseLoc = mouse;
+        screen.LastMouseLockFixedUpdateTime = Time.time;
     }
 
     static Button DBMButton(string label)

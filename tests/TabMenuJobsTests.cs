@@ -475,11 +475,7 @@ public class TabMenuJobsTests
         UIWidget select = null;
         InGame.Step(run, "the teleport screen lists the station", () => (select = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
             .FirstOrDefault(w => w.name == "Target_Select_Btn" && w.transform.parent.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Teleporter"))) != null, 600);
-        LookAt(screen, select);
-        Engine.SetKey(KeyCode.Mouse0, true);
-        run.Frames(1);
-        LookAt(screen, select);
-        Engine.SetKey(KeyCode.Mouse0, false);
+        InGame.ClickScreen(run, screen, select);
         PLPawn pawn = InGame.LocalPlayer().GetPawn();
         InGame.Step(run, "the pawn is on the station", () => pawn.CurrentShip == null, 120);
         PLDialogueActorInstance clerk = UnityEngine.Object.FindObjectOfType<PLDialogueActorInstance>();
@@ -513,16 +509,6 @@ public class TabMenuJobsTests
             InGame.MovePawn(InGame.LocalPlayer().GetPawn(), clerk.transform.position - Vector3.right);
             run.Frames(1);
         }
-    }
-
-    // Points the pawn's look-at ray at the middle of a screen's widget.
-    static void LookAt(PLUIScreen screen, UIWidget widget)
-    {
-        Rect r = screen.GetUIRectOfWidget(widget);
-        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
-        float x = r.x + r.width * 0.5f, y = r.y - r.height * 0.5f;
-        screen.MouseLoc = new Vector2((x - root.x + screen.ScreenSize.x * 0.5f) / 512f, (screen.ScreenSize.y * 0.5f - y + root.y) / 512f);
-        screen.LastMouseLockFixedUpdateTime = Time.time;
     }
 
     // Moves the starmap's cursor onto a sector: centred on the ship (C), then panned with the mouse (the view axes).

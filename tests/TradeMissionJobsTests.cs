@@ -518,11 +518,7 @@ public class TradeMissionJobsTests
         InGame.Step(run, "the teleport screen lists the station", () => (select = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
             .FirstOrDefault(w => w.name == "Target_Select_Btn" && w.transform.parent.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Teleporter"))) != null, 600);
         PLPawn pawn = InGame.LocalPlayer().GetPawn();
-        LookAt(screen, select);
-        Engine.SetKey(KeyCode.Mouse0, true);
-        run.Frames(1);
-        LookAt(screen, select);
-        Engine.SetKey(KeyCode.Mouse0, false);
+        InGame.ClickScreen(run, screen, select);
         InGame.Step(run, "the pawn is on the station", () => pawn.CurrentShip == null, 120);
         PLDialogueActorInstance clerk = UnityEngine.Object.FindObjectOfType<PLDialogueActorInstance>();
         StandUntil(run, "the clerk knows his lines", () => clerk.ActorTypeData != null && clerk.GetPDA() != null && clerk.HasMissionStartAvailable, 600);
@@ -575,15 +571,5 @@ public class TradeMissionJobsTests
             Assert.Fail("On the station: " + step + " did not happen within " + maxFrames + " frames."
                 + (run.Errors.Count > 0 ? " First error logged: " + run.Errors[0] : ""));
         }
-    }
-
-    // Points the pawn's look-at ray at the middle of the widget.
-    static void LookAt(PLUIScreen screen, UIWidget widget)
-    {
-        Rect r = screen.GetUIRectOfWidget(widget);
-        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
-        float ux = r.x + r.width * 0.5f, uy = r.y - r.height * 0.5f;
-        screen.MouseLoc = new Vector2((ux - root.x + screen.ScreenSize.x * 0.5f) / 512f, (screen.ScreenSize.y * 0.5f - uy + root.y) / 512f);
-        screen.LastMouseLockFixedUpdateTime = Time.time;
     }
 }

@@ -115,9 +115,9 @@ public class WeaponsScienceJobsTests
             // On the launcher screen: the right arrow picks the next launcher, the third system icon its target.
             PLMissileLauncherScreen screen = Screen<PLMissileLauncherScreen>(ship);
             // (The arrows take clicks within 20 of their corner.)
-            Click(run, screen, Widget<UITexture>(screen, "Arrows", 1), 0f, 0f);
+            InGame.ClickScreen(run, screen, Widget<UITexture>(screen, "Arrows", 1), 0f, 0f);
             Assert.Same(launchers[1], ship.SelectedMissileLauncher);
-            Click(run, screen, Widget<UITexture>(screen, "MissileTargets", 2));
+            InGame.ClickScreen(run, screen, Widget<UITexture>(screen, "MissileTargets", 2));
             Assert.Equal(2, launchers[1].TargetedSystemID);
 
             // At the main turret, aimed at the enemy (dead ahead), the right button held locks on, then launches.
@@ -160,7 +160,7 @@ public class WeaponsScienceJobsTests
             PLWeaponsNukeScreen screen = Screen<PLWeaponsNukeScreen>(ship);
             var rows = (System.Collections.IList)screen.GetType().GetField("AllNuclearDeviceDrawObjects",
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen);
-            Click(run, screen, ((PLWeaponsNukeScreen.PLNuclearDeviceDrawObject)rows[0]).BGSprite);
+            InGame.ClickScreen(run, screen, ((PLWeaponsNukeScreen.PLNuclearDeviceDrawObject)rows[0]).BGSprite);
             Assert.Same(device, ship.LoadedNuclearDevice);
             run.Frames(2);
             Assert.Equal(1, ship.NuclearLaunchStage);
@@ -171,7 +171,7 @@ public class WeaponsScienceJobsTests
             }
             Assert.True(run.RunUntil(() => ship.NuclearLaunchStage == 2, 60), "the device was not readied");
 
-            Click(run, screen, Button(screen, "BeginLaunchSequence"));
+            InGame.ClickScreen(run, screen, Button(screen, "BeginLaunchSequence"));
             PLNuke nuke = null;
             Assert.True(run.RunUntil(() => (nuke = Object.FindObjectOfType<PLNuke>()) != null, 10), "no nuke launched");
             run.Frames(2);
@@ -182,7 +182,7 @@ public class WeaponsScienceJobsTests
             nuke.transform.position = enemy.Exterior.transform.position;
             float before = Integrity(enemy);
             run.Frames(200);
-            Click(run, screen, Button(screen, "DetonateDevice"));
+            InGame.ClickScreen(run, screen, Button(screen, "DetonateDevice"));
             run.Frames(2);
             Assert.True(Integrity(enemy) < before);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "Nuclear_Explosion");
@@ -205,9 +205,9 @@ public class WeaponsScienceJobsTests
             PLScientistSensorScreen screen = Screen<PLScientistSensorScreen>(ship);
 
             // The active-scan drawer opens on a click; its EM sweep runs to the end and pings the sector.
-            Click(run, screen, Widget<UISprite>(screen, "MainScreen_ActiveScanBG"));
+            InGame.ClickScreen(run, screen, Widget<UISprite>(screen, "MainScreen_ActiveScanBG"));
             run.Frames(60);
-            Click(run, screen, Button(screen, "MS_ActiveScanButton0"));
+            InGame.ClickScreen(run, screen, Button(screen, "MS_ActiveScanButton0"));
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "StartActiveScan");
             Assert.True(ship.IsActiveScanInProgress());
             Assert.True(run.RunUntil(() => !ship.IsActiveScanInProgress(), 60 * 30), "the scan never ended");
@@ -216,12 +216,12 @@ public class WeaponsScienceJobsTests
 
             // A click outside the drawer (the bottom-right corner of the list) closes it; the enemy's row among the
             // detected objects then opens its page; there the shield weak point is marked on it.
-            ClickAt(run, screen, new Vector2(497f, -487f));
+            InGame.ClickScreenAt(run, screen, InGame.MouseLocOf(screen, new Vector2(497f, -487f)));
             run.Frames(60);
-            Click(run, screen, DetectedRow(screen, enemy));
+            InGame.ClickScreen(run, screen, DetectedRow(screen, enemy));
             Assert.Same(enemy, Field(screen, "TargetShip"));
             run.Frames(30);
-            Click(run, screen, Button(screen, "weaknessScanShieldWeakPoint"));
+            InGame.ClickScreen(run, screen, Button(screen, "weaknessScanShieldWeakPoint"));
             Assert.True(enemy.IsSensorWeaknessActive(ESensorWeakness.SHLD_WEAKPOINT));
             Assert.Empty(run.Errors);
         }
@@ -238,7 +238,7 @@ public class WeaponsScienceJobsTests
             run.Frames(30);
 
             // The status page's static shield frequency, sent to the server.
-            Click(run, screen, Button(screen, "StaticBtn"));
+            InGame.ClickScreen(run, screen, Button(screen, "StaticBtn"));
             Assert.Equal(1, ship.ShieldFreqMode);
             Assert.True(run.RunUntil(() => LocalCloud.Rpcs.Any(rpc => rpc.methodName == "ServerSetShieldFreq"), 60), "not sent");
 
@@ -248,11 +248,11 @@ public class WeaponsScienceJobsTests
             Tab(run, screen, 1);
             foreach (char digit in sector.ID.ToString())
             {
-                Click(run, screen, Button(screen, "NumberPad" + digit));
+                InGame.ClickScreen(run, screen, Button(screen, "NumberPad" + digit));
             }
-            Click(run, screen, Button(screen, "NumberPadSearch"));
+            InGame.ClickScreen(run, screen, Button(screen, "NumberPadSearch"));
             run.Frames(90);
-            Click(run, screen, Button(screen, "FindSector"));
+            InGame.ClickScreen(run, screen, Button(screen, "FindSector"));
             run.Frames(2);
             Assert.True(PLStarmap.Instance.IsActive);
             Assert.Equal(new Vector3(sector.Position.x * -2000f, sector.Position.y * -2000f, -700f), PLStarmap.Instance.StarmapCameraOffset);
@@ -279,9 +279,9 @@ public class WeaponsScienceJobsTests
 
             // The status page's buttons do nothing then; the manual override turns crew control back on.
             int freq = ship.ShieldFreqMode;
-            Click(run, screen, Button(screen, freq == 0 ? "StaticBtn" : "ModulateBtn"));
+            InGame.ClickScreen(run, screen, Button(screen, freq == 0 ? "StaticBtn" : "ModulateBtn"));
             Assert.Equal(freq, ship.ShieldFreqMode);
-            Click(run, screen, Button(screen, "EnableCrewControl_Btn"));
+            InGame.ClickScreen(run, screen, Button(screen, "EnableCrewControl_Btn"));
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "SetCrewControlStatus");
             Assert.True(ship.CrewControlEnabled);
             Assert.Empty(run.Errors);
@@ -309,7 +309,7 @@ public class WeaponsScienceJobsTests
             Assert.Equal(rateBefore, ship.MyStats.ShieldsChargeRateMax);
             ship.MyWarpDrive.ChargePrograms(true);
             Assert.Equal(booster.MaxLevelCharges, booster.Level);
-            Click(run, screen, Button(screen, "Programs_SelectedProgramExecuteButton"));
+            InGame.ClickScreen(run, screen, Button(screen, "Programs_SelectedProgramExecuteButton"));
             Assert.Equal(0, booster.Level);
             run.Frames(10);
             Assert.True(ship.MyStats.ShieldsChargeRateMax > rateBefore);
@@ -416,17 +416,17 @@ public class WeaponsScienceJobsTests
     {
         Tab(run, screen, 2);
         Rect icon = screen.CreateProgramRect(program);
-        LookAtMouse(run, screen, new Vector2(icon.x + icon.width * 0.5f, -icon.y + 50f + icon.height * 0.5f) / 512f);
+        InGame.ClickScreenAt(run, screen, new Vector2(icon.x + icon.width * 0.5f, -icon.y + 50f + icon.height * 0.5f) / 512f);
         Assert.Same(program, Field(screen, "CurrentSelectedProgram"));
         run.Frames(30);
-        Click(run, screen, Button(screen, "Programs_SelectedProgramExecuteButton"));
+        InGame.ClickScreen(run, screen, Button(screen, "Programs_SelectedProgramExecuteButton"));
     }
 
     // The computer screen's tab (0 status, 1 search, 2 programs): its label in the top bar clicked.
     static void Tab(GameRun run, PLScientistComputerScreen screen, int index)
     {
         float margin = (float)Field(screen, "TopBarMargin");
-        LookAtMouse(run, screen, new Vector2(margin * (index + 1), 64f) / 512f);
+        InGame.ClickScreenAt(run, screen, new Vector2(margin * (index + 1), 64f) / 512f);
         Assert.Equal(index, screen.ActiveTabIndex);
         run.Frames(10);
     }
@@ -468,35 +468,6 @@ public class WeaponsScienceJobsTests
     static UIWidget Button(PLUIScreen screen, string name)
     {
         return screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
-    }
-
-    // The pawn looks at the widget on the screen (at fx across, fy down; the middle unless told), as the look-at ray's hit does (the screen then takes the
-    // mouse), and clicks.
-    static void Click(GameRun run, PLUIScreen screen, UIWidget widget, float fx = 0.5f, float fy = 0.5f)
-    {
-        Rect r = screen.GetUIRectOfWidget(widget);
-        ClickAt(run, screen, new Vector2(r.x + r.width * fx, r.y - r.height * fy));
-    }
-
-    // The same at a point of the screen's UI (x right, y up, from the root panel's corner).
-    static void ClickAt(GameRun run, PLUIScreen screen, Vector2 ui)
-    {
-        Vector3 root = screen.MyRootPanel.cachedTransform.localPosition;
-        LookAtMouse(run, screen, new Vector2((ui.x - root.x + screen.ScreenSize.x * 0.5f) / 512f,
-            (screen.ScreenSize.y * 0.5f - ui.y + root.y) / 512f));
-    }
-
-    // The same at a point in the screen's mouse space (0-1 across and down).
-    static void LookAtMouse(GameRun run, PLUIScreen screen, Vector2 mouse)
-    {
-        screen.MouseLoc = mouse;
-        screen.LastMouseLockFixedUpdateTime = Time.time;
-        Engine.SetKey(KeyCode.Mouse0, true);
-        run.Frames(1);
-        screen.MouseLoc = mouse;
-        screen.LastMouseLockFixedUpdateTime = Time.time;
-        Engine.SetKey(KeyCode.Mouse0, false);
-        run.Frames(1);
     }
 
     static PLWeaponsSystem Weapons(PLShipInfo ship)
