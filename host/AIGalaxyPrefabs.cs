@@ -86,13 +86,7 @@ public static partial class Prefabs
     // sector is left).
     static T Hull<T>(string name) where T : PLShipInfoBase
     {
-        T ship = Network<T>(name);
-        ship.Exterior = Child(ship.gameObject, "Exterior");
-        ship.ExteriorRigidbody = ship.Exterior.AddComponent<Rigidbody>();
-        ship.EngineeringSystem = MainSystem<PLEngineeringSystem>(ship, 0);
-        ship.WeaponsSystem = MainSystem<PLWeaponsSystem>(ship, 1);
-        ship.LifeSupportSystem = MainSystem<PLLifeSupportSystem>(ship, 2);
-        ship.ComputerSystem = MainSystem<PLComputerSystem>(ship, 3);
+        T ship = ShipHull<T>(name);
         ship.ShipRoot = ship.gameObject;
         ship.AIControlled = true;
         ship.MainTurretPoint = Child(ship.Exterior, "MainTurretPoint").transform;

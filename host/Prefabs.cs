@@ -113,14 +113,7 @@ public static partial class Prefabs
     // A ship: its info script (the type's subclass of PLShipInfo) on a network prefab.
     static T Ship<T>(string name) where T : PLShipInfo
     {
-        T ship = Network<T>(name);
-        ship.Exterior = Child(ship.gameObject, "Exterior");
-        ship.ExteriorRigidbody = ship.Exterior.AddComponent<Rigidbody>();
-        // The main systems by ID (PLShipInfoBase.GetSystemFromID): 0 engineering, 1 weapons, 2 life support, 3 computer.
-        ship.EngineeringSystem = MainSystem<PLEngineeringSystem>(ship, 0);
-        ship.WeaponsSystem = MainSystem<PLWeaponsSystem>(ship, 1);
-        ship.LifeSupportSystem = MainSystem<PLLifeSupportSystem>(ship, 2);
-        ship.ComputerSystem = MainSystem<PLComputerSystem>(ship, 3);
+        T ship = ShipHull<T>(name);
         // The ship's interior as a teleport location, and its screen hub.
         ship.MyTLI = Child<PLTeleportationLocationInstance>(ship.gameObject, "Interior");
         ship.MyTLI.MyShipInfo = ship;
@@ -333,6 +326,20 @@ public static partial class Prefabs
         pawn.VerticalMouseLook = pawn.PawnCamera.gameObject.AddComponent<PLMouseLook>();
         pawn.VerticalMouseLook.IsVerticalMouseLook = true;
         return pawn;
+    }
+
+    // Any ship's hull: the exterior with its rigidbody, and the main systems by ID (PLShipInfoBase.GetSystemFromID):
+    // 0 engineering, 1 weapons, 2 life support, 3 computer.
+    static T ShipHull<T>(string name) where T : PLShipInfoBase
+    {
+        T ship = Network<T>(name);
+        ship.Exterior = Child(ship.gameObject, "Exterior");
+        ship.ExteriorRigidbody = ship.Exterior.AddComponent<Rigidbody>();
+        ship.EngineeringSystem = MainSystem<PLEngineeringSystem>(ship, 0);
+        ship.WeaponsSystem = MainSystem<PLWeaponsSystem>(ship, 1);
+        ship.LifeSupportSystem = MainSystem<PLLifeSupportSystem>(ship, 2);
+        ship.ComputerSystem = MainSystem<PLComputerSystem>(ship, 3);
+        return ship;
     }
 
     static T MainSystem<T>(PLShipInfoBase ship, int id) where T : PLMainSystem
