@@ -1831,8 +1831,6 @@ public class PLInput : MonoBehaviour
 				}
 				break;
 			case PLInputAxis.cType_Joystick:
-                // An unbound axis ("-1", shown as "None") has no Unity axis to read.
-                if (subAxis.ID == "-1") break;
                 // JoystickID 0 sums the same axis over joysticks 0-3. IDs 1-4 pick a single
                 // joystick, since the stored ID is one higher than Unity's index.
                 if (subAxis.JoystickID == 0) //If User Wants All Joysticks
