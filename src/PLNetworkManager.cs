@@ -719,7 +719,10 @@ public class PLNetworkManager : MonoBehaviour
 		{
 			this.LastTimeSentForUpdates = Time.time;
 			this.sentForUpdates = true;
-			WWW inWWW = new WWW("updatedata.example/updates.xml");
+			// The "UpdatesURL" option (settings.xml) points the request at another server; without
+			// it the request goes to the game's own address.
+			string updatesURL = PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("UpdatesURL");
+			WWW inWWW = new WWW((updatesURL != string.Empty) ? updatesURL : "updatedata.example/updates.xml");
 			base.StartCoroutine(this.WaitForUpdatesRequest(inWWW));
 		}
 		// Opens the death menu once. It needs a class chosen, a start pawn spawned, no live pawn,

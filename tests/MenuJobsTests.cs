@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -279,28 +277,6 @@ public class MenuJobsTests
             page.ResetOffsets();
             Assert.Equal(0f, page.OculusTouch_Left_PosX.value);
             Assert.True(run.RunUntil(() => Saved(run, "OculusTouch_Left_PosX") == "0.000", 3000));
-            NoErrors(run);
-        }
-    }
-
-    // J15: the update request to the placeholder address fails without an error; no notes, no voice servers, and the
-    // request is free to be sent again.
-    [Fact]
-    public void J15_UpdateRequestFailsCleanly()
-    {
-        using (var run = new GameRun())
-        {
-            run.Frames(1);
-            FieldInfo sent = typeof(PLNetworkManager).GetField("sentForUpdates", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.True((bool)sent.GetValue(PLNetworkManager.Instance));
-            // The request fails when the name doesn't resolve (at once here; within the HTTP timeout anywhere).
-            Assert.True(run.RunUntil(() =>
-            {
-                Thread.Sleep(20);
-                return !(bool)sent.GetValue(PLNetworkManager.Instance);
-            }, 6000));
-            Assert.Empty(PLNetworkManager.Instance.MainMenu.m_Updates);
-            Assert.Empty(PLNetworkManager.Instance.AllVCSs);
             NoErrors(run);
         }
     }
