@@ -53,6 +53,7 @@ public class PLPickupMissionBase : PLMissionBase
 				return;
 			case ERewardType.E_CREDITS:
 				PLServer.Instance.CurrentCrewCredits += inRwd.RewardAmount;
+				PLGameProgressManager.Instance.OnCreditsEarned(inRwd.RewardAmount);
 				// Format "+#;-#" gives "+50" or "-50"; a zero amount gives an empty string.
 				PLServer.Instance.AddToShipLog("CR", inRwd.RewardAmount.ToString("+#;-#") + " Credits (" + humanNameForAction + ")", Color.white, false, null, null, -1);
 				return;

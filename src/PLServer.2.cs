@@ -65,6 +65,7 @@ public partial class PLServer : PLServerBase
 				}
 			}
 			mission.Ended = true;
+			PLGameProgressManager.Instance.OnCreditsEarned(missionOfTypeID.Reward_Credits);
 		}
 		if (PhotonNetwork.isMasterClient)
 		{

@@ -159,6 +159,10 @@ public partial class PLServer : PLServerBase
             if (turretAtID != null)
             {
                 turretAtID.Fire(projID, (turretAtID.TurretInstance.RefJoint.forward + randomOffset).normalized);
+                if (plshipInfoBase.GetCurrentTurretControllerPlayerID(turretID) == PLNetworkManager.Instance.LocalPlayerID)
+                {
+                    PLGameProgressManager.Instance.OnFiredTurretShot();
+                }
             }
         }
     }

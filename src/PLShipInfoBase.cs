@@ -2420,11 +2420,13 @@ public class PLShipInfoBase : PLSpaceTarget
 				}
 				PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(0);
 				PLServer.Instance.CurrentCrewCredits += this.CreditsLeftBehind;
+				PLGameProgressManager.Instance.OnCreditsEarned(this.CreditsLeftBehind);
 				PLServer.Instance.AddToShipLog("CR", "+" + this.CreditsLeftBehind.ToString() + " Credits (from enemy ship kill)", Color.white, false, null, null, -1, 0);
 				if (cachedFriendlyPlayerOfClass != null)
 				{
 					int bonusCredits = Mathf.RoundToInt((float)cachedFriendlyPlayerOfClass.Talents[6] * 0.05f * (float)this.CreditsLeftBehind);
 					PLServer.Instance.CurrentCrewCredits += bonusCredits;
+					PLGameProgressManager.Instance.OnCreditsEarned(bonusCredits);
 					if (bonusCredits > 0)
 					{
 						PLServer.Instance.AddToShipLog("CR", "+" + bonusCredits.ToString() + " Credits (from Scavenger bonus)", Color.white, false, null, null, -1, 0);

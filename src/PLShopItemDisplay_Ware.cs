@@ -34,6 +34,7 @@ public class PLShopItemDisplay_Ware : PLShopItemDisplay
 				if (this.IsSellView)
 				{
 					PLMusic.PostEvent("play_sx_ingamemenu_ui_buy", base.gameObject);
+					PLGameProgressManager.Instance.OnCreditsEarned(warePrice);
 					MyMenu.GetTraderInfo().photonView.RPC("SellComponent", PhotonTargets.MasterClient, PLEncounterManager.Instance.PlayerShip.ShipID, shipComponent.NetID, MyMenu.GetTraderInfo().GetWarePrice(this.IsSellView, shipComponent), PLNetworkManager.Instance.LocalPlayer.GetPlayerID());
 				}
 				else
@@ -63,6 +64,7 @@ public class PLShopItemDisplay_Ware : PLShopItemDisplay
 				if (this.IsSellView)
 				{
 					PLMusic.PostEvent("play_sx_ingamemenu_ui_buy", base.gameObject);
+					PLGameProgressManager.Instance.OnCreditsEarned(warePrice);
 					MyMenu.GetTraderInfo().photonView.RPC("SellPawnItem", PhotonTargets.MasterClient, pawnItem.NetID, MyMenu.GetTraderInfo().GetWarePrice(this.IsSellView, pawnItem), PLNetworkManager.Instance.LocalPlayer.GetPlayerID());
 				}
 				else

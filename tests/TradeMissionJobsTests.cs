@@ -220,6 +220,7 @@ public class TradeMissionJobsTests
             Choose(run, "We are here for our pay.");
             Assert.True(parcel.Ended);
             Assert.Equal(500, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(500, PLGameProgressManager.Instance.CreditsEarned);
             Assert.Equal(xp + 1, PLServer.Instance.CurrentCrewXP);
             Assert.True(PLServer.Instance.HasCompletedMissionWithID(1));
             Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "MissionCompletedClient");
@@ -499,7 +500,7 @@ public class TradeMissionJobsTests
     }
 
     // Hails the trading post and browses its goods.
-    static PLShop_General OpenTradingPost(GameRun run)
+    internal static PLShop_General OpenTradingPost(GameRun run)
     {
         PLShop_General post = UnityEngine.Object.FindObjectOfType<PLShop_General>();
         Hail(run, post.Name);

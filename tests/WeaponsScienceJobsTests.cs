@@ -79,6 +79,7 @@ public class WeaponsScienceJobsTests
             // (The server clock is the Photon stand-in's: wall-clock milliseconds.)
             Assert.True(run.RunUntil(() => !main.IsCharging, 60 * 300), "the main turret never fired");
             Assert.True(main.TurretInstance.BeamObjectRenderer.enabled);
+            Assert.Equal(1, PLGameProgressManager.Instance.TurretShotsFired);
 
             // The beam's hit: damage dealt once per shot (the shot's projectile ID).
             int projID = (int)LocalCloud.Rpcs.Last(rpc => rpc.methodName == "TurretFire").parameters[2];
