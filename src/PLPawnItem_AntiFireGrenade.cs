@@ -6,6 +6,11 @@ public class PLPawnItem_AntiFireGrenade : PLPawnItem_Gun
 {
 	private List<PLAntiFireGrenadeInstance> GrenadeInstances;
 
+	public PLPawnItem_AntiFireGrenade()
+	{
+		m_MarketPrice = 800;
+	}
+
 	protected override GameObject GetGunPrefab()
 	{
 		return PLGlobal.Instance.GrenadeLauncherPrefab;

@@ -2,6 +2,11 @@ public class PLPawnItem_Armor : PLPawnItem
 {
 	public float ArmorValue;
 
+	public PLPawnItem_Armor()
+	{
+		m_MarketPrice = 2000;
+	}
+
 	public float CalcArmor()
 	{
 		return 8f + (float)Level * 3f;

@@ -10,6 +10,34 @@ public class PLPawnItem_Artifact : PLPawnItem
 	{
 		this.PawnItemType = EPawnItemType.E_ARTIFACT;
 		this.SubType = (int)inType;
+		// Broken sculptures and scrap fetch less than whole pieces; the larger the crown, the higher its price.
+		switch (inType)
+		{
+		case EArtifactType.ANCIENT_SCULPTURE_1:
+		case EArtifactType.ANCIENT_SCULPTURE_3:
+		case EArtifactType.ANCIENT_SCULPTURE_6:
+		case EArtifactType.SMALL_CROWN:
+			this.m_MarketPrice = 2000;
+			break;
+		case EArtifactType.ANCIENT_SCULPTURE_2:
+		case EArtifactType.ANCIENT_SCULPTURE_4:
+			this.m_MarketPrice = 800;
+			break;
+		case EArtifactType.ANCIENT_SCULPTURE_5:
+		case EArtifactType.BORTHIX_CRYSTAL:
+		case EArtifactType.MEDIUM_CROWN:
+			this.m_MarketPrice = 3000;
+			break;
+		case EArtifactType.LARGE_CROWN:
+			this.m_MarketPrice = 5000;
+			break;
+		case EArtifactType.WEATHERED_OBJECT:
+			this.m_MarketPrice = 500;
+			break;
+		default:
+			this.m_MarketPrice = 200;
+			break;
+		}
 	}
 
 	public override string GetItemName()

@@ -4,6 +4,13 @@ using UnityEngine;
 
 public class PLPawnItem_BurstPistol : PLPawnItem_PhasePistol
 {
+	public PLPawnItem_BurstPistol()
+	{
+		m_MarketPrice = 2500;
+		// Held fire waits well past the 0.225 s burst before the next one.
+		MinAutoFireDelay = 0.5f;
+	}
+
 	/// <summary>
 	/// Fires numberOfShots single shots, waiting inDelay after each one, including the last.
 	/// </summary>

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class PLPawnItem_FBSellTool : PLPawnItem_RepairGun
 {
+	public PLPawnItem_FBSellTool()
+	{
+		m_MarketPrice = 2000;
+	}
+
 	public override string GetTypeString()
 	{
 		return "FB MultiTool";

@@ -3,6 +3,11 @@ using UnityEngine;
 
 public class PLPawnItem_FireGun : PLPawnItem_Gun
 {
+	public PLPawnItem_FireGun()
+	{
+		m_MarketPrice = 1000;
+	}
+
 	public override string GetTypeString()
 	{
 		return "Anti-Fire Gun";

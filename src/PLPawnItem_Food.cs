@@ -24,6 +24,7 @@ public class PLPawnItem_Food : PLPawnItem
 		SubType = (int)inType;
 		Weight = 1f;
 		HealAmt = 20f;
+		m_MarketPrice = 40;
 		bool isDrink = false;
 		switch (inType)
 		{
@@ -32,37 +33,47 @@ public class PLPawnItem_Food : PLPawnItem
 		case EFoodType.JERKY_STICK_COLLECTION:
 		case EFoodType.OVERSIZED_BISCUIT:
 			HealAmt = 40f;
+			m_MarketPrice = 80;
 			break;
 		case EFoodType.DEHY_SANDWICH:
 			HealAmt = 25f;
+			m_MarketPrice = 50;
 			break;
 		case EFoodType.CU_RATIONS_CAN:
 		case EFoodType.WD_RATIONS:
 			HealAmt = 30f;
+			m_MarketPrice = 60;
 			break;
 		case EFoodType.SAND_SHARK_FILET:
 			HealAmt = 35f;
+			m_MarketPrice = 70;
 			break;
 		case EFoodType.CU_RATIONS_EMERGENCY:
 			HealAmt = 50f;
+			m_MarketPrice = 100;
 			break;
 		case EFoodType.JERKY_STICK:
 		case EFoodType.FUNGAL_SPORE_POD:
 			HealAmt = 10f;
+			m_MarketPrice = 20;
 			break;
 		case EFoodType.SPACE_APPLE:
 		case EFoodType.ANT_MEAT:
 			HealAmt = 15f;
+			m_MarketPrice = 30;
 			break;
 		case EFoodType.CANDY_PACK:
 			HealAmt = 5f;
+			m_MarketPrice = 10;
 			break;
 		case EFoodType.EARL_GREY_TEA:
 			HealAmt = 10f;
+			m_MarketPrice = 20;
 			isDrink = true;
 			break;
 		case EFoodType.BAR_CUP_1:
 			HealAmt = -10f;
+			m_MarketPrice = 5;
 			isDrink = true;
 			break;
 		case EFoodType.SYLVAASSI_BREW:
@@ -70,27 +81,32 @@ public class PLPawnItem_Food : PLPawnItem
 		case EFoodType.BAR_CUP_3:
 		case EFoodType.BOTTLED_SYLVASSI_BREW:
 			HealAmt = 5f;
+			m_MarketPrice = 30;
 			AlcoholContent = 0.05f;
 			isDrink = true;
 			break;
 		case EFoodType.BALMY_GLOOM:
 		case EFoodType.BAR_CUP_7:
 			HealAmt = 5f;
+			m_MarketPrice = 40;
 			AlcoholContent = 0.1f;
 			isDrink = true;
 			break;
 		case EFoodType.BAR_CUP_5:
 			HealAmt = 5f;
+			m_MarketPrice = 50;
 			AlcoholContent = 0.12f;
 			isDrink = true;
 			break;
 		case EFoodType.BAR_CUP_4:
 			HealAmt = 5f;
+			m_MarketPrice = 60;
 			AlcoholContent = 0.2f;
 			isDrink = true;
 			break;
 		case EFoodType.BAR_CUP_6:
 			HealAmt = 5f;
+			m_MarketPrice = 80;
 			AlcoholContent = 0.4f;
 			isDrink = true;
 			break;
@@ -98,6 +114,8 @@ public class PLPawnItem_Food : PLPawnItem
 		if (inType == EFoodType.CLASSIC_BISC || inType == EFoodType.PERFECT_BISC || inType == EFoodType.JUMBO_BISC || inType >= EFoodType.REVIVAL_BISCUIT)
 		{
 			FBMadnessAmt = 0.05f;
+			// A shop pays half: 1 credit a biscuit, as the biscuit buyers do.
+			m_MarketPrice = 2;
 		}
 		AddAvailableAction(isDrink ? "Drink" : "Eat");
 	}

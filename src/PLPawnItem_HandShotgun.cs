@@ -2,6 +2,12 @@ using UnityEngine;
 
 public class PLPawnItem_HandShotgun : PLPawnItem_PhasePistol
 {
+	public PLPawnItem_HandShotgun()
+	{
+		m_MarketPrice = 4000;
+		MinAutoFireDelay = 0.8f;
+	}
+
 	protected override float CalcDamageDone()
 	{
 		// Damage per pellet is 26 plus 4 per level, so level 3 deals 38.

@@ -9,6 +9,11 @@ public class PLPawnItem_HealGrenade : PLPawnItem_Gun
 {
   private List<PLHealGrenadeInstance> GrenadeInstances = new List<PLHealGrenadeInstance>();
 
+  public PLPawnItem_HealGrenade()
+  {
+    m_MarketPrice = 1200;
+  }
+
   protected override GameObject GetGunPrefab()
   {
     return PLGlobal.Instance.GrenadeLauncherPrefab;

@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_HeavyPistol : PLPawnItem_PhasePistol
 {
+  public PLPawnItem_HeavyPistol()
+  {
+    m_MarketPrice = 3500;
+    MinAutoFireDelay = 0.6f;
+  }
+
   protected override float CalcDamageDone()
   {
     // Level 0 deals 60, each level adds 12, so level 3 deals 96.

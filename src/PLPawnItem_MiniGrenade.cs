@@ -10,6 +10,11 @@ public class PLPawnItem_MiniGrenade : PLPawnItem_Gun
 {
 	private List<PLMiniGrenadeInstance> GrenadeInstances = new List<PLMiniGrenadeInstance>();
 
+	public PLPawnItem_MiniGrenade()
+	{
+		m_MarketPrice = 1000;
+	}
+
 	protected override GameObject GetGunPrefab()
 	{
 		return PLGlobal.Instance.GrenadeLauncherPrefab;

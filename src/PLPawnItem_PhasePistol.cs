@@ -18,6 +18,12 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 
 	private bool hasPlayedOverheat;
 
+	public PLPawnItem_PhasePistol()
+	{
+		m_MarketPrice = 1500;
+		MinAutoFireDelay = 0.2f;
+	}
+
 	protected override GameObject GetGunPrefab()
 	{
 		return PLGlobal.Instance.PhasePistolPrefab;

@@ -5,6 +5,12 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_PierceLaserPistol : PLPawnItem_PhasePistol
 {
+	public PLPawnItem_PierceLaserPistol()
+	{
+		m_MarketPrice = 2000;
+		MinAutoFireDelay = 0.3f;
+	}
+
 	protected override GameObject CreateBoltGO()
 	{
 		return Object.Instantiate(PLGlobal.Instance.PiercingLaserPistolBoltPrefab);

@@ -8,6 +8,11 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_PulseGrenade : PLPawnItem_Gun
 {
+	public PLPawnItem_PulseGrenade()
+	{
+		m_MarketPrice = 1500;
+	}
+
 	protected override GameObject GetGunPrefab()
 	{
 		return PLGlobal.Instance.GrenadeLauncherPrefab;

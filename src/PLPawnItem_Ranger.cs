@@ -3,6 +3,12 @@ using UnityEngine;
 
 public class PLPawnItem_Ranger : PLPawnItem_PierceLaserPistol
 {
+	public PLPawnItem_Ranger()
+	{
+		m_MarketPrice = 3000;
+		MinAutoFireDelay = 0.5f;
+	}
+
 	protected override float CalcDamageDone()
 	{
 		// Damage grows by 12 per level from 40: level 0 gives 40, level 3 gives 76.

@@ -8,6 +8,11 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_RepairGrenade : PLPawnItem_Gun
 {
+	public PLPawnItem_RepairGrenade()
+	{
+		m_MarketPrice = 1000;
+	}
+
 	protected override GameObject GetGunPrefab()
 	{
 		return PLGlobal.Instance.GrenadeLauncherPrefab;

@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_RepairGun : PLPawnItem_Gun
 {
+	public PLPawnItem_RepairGun()
+	{
+		m_MarketPrice = 1500;
+	}
+
 	public override string GetTypeString()
 	{
 		return "Repair Tool";

@@ -11,6 +11,7 @@ public class PLPawnItem_ResearchMaterial : PLPawnItem
 	{
 		this.PawnItemType = EPawnItemType.E_RESEARCH_MAT;
 		this.SubType = (int)inType;
+		this.m_MarketPrice = 500;
 		string[] parts = inType.ToString().Split('_');
 		if (parts.Length == 2 && char.IsDigit(parts[1][0]))
 		{

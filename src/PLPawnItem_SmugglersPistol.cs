@@ -2,6 +2,12 @@ using UnityEngine;
 
 public class PLPawnItem_SmugglersPistol : PLPawnItem_PhasePistol
 {
+	public PLPawnItem_SmugglersPistol()
+	{
+		m_MarketPrice = 1000;
+		MinAutoFireDelay = 0.15f;
+	}
+
 	/// <summary>
 	/// Damage grows by 5 per level: level 0 gives 10, level 3 gives 25.
 	/// </summary>

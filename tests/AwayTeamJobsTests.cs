@@ -211,8 +211,8 @@ public class AwayTeamJobsTests
         return spawned.GetComponent<PLSpider>();
     }
 
-    // Held fire keeps the phase pistol shooting until it overheats; overheated it doesn't fire however long the click is
-    // held.
+    // Held fire keeps the phase pistol shooting, paced rather than every frame, until it overheats; overheated it doesn't
+    // fire however long the click is held.
     [Fact]
     public void PhasePistolOverheats()
     {
@@ -225,10 +225,12 @@ public class AwayTeamJobsTests
             PLPawnItem pistol = inventory.ActiveItem;
 
             LocalCloud.ClearRecord();
+            int from = Time.frameCount;
             Engine.SetKey(KeyCode.Mouse0, true);
             InGame.Step(run, "the pistol overheats", () => pistol.IsOverheated, 600);
             int shots = LocalCloud.Rpcs.Count(rpc => rpc.methodName == "PhasePistol_FireShot");
             Assert.True(shots > 1);
+            Assert.True(shots * 4 < Time.frameCount - from, shots + " shots in " + (Time.frameCount - from) + " frames");
             run.Frames(30);
             Engine.SetKey(KeyCode.Mouse0, false);
             run.Frames(1);

@@ -164,27 +164,43 @@ public class TradeMissionJobsTests
             Assert.False(Menu.RootWidget.gameObject.activeSelf);
 
             // He stocks the pistol he always has and a random choice of food and hand-held items. Buy one of the
-            // random hand-held items: it goes to the crew member's inventory as that item.
+            // random hand-held items: one credit short it is refused; at its price it goes to the crew member's
+            // inventory as that item and takes the credits.
             StandUntil(run, "his stock is listed", () => keeper.MyPDE.Wares.Values.All(w => Shop.AllSIDs.Any(s => s.GetWare() == w)), 600);
             Assert.Contains(keeper.MyPDE.Wares.Values, w => w is PLPawnItem_PhasePistol p && p.Level == 1);
             PLPawnItem offered = (PLPawnItem)keeper.MyPDE.Wares.Values.First(w => !(w is PLPawnItem_Food) && !(w is PLPawnItem_PhasePistol));
             PLShopItemDisplay_Ware row = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(s => !s.IsSellView && s.MyWare == offered);
             int wareID = keeper.GetWareIDOfWare(offered);
+            int price = keeper.GetWarePrice(false, offered);
+            Assert.True(price > 0);
+            int items = inventory.AllItems.Count;
+            PLServer.Instance.CurrentCrewCredits = price - 1;
+            row.BuySellButton.onClick.Invoke();
+            Stand(run, 2);
+            Assert.Equal("Not enough credits to complete transaction!", PLTabMenu.Instance.TimedErrorMsg);
+            Assert.Equal(items, inventory.AllItems.Count);
+            Assert.True(keeper.MyPDE.Wares.ContainsKey(wareID));
+            Assert.Equal(price - 1, PLServer.Instance.CurrentCrewCredits);
+            PLServer.Instance.CurrentCrewCredits = price;
             row.BuySellButton.onClick.Invoke();
             Stand(run, 2);
             PLPawnItem bought = inventory.AllItems.Last();
             Assert.Equal(offered.GetType(), bought.GetType());
             Assert.Equal(offered.GetItemName(), bought.GetItemName());
             Assert.False(keeper.MyPDE.Wares.ContainsKey(wareID));
+            Assert.Equal(0, PLServer.Instance.CurrentCrewCredits);
 
             Shop.OnClickSELL();
             PLShopItemDisplay_Ware own = null;
             StandUntil(run, "the crew member's items are offered", () => (own = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>()
                 .FirstOrDefault(s => s.IsSellView && s.MyWare is PLPawnItem i && i.PawnItemType == EPawnItemType.E_FIREGUN)) != null, 300);
             PLPawnItem sold = (PLPawnItem)own.MyWare;
+            int pay = keeper.GetWarePrice(true, sold);
+            Assert.True(pay > 0);
             own.BuySellButton.onClick.Invoke();
             Stand(run, 2);
             Assert.DoesNotContain(sold, inventory.AllItems);
+            Assert.Equal(pay, PLServer.Instance.CurrentCrewCredits);
             Assert.Contains(keeper.MyPDE.Wares.Values, w => w.getHash() == sold.getHash());
 
             // Back in the conversation: he buys ten biscuits, once.
