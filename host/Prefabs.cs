@@ -328,13 +328,16 @@ public static partial class Prefabs
         return pawn;
     }
 
-    // Any ship's hull: the exterior with its rigidbody, and the main systems by ID (PLShipInfoBase.GetSystemFromID):
+    // Any ship's hull: the exterior with its rigidbody, the shield bubble around it (up while the shield generator
+    // holds it; hits go to the shields first) and the main systems by ID (PLShipInfoBase.GetSystemFromID):
     // 0 engineering, 1 weapons, 2 life support, 3 computer.
     static T ShipHull<T>(string name) where T : PLShipInfoBase
     {
         T ship = Network<T>(name);
         ship.Exterior = Child(ship.gameObject, "Exterior");
         ship.ExteriorRigidbody = ship.Exterior.AddComponent<Rigidbody>();
+        ship.Shield = Child(ship.Exterior, "Shield");
+        ship.Shield.AddComponent<MeshRenderer>().sharedMaterial = Blank.Material("Shield");
         ship.EngineeringSystem = MainSystem<PLEngineeringSystem>(ship, 0);
         ship.WeaponsSystem = MainSystem<PLWeaponsSystem>(ship, 1);
         ship.LifeSupportSystem = MainSystem<PLLifeSupportSystem>(ship, 2);

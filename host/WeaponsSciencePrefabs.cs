@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.StandIn;
 
 // The weapons and science parts: on the player ship prefabs the turret seats set apart from the other stations, the
 // hull's mesh collider, the ship's sensor object (what other ships' sensors detect and scan), the nuclear launch console
@@ -29,8 +30,8 @@ public static partial class Prefabs
         PLNuke nuke = Missile<PLNuke>("Nuke");
         nuke.SmokeSys = Child<ParticleSystem>(nuke.gameObject, "Smoke");
         nuke.MaxLifetime = 120f;
-        // The blast fades to nothing 2000 units out (DamageFunction scales distances by 5).
-        nuke.DmgRadius = 10000f;
+        // The blast fades to nothing 120 units out (DamageFunction scales distances by 5): it spares the firing ship.
+        nuke.DmgRadius = 600f;
         nuke.nukeExplosionSFX = "play_ship_generic_weapon_nuke_explode";
 
         foreach (string name in PlayerShipNames)
@@ -98,11 +99,25 @@ public static partial class Prefabs
         ship.NukeProjPoint = Child(ship.Exterior, "NukeProjPoint").transform;
     }
 
-    // The scene data of these jobs on PLGlobal: the tracker missile names, the nuke's explosion, the research icons.
+    // The scene data of these jobs on PLGlobal: the tracker missile names, the nuke's explosion, the effects each
+    // ship's shield bubble carries (supershield charge, space brake), the light a hit on it flashes and the cloaked
+    // shield's materials, the research icons.
     public static void WeaponsScienceGlobals(PLGlobal global)
     {
         global.TrackerMissilePrefabNames = TrackerMissileNames;
         global.NukeExplosion = Empty("NukeExplosion");
+        global.Supershield_ChargePS = Empty("Supershield_ChargePS");
+        global.SpacebrakePS = Empty("SpacebrakePS");
+        global.ShieldEffectLightPrefab = Empty("ShieldEffectLight");
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        global.Supershield_ChargePS.AddComponent<ParticleSystem>();
+        global.SpacebrakePS.AddComponent<ParticleSystem>();
+        global.ShieldEffectLightPrefab.AddComponent<Light>();
+        global.ShieldEffectLightPrefab.AddComponent<PLShieldEffectLight>();
+        Engine.BuildingAssets = building;
+        global.CloakedShieldMaterial = Blank.Material("CloakedShield");
+        global.CloakedShieldMaterialFast = Blank.Material("CloakedShieldFast");
         // The six research material icons (the research panel's counters).
         global.ResearchMaterialTypeSprites = new Sprite[6];
         for (int i = 0; i < 6; i++)

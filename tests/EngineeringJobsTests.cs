@@ -207,8 +207,9 @@ public class EngineeringJobsTests
         {
             InGame.Start(run, 0);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
-            // A crew with credits (a new one starts with none) whose hull took a hit.
+            // A crew with credits (a new one starts with none) whose hull took a hit, its shields lowered.
             PLServer.Instance.CurrentCrewCredits = 1000;
+            LowerShields(run, ship);
             Hit(ship, 300f, -1);
             run.Frames(2);
             int missing = Mathf.CeilToInt(ship.MyStats.HullMax - ship.MyStats.HullCurrent);
@@ -406,7 +407,8 @@ public class EngineeringJobsTests
     }
 
     // The depot offers no repair to a whole hull; the fixed deal (50 hull for 100) is refused with fewer than 100
-    // credits; the automatic repair buys only what the crew's credits pay for at 2 a point, for all of them.
+    // credits; the automatic repair buys only what the crew's credits pay for at 2 a point, for all of them; with the
+    // shields up again it offers no repair.
     [Fact]
     public void RepairDepotRules()
     {
@@ -414,6 +416,7 @@ public class EngineeringJobsTests
         {
             InGame.Start(run, 0);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            LowerShields(run, ship);
             HailRepairDepot(run, ship);
             run.Frames(2);
             Assert.Equal(new[] { "Install Ship Components" }, ship.InteriorStatic.GetComponentsInChildren<UnityEngine.UI.Button>()
@@ -433,6 +436,13 @@ public class EngineeringJobsTests
             run.Frames(20);
             Assert.Equal(Mathf.Ceil(hull + 7f), ship.MyStats.HullCurrent);
             Assert.Equal(0, PLServer.Instance.CurrentCrewCredits);
+
+            PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.All, ship.ShipID, 2, true);
+            InGame.Step(run, "the shields are up", () => ship.ShieldIsActive, 60);
+            run.Frames(160);
+            Assert.Equal("We can’t repair your ship while your shields are up.", ship.CurrentHailTargetSelection.GetCurrentDialogueText());
+            Assert.Equal(new[] { "Install Ship Components" }, ship.InteriorStatic.GetComponentsInChildren<UnityEngine.UI.Button>()
+                .Where(b => b.name == "DHTC").Select(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text));
             Assert.Empty(run.Errors);
         }
     }
@@ -452,6 +462,14 @@ public class EngineeringJobsTests
         PLServer.Instance.AllPSIs.Add(psi);
         psi.CreateShipInstance(PLEncounterManager.Instance.GetCPEI());
         return psi.ShipInstance;
+    }
+
+    // The shields lever (the startup board's third) pulled down, as PLStartupSwitch sends it: the shield bubble drops
+    // (the depot repairs no shielded ship).
+    static void LowerShields(GameRun run, PLShipInfo ship)
+    {
+        PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.All, ship.ShipID, 2, false);
+        InGame.Step(run, "the shields are down", () => !ship.ShieldIsActive, 60);
     }
 
     // The captain, at the comms screen, hails the repair depot; its choices appear on the comms panel.

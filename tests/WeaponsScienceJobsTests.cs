@@ -38,11 +38,15 @@ public class WeaponsScienceJobsTests
             Assert.Equal(turret.TurretID, shot.TurretID);
             Assert.True(turret.ChargeAmount < 0.99f);
 
-            // The shot reaches the enemy: its contact handler explodes it on that ship.
-            float before = Integrity(enemy);
+            // The shot reaches the enemy: its contact handler explodes it on that ship, whose shield is up: the
+            // shield takes the hit, the hull none of it.
+            Assert.True(enemy.ShieldIsActive);
+            float shields = enemy.MyStats.ShieldsCurrent;
+            float hull = enemy.MyStats.HullCurrent;
             shot.Explode(enemy, enemy.Exterior.transform.position, Vector3.up);
             run.Frames(2);
-            Assert.True(Integrity(enemy) < before);
+            Assert.True(enemy.MyStats.ShieldsCurrent < shields);
+            Assert.Equal(hull, enemy.MyStats.HullCurrent);
 
             Press(run, KeyCode.E);
             Assert.Equal(-1, ship.GetCurrentTurretControllerPlayerID(turret.TurretID));
@@ -178,13 +182,14 @@ public class WeaponsScienceJobsTests
             Assert.Same(nuke, ship.ActiveNuke);
             Assert.Equal(3, ship.NuclearLaunchStage);
 
-            // Detonated near the enemy, the blast damages it; the device is used up.
-            nuke.transform.position = enemy.Exterior.transform.position;
-            float before = Integrity(enemy);
+            // Detonated 50 units from the enemy (once the detonator is live, 3 s after launch), the blast destroys
+            // it; the firing ship, 112 units away, is spared. The device is used up.
             run.Frames(200);
+            nuke.transform.position = enemy.Exterior.transform.position + ship.Exterior.transform.right * 50f;
             InGame.ClickScreen(run, screen, Button(screen, "DetonateDevice"));
             run.Frames(2);
-            Assert.True(Integrity(enemy) < before);
+            Assert.True(enemy.HasBeenDestroyed);
+            Assert.False(ship.HasBeenDestroyed);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "Nuclear_Explosion");
             Assert.Null(ship.ActiveNuke);
             Assert.Null(ship.LoadedNuclearDevice);
