@@ -15,7 +15,7 @@ public class PLServerBase : PLMonoBehaviour
 	protected int m_CurrentCrewCredits;
 	protected int m_CurrentCrewCreditsAvailableToCrew;
 
-	protected int m_CurrentCrewLevel;
+	protected int m_CurrentCrewLevel = 1;
 	private int m_CurrentCrewXP;
 
 	public bool m_RecievedUpdate;

@@ -990,7 +990,6 @@ public class PLUIControlsMenu : PLUIMenu
 				AxisToEdit.Offset = AxisOffset.value;
 				OffsetValue.text = (AxisOffset.value * 100f).ToString("0") + "%";
 				AxisToEdit.Invert = AxisInvert.isOn;
-				PreviewValue.text = PLInput.Instance.GetSubAxisValue(AxisToEdit).ToString("0.0");
 				// The written ID is the 0-based option index, matching the int.Parse above.
 				AxisToEdit.ID = AxisDropdown.value.ToString();
 				if (AxisToEdit.Type == "oculusvr")
@@ -1005,6 +1004,7 @@ public class PLUIControlsMenu : PLUIMenu
 				{
 					AxisToEdit.JoystickID = JoystickDropdown.value;
 				}
+				PreviewValue.text = PLInput.Instance.GetSubAxisValue(AxisToEdit).ToString("0.0");
 			}
 			else
 			{

@@ -202,13 +202,15 @@ public class AIGalaxyJobsTests
             victim.TakeDamage(100f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
             Assert.True(victim.HostileShips.Contains(ship.ShipID));
             Assert.Equal(2, victim.AlertLevel);
-            int xp = PLServer.Instance.CurrentCrewXP + PLServer.Instance.CurrentCrewLevel;
+            int level = PLServer.Instance.CurrentCrewLevel;
+            int xp = PLServer.Instance.CurrentCrewXP;
             victim.TakeDamage(100000f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
             run.Frames(2);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "ClientCreateShipExplosion");
             Assert.Equal(1, PLNetworkManager.Instance.NumEnemiesDestroyed);
             Assert.True(run.RunUntil(() => PLServer.Instance.ShipLogRight.Contains(" destroyed "), 60 * 5), "no ship log line");
-            Assert.True(PLServer.Instance.CurrentCrewXP + PLServer.Instance.CurrentCrewLevel > xp);
+            // A level-up spends the old level's number plus one.
+            Assert.True(PLServer.Instance.CurrentCrewXP + (PLServer.Instance.CurrentCrewLevel - level) * (level + 1) > xp);
             Assert.Empty(run.Errors);
         }
     }

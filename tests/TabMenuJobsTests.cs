@@ -201,16 +201,18 @@ public class TabMenuJobsTests
     {
         using (var run = new GameRun())
         {
-            InGame.Start(run);
+            // The W.D. cruiser: the crew earns its first XP before the captain has picked a class.
+            InGame.Start(run, 0, EShipType.E_WDCRUISER);
             PLPlayer captain = InGame.LocalPlayer();
             PLServer server = PLServer.Instance;
             PLTabMenu tab = PLTabMenu.Instance;
             Press(run, KeyCode.Tab);
             PLPlayer bot = AddBot(run, "Add PiBot");
 
-            // The talents page lists the captain's researched talents; a new crew has no points to spend.
+            // The talents page lists the captain's researched talents; a new crew (level 1) has no points to spend.
             tab.SetCrewPage(1);
             run.Frames(2);
+            Assert.Equal(1, server.CurrentCrewLevel);
             Assert.Equal("0 talent points available", tab.TalentPointsAvailable.text);
             ETalents talent = PLGlobal.TalentsForClass(0).First(t => server.IsTalentUnlocked(t));
             Assert.Equal(PLGlobal.GetTalentInfoForTalentType(talent).Name, TalentRows(tab)[0].GetComponentInChildren<Text>().text);

@@ -216,11 +216,13 @@ public class TradeMissionJobsTests
             Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "NEW MISSION ACCEPTED");
 
             Choose(run, "Checking in.");
+            int level = PLServer.Instance.CurrentCrewLevel;
             int xp = PLServer.Instance.CurrentCrewXP;
             Choose(run, "We are here for our pay.");
             Assert.True(parcel.Ended);
             Assert.Equal(500, PLServer.Instance.CurrentCrewCredits);
-            Assert.Equal(xp + 1, PLServer.Instance.CurrentCrewXP);
+            // The reward's XP point; a level-up it brings spends the old level's number plus one.
+            Assert.Equal(xp + 1, PLServer.Instance.CurrentCrewXP + (PLServer.Instance.CurrentCrewLevel - level) * (level + 1));
             Assert.True(PLServer.Instance.HasCompletedMissionWithID(1));
             Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "MissionCompletedClient");
             Assert.Contains(1, PLGameProgressManager.Instance.MissionIDsCompleted);
