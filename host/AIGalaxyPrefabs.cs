@@ -163,9 +163,10 @@ public static partial class Prefabs
     }
 
     // What an NPC ship flies and is seen with: the flight control and autopilot on the exterior, its collider and its
-    // sensor object.
+    // sensor object; destroyed, it leaves scrap.
     static void NPCParts(PLShipInfoBase ship)
     {
+        ship.DropScrap = true;
         PLShipControl control = ship.Exterior.AddComponent<PLShipControl>();
         control.ShipInfo = ship;
         ship.MyShipControl = control;

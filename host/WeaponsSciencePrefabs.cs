@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.StandIn;
 
 // The weapons and science parts: on the player ship prefabs the turret seats set apart from the other stations, the
 // hull's mesh collider, the ship's sensor object (what other ships' sensors detect and scan), the nuclear launch console
-// (two switches), the nuke's launch point and the research panel's anchor; the shots' explosion effect, the tracker missiles by type and the nuke
-// (the sensor dish's probe is AIGalaxyPrefabs' "Probe").
+// (two switches), the nuke's launch point, the research panel's anchor and the tractor beam's reach; the shots' explosion
+// effect, the tracker missiles by type and the nuke (the sensor dish's probe is AIGalaxyPrefabs' "Probe"); the scrap
+// that destroyed ships leave.
 public static partial class Prefabs
 {
     // The tracker missile models by ETrackerMissileType (PLTrackerMissile.PrefabID); unnamed types fly the standard one.
@@ -58,6 +60,11 @@ public static partial class Prefabs
             ship.ResearchWorldRoot = research.transform;
             ship.CachedResearchMaterials = new int[6];
             ship.CachedResearchMaterials_LastEditTime = new float[6];
+            // The sensor dish's tractor beam: it takes scrap out to the 400 units that scrap is labelled at, after
+            // the right button is held 2 s; the ship type leaves scrap when it is destroyed as an NPC ship.
+            ship.SensorDishCollectingScrapRange = 400f;
+            ship.CollectingScrapTimerMax = 2f;
+            ship.DropScrap = true;
         }
     }
 
@@ -109,5 +116,14 @@ public static partial class Prefabs
         {
             global.ResearchMaterialTypeSprites[i] = Blank.Sprite("ResearchMaterial" + i, 32, 32);
         }
+        // The scrap a destroyed ship leaves (its rigidbody takes the push away from the wreck) and the effect of its
+        // collection.
+        global.ScrapPrefab = Empty("Scrap");
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        global.ScrapPrefab.AddComponent<PLSpaceScrap>();
+        global.ScrapPrefab.AddComponent<Rigidbody>();
+        Engine.BuildingAssets = building;
+        global.ScrapPickupEffect = Empty("ScrapPickupEffect");
     }
 }

@@ -3760,7 +3760,8 @@ public class PLShipInfoBase : PLSpaceTarget
 
 	protected int CurrentShipControllerPlayerID = -1;
 
-	protected int[] CurrentTurretControllerPlayerID = new int[5];
+	// No player mans a turret at first (-1), as on the crewed ships (PLShipInfo.Awake): player 0 is the host.
+	protected int[] CurrentTurretControllerPlayerID = new int[] { -1, -1, -1, -1, -1 };
 
 	public int ReactorLastCoreEjectServerTime;
 

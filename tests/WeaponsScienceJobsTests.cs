@@ -375,6 +375,26 @@ public class WeaponsScienceJobsTests
             Press(run, KeyCode.Mouse0);
             Assert.Single(ship.GetLaunchedProbes());
 
+            // A drone destroyed where the dish looks, 200 units out (beyond the 80 at which the ship takes scrap by
+            // itself), leaves scrap; the tractor beam aims at a piece and, the right button held, collects it into the
+            // cargo hold.
+            PLShipInfoBase drone = SpawnEnemy(run, EShipType.E_WDDRONE1, ship.Exterior.transform.position + ship.TractorBeamRotation * Vector3.forward * 200f);
+            drone.TakeDamage(100000f, false, EDamageType.E_PHYSICAL, 0f, -1, ship, -1);
+            run.Frames(2);
+            Assert.True(drone.HasBeenDestroyed);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "CreateSpecificShipScrapAtLocation");
+            PLSlot cargo = ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
+            int cargoBefore = cargo.Count;
+            InGame.Step(run, "the tractor beam aims at scrap", () => ship.SensorDishCurrentSecondaryTarget_Scrap != null, 60 * 6);
+            PLSpaceScrap scrap = ship.SensorDishCurrentSecondaryTarget_Scrap;
+            Engine.SetKey(KeyCode.Mouse1, true);
+            InGame.Step(run, "the scrap is collected", () => scrap.Collected, 60 * 3);
+            Engine.SetKey(KeyCode.Mouse1, false);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "RequestScrapCollectFromSensorDish" && (int)rpc.parameters[0] == scrap.EncounterNetID);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "ScrapCollectedEffect");
+            Assert.Equal(cargoBefore + 1, cargo.Count);
+
+            // The drone's end left the scientist at the dish: E lets it go.
             Press(run, KeyCode.E);
             Assert.Equal(-1, ship.SensorDishControllerPlayerID);
             Assert.Equal("LocalPawn", PLCameraSystem.Instance.GetModeString());
@@ -479,12 +499,18 @@ public class WeaponsScienceJobsTests
     // sector, instantiated by the current encounter), 100 units ahead of the player ship: within sensor range.
     static PLShipInfoBase SpawnEnemy(GameRun run)
     {
-        var psi = new PLPersistantShipInfo(EShipType.E_WDCRUISER, 1, PLServer.GetCurrentSector());
+        PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+        return SpawnEnemy(run, EShipType.E_WDCRUISER, ship.Exterior.transform.position + ship.Exterior.transform.forward * 100f);
+    }
+
+    // An enemy ship of this type at this point, spawned the same way.
+    static PLShipInfoBase SpawnEnemy(GameRun run, EShipType type, Vector3 at)
+    {
+        var psi = new PLPersistantShipInfo(type, 1, PLServer.GetCurrentSector());
         PLServer.Instance.AllPSIs.Add(psi);
         psi.CreateShipInstance(PLEncounterManager.Instance.GetCPEI());
         PLShipInfoBase enemy = psi.ShipInstance;
-        PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
-        enemy.Exterior.transform.position = ship.Exterior.transform.position + ship.Exterior.transform.forward * 100f;
+        enemy.Exterior.transform.position = at;
         run.Frames(10);
         return enemy;
     }
