@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 
 // The away team's parts: the phase pistol's bolt and its hit effect, each player ship's atrium (where the crew
-// respawns and heals), and a planet creature.
+// respawns and heals), a planet creature, and the grenades with their launcher.
 public static partial class Prefabs
 {
     // Each player ship's atrium in its interior, beside the spawners: it respawns the crew whose starting ship it is.
@@ -22,10 +22,34 @@ public static partial class Prefabs
         spider.MyAnim = spider.gameObject.AddComponent<Animator>();
         spider.MeleeDamageLoc = Child(spider.gameObject, "MeleeDamageLoc").transform;
         Child<PLPawnCollisionSphere>(spider.gameObject, "Body").Radius = 1f;
+
+        // The thrown grenades (NetworkPrefabs/SpecialObjects/...): each its body, collider, pulsing light and the
+        // explosion it leaves; the heal grenade heals out to 10 units.
+        PLPulseGrenadeInstance pulse = Grenade<PLPulseGrenadeInstance>("PulseGrenade");
+        pulse.MainLight = Child<Light>(pulse.gameObject, "Light");
+        PLMiniGrenadeInstance mini = Grenade<PLMiniGrenadeInstance>("MiniGrenade");
+        mini.MainLight = Child<Light>(mini.gameObject, "Light");
+        PLHealGrenadeInstance heal = Grenade<PLHealGrenadeInstance>("HealGrenade");
+        heal.MainLight = Child<Light>(heal.gameObject, "Light");
+        heal.HealRadius = 10f;
+        heal.HealRate = 25f;
+        PLRepairGrenadeInstance repair = Grenade<PLRepairGrenadeInstance>("RepairGrenade");
+        repair.MainLight = Child<Light>(repair.gameObject, "Light");
+        PLAntiFireGrenadeInstance antiFire = Grenade<PLAntiFireGrenadeInstance>("AntiFireGrenade");
+        antiFire.MainLight = Child<Light>(antiFire.gameObject, "Light");
+    }
+
+    static T Grenade<T>(string name) where T : PLGrenadeInstance
+    {
+        T grenade = Network<T>("SpecialObjects/" + name);
+        grenade.gameObject.AddComponent<Rigidbody>();
+        grenade.gameObject.AddComponent<SphereCollider>();
+        grenade.ExplosionPrefab = Empty(name + "Explosion");
+        return grenade;
     }
 
     // PLGlobal's hand-weapon references: the pistol bolt (a beam quad with its renderer, its light, no particle
-    // systems), the spark its hit leaves and an overheated gun's smoke.
+    // systems), the spark its hit leaves, an overheated gun's smoke and the grenade launcher.
     public static void AwayTeamGlobals(PLGlobal plGlobal)
     {
         plGlobal.LaserPistolBoltPrefab = Empty("LaserPistolBolt");
@@ -42,5 +66,7 @@ public static partial class Prefabs
         plGlobal.OverheatPSPrefab = Empty("OverheatPS");
         plGlobal.OverheatPSPrefab.AddComponent<ParticleSystem>();
         Engine.BuildingAssets = building;
+        // The launcher every grenade is thrown from (a hand-held item's model).
+        plGlobal.GrenadeLauncherPrefab = ItemModel("GrenadeLauncher");
     }
 }

@@ -4,7 +4,15 @@ using UnityEngine;
 
 public class PLPawnItem_AntiFireGrenade : PLPawnItem_Gun
 {
-	private List<PLAntiFireGrenadeInstance> GrenadeInstances;
+	public PLPawnItem_AntiFireGrenade()
+	{
+		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
+		UsesAmmo = true;
+		AmmoMax = 12;
+		AmmoCurrent = AmmoMax;
+	}
+
+	private List<PLAntiFireGrenadeInstance> GrenadeInstances = new List<PLAntiFireGrenadeInstance>();
 
 	protected override GameObject GetGunPrefab()
 	{

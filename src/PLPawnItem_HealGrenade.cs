@@ -7,6 +7,14 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_HealGrenade : PLPawnItem_Gun
 {
+  public PLPawnItem_HealGrenade()
+  {
+    // A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
+    UsesAmmo = true;
+    AmmoMax = 12;
+    AmmoCurrent = AmmoMax;
+  }
+
   private List<PLHealGrenadeInstance> GrenadeInstances = new List<PLHealGrenadeInstance>();
 
   protected override GameObject GetGunPrefab()

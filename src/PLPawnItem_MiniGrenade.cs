@@ -8,6 +8,14 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_MiniGrenade : PLPawnItem_Gun
 {
+	public PLPawnItem_MiniGrenade()
+	{
+		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
+		UsesAmmo = true;
+		AmmoMax = 12;
+		AmmoCurrent = AmmoMax;
+	}
+
 	private List<PLMiniGrenadeInstance> GrenadeInstances = new List<PLMiniGrenadeInstance>();
 
 	protected override GameObject GetGunPrefab()

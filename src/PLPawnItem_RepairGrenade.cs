@@ -8,6 +8,14 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_RepairGrenade : PLPawnItem_Gun
 {
+	public PLPawnItem_RepairGrenade()
+	{
+		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
+		UsesAmmo = true;
+		AmmoMax = 12;
+		AmmoCurrent = AmmoMax;
+	}
+
 	protected override GameObject GetGunPrefab()
 	{
 		return PLGlobal.Instance.GrenadeLauncherPrefab;

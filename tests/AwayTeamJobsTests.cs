@@ -5,8 +5,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The away team's jobs from the program's start, in game as the captain: J77 teleport (the ship's teleport screen),
-// J78 moving on foot (keys), J80 the hand weapons, J81 health, death and respawn, J82 a planet creature, J83 the burrow
-// arena; then the rules they rest on. (J79, pickups, has no test: see the report.)
+// J78 moving on foot (keys), J80 the hand weapons and grenades, J81 health, death and respawn, J82 a planet creature,
+// J83 the burrow arena; then the rules they rest on. (J79, pickups, has no test: see the report.)
 public class AwayTeamJobsTests
 {
     // J77: the captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's
@@ -94,6 +94,35 @@ public class AwayTeamJobsTests
             Assert.True(pistol.Heat > 0f);
             Assert.NotNull(Object.FindObjectOfType<PLBolt>());
             run.Frames(60);
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J80: a pulse grenade (as a shop hands one over, in item slot 6) is thrown on a click: the throw goes to the
+    // others, one grenade is spent, and it goes off at once by the launcher: the ship's system console beside the pawn
+    // takes damage.
+    [Fact]
+    public void ThrowsAPulseGrenade()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
+            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            int netID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(netID, (int)EPawnItemType.E_PULSE_GRENADE, 0, 0, 5);
+            PLMainSystem system = PLEncounterManager.Instance.PlayerShip.RepairableSystemInstances[1].MySystem;
+            InGame.MovePawn(pawn, system.MyInstance.transform.position);
+            Press(run, KeyCode.Alpha6);
+            PLPawnItem_PulseGrenade launcher = Assert.IsType<PLPawnItem_PulseGrenade>(inventory.ActiveItem);
+            float health = system.Health;
+
+            LocalCloud.ClearRecord();
+            Press(run, KeyCode.Mouse0);
+            Assert.Single(LocalCloud.Rpcs, rpc => rpc.methodName == "PulseGrenade_FireShot" && (int)rpc.parameters[1] == netID);
+            Assert.Equal(launcher.AmmoMax - 1, launcher.AmmoCurrent);
+            Assert.Null(Object.FindObjectOfType<PLPulseGrenadeInstance>());
+            Assert.True(system.Health < health);
             Assert.Empty(run.Errors);
         }
     }
