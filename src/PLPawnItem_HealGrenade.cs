@@ -7,12 +7,16 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_HealGrenade : PLPawnItem_Gun
 {
-  private List<PLHealGrenadeInstance> GrenadeInstances = new List<PLHealGrenadeInstance>();
-
   public PLPawnItem_HealGrenade()
   {
     m_MarketPrice = 1200;
+    // A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
+    UsesAmmo = true;
+    AmmoMax = 12;
+    AmmoCurrent = AmmoMax;
   }
+
+  private List<PLHealGrenadeInstance> GrenadeInstances = new List<PLHealGrenadeInstance>();
 
   protected override GameObject GetGunPrefab()
   {

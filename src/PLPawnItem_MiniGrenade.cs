@@ -8,12 +8,16 @@ using UnityEngine;
 /// </summary>
 public class PLPawnItem_MiniGrenade : PLPawnItem_Gun
 {
-	private List<PLMiniGrenadeInstance> GrenadeInstances = new List<PLMiniGrenadeInstance>();
-
 	public PLPawnItem_MiniGrenade()
 	{
 		m_MarketPrice = 1000;
+		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
+		UsesAmmo = true;
+		AmmoMax = 12;
+		AmmoCurrent = AmmoMax;
 	}
+
+	private List<PLMiniGrenadeInstance> GrenadeInstances = new List<PLMiniGrenadeInstance>();
 
 	protected override GameObject GetGunPrefab()
 	{

@@ -11,6 +11,10 @@ public class PLPawnItem_RepairGrenade : PLPawnItem_Gun
 	public PLPawnItem_RepairGrenade()
 	{
 		m_MarketPrice = 1000;
+		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
+		UsesAmmo = true;
+		AmmoMax = 12;
+		AmmoCurrent = AmmoMax;
 	}
 
 	protected override GameObject GetGunPrefab()
