@@ -22,22 +22,4 @@ public class PLSysInstPowerBarUI : MonoBehaviour
 	public Image Triangle;
 
 	public Text Name;
-
-	/// <summary>
-	/// Keeps the slider on the conduit's current power, so changes made by other crew members or
-	/// received from the server show up. Setting the slider also runs its listener, which records
-	/// the value as the local player's setting.
-	/// </summary>
-	private void Update()
-	{
-		if (this.Ship == null || this.Slider == null || this.Ship.PowerPercent_SysIntConduits == null || this.ID < 0 || this.ID >= this.Ship.PowerPercent_SysIntConduits.Length)
-		{
-			return;
-		}
-		float power = this.Ship.PowerPercent_SysIntConduits[this.ID];
-		if (this.Slider.value != power)
-		{
-			this.Slider.value = power;
-		}
-	}
 }
