@@ -83,8 +83,9 @@ public class PLInGameUI : MonoBehaviour
 	private const int ChatLinesShown = 8;
 
 	/// <summary>
-	/// Order IDs 0 to 7 are the fixed orders; 8 and up are the captain's custom orders, which
-	/// callers label "(C1)", "(C2)" ... The names follow what each order makes the crew AI do.
+	/// Order IDs 0 to 7 are the fixed orders; 8 and up are the captain's custom orders (their text
+	/// is PLServer.CustomCaptainsOrderText), which callers label "(C1)", "(C2)" ... The names follow
+	/// what each order makes the crew AI do.
 	/// </summary>
 	private static readonly string[] CaptainOrderTexts = new string[]
 	{
@@ -180,7 +181,7 @@ public class PLInGameUI : MonoBehaviour
 		{
 			return CaptainOrderTexts[inID];
 		}
-		return "Custom Order";
+		return PLServer.CustomCaptainsOrderText(inID - 8);
 	}
 
 	/// <summary>

@@ -139,6 +139,7 @@ public class BridgeJobsTests
             PressKey(run, KeyCode.Tab);
             Assert.Equal("Hold the airlock", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("CCU0"));
             Assert.Equal("Hold the airlock", PLServer.CustomCaptainsOrderText(0));
+            Assert.Equal("Hold the airlock (C1)", PLAIPriorityOverride.GetName(EPriorityOverrideType.E_CAPTAINS_ORDER, 8));
 
             PLShipInfoBase enemy = SpawnShip(run, ship);
             InGame.Step(run, "the sensors tag the ship", () => enemy.TagID != -1, 120);
