@@ -17,12 +17,12 @@ public class PLPostEffectsBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Image effects are always available here. An effect that needs scene depth turns on the
+	/// Whether the system takes image effects. An effect that needs scene depth turns on the
 	/// camera's depth texture.
 	/// </summary>
 	protected bool CheckSupport(bool needDepth)
 	{
-		this.isSupported = true;
+		this.isSupported = SystemInfo.supportsImageEffects;
 		if (needDepth)
 		{
 			base.GetComponent<Camera>().depthTextureMode |= DepthTextureMode.Depth;
