@@ -177,6 +177,8 @@ public static partial class Scenes
     {
         GameObject inGame = Persistent("PLInGameUI");
         inGame.AddComponent<PLInGameUI>().UIAttach = Child(inGame, "UIAttach").transform;
+        // The entry of the HUD's nearby-ships list, one made per detected ship.
+        inGame.GetComponent<PLInGameUI>().DisplayShipRightInfoPrefab = Prefabs.Empty("DisplayShipRightInfo");
 
         GameObject mainMenuCanvas = UICanvas("PLUIMainMenu");
         PLUIMainMenu uiMainMenu = mainMenuCanvas.AddComponent<PLUIMainMenu>();

@@ -48,7 +48,7 @@ public class PLInGameUI : MonoBehaviour
 	public Sprite[] SystemIconSprites;
 
 	/// <summary>
-	/// Optional: the grid that lists nearby ships, and the entry prefab placed in it for each.
+	/// The grid that lists nearby ships (optional), and the entry prefab made for each.
 	/// </summary>
 	public PLRightShipsUIGrid RightShipsGrid;
 
@@ -244,10 +244,6 @@ public class PLInGameUI : MonoBehaviour
 	private void UpdateChatText()
 	{
 		PLNetworkManager nm = PLNetworkManager.Instance;
-		if (nm == null)
-		{
-			return;
-		}
 		string typingText = nm.IsTyping ? nm.CurrentChatText : null;
 		if (!this.ForceChatTextAsDirty && this.m_ChatCachedLineCount == nm.ConsoleText.Count && this.m_ChatCachedTypingText == typingText)
 		{
@@ -302,7 +298,7 @@ public class PLInGameUI : MonoBehaviour
 				{
 					DisplayShipRightInfo info = new DisplayShipRightInfo();
 					info.ShipInfo = ship;
-					info.Root = (this.DisplayShipRightInfoPrefab != null) ? UnityEngine.Object.Instantiate<GameObject>(this.DisplayShipRightInfoPrefab) : new GameObject("DisplayShipRightInfo");
+					info.Root = UnityEngine.Object.Instantiate<GameObject>(this.DisplayShipRightInfoPrefab);
 					info.Root.name = ship.ShipName;
 					if (this.RightShipsGrid != null)
 					{
@@ -338,10 +334,6 @@ public class PLInGameUI : MonoBehaviour
 
 	private void OnGUI()
 	{
-		if (PLGlobal.Instance == null)
-		{
-			return;
-		}
 		GUI.depth = -1;
 		GUI.color = Color.white;
 		// Chat and warnings belong to the game HUD; the tooltips below also serve the menus.

@@ -93,7 +93,7 @@ public class PLLoader : MonoBehaviour
 
 	private void OnGUI()
 	{
-		if (this.FadeAmt <= 0f || PLGlobal.Instance == null)
+		if (this.FadeAmt <= 0f)
 		{
 			return;
 		}

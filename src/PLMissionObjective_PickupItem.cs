@@ -19,7 +19,7 @@ public class PLMissionObjective_PickupItem : PLMissionObjective
 		this.ItemTypeToPickup = inItemType;
 		this.SubItemType = inSubItemType;
 		this.AmountNeeded = inAmountNeeded;
-		this.m_ObjectiveText = "Collect " + PLPawnItem.CreateFromInfo(inItemType, inSubItemType, 0)?.GetItemName();
+		this.m_ObjectiveText = "Collect " + PLPawnItem.CreateFromInfo(inItemType, inSubItemType, 0).GetItemName();
 	}
 
 	public override void OnMissionCompleted()

@@ -20,10 +20,6 @@ public class PLStartupSwitch : MonoBehaviour
 
 	private void Update()
 	{
-		if (this.Board == null || this.Board.MyShipInfo == null || this.BoxCollider == null)
-		{
-			return;
-		}
 		if (PLNetworkManager.Instance.MyLocalPawn != null && Vector3.SqrMagnitude(PLNetworkManager.Instance.MyLocalPawn.transform.position - base.transform.position) < 25f && !PLTabMenu.Instance.TabMenuActive && !PLStarmap.Instance.IsActive)
 		{
 			RaycastHit raycastHit = new RaycastHit();
