@@ -1,7 +1,7 @@
 public class PLSensor_LifeForm : PLSensor
 {
 	/// <summary>
-	/// Sensor subtype 3. The EM sensor detects twice as much as the others for twice the power.
+	/// Sensor subtype 3: life form signatures, at half the EM sensor's detection for half its power.
 	/// </summary>
 	public PLSensor_LifeForm(int inLevel = 0)
 	{

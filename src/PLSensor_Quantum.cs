@@ -1,7 +1,7 @@
 public class PLSensor_Quantum : PLSensor
 {
 	/// <summary>
-	/// Sensor subtype 1. The EM sensor detects twice as much as the others for twice the power.
+	/// Sensor subtype 1: quantum signatures, at half the EM sensor's detection for half its power.
 	/// </summary>
 	public PLSensor_Quantum(int inLevel = 0)
 	{

@@ -1,7 +1,7 @@
 public class PLSensor_Radioactive : PLSensor
 {
 	/// <summary>
-	/// Sensor subtype 2. The EM sensor detects twice as much as the others for twice the power.
+	/// Sensor subtype 2: radioactive signatures, at half the EM sensor's detection for half its power.
 	/// </summary>
 	public PLSensor_Radioactive(int inLevel = 0)
 	{

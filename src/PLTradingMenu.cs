@@ -78,8 +78,7 @@ public class PLTradingMenu : PLMenu
 		float num = 15f;
 		GUI.Label(new Rect(num, 120f, 400f, 40f), "Current Coolant: " + (PLEncounterManager.Instance.PlayerShip.ReactorCoolantLevelPercent * PLEncounterManager.Instance.PlayerShip.MyStats.ReactorCoolantCapacity).ToString("0") + " / " + PLEncounterManager.Instance.PlayerShip.MyStats.ReactorCoolantCapacity.ToString("0") + " L");
 		// The button draws for everyone, but only class 0 sends the purchase; the master client
-		// receives ship ID and price, and each request buys the handler's unit: 100 L of coolant
-		// or one fuel capsule, whatever amount the label names.
+		// receives ship ID and price.
 		if (GUI.Button(new Rect(num, 160f, 400f, 40f), "Buy 500 L Coolant (2000 Cr)") && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
 		{
 			PLServer.Instance.photonView.RPC("CaptainBuy_Coolant", PhotonTargets.MasterClient, new object[]
