@@ -36,9 +36,14 @@ public class PLCreateGameMenu : PLMenu
 	{
 		base.Start(inMainMenu);
 		MenuTitle = "Старт игры";
-		AllCreatedShipInfos = new List<PLShipInfo>(Array.ConvertAll(AvailableShipTypes, CreateShipInfoFromType));
-		// Preview stats, as the uGUI menu's ships get: no network ship runs in the menu.
-		AllCreatedShipInfos.ForEach(shipInfo => shipInfo.SetupShipStats(true, true));
+		AllCreatedShipInfos = new List<PLShipInfo>();
+		foreach (EShipType inType in AvailableShipTypes)
+		{
+			PLShipInfo shipInfo = CreateShipInfoFromType(inType);
+			// Preview stats, as the uGUI menu's ships get: no network ship runs in the menu.
+			shipInfo.SetupShipStats(true, true);
+			AllCreatedShipInfos.Add(shipInfo);
+		}
 		PLUICreateGameMenu.Instance.Enter();
 	}
 
@@ -84,7 +89,10 @@ public class PLCreateGameMenu : PLMenu
 	{
 		// Tears down the uGUI side before the base close, mirroring Enter in Start.
 		PLUICreateGameMenu.Instance.Exit();
-		AllCreatedShipInfos.ForEach(shipInfo => UnityEngine.Object.Destroy(shipInfo.gameObject));
+		foreach (PLShipInfo shipInfo in AllCreatedShipInfos)
+		{
+			UnityEngine.Object.Destroy(shipInfo.gameObject);
+		}
 		base.OnClose();
 	}
 

@@ -31,88 +31,112 @@ public partial class PLFBRecipeModule : PLShipComponent
 		this.SubType = (int)inRecipe;
 		this.Level = inLevel;
 		this.SubTypeData = (short)inSubTypeData;
-		void Set(string name, EFoodType biscuit, int tier)
-		{
-			this.Name = name + " Recipe";
-			this.Desc = "Lets the biscuit oven bake the " + name + ".";
-			this.BiscuitTypeToProduce = biscuit;
-			this.IconResourcePath = "Icons/" + name.Replace(" ", string.Empty);
-			switch (tier)
-			{
-			case 0:
-				this.CookDurationMs = 6000;
-				this.CookedTimingOffsetMidpoint = 0.5f;
-				this.PerfectlyCookedMaxTimingOffset = 0.06f;
-				this.CookedMaxTimingOffset = 0.18f;
-				this.FoodSupplyCost = 1;
-				this.m_MarketPrice = 500;
-				break;
-			case 1:
-				this.CookDurationMs = 8000;
-				this.CookedTimingOffsetMidpoint = 0.6f;
-				this.PerfectlyCookedMaxTimingOffset = 0.05f;
-				this.CookedMaxTimingOffset = 0.15f;
-				this.FoodSupplyCost = 3;
-				this.m_MarketPrice = 1500;
-				break;
-			case 2:
-				this.CookDurationMs = 10000;
-				this.CookedTimingOffsetMidpoint = 0.65f;
-				this.PerfectlyCookedMaxTimingOffset = 0.04f;
-				this.CookedMaxTimingOffset = 0.12f;
-				this.FoodSupplyCost = 4;
-				this.m_MarketPrice = 2500;
-				break;
-			default:
-				this.CookDurationMs = 12000;
-				this.CookedTimingOffsetMidpoint = 0.7f;
-				this.PerfectlyCookedMaxTimingOffset = 0.03f;
-				this.CookedMaxTimingOffset = 0.1f;
-				this.FoodSupplyCost = 5;
-				this.m_MarketPrice = 4000;
-				break;
-			}
-		}
+		string name;
+		int tier;
 		switch (inRecipe)
 		{
 		case FBRecipe.E_ACCURACY:
-			Set("Accuracy Biscuit", EFoodType.ACCURACY_BISCUIT, 1);
+			name = "Accuracy Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.ACCURACY_BISCUIT;
+			tier = 1;
 			break;
 		case FBRecipe.E_EMERGENCY:
-			Set("Emergency Biscuit", EFoodType.EMERGENCY_BISCUIT, 1);
+			name = "Emergency Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.EMERGENCY_BISCUIT;
+			tier = 1;
 			break;
 		case FBRecipe.E_FROZEN:
-			Set("Frozen Biscuit", EFoodType.FROZEN_BISCUIT, 2);
+			name = "Frozen Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.FROZEN_BISCUIT;
+			tier = 2;
 			break;
 		case FBRecipe.E_FUNKY:
-			Set("Funky Biscuit", EFoodType.FUNKY_BISCUIT, 2);
+			name = "Funky Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.FUNKY_BISCUIT;
+			tier = 2;
 			break;
 		case FBRecipe.E_GARLIC:
-			Set("Garlic Biscuit", EFoodType.GARLIC_BISCUIT, 1);
+			name = "Garlic Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.GARLIC_BISCUIT;
+			tier = 1;
 			break;
 		case FBRecipe.E_GRENADE_DMG:
-			Set("Grenade Damage Biscuit", EFoodType.GRENADE_DAMAGE_BISCUIT, 2);
+			name = "Grenade Damage Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.GRENADE_DAMAGE_BISCUIT;
+			tier = 2;
 			break;
 		case FBRecipe.E_HEALBERRY_CRUMBLE:
-			Set("Healberry Crumble Biscuit", EFoodType.HEALBERRY_CRUMBLE_BISCUIT, 2);
+			name = "Healberry Crumble Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.HEALBERRY_CRUMBLE_BISCUIT;
+			tier = 2;
 			break;
 		case FBRecipe.E_HEALTHY:
-			Set("Health Regen Biscuit", EFoodType.HEALTH_REGEN_BISCUIT, 1);
+			name = "Health Regen Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.HEALTH_REGEN_BISCUIT;
+			tier = 1;
 			break;
 		case FBRecipe.E_HEARTY:
-			Set("Hearty Biscuit", EFoodType.HEARTY_BISCUIT, 1);
+			name = "Hearty Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.HEARTY_BISCUIT;
+			tier = 1;
 			break;
 		case FBRecipe.E_SPICY_CRUMBLE:
-			Set("Spicy Crumble Biscuit", EFoodType.SPICY_CRUMBLE_BISCUIT, 2);
+			name = "Spicy Crumble Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.SPICY_CRUMBLE_BISCUIT;
+			tier = 2;
 			break;
 		case FBRecipe.E_LUCKY:
-			Set("Lucky Biscuit", EFoodType.LUCKY_BISCUIT, 3);
+			name = "Lucky Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.LUCKY_BISCUIT;
+			tier = 3;
 			break;
 		case FBRecipe.E_REVIVE:
-			Set("Revival Biscuit", EFoodType.REVIVAL_BISCUIT, 3);
+			name = "Revival Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.REVIVAL_BISCUIT;
+			tier = 3;
 			break;
 		default:
-			Set("Classic Biscuit", EFoodType.CLASSIC_BISC, 0);
+			name = "Classic Biscuit";
+			this.BiscuitTypeToProduce = EFoodType.CLASSIC_BISC;
+			tier = 0;
+			break;
+		}
+		this.Name = name + " Recipe";
+		this.Desc = "Lets the biscuit oven bake the " + name + ".";
+		this.IconResourcePath = "Icons/" + name.Replace(" ", string.Empty);
+		switch (tier)
+		{
+		case 0:
+			this.CookDurationMs = 6000;
+			this.CookedTimingOffsetMidpoint = 0.5f;
+			this.PerfectlyCookedMaxTimingOffset = 0.06f;
+			this.CookedMaxTimingOffset = 0.18f;
+			this.FoodSupplyCost = 1;
+			this.m_MarketPrice = 500;
+			break;
+		case 1:
+			this.CookDurationMs = 8000;
+			this.CookedTimingOffsetMidpoint = 0.6f;
+			this.PerfectlyCookedMaxTimingOffset = 0.05f;
+			this.CookedMaxTimingOffset = 0.15f;
+			this.FoodSupplyCost = 3;
+			this.m_MarketPrice = 1500;
+			break;
+		case 2:
+			this.CookDurationMs = 10000;
+			this.CookedTimingOffsetMidpoint = 0.65f;
+			this.PerfectlyCookedMaxTimingOffset = 0.04f;
+			this.CookedMaxTimingOffset = 0.12f;
+			this.FoodSupplyCost = 4;
+			this.m_MarketPrice = 2500;
+			break;
+		default:
+			this.CookDurationMs = 12000;
+			this.CookedTimingOffsetMidpoint = 0.7f;
+			this.PerfectlyCookedMaxTimingOffset = 0.03f;
+			this.CookedMaxTimingOffset = 0.1f;
+			this.FoodSupplyCost = 5;
+			this.m_MarketPrice = 4000;
 			break;
 		}
 	}

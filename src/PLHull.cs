@@ -13,45 +13,77 @@ public partial class PLHull : PLShipComponent
 		this.ActualSlotType = ESlotType.E_COMP_HULL;
 		this.SubType = (int)inType;
 		this.Level = inLevel;
-		void Set(string name, string desc, float max, float armor, int price)
-		{
-			this.Name = name;
-			this.Desc = desc;
-			this.m_Max = max;
-			this.m_Armor = armor;
-			this.m_MarketPrice = price;
-		}
 		switch (inType)
 		{
 		case EHullType.E_CCG_HULL:
-			Set("CCG Hull", "A standard hull.", 1100f, 0.25f, 3000);
+			this.Name = "CCG Hull";
+			this.Desc = "A standard hull.";
+			this.m_Max = 1100f;
+			this.m_Armor = 0.25f;
+			this.m_MarketPrice = 3000;
 			break;
 		case EHullType.E_CCG_MILITARYGRADE:
-			Set("CCG Military Grade Hull", "A heavily armored military hull.", 1500f, 0.5f, 6000);
+			this.Name = "CCG Military Grade Hull";
+			this.Desc = "A heavily armored military hull.";
+			this.m_Max = 1500f;
+			this.m_Armor = 0.5f;
+			this.m_MarketPrice = 6000;
 			break;
 		case EHullType.E_NANO_ACTIVE_HULL:
-			Set("Nano Active Hull", "Repairs itself by a fifth of the missing integrity on arrival in an unvisited sector.", 1000f, 0.3f, 7000);
+			this.Name = "Nano Active Hull";
+			this.Desc = "Repairs itself by a fifth of the missing integrity on arrival in an unvisited sector.";
+			this.m_Max = 1000f;
+			this.m_Armor = 0.3f;
+			this.m_MarketPrice = 7000;
 			break;
 		case EHullType.E_CORRUPTED_DRONE_HULL:
-			Set("Corrupted Drone Hull", "A drone hull that raises the EM signature while on alert.", 900f, 0.35f, 3000);
+			this.Name = "Corrupted Drone Hull";
+			this.Desc = "A drone hull that raises the EM signature while on alert.";
+			this.m_Max = 900f;
+			this.m_Armor = 0.35f;
+			this.m_MarketPrice = 3000;
 			break;
 		case EHullType.E_INFECTED_CARRIER_HULL:
-			Set("Infected Carrier Hull", "A living hull that regenerates quickly.", 1400f, 0.4f, 5000);
+			this.Name = "Infected Carrier Hull";
+			this.Desc = "A living hull that regenerates quickly.";
+			this.m_Max = 1400f;
+			this.m_Armor = 0.4f;
+			this.m_MarketPrice = 5000;
 			break;
 		case EHullType.E_DESTROYER_HULL:
-			Set("Destroyer Hull", "A massive, heavily armored hull.", 2000f, 0.6f, 8000);
+			this.Name = "Destroyer Hull";
+			this.Desc = "A massive, heavily armored hull.";
+			this.m_Max = 2000f;
+			this.m_Armor = 0.6f;
+			this.m_MarketPrice = 8000;
 			break;
 		case EHullType.E_PHASEDRONE_HULL:
-			Set("Phase Drone Hull", "A light drone hull.", 600f, 0.2f, 2500);
+			this.Name = "Phase Drone Hull";
+			this.Desc = "A light drone hull.";
+			this.m_Max = 600f;
+			this.m_Armor = 0.2f;
+			this.m_MarketPrice = 2500;
 			break;
 		case EHullType.E_LAYERED_HULL:
-			Set("Layered Hull", "Its armor grows as its integrity falls, up to 2 at zero integrity.", 1300f, 0f, 8000);
+			this.Name = "Layered Hull";
+			this.Desc = "Its armor grows as its integrity falls, up to 2 at zero integrity.";
+			this.m_Max = 1300f;
+			this.m_Armor = 0f;
+			this.m_MarketPrice = 8000;
 			break;
 		case EHullType.E_NANO_MACHINES:
-			Set("Nano Machine Hull", "A hull woven from nano machines.", 1200f, 0.3f, 9000);
+			this.Name = "Nano Machine Hull";
+			this.Desc = "A hull woven from nano machines.";
+			this.m_Max = 1200f;
+			this.m_Armor = 0.3f;
+			this.m_MarketPrice = 9000;
 			break;
 		default:
-			Set("CCG Light Hull", "A light hull.", 800f, 0.15f, 1500);
+			this.Name = "CCG Light Hull";
+			this.Desc = "A light hull.";
+			this.m_Max = 800f;
+			this.m_Armor = 0.15f;
+			this.m_MarketPrice = 1500;
 			break;
 		}
 	}

@@ -13,33 +13,53 @@ public partial class PLNuclearDevice : PLShipComponent
 		base.ActualSlotType = ESlotType.E_COMP_NUCLEARDEVICE;
 		base.SubType = (int)inType;
 		base.Level = inLevel;
-		void Set(string name, string desc, float maxDamage, float range, float fuelBurnRate, float turnRate, int price)
-		{
-			this.Name = name;
-			this.Desc = desc;
-			this.m_MaxDamage = maxDamage;
-			this.m_Range = range;
-			this.m_FuelBurnRate = fuelBurnRate;
-			this.m_TurnRate = turnRate;
-			this.m_MarketPrice = price;
-		}
 		switch (inType)
 		{
 		case ENuclearDeviceType.WD_LARGE:
-			Set("W.D. Large Nuclear Device", "A large guided nuke with a wide blast.", 5000f, 2200f, 12f, 0.35f, 9000);
+			this.Name = "W.D. Large Nuclear Device";
+			this.Desc = "A large guided nuke with a wide blast.";
+			this.m_MaxDamage = 5000f;
+			this.m_Range = 2200f;
+			this.m_FuelBurnRate = 12f;
+			this.m_TurnRate = 0.35f;
+			this.m_MarketPrice = 9000;
 			break;
 		case ENuclearDeviceType.CU_ENFORCER:
-			Set("C.U. Enforcer", "A nimble Colonial Union nuke.", 4000f, 1800f, 8f, 0.6f, 8000);
+			this.Name = "C.U. Enforcer";
+			this.Desc = "A nimble Colonial Union nuke.";
+			this.m_MaxDamage = 4000f;
+			this.m_Range = 1800f;
+			this.m_FuelBurnRate = 8f;
+			this.m_TurnRate = 0.6f;
+			this.m_MarketPrice = 8000;
 			break;
 		case ENuclearDeviceType.CU_PEACEKEEPER:
-			Set("C.U. Peacekeeper", "A heavy Colonial Union nuke.", 6000f, 2500f, 10f, 0.45f, 12000);
+			this.Name = "C.U. Peacekeeper";
+			this.Desc = "A heavy Colonial Union nuke.";
+			this.m_MaxDamage = 6000f;
+			this.m_Range = 2500f;
+			this.m_FuelBurnRate = 10f;
+			this.m_TurnRate = 0.45f;
+			this.m_MarketPrice = 12000;
 			break;
 		case ENuclearDeviceType.EXP_MEGATON:
-			Set("Experimental Megaton", "An experimental nuke with an enormous blast that burns its fuel quickly.", 9000f, 3500f, 14f, 0.3f, 18000);
+			this.Name = "Experimental Megaton";
+			this.Desc = "An experimental nuke with an enormous blast that burns its fuel quickly.";
+			this.m_MaxDamage = 9000f;
+			this.m_Range = 3500f;
+			this.m_FuelBurnRate = 14f;
+			this.m_TurnRate = 0.3f;
+			this.m_MarketPrice = 18000;
 			this.Experimental = true;
 			break;
 		default:
-			Set("W.D. Small Nuclear Device", "A small guided nuke.", 3000f, 1500f, 10f, 0.5f, 6000);
+			this.Name = "W.D. Small Nuclear Device";
+			this.Desc = "A small guided nuke.";
+			this.m_MaxDamage = 3000f;
+			this.m_Range = 1500f;
+			this.m_FuelBurnRate = 10f;
+			this.m_TurnRate = 0.5f;
+			this.m_MarketPrice = 6000;
 			break;
 		}
 	}

@@ -32,51 +32,117 @@ public class PLReactor : PLShipComponent
 		SubType = (int)inType;
 		Level = inLevel;
 		isActive = true;
-		void Set(string name, string desc, float output, float tempMax, float heat, float cooldown, float signature, int price)
-		{
-			Name = name;
-			Desc = desc;
-			EnergyOutputMax = output;
-			TempMax = tempMax;
-			HeatOutput = heat;
-			EmergencyCooldownTime = cooldown;
-			EnergySignatureAmt = signature;
-			m_MarketPrice = price;
-		}
 		switch (inType)
 		{
 		case EReactorType.E_REAC_WD_NULL_POINT_REACTOR_A:
-			Set("WD Null Point Reactor A", "A W.D. reactor with solid output.", 20000f, 2000f, 1f, 15f, 8f, 4000);
+			Name = "WD Null Point Reactor A";
+			Desc = "A W.D. reactor with solid output.";
+			EnergyOutputMax = 20000f;
+			TempMax = 2000f;
+			HeatOutput = 1f;
+			EmergencyCooldownTime = 15f;
+			EnergySignatureAmt = 8f;
+			m_MarketPrice = 4000;
 			break;
 		case EReactorType.E_REAC_WD_NULL_POINT_REACTOR_B:
-			Set("WD Null Point Reactor B", "A stronger W.D. null point reactor that runs a little hotter.", 23000f, 2200f, 1.05f, 15f, 9f, 5500);
+			Name = "WD Null Point Reactor B";
+			Desc = "A stronger W.D. null point reactor that runs a little hotter.";
+			EnergyOutputMax = 23000f;
+			TempMax = 2200f;
+			HeatOutput = 1.05f;
+			EmergencyCooldownTime = 15f;
+			EnergySignatureAmt = 9f;
+			m_MarketPrice = 5500;
 			break;
 		case EReactorType.E_REAC_CU_FUSION_REACTOR_MK2:
-			Set("CU Fusion Reactor MK2", "An improved Colonial Union fusion reactor.", 21000f, 2000f, 0.9f, 12f, 8f, 4500);
+			Name = "CU Fusion Reactor MK2";
+			Desc = "An improved Colonial Union fusion reactor.";
+			EnergyOutputMax = 21000f;
+			TempMax = 2000f;
+			HeatOutput = 0.9f;
+			EmergencyCooldownTime = 12f;
+			EnergySignatureAmt = 8f;
+			m_MarketPrice = 4500;
 			break;
 		case EReactorType.E_REAC_FB_MINI_REACTOR:
-			Set("FB Mini Reactor", "A small, cool-running reactor.", 12000f, 1500f, 0.8f, 10f, 5f, 1500);
+			Name = "FB Mini Reactor";
+			Desc = "A small, cool-running reactor.";
+			EnergyOutputMax = 12000f;
+			TempMax = 1500f;
+			HeatOutput = 0.8f;
+			EmergencyCooldownTime = 10f;
+			EnergySignatureAmt = 5f;
+			m_MarketPrice = 1500;
 			break;
 		case EReactorType.E_REAC_GTC_QUIET_CUPCAKE:
-			Set("GTC Quiet Cupcake", "A reactor with a low EM signature.", 16000f, 1800f, 0.85f, 14f, 4f, 3500);
+			Name = "GTC Quiet Cupcake";
+			Desc = "A reactor with a low EM signature.";
+			EnergyOutputMax = 16000f;
+			TempMax = 1800f;
+			HeatOutput = 0.85f;
+			EmergencyCooldownTime = 14f;
+			EnergySignatureAmt = 4f;
+			m_MarketPrice = 3500;
 			break;
 		case EReactorType.E_REAC_CU_FUSION_REACTOR_MK3:
-			Set("CU Fusion Reactor MK3", "The strongest Colonial Union fusion reactor.", 25000f, 2300f, 0.95f, 12f, 9f, 7000);
+			Name = "CU Fusion Reactor MK3";
+			Desc = "The strongest Colonial Union fusion reactor.";
+			EnergyOutputMax = 25000f;
+			TempMax = 2300f;
+			HeatOutput = 0.95f;
+			EmergencyCooldownTime = 12f;
+			EnergySignatureAmt = 9f;
+			m_MarketPrice = 7000;
 			break;
 		case EReactorType.E_REAC_PF_ANTIMATTER_REACTOR:
-			Set("PF Antimatter Reactor", "Very high output, but hot and loud on sensors.", 32000f, 2500f, 1.2f, 20f, 12f, 12000);
+			Name = "PF Antimatter Reactor";
+			Desc = "Very high output, but hot and loud on sensors.";
+			EnergyOutputMax = 32000f;
+			TempMax = 2500f;
+			HeatOutput = 1.2f;
+			EmergencyCooldownTime = 20f;
+			EnergySignatureAmt = 12f;
+			m_MarketPrice = 12000;
 			break;
 		case EReactorType.ANCIENT_REACTOR:
-			Set("Ancient Reactor", "A reactor of unknown origin that runs remarkably cool.", 30000f, 3000f, 0.7f, 10f, 6f, 15000);
+			Name = "Ancient Reactor";
+			Desc = "A reactor of unknown origin that runs remarkably cool.";
+			EnergyOutputMax = 30000f;
+			TempMax = 3000f;
+			HeatOutput = 0.7f;
+			EmergencyCooldownTime = 10f;
+			EnergySignatureAmt = 6f;
+			m_MarketPrice = 15000;
 			break;
 		case EReactorType.ROLAND_REACTOR:
-			Set("Roland Reactor", "A high-output custom reactor.", 26000f, 2400f, 1f, 15f, 10f, 9000);
+			Name = "Roland Reactor";
+			Desc = "A high-output custom reactor.";
+			EnergyOutputMax = 26000f;
+			TempMax = 2400f;
+			HeatOutput = 1f;
+			EmergencyCooldownTime = 15f;
+			EnergySignatureAmt = 10f;
+			m_MarketPrice = 9000;
 			break;
 		case EReactorType.THERMOCORE_REACTOR:
-			Set("ThermoCore Reactor", "Output rises with the reactor temperature.", 36000f, 2600f, 1.1f, 18f, 10f, 11000);
+			Name = "ThermoCore Reactor";
+			Desc = "Output rises with the reactor temperature.";
+			EnergyOutputMax = 36000f;
+			TempMax = 2600f;
+			HeatOutput = 1.1f;
+			EmergencyCooldownTime = 18f;
+			EnergySignatureAmt = 10f;
+			m_MarketPrice = 11000;
 			break;
 		default:
-			Set("CU Fusion Reactor", "A standard Colonial Union fusion reactor.", 18000f, 1800f, 0.9f, 12f, 7f, 3000);
+			Name = "CU Fusion Reactor";
+			Desc = "A standard Colonial Union fusion reactor.";
+			EnergyOutputMax = 18000f;
+			TempMax = 1800f;
+			HeatOutput = 0.9f;
+			EmergencyCooldownTime = 12f;
+			EnergySignatureAmt = 7f;
+			m_MarketPrice = 3000;
 			break;
 		}
 		OriginalEnergyOutputMax = EnergyOutputMax;

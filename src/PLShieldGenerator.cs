@@ -37,63 +37,157 @@ public class PLShieldGenerator : PLPoweredShipComponent
 		ActualSlotType = ESlotType.E_COMP_SHLD;
 		SubType = (int)inType;
 		Level = inLevel;
-		void Set(string name, string desc, float max, float chargeRate, int minAfterDamage, float minQTPercent, float power, int price)
-		{
-			Name = name;
-			Desc = desc;
-			m_Max = max;
-			m_ChargeRateMax = chargeRate;
-			m_MinIntegrityAfterDamage = minAfterDamage;
-			m_MinIntegrityPercentForQuantumShield = minQTPercent;
-			m_MaxPowerUsage_Watts = power;
-			m_MarketPrice = price;
-		}
 		switch (inType)
 		{
 		case EShieldGeneratorType.E_SG_CGF_HEAVY_SHIELD_GEN:
-			Set("CGF Heavy Shield Generator", "Sturdier shields that charge more slowly.", 600f, 16f, 150, 0.8f, 6500f, 3500);
+			Name = "CGF Heavy Shield Generator";
+			Desc = "Sturdier shields that charge more slowly.";
+			m_Max = 600f;
+			m_ChargeRateMax = 16f;
+			m_MinIntegrityAfterDamage = 150;
+			m_MinIntegrityPercentForQuantumShield = 0.8f;
+			m_MaxPowerUsage_Watts = 6500f;
+			m_MarketPrice = 3500;
 			break;
 		case EShieldGeneratorType.E_SG_CGF_HEAVY_MK3:
-			Set("CGF Heavy Shield Generator MK3", "An improved heavy shield generator.", 750f, 18f, 150, 0.75f, 7500f, 5500);
+			Name = "CGF Heavy Shield Generator MK3";
+			Desc = "An improved heavy shield generator.";
+			m_Max = 750f;
+			m_ChargeRateMax = 18f;
+			m_MinIntegrityAfterDamage = 150;
+			m_MinIntegrityPercentForQuantumShield = 0.75f;
+			m_MaxPowerUsage_Watts = 7500f;
+			m_MarketPrice = 5500;
 			break;
 		case EShieldGeneratorType.E_SG_CGF_MINI:
-			Set("CGF Mini Shield Generator", "Small, quick-charging shields for light ships.", 250f, 28f, 50, 0.85f, 3500f, 1500);
+			Name = "CGF Mini Shield Generator";
+			Desc = "Small, quick-charging shields for light ships.";
+			m_Max = 250f;
+			m_ChargeRateMax = 28f;
+			m_MinIntegrityAfterDamage = 50;
+			m_MinIntegrityPercentForQuantumShield = 0.85f;
+			m_MaxPowerUsage_Watts = 3500f;
+			m_MarketPrice = 1500;
 			break;
 		case EShieldGeneratorType.E_SG_WD_PARTICLE_SHIELD:
-			Set("WD Particle Shield", "A particle shield of W.D. make.", 500f, 24f, 100, 0.8f, 6000f, 3000);
+			Name = "WD Particle Shield";
+			Desc = "A particle shield of W.D. make.";
+			m_Max = 500f;
+			m_ChargeRateMax = 24f;
+			m_MinIntegrityAfterDamage = 100;
+			m_MinIntegrityPercentForQuantumShield = 0.8f;
+			m_MaxPowerUsage_Watts = 6000f;
+			m_MarketPrice = 3000;
 			break;
 		case EShieldGeneratorType.E_SG_WD_PARTICLE_SHIELD_UP:
-			Set("WD Particle Shield Upgraded", "An upgraded W.D. particle shield that charges faster.", 650f, 28f, 100, 0.75f, 7000f, 5000);
+			Name = "WD Particle Shield Upgraded";
+			Desc = "An upgraded W.D. particle shield that charges faster.";
+			m_Max = 650f;
+			m_ChargeRateMax = 28f;
+			m_MinIntegrityAfterDamage = 100;
+			m_MinIntegrityPercentForQuantumShield = 0.75f;
+			m_MaxPowerUsage_Watts = 7000f;
+			m_MarketPrice = 5000;
 			break;
 		case EShieldGeneratorType.E_DENSE_PARTICLE_SHIELD:
-			Set("Dense Particle Shield", "A dense particle shield with high integrity.", 800f, 20f, 200, 0.8f, 8000f, 6500);
+			Name = "Dense Particle Shield";
+			Desc = "A dense particle shield with high integrity.";
+			m_Max = 800f;
+			m_ChargeRateMax = 20f;
+			m_MinIntegrityAfterDamage = 200;
+			m_MinIntegrityPercentForQuantumShield = 0.8f;
+			m_MaxPowerUsage_Watts = 8000f;
+			m_MarketPrice = 6500;
 			break;
 		case EShieldGeneratorType.E_SG_HEAVY_TACTICAL_HOLOSCREEN:
-			Set("Heavy Tactical Holoscreen", "Shields slightly resistant to physical damage.", 700f, 18f, 150, 0.8f, 7000f, 5000);
+			Name = "Heavy Tactical Holoscreen";
+			Desc = "Shields slightly resistant to physical damage.";
+			m_Max = 700f;
+			m_ChargeRateMax = 18f;
+			m_MinIntegrityAfterDamage = 150;
+			m_MinIntegrityPercentForQuantumShield = 0.8f;
+			m_MaxPowerUsage_Watts = 7000f;
+			m_MarketPrice = 5000;
 			break;
 		case EShieldGeneratorType.E_SG_GTC_BLUE_GOOSE:
-			Set("GTC Blue Goose", "Shields resistant to physical damage.", 550f, 22f, 100, 0.8f, 6000f, 4500);
+			Name = "GTC Blue Goose";
+			Desc = "Shields resistant to physical damage.";
+			m_Max = 550f;
+			m_ChargeRateMax = 22f;
+			m_MinIntegrityAfterDamage = 100;
+			m_MinIntegrityPercentForQuantumShield = 0.8f;
+			m_MaxPowerUsage_Watts = 6000f;
+			m_MarketPrice = 4500;
 			break;
 		case EShieldGeneratorType.E_SG_BEAM_SHIELDS:
-			Set("Beam Shields", "Shields resistant to beam damage.", 500f, 22f, 100, 0.8f, 6000f, 4500);
+			Name = "Beam Shields";
+			Desc = "Shields resistant to beam damage.";
+			m_Max = 500f;
+			m_ChargeRateMax = 22f;
+			m_MinIntegrityAfterDamage = 100;
+			m_MinIntegrityPercentForQuantumShield = 0.8f;
+			m_MaxPowerUsage_Watts = 6000f;
+			m_MarketPrice = 4500;
 			break;
 		case EShieldGeneratorType.E_SG_SECOND_HULL:
-			Set("Second Hull", "Very high integrity, but slow to charge and slow to come back after collapsing.", 1000f, 10f, 300, 0.9f, 8000f, 8000);
+			Name = "Second Hull";
+			Desc = "Very high integrity, but slow to charge and slow to come back after collapsing.";
+			m_Max = 1000f;
+			m_ChargeRateMax = 10f;
+			m_MinIntegrityAfterDamage = 300;
+			m_MinIntegrityPercentForQuantumShield = 0.9f;
+			m_MaxPowerUsage_Watts = 8000f;
+			m_MarketPrice = 8000;
 			break;
 		case EShieldGeneratorType.E_TETRAGONAL_SURFACE:
-			Set("Tetragonal Surface", "High-integrity shields that charge quickly.", 850f, 26f, 150, 0.7f, 8500f, 9000);
+			Name = "Tetragonal Surface";
+			Desc = "High-integrity shields that charge quickly.";
+			m_Max = 850f;
+			m_ChargeRateMax = 26f;
+			m_MinIntegrityAfterDamage = 150;
+			m_MinIntegrityPercentForQuantumShield = 0.7f;
+			m_MaxPowerUsage_Watts = 8500f;
+			m_MarketPrice = 9000;
 			break;
 		case EShieldGeneratorType.E_SG_SUPERIOR_BEAM_SHIELDS:
-			Set("Superior Beam Shields", "Shields highly resistant to beam damage.", 700f, 24f, 100, 0.75f, 7500f, 8000);
+			Name = "Superior Beam Shields";
+			Desc = "Shields highly resistant to beam damage.";
+			m_Max = 700f;
+			m_ChargeRateMax = 24f;
+			m_MinIntegrityAfterDamage = 100;
+			m_MinIntegrityPercentForQuantumShield = 0.75f;
+			m_MaxPowerUsage_Watts = 7500f;
+			m_MarketPrice = 8000;
 			break;
 		case EShieldGeneratorType.E_FORTIFIED_HOLOSCREEN:
-			Set("Fortified Holoscreen", "Shields highly resistant to physical damage.", 900f, 20f, 150, 0.75f, 8500f, 10000);
+			Name = "Fortified Holoscreen";
+			Desc = "Shields highly resistant to physical damage.";
+			m_Max = 900f;
+			m_ChargeRateMax = 20f;
+			m_MinIntegrityAfterDamage = 150;
+			m_MinIntegrityPercentForQuantumShield = 0.75f;
+			m_MaxPowerUsage_Watts = 8500f;
+			m_MarketPrice = 10000;
 			break;
 		case EShieldGeneratorType.E_CORBINS_WALL:
-			Set("Corbin's Wall", "Massive shields resistant to energy damage.", 1100f, 18f, 200, 0.75f, 9000f, 12000);
+			Name = "Corbin's Wall";
+			Desc = "Massive shields resistant to energy damage.";
+			m_Max = 1100f;
+			m_ChargeRateMax = 18f;
+			m_MinIntegrityAfterDamage = 200;
+			m_MinIntegrityPercentForQuantumShield = 0.75f;
+			m_MaxPowerUsage_Watts = 9000f;
+			m_MarketPrice = 12000;
 			break;
 		default:
-			Set("CGF Light Shield Generator", "Light, dependable shields.", 400f, 20f, 80, 0.8f, 5000f, 2000);
+			Name = "CGF Light Shield Generator";
+			Desc = "Light, dependable shields.";
+			m_Max = 400f;
+			m_ChargeRateMax = 20f;
+			m_MinIntegrityAfterDamage = 80;
+			m_MinIntegrityPercentForQuantumShield = 0.8f;
+			m_MaxPowerUsage_Watts = 5000f;
+			m_MarketPrice = 2000;
 			break;
 		}
 	}

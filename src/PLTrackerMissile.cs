@@ -22,33 +22,57 @@ public partial class PLTrackerMissile : PLShipComponent
         this.Level = inLevel;
         this.SubTypeData = (short)inSubTypeData;
         this.PrefabID = (int)inType;
-        void Set(string name, string desc, float damage, float speed, EDamageType damageType, int capacity, int refillPrice, int price)
-        {
-            this.Name = name;
-            this.Desc = desc;
-            this.Damage = damage;
-            this.Speed = speed;
-            this.DamageType = damageType;
-            this.AmmoCapacity = capacity;
-            this.MissileRefillPrice = refillPrice;
-            this.m_MarketPrice = price;
-        }
         switch (inType)
         {
             case ETrackerMissileType.SHIELD_PIERCE:
-                Set("Shield Piercing Missiles", "Tracking missiles that pierce shields.", 600f, 6f, EDamageType.E_SHIELD_PIERCE_PHYS, 6, 150, 3000);
+                this.Name = "Shield Piercing Missiles";
+                this.Desc = "Tracking missiles that pierce shields.";
+                this.Damage = 600f;
+                this.Speed = 6f;
+                this.DamageType = EDamageType.E_SHIELD_PIERCE_PHYS;
+                this.AmmoCapacity = 6;
+                this.MissileRefillPrice = 150;
+                this.m_MarketPrice = 3000;
                 break;
             case ETrackerMissileType.STRAIGHTSHOT:
-                Set("Straightshot Missiles", "Fast, heavy missiles that fly straight.", 1000f, 9f, EDamageType.E_PHYSICAL, 6, 120, 2500);
+                this.Name = "Straightshot Missiles";
+                this.Desc = "Fast, heavy missiles that fly straight.";
+                this.Damage = 1000f;
+                this.Speed = 9f;
+                this.DamageType = EDamageType.E_PHYSICAL;
+                this.AmmoCapacity = 6;
+                this.MissileRefillPrice = 120;
+                this.m_MarketPrice = 2500;
                 break;
             case ETrackerMissileType.WD_SPECIAL:
-                Set("W.D. Special Missiles", "Heavy W.D. tracking missiles.", 900f, 7f, EDamageType.E_PHYSICAL, 6, 150, 3500);
+                this.Name = "W.D. Special Missiles";
+                this.Desc = "Heavy W.D. tracking missiles.";
+                this.Damage = 900f;
+                this.Speed = 7f;
+                this.DamageType = EDamageType.E_PHYSICAL;
+                this.AmmoCapacity = 6;
+                this.MissileRefillPrice = 150;
+                this.m_MarketPrice = 3500;
                 break;
             case ETrackerMissileType.BIO:
-                Set("Bio Missiles", "Tracking missiles with a biohazard payload.", 700f, 5f, EDamageType.E_BIOHAZARD, 6, 150, 3000);
+                this.Name = "Bio Missiles";
+                this.Desc = "Tracking missiles with a biohazard payload.";
+                this.Damage = 700f;
+                this.Speed = 5f;
+                this.DamageType = EDamageType.E_BIOHAZARD;
+                this.AmmoCapacity = 6;
+                this.MissileRefillPrice = 150;
+                this.m_MarketPrice = 3000;
                 break;
             default:
-                Set("Tracker Missiles", "Standard tracking missiles.", 800f, 6f, EDamageType.E_PHYSICAL, 8, 100, 2000);
+                this.Name = "Tracker Missiles";
+                this.Desc = "Standard tracking missiles.";
+                this.Damage = 800f;
+                this.Speed = 6f;
+                this.DamageType = EDamageType.E_PHYSICAL;
+                this.AmmoCapacity = 8;
+                this.MissileRefillPrice = 100;
+                this.m_MarketPrice = 2000;
                 break;
         }
     }

@@ -33,48 +33,107 @@ public partial class PLWarpDrive : PLPoweredShipComponent
 		SubType = (int)inType;
 		Level = inLevel;
 		SysInstConduit = 8;
-		void Set(string name, string desc, float chargeSpeed, float range, int chargingNodes, float signature, float power, int price)
-		{
-			Name = name;
-			Desc = desc;
-			ChargeSpeed = chargeSpeed;
-			WarpRange = range;
-			NumberOfChargingNodes = chargingNodes;
-			EnergySignatureAmt = signature;
-			m_MaxPowerUsage_Watts = power;
-			m_MarketPrice = price;
-		}
 		switch (inType)
 		{
 		case EWarpDriveType.E_WARPDR_CU_LONGRANGE_JUMP_MODULE:
-			Set("CU Long Range Jump Module", "Jumps farther but charges more slowly.", 3f, 0.06f, 1, 3.5f, 5500f, 3500);
+			Name = "CU Long Range Jump Module";
+			Desc = "Jumps farther but charges more slowly.";
+			ChargeSpeed = 3f;
+			WarpRange = 0.06f;
+			NumberOfChargingNodes = 1;
+			EnergySignatureAmt = 3.5f;
+			m_MaxPowerUsage_Watts = 5500f;
+			m_MarketPrice = 3500;
 			break;
 		case EWarpDriveType.E_WARPDR_GTC_CUSTOM:
-			Set("GTC Custom Warp Drive", "A tuned drive that charges two programs per jump.", 5f, 0.05f, 2, 3f, 5500f, 4000);
+			Name = "GTC Custom Warp Drive";
+			Desc = "A tuned drive that charges two programs per jump.";
+			ChargeSpeed = 5f;
+			WarpRange = 0.05f;
+			NumberOfChargingNodes = 2;
+			EnergySignatureAmt = 3f;
+			m_MaxPowerUsage_Watts = 5500f;
+			m_MarketPrice = 4000;
 			break;
 		case EWarpDriveType.E_WARPDR_WDJUMP:
-			Set("WD Jump Drive", "A fast-charging W.D. drive.", 6f, 0.045f, 2, 4f, 6000f, 4500);
+			Name = "WD Jump Drive";
+			Desc = "A fast-charging W.D. drive.";
+			ChargeSpeed = 6f;
+			WarpRange = 0.045f;
+			NumberOfChargingNodes = 2;
+			EnergySignatureAmt = 4f;
+			m_MaxPowerUsage_Watts = 6000f;
+			m_MarketPrice = 4500;
 			break;
 		case EWarpDriveType.E_WARPDR_GTC_SILENT_CRICKET:
-			Set("GTC Silent Cricket", "A drive with a very low signature.", 4f, 0.05f, 2, 1.5f, 5500f, 6000);
+			Name = "GTC Silent Cricket";
+			Desc = "A drive with a very low signature.";
+			ChargeSpeed = 4f;
+			WarpRange = 0.05f;
+			NumberOfChargingNodes = 2;
+			EnergySignatureAmt = 1.5f;
+			m_MaxPowerUsage_Watts = 5500f;
+			m_MarketPrice = 6000;
 			break;
 		case EWarpDriveType.E_WARPDR_CU_EXTREMERANGE_JUMP_MODULE:
-			Set("CU Extreme Range Jump Module", "Jumps very far but charges slowly.", 3f, 0.08f, 1, 4f, 7000f, 8000);
+			Name = "CU Extreme Range Jump Module";
+			Desc = "Jumps very far but charges slowly.";
+			ChargeSpeed = 3f;
+			WarpRange = 0.08f;
+			NumberOfChargingNodes = 1;
+			EnergySignatureAmt = 4f;
+			m_MaxPowerUsage_Watts = 7000f;
+			m_MarketPrice = 8000;
 			break;
 		case EWarpDriveType.E_WARPDR_EXPLORERS:
-			Set("Explorer's Warp Drive", "A long-range drive that charges three programs per jump.", 4f, 0.07f, 3, 3f, 6500f, 9000);
+			Name = "Explorer's Warp Drive";
+			Desc = "A long-range drive that charges three programs per jump.";
+			ChargeSpeed = 4f;
+			WarpRange = 0.07f;
+			NumberOfChargingNodes = 3;
+			EnergySignatureAmt = 3f;
+			m_MaxPowerUsage_Watts = 6500f;
+			m_MarketPrice = 9000;
 			break;
 		case EWarpDriveType.E_WARPDR_SNAPDRIVE:
-			Set("SnapDrive", "Charges very quickly at a short range.", 9f, 0.045f, 2, 5f, 7500f, 9000);
+			Name = "SnapDrive";
+			Desc = "Charges very quickly at a short range.";
+			ChargeSpeed = 9f;
+			WarpRange = 0.045f;
+			NumberOfChargingNodes = 2;
+			EnergySignatureAmt = 5f;
+			m_MaxPowerUsage_Watts = 7500f;
+			m_MarketPrice = 9000;
 			break;
 		case EWarpDriveType.E_WARPDR_CU_WORKHORSE:
-			Set("CU Workhorse", "A dependable drive that charges three programs per jump.", 4f, 0.05f, 3, 3.5f, 6000f, 5000);
+			Name = "CU Workhorse";
+			Desc = "A dependable drive that charges three programs per jump.";
+			ChargeSpeed = 4f;
+			WarpRange = 0.05f;
+			NumberOfChargingNodes = 3;
+			EnergySignatureAmt = 3.5f;
+			m_MaxPowerUsage_Watts = 6000f;
+			m_MarketPrice = 5000;
 			break;
 		case EWarpDriveType.E_WARPDR_DARKDRIVE:
-			Set("DarkDrive", "A quick drive with almost no signature.", 6f, 0.06f, 2, 0.5f, 7000f, 12000);
+			Name = "DarkDrive";
+			Desc = "A quick drive with almost no signature.";
+			ChargeSpeed = 6f;
+			WarpRange = 0.06f;
+			NumberOfChargingNodes = 2;
+			EnergySignatureAmt = 0.5f;
+			m_MaxPowerUsage_Watts = 7000f;
+			m_MarketPrice = 12000;
 			break;
 		default:
-			Set("CU Standard Jump Module", "A standard jump module.", 4f, 0.045f, 1, 3f, 5000f, 2500);
+			Name = "CU Standard Jump Module";
+			Desc = "A standard jump module.";
+			ChargeSpeed = 4f;
+			WarpRange = 0.045f;
+			NumberOfChargingNodes = 1;
+			EnergySignatureAmt = 3f;
+			m_MaxPowerUsage_Watts = 5000f;
+			m_MarketPrice = 2500;
 			break;
 		}
 	}

@@ -65,114 +65,182 @@ public partial class PLWarpDriveProgram : PLShipComponent
 		SubTypeData = (short)inSubTypeData;
 		Name = GetNameFromSubtype(inType);
 		VirusType = EVirusType.NONE;
-		void Set(string shortName, int maxCharges, int price, string desc)
-		{
-			ShortName = shortName;
-			MaxLevelCharges = maxCharges;
-			m_MarketPrice = price;
-			Desc = desc;
-		}
-		void Virus(EVirusType virusType)
-		{
-			IsVirus = true;
-			VirusType = virusType;
-		}
 		switch (inType)
 		{
 		case EWarpDriveProgramType.SITTING_DUCK_VIRUS_PROGRAM:
-			Set("DUCK", 3, 2500, "Sends a virus that shuts down the target's thrusters.");
-			Virus(EVirusType.SITTING_DUCK);
+			ShortName = "DUCK";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 2500;
+			Desc = "Sends a virus that shuts down the target's thrusters.";
+			IsVirus = true;
+			VirusType = EVirusType.SITTING_DUCK;
 			break;
 		case EWarpDriveProgramType.PHALANX_VIRUS_PROGRAM:
-			Set("PHLX", 3, 2500, "Sends a virus that stops the target's shields from charging.");
-			Virus(EVirusType.PHALANX);
+			ShortName = "PHLX";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 2500;
+			Desc = "Sends a virus that stops the target's shields from charging.";
+			IsVirus = true;
+			VirusType = EVirusType.PHALANX;
 			break;
 		case EWarpDriveProgramType.THRUSTER_BOOST:
-			Set("THRST", 2, 1500, "Raises thrust by 50% for 15 seconds.");
+			ShortName = "THRST";
+			MaxLevelCharges = 2;
+			m_MarketPrice = 1500;
+			Desc = "Raises thrust by 50% for 15 seconds.";
 			ThrusterBooster_ActiveTime = 15f;
 			ThrusterBooster_BoostAmount = 0.5f;
 			ThrusterBooster_LastActivationTime = -1000f;
 			break;
 		case EWarpDriveProgramType.DETECTOR:
-			Set("DTCT", 2, 1500, "Doubles all sensor detection for 20 seconds.");
+			ShortName = "DTCT";
+			MaxLevelCharges = 2;
+			m_MarketPrice = 1500;
+			Desc = "Doubles all sensor detection for 20 seconds.";
 			Detector_ActiveTime = 20f;
 			Detector_BoostAmount = 2f;
 			Detector_LastActivationTime = -1000f;
 			break;
 		case EWarpDriveProgramType.SHIELD_BOOSTER:
-			Set("SHLD", 2, 2000, "Adds 30 to the shield charge rate for 10 seconds.");
+			ShortName = "SHLD";
+			MaxLevelCharges = 2;
+			m_MarketPrice = 2000;
+			Desc = "Adds 30 to the shield charge rate for 10 seconds.";
 			ShieldBooster_ActiveTime = 10f;
 			ShieldBooster_BoostAmount = 30f;
 			ShieldBooster_LastActivationTime = -1000f;
 			break;
 		case EWarpDriveProgramType.INSTANT_WARP_CHARGE:
-			Set("WARP", 5, 4000, "Fully charges the warp drive at once.");
+			ShortName = "WARP";
+			MaxLevelCharges = 5;
+			m_MarketPrice = 4000;
+			Desc = "Fully charges the warp drive at once.";
 			break;
 		case EWarpDriveProgramType.FULL_HEAL_ALL_SYSTEMS:
-			Set("HEAL", 4, 3500, "Fully repairs every ship system.");
+			ShortName = "HEAL";
+			MaxLevelCharges = 4;
+			m_MarketPrice = 3500;
+			Desc = "Fully repairs every ship system.";
 			break;
 		case EWarpDriveProgramType.REMOVE_ALL_VIRUSES:
-			Set("AV", 3, 2000, "Removes all hostile viruses from the ship.");
+			ShortName = "AV";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 2000;
+			Desc = "Removes all hostile viruses from the ship.";
 			break;
 		case EWarpDriveProgramType.GENTLEMENS_WELCOME:
-			Set("GENT", 3, 3000, "Sends a virus that keeps the target's quantum shields down.");
-			Virus(EVirusType.GENTLEMENS_WELCOME);
+			ShortName = "GENT";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 3000;
+			Desc = "Sends a virus that keeps the target's quantum shields down.";
+			IsVirus = true;
+			VirusType = EVirusType.GENTLEMENS_WELCOME;
 			break;
 		case EWarpDriveProgramType.SIPHEN:
-			Set("SIPH", 3, 3000, "Sends a virus that siphons credits from the target.");
-			Virus(EVirusType.STEAL_CREDITS);
+			ShortName = "SIPH";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 3000;
+			Desc = "Sends a virus that siphons credits from the target.";
+			IsVirus = true;
+			VirusType = EVirusType.STEAL_CREDITS;
 			break;
 		case EWarpDriveProgramType.WARP_DISABLE_VIRUS_PROGRAM:
-			Set("NOWRP", 3, 3000, "Sends a virus that stops the target's warp charge.");
-			Virus(EVirusType.WARP_DISABLE);
+			ShortName = "NOWRP";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 3000;
+			Desc = "Sends a virus that stops the target's warp charge.";
+			IsVirus = true;
+			VirusType = EVirusType.WARP_DISABLE;
 			break;
 		case EWarpDriveProgramType.TROJAN_HORSE_VIRUS_PROGRAM:
-			Set("BKDR", 4, 2500, "Sends a virus that drops the target's cyber defense to zero.");
-			Virus(EVirusType.TROJAN_HORSE);
+			ShortName = "BKDR";
+			MaxLevelCharges = 4;
+			m_MarketPrice = 2500;
+			Desc = "Sends a virus that drops the target's cyber defense to zero.";
+			IsVirus = true;
+			VirusType = EVirusType.TROJAN_HORSE;
 			break;
 		case EWarpDriveProgramType.BLOCK_LONG_RANGE_COMMS:
-			Set("BLOCK", 4, 2000, "Blocks long range communications.");
+			ShortName = "BLOCK";
+			MaxLevelCharges = 4;
+			m_MarketPrice = 2000;
+			Desc = "Blocks long range communications.";
 			break;
 		case EWarpDriveProgramType.RAND_SMALL:
-			Set("0x84", 2, 1500, "Sends an unknown virus. It may infect your own ship.");
-			Virus(EVirusType.RAND_SMALL);
+			ShortName = "0x84";
+			MaxLevelCharges = 2;
+			m_MarketPrice = 1500;
+			Desc = "Sends an unknown virus. It may infect your own ship.";
+			IsVirus = true;
+			VirusType = EVirusType.RAND_SMALL;
 			break;
 		case EWarpDriveProgramType.CAPACITOR:
-			Set("CAP", 3, 3000, "Gives 3 charges to the other programs.");
+			ShortName = "CAP";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 3000;
+			Desc = "Gives 3 charges to the other programs.";
 			break;
 		case EWarpDriveProgramType.RAND_LARGE:
-			Set("0xF5", 4, 2500, "Sends an unknown virus that corrupts the target's screens.");
-			Virus(EVirusType.CORRUPTION);
+			ShortName = "0xF5";
+			MaxLevelCharges = 4;
+			m_MarketPrice = 2500;
+			Desc = "Sends an unknown virus that corrupts the target's screens.";
+			IsVirus = true;
+			VirusType = EVirusType.CORRUPTION;
 			break;
 		case EWarpDriveProgramType.SYBER_SHEILD:
-			Set("SYBR", 3, 3500, "Sends a virus that cuts the target's turret damage by 30%.");
-			Virus(EVirusType.SYBER_SHIELD);
+			ShortName = "SYBR";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 3500;
+			Desc = "Sends a virus that cuts the target's turret damage by 30%.";
+			IsVirus = true;
+			VirusType = EVirusType.SYBER_SHIELD;
 			break;
 		case EWarpDriveProgramType.BARRAGE:
-			Set("BRRG", 3, 4000, "Raises turret damage by 50% for 10 seconds.");
+			ShortName = "BRRG";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 4000;
+			Desc = "Raises turret damage by 50% for 10 seconds.";
 			Barrage_ActiveTime = 10f;
 			Barrage_BoostAmount = 1.5f;
 			Barrage_LastActivationTime = -1000f;
 			break;
 		case EWarpDriveProgramType.OVERCHARGE:
-			Set("OVCH", 3, 4000, "Raises reactor output by 30% for 15 seconds.");
+			ShortName = "OVCH";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 4000;
+			Desc = "Raises reactor output by 30% for 15 seconds.";
 			Overcharge_ActiveTime = 15f;
 			Overcharge_BoostAmount = 1.3f;
 			Overcharge_LastActivationTime = -1000f;
 			break;
 		case EWarpDriveProgramType.HULL_POWERED_ARMOR_FLAW:
-			Set("FLAW", 3, 3500, "Sends a virus that halves the target's hull armor.");
-			Virus(EVirusType.ARMOR_FLAW);
+			ShortName = "FLAW";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 3500;
+			Desc = "Sends a virus that halves the target's hull armor.";
+			IsVirus = true;
+			VirusType = EVirusType.ARMOR_FLAW;
 			break;
 		case EWarpDriveProgramType.SYBER_THREAT:
-			Set("THRT", 3, 2000, "Runs against the targeted ship.");
+			ShortName = "THRT";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 2000;
+			Desc = "Runs against the targeted ship.";
 			break;
 		case EWarpDriveProgramType.SHUTDOWN_DEFENSES:
-			Set("SHTDN", 5, 6000, "Sends a virus that takes down the target's shields, armor and cyber defense.");
-			Virus(EVirusType.SHUTDOWN_DEFENSES);
+			ShortName = "SHTDN";
+			MaxLevelCharges = 5;
+			m_MarketPrice = 6000;
+			Desc = "Sends a virus that takes down the target's shields, armor and cyber defense.";
+			IsVirus = true;
+			VirusType = EVirusType.SHUTDOWN_DEFENSES;
 			break;
 		default:
-			Set("PRGM", 3, 1500, string.Empty);
+			ShortName = "PRGM";
+			MaxLevelCharges = 3;
+			m_MarketPrice = 1500;
+			Desc = string.Empty;
 			break;
 		}
 	}
