@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -200,13 +201,37 @@ public static partial class Prefabs
     }
 
     // A ship's baked navigation graph: the interior's loader (on the master, 3 s after the ship starts) reads the
-    // Resources text asset that its asset path names ("Assets/Resources/" + path + ".bytes").
+    // Resources text asset that its asset path names ("Assets/Resources/" + path + ".bytes"). The interior's floor lies
+    // below its spawn points, by a pawn's height over the floor.
     static void NavGraph(PLShipInfo ship, string name)
     {
         PLShipAStarConnection connection = ship.InteriorStatic.AddComponent<PLShipAStarConnection>();
         connection.ShipInfo = ship;
         connection.DataPath = "Assets/Resources/NavGraphs/" + name + ".bytes";
-        Engine.RegisterResource("NavGraphs/" + name, new TextAsset(name));
+        Engine.RegisterResource("NavGraphs/" + name, NavGraphData(-PawnOverFloor));
+    }
+
+    // A graph's data for the pathfinding stand-in: its floor's height where it was baked (its loader's SavedLoc).
+    public static TextAsset NavGraphData(float floorHeight)
+    {
+        return new TextAsset(floorHeight.ToString(CultureInfo.InvariantCulture));
+    }
+
+    // The floor under a pawn, as the scene's colliders hold it up in the game: that of the navigation graph of its
+    // teleport location (none before the graph is loaded, nor under anything but a pawn).
+    public static float Floor(CharacterController controller)
+    {
+        PLPawnBase pawn = controller.GetComponent<PLPawnBase>();
+        if (pawn == null || AstarPath.active == null)
+        {
+            return float.NegativeInfinity;
+        }
+        PLPathfinderGraphEntity pge = PLPathfinder.GetInstance().GetPGEforTLIAndPosition(pawn.MyCurrentTLI, pawn.transform.position);
+        if (pge == null || pge.TLI != pawn.MyCurrentTLI)
+        {
+            return float.NegativeInfinity;
+        }
+        return pge.Graph.GetNearest(pawn.transform.position).clampedPosition.y;
     }
 
     // The models of the items every crew member takes from the class locker (PLPawn: pistol, repair tool, fire
@@ -225,7 +250,7 @@ public static partial class Prefabs
     // A hand-held item's model: where its shots leave, its muzzle flash, its spray (the extinguisher's) and its sound.
     static GameObject ItemModel(string name)
     {
-        GameObject go = Empty(name);
+        GameObject go = Model(name);
         bool building = Engine.BuildingAssets;
         Engine.BuildingAssets = true;
         PLPawnItemInstance item = go.AddComponent<PLPawnItemInstance>();

@@ -56,7 +56,7 @@ public static partial class Scenes
         navmesh.DataPath = "Assets/Resources/NavGraphs/BurrowArena.bytes";
         navmesh.SavedLoc = root.transform.position;
         navmesh.SavedScale = Vector3.one;
-        Engine.RegisterResource("NavGraphs/BurrowArena", new TextAsset("BurrowArena"));
+        Engine.RegisterResource("NavGraphs/BurrowArena", Prefabs.NavGraphData(root.transform.position.y - Prefabs.PawnOverFloor));
 
         GameObject arenaObject = Child(root, "Arena");
         arenaObject.transform.localPosition = new Vector3(0f, 0f, 30f);

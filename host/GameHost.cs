@@ -38,6 +38,7 @@ public static class GameHost
             Engine.BuildingAssets = false;
         }
         Engine.SceneBuilder = Scenes.Build;
+        Engine.Floor = Prefabs.Floor;
         Application.LoadLevel(0);
     }
 

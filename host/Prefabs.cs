@@ -28,6 +28,24 @@ public static partial class Prefabs
         return go;
     }
 
+    // A blank item model: an empty prefab with a renderer (a dropped item's collider is sized from its bounds).
+    public static GameObject Model(string name)
+    {
+        GameObject go = Empty(name);
+        go.AddComponent<MeshRenderer>();
+        return go;
+    }
+
+    public static GameObject[] Models(string name, int count)
+    {
+        var list = new GameObject[count];
+        for (int i = 0; i < count; i++)
+        {
+            list[i] = Model(name + i);
+        }
+        return list;
+    }
+
     public static void Register()
     {
         FreeCamera = new GameObject("FreeCamera");
@@ -309,11 +327,17 @@ public static partial class Prefabs
         }
     }
 
-    // A crew pawn: character controller, head camera, body renderer and pawn light.
+    // How far above the floor a standing pawn's position is (the navmesh is that far below it:
+    // PLPlayer.TellServerToDropItem).
+    public const float PawnOverFloor = 0.8f;
+
+    // A crew pawn: character controller (its bottom on the floor), head camera, body renderer and pawn light.
     static PLPawn Pawn(string name)
     {
         PLPawn pawn = Network<PLPawn>(name);
         pawn.MyCharacterController = pawn.gameObject.AddComponent<CharacterController>();
+        pawn.MyCharacterController.height = 1.8f;
+        pawn.MyCharacterController.center = new Vector3(0f, 0.9f - PawnOverFloor, 0f);
         pawn.MyAnim = pawn.gameObject.AddComponent<Animator>();
         pawn.MaxHealth = 100f;
         pawn.Health = 100f;

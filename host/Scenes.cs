@@ -106,11 +106,7 @@ public static partial class Scenes
             "Interior Lights", "Missile Lock"
         };
         // The research materials' models by material type (0-5).
-        plGlobal.ResearchMaterialsVisualPrefabs = new GameObject[6];
-        for (int i = 0; i < 6; i++)
-        {
-            plGlobal.ResearchMaterialsVisualPrefabs[i] = Prefabs.Empty("ResearchMaterial" + i);
-        }
+        plGlobal.ResearchMaterialsVisualPrefabs = Prefabs.Models("ResearchMaterial", 6);
         plGlobal.DefaultStarFlare = Prefabs.Empty("DefaultStarFlare");
         plGlobal.DefaultStarFlare.AddComponent<ProFlare>();
         plGlobal.ScannerRootObject = Persistent("ScannerRoot");

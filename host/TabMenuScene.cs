@@ -148,16 +148,16 @@ public static partial class Scenes
         BuildStarmap(tab.Starmap);
     }
 
-    // The item models the inventory page shows for the selected item, by the indexes the items use: one slot per food,
-    // artifact, quest item and keycard type (no model: the page shows none).
+    // The item models the inventory page shows for the selected item, and a dropped item shows, by the indexes the
+    // items use: one blank model per food, artifact, quest item and keycard type.
     static void BuildItemVisualGlobals(PLGlobal global)
     {
         if (global.FoodPrefabs.Length == 0)
         {
-            global.FoodPrefabs = new GameObject[41];
-            global.ArtifactPrefabs = new GameObject[14];
-            global.QuestItemVisualPrefabs = new GameObject[19];
-            global.KeycardVisualPrefabs = new GameObject[1];
+            global.FoodPrefabs = Prefabs.Models("Food", 41);
+            global.ArtifactPrefabs = Prefabs.Models("Artifact", 14);
+            global.QuestItemVisualPrefabs = Prefabs.Models("QuestItem", 19);
+            global.KeycardVisualPrefabs = Prefabs.Models("Keycard", 1);
         }
     }
 

@@ -35,7 +35,7 @@ public class AwayTeamJobsTests
     }
 
     // J78: W walks the pawn the way its camera faces, sprinting (shift) goes faster and spends stamina, F switches the
-    // flashlight and tells the others. (The jetpack's fuel fills only on the ground, which the stand-ins don't give.)
+    // flashlight and tells the others. (The jetpack isn't tried here.)
     [Fact]
     public void MovesOnFoot()
     {
@@ -271,6 +271,7 @@ public class AwayTeamJobsTests
             InGame.Start(run);
             PLServer.Instance.CurrentCrewCredits = 99;
             SelectTeleportTarget(run, "Arena Gate");
+            InGame.Step(run, "the pawn is at the burrow", () => InGame.LocalPlayer().SubHubID == 9002, 120);
             PLBurrowArenaSignupScreen signup = Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
 
             LocalCloud.ClearRecord();

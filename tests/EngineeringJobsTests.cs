@@ -226,9 +226,8 @@ public class EngineeringJobsTests
         }
     }
 
-    // J65: the engineer takes the repair tool (the third item slot) and holds the click: the tool goes to work and
-    // the crew is told. Its mending needs the pawn within 5 units of a damaged console; the stand-ins give the pawn
-    // no ground to stand on, so it falls away from the interior as it spawns and the mending itself isn't reached.
+    // J65: the engineer takes the repair tool (the third item slot) and holds the click: the tool goes to work on the
+    // damaged engineering console in front of the engineer's spawn point (within 5 units), and the crew is told.
     [Fact]
     public void UsesTheRepairTool()
     {
@@ -244,10 +243,13 @@ public class EngineeringJobsTests
             Engine.SetKey(KeyCode.Alpha3, false);
             run.Frames(2);
             PLPawnItem_RepairGun tool = Assert.IsType<PLPawnItem_RepairGun>(inventory.ActiveItem);
+            PLMainSystem engineering = PLEncounterManager.Instance.PlayerShip.EngineeringSystem;
+            engineering.Health = engineering.MaxHealth * 0.5f;
             LocalCloud.ClearRecord();
             Engine.SetKey(KeyCode.Mouse0, true);
             run.Frames(10);
             Assert.True(tool.IsRepairingSystem);
+            Assert.True(engineering.Health > engineering.MaxHealth * 0.5f);
             Engine.SetKey(KeyCode.Mouse0, false);
             run.Frames(2);
 

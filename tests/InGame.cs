@@ -102,8 +102,8 @@ public static class InGame
             && LocalPlayer().LoadedHubID == PLServer.Instance.GetCurrentHubID() && !PLLoader.Instance.IsWaitingOnNetwork;
     }
 
-    // Moves a pawn the way a teleport does: it holds its height for half a second, then gravity ramps in again (there
-    // is no floor for it to stand on).
+    // Moves a pawn the way a teleport does: it holds its height for half a second, then gravity ramps in again (down to
+    // the floor of its place, where the host gives one).
     public static void MovePawn(PLPawn pawn, Vector3 position)
     {
         pawn.transform.position = position;

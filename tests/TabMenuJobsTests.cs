@@ -314,8 +314,8 @@ public class TabMenuJobsTests
             Assert.DoesNotContain(drink, inventory.AllItems);
             Assert.Equal(0.1f, player.BAC, 3);
 
-            // Discard on an item that isn't equipped asks the server to drop it at the pawn's feet. (Where it can
-            // lie needs the ship's navmesh below the pawn, which the pathfinding stand-in lacks: the item stays.)
+            // Discard on an item that isn't equipped drops it at the pawn's feet (the ship's floor is below it): it
+            // leaves the inventory and lies on the ship, shown there.
             SelectItem(run, tab, gun);
             tab.ClickDiscardItem();
             run.Frames(2);
@@ -324,6 +324,25 @@ public class TabMenuJobsTests
             tab.ClickDiscardItem();
             run.Frames(2);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "TellServerToDropItem" && (int)rpc.parameters[0] == gun.NetID);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLPlayerDroppedItem dropped = Assert.Single(ship.AllPlayerDroppedItems);
+            Assert.Equal(gun.getHash(), dropped.ItemHash);
+            Assert.DoesNotContain(gun, inventory.AllItems);
+            Assert.Equal(dropped.Position, PLGameStatic.Instance.Displayed_DroppedItemVisuals.Single().Visual.transform.position);
+
+            // Picked up again: the pawn steps back (S) with the item in view, and E takes it.
+            Press(run, KeyCode.Tab);
+            Transform pawn = player.GetPawn().transform;
+            Engine.SetKey(KeyCode.S, true);
+            InGame.Step(run, "the pawn steps back", () => Vector3.Distance(pawn.position, dropped.Position) > 1f, 120);
+            Engine.SetKey(KeyCode.S, false);
+            InGame.Step(run, "the pickup is offered", () => PLGlobal.Instance.BottomInfoLabelStringTop.EndsWith("Pickup " + gun.GetItemName()), 30);
+            Press(run, KeyCode.E);
+            run.Frames(2);
+            Assert.Empty(ship.AllPlayerDroppedItems);
+            Assert.Single(inventory.AllItems, i => i.getHash() == dropped.ItemHash);
+            run.Frames(2);
+            Assert.Empty(PLGameStatic.Instance.Displayed_DroppedItemVisuals);
             Dbg.NoErrors(run);
         }
     }

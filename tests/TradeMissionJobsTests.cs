@@ -13,8 +13,8 @@ using Xunit;
 // objectives; then the rules they rest on. The clerk's lines and the missions come from host/Resources/
 // default_campaign.xml.
 //
-// The stand-ins have no ground, so a pawn off the ship falls as soon as a teleport's hold ends; while talking to the
-// clerk the tests keep the pawn standing a step from him, where the station's floor would hold it.
+// The station has no floor here (no navigation graph), so a pawn off the ship falls as soon as a teleport's hold ends;
+// while talking to the clerk the tests keep the pawn standing a step from him, where the station's floor would hold it.
 public class TradeMissionJobsTests
 {
     // A program starts with no mission objectives; the game clears its list of them only at game over, and the tests

@@ -23,6 +23,10 @@ namespace UnityEngine.StandIn
         // and before OnLevelWasLoaded(index) is sent to every MonoBehaviour.
         public static Action<int, string> SceneBuilder { get; set; }
 
+        // The height of the floor under a character controller (negative infinity where there is none): the scene's
+        // colliders, which the stand-ins don't hold, stand there (see CharacterController.Move).
+        public static Func<CharacterController, float> Floor { get; set; }
+
         // The levels of the build, by index (Application.LoadLevel by name looks them up here).
         public static string[] SceneNames { get; set; } = Array.Empty<string>();
 
@@ -97,6 +101,7 @@ namespace UnityEngine.StandIn
             Input.Reset();
             FrameDelta = 1f / 60f;
             SceneBuilder = null;
+            Floor = null;
             SceneNames = Array.Empty<string>();
             ResourcesFolder = null;
             BuildingAssets = false;

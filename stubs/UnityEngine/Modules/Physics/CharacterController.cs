@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.CharacterController: capsule settings kept as state, moves applied to the transform unobstructed; no collisions are simulated.
+// Stand-in for Unity's UnityEngine.CharacterController: capsule settings kept as state, moves applied to the transform;
+// the only collision is with the floor the host gives (Engine.Floor).
 namespace UnityEngine
 {
     [System.Flags]
@@ -16,16 +17,27 @@ namespace UnityEngine
         public float stepOffset { get; set; } = 0.3f;
         public bool detectCollisions { get; set; } = true;
 
-        // True when the last move touched ground; there are no colliders, so a move never does.
+        // True when the last move touched the floor.
         public bool isGrounded { get; private set; }
 
-        // Moves by the given offset; with nothing to collide with, the whole offset is applied.
+        // Moves by the given offset; a move that would take the capsule's bottom from above the floor under it
+        // (StandIn.Engine.Floor) to below it ends standing on the floor, grounded.
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
-            isGrounded = false;
+            float bottom = center.y - height * 0.5f;
+            float floor = StandIn.Engine.Floor == null ? float.NegativeInfinity : StandIn.Engine.Floor(this);
+            Vector3 position = transform.position + motion;
+            isGrounded = transform.position.y + bottom >= floor - SkinWidth && position.y + bottom <= floor;
+            if (isGrounded)
+            {
+                position.y = floor - bottom;
+            }
+            transform.position = position;
             return CollisionFlags.None;
         }
+
+        // How far into the floor the capsule's bottom may start a move and still stand on it (Unity's default skin).
+        const float SkinWidth = 0.08f;
 
         // Moves horizontally at the given speed for this frame (the y component is ignored, as in
         // Unity). Gravity has no ground to stop it here, so none is applied.
