@@ -131,13 +131,15 @@ public static partial class Prefabs
         return ship;
     }
 
-    // The research ship's three pickup spots for research materials and its six material gauges (by material type).
+    // The research ship's three pickup spots for research materials (a shelf along the port side, 2 apart, out of the
+    // helm's and the captain's chair's reach) and its six material gauges (by material type).
     static void Outrider(PLOutriderInfo ship)
     {
         ship.ResearchItemPickups = new PLPickupObject[3];
         for (int i = 0; i < 3; i++)
         {
             ship.ResearchItemPickups[i] = Child<PLPickupObject>(ship.InteriorStatic, "ResearchPickup" + i);
+            ship.ResearchItemPickups[i].transform.localPosition = new Vector3(-3f, 1f, -2f - 2f * i);
         }
         ship.ResearchMaterialTransforms = Points(ship.InteriorStatic, "ResearchMaterialGauge", 6);
     }

@@ -5,8 +5,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The away team's jobs from the program's start, in game as the captain: J77 teleport (the ship's teleport screen),
-// J78 moving on foot (keys), J80 the hand weapons and grenades, J81 health, death and respawn, J82 a planet creature,
-// J83 the burrow arena; then the rules they rest on. (J79, pickups, has no test: see the report.)
+// J78 moving on foot (keys), J79 pickups (the research ship's), J80 the hand weapons and grenades, J81 health, death
+// and respawn, J82 a planet creature, J83 the burrow arena; then the rules they rest on.
 public class AwayTeamJobsTests
 {
     // J77: the captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's
@@ -71,6 +71,45 @@ public class AwayTeamJobsTests
             Assert.Equal(!light, pawn.Flashlight.enabled);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "SetFlashlightStatus" && (bool)rpc.parameters[0] == !light);
 
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J79: on the research ship warps leave research materials on its pickup spots (the master's roll, listed with the
+    // pickups a moment later); the captain stands before each, looks at it and presses E: each is in the captain's
+    // inventory, neither the chair nor the helm taken.
+    [Fact]
+    public void TakesTheResearchPickups()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0, EShipType.E_OUTRIDER);
+            PLOutriderInfo ship = (PLOutriderInfo)PLEncounterManager.Instance.PlayerShip;
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
+            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            int materials = inventory.AllItems.Count(item => item.PawnItemType == EPawnItemType.E_RESEARCH_MAT);
+            PLPickupObject[] shown = null;
+            InGame.Step(run, "warps leave two research materials", () =>
+            {
+                ship.OnWarp();
+                shown = ship.ResearchItemPickups.Where(p => !p.PickedUp && PLGameStatic.Instance.m_AllPickupObjects.Contains(p)).ToArray();
+                return shown.Length >= 2;
+            }, 1200);
+
+            foreach (PLPickupObject pickup in shown)
+            {
+                InGame.MovePawn(pawn, pickup.transform.position + new Vector3(0f, -1f, 1.5f));
+                run.Frames(1);
+                Vector3 look = (pickup.transform.position - PLCameraSystem.GetCenterEyeAnchor().position).normalized;
+                pawn.HorizontalMouseLook.RotationX = Mathf.Atan2(look.x, look.z) * Mathf.Rad2Deg;
+                pawn.VerticalMouseLook.RotationY = 90f - Vector3.Angle(Vector3.up, look);
+                run.Frames(1);
+                Press(run, KeyCode.E);
+                Assert.True(pickup.PickedUp, pickup.name);
+            }
+            Assert.Equal(materials + shown.Length, inventory.AllItems.Count(item => item.PawnItemType == EPawnItemType.E_RESEARCH_MAT));
+            Assert.Equal(-1, ship.CaptainsChairPlayerID);
+            Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
             Assert.Empty(run.Errors);
         }
     }
