@@ -52,7 +52,7 @@ public class TabMenuJobsTests
             Assert.True(tab.TabObjects[2].gameObject.activeSelf);
             Assert.False(tab.TabObjects[0].gameObject.activeSelf);
 
-            // The menu key closes it; the starmap key opens the map.
+            // The menu key closes it; the starmap key opens the map, the back key (prev_menu) closes it.
             Press(run, KeyCode.Escape);
             Assert.False(tab.TabMenuActive);
             Assert.False(tab.BGTexture.gameObject.activeSelf);
@@ -60,6 +60,11 @@ public class TabMenuJobsTests
             Assert.True(map.IsActive);
             Assert.True(map.StarmapCanvas.enabled);
             Assert.True(map.StarmapRoot.gameObject.activeSelf);
+            Press(run, KeyCode.End);
+            Assert.False(map.IsActive);
+            Assert.False(map.StarmapCanvas.enabled);
+            Press(run, KeyCode.M);
+            Assert.True(map.IsActive);
             Press(run, KeyCode.M);
             Assert.False(map.IsActive);
             Assert.False(map.StarmapCanvas.enabled);
