@@ -325,6 +325,7 @@ public static partial class Prefabs
         pawn.HorizontalMouseLook = pawn.gameObject.AddComponent<PLMouseLook>();
         pawn.VerticalMouseLook = pawn.PawnCamera.gameObject.AddComponent<PLMouseLook>();
         pawn.VerticalMouseLook.IsVerticalMouseLook = true;
+        pawn.MyMouseLooks = new[] { pawn.HorizontalMouseLook, pawn.VerticalMouseLook };
         return pawn;
     }
 

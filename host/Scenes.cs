@@ -73,6 +73,7 @@ public static partial class Scenes
         BuildLoadMenu();
         BuildControlsMenu();
         BuildTabMenu();
+        BuildInsideWorldUI();
         BuildCameraSystem();
         Root("PLIntro").AddComponent<PLIntro>();
     }

@@ -28,6 +28,9 @@ public static partial class Prefabs
         Engine.RegisterResource("MissionStartPrefab", new GameObject("MissionStartPrefab"));
         Engine.RegisterResource("MissionEndPrefab", new GameObject("MissionEndPrefab"));
 
+        // A crew member's biscuit sales until the next warp (PLPlayer.OnWarp gives the same 5 again).
+        Resources.Load<GameObject>("NetworkPrefabs/PLPlayer").GetComponent<PLPlayer>().FBSellAttemptsLeft = 5;
+
         // Off the ship (on a station or planet) the camera turns the pawn's view about this point.
         foreach (string name in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
         {

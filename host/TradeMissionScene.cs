@@ -35,6 +35,43 @@ public static partial class Scenes
         shop.Trade_RightRoot = Child<RectTransform>(trade, "RightRoot").gameObject;
     }
 
+    // The crew's labels in the world (PLUIInsideWorldUI): a name label over each crew member, creature and dialogue
+    // actor near the pawn (the inactive template TargetUI: Label, DamageLabel and the HP, HPBG, HPSlow bars), the
+    // scanner's readout over the nearest (health, armour), and the biscuit sell panel over a buyer that a biscuit crew
+    // member faces with the sell tool in hand: its two option buttons (Hard Sell or Sell Crate, Soft Sell; a click
+    // calls the panel's option handler), the tooltip, the sale's result and amount labels and the five attempt icons.
+    static void BuildInsideWorldUI()
+    {
+        PLUIInsideWorldUI ui = UIMenu<PLUIInsideWorldUI>();
+        ui.TargetUIPrefab = Inactive(Child(ui.gameObject, "TargetUI"));
+        Child<Text>(ui.TargetUIPrefab, "Label");
+        Child<Text>(ui.TargetUIPrefab, "DamageLabel");
+        Child<Image>(ui.TargetUIPrefab, "HP");
+        Child<Image>(ui.TargetUIPrefab, "HPBG");
+        Child<Image>(ui.TargetUIPrefab, "HPSlow");
+        ui.DetailedTargetUIGameObject = Child(ui.Visuals, "DetailedTargetUI");
+        ui.DetailedTargetUI_HealthValue = Child<Text>(ui.DetailedTargetUIGameObject, "HealthValue");
+        ui.DetailedTargetUI_ArmorValue = Child<Text>(ui.DetailedTargetUIGameObject, "ArmorValue");
+
+        // Beside Visuals, not in it: Start looks up the buttons' labels among active objects, after hiding Visuals.
+        GameObject sell = ui.FBSellUIGameObject = Child(ui.gameObject, "FBSellUI");
+        ui.FBSellUI_Option1Btn = Child<Button>(sell, "Option1");
+        Child<Text>(ui.FBSellUI_Option1Btn.gameObject, "Text");
+        ui.FBSellUI_Option1Btn.onClick.AddListener(ui.FBSellUI_Option1Clicked);
+        ui.FBSellUI_Option2Btn = Child<Button>(sell, "Option2");
+        Child<Text>(ui.FBSellUI_Option2Btn.gameObject, "Text");
+        ui.FBSellUI_Option2Btn.onClick.AddListener(ui.FBSellUI_Option2Clicked);
+        ui.FBSellUI_Tooltip = Child<Text>(sell, "Tooltip");
+        ui.FBSellUI_TopInfo_CratePercent = Child<Text>(sell, "CratePercent");
+        ui.FBSellUI_AmtSold = Child<Text>(sell, "AmtSold");
+        ui.FBSellUI_NotAllowedSale = Child<Text>(sell, "NotAllowedSale");
+        ui.FBSellUI_NoSale = Child<Text>(sell, "NoSale");
+        ui.FBSellUI_LatestSellCountElement = Child<Text>(sell, "LatestSellCount");
+        ui.AttemptIcons = Children<Image>(sell, "AttemptIcon", 5);
+        ui.FBAttempt_Fill = Blank.Sprite("FBAttempt_Fill", 32, 32);
+        ui.FBAttempt_Outline = Blank.Sprite("FBAttempt_Outline", 32, 32);
+    }
+
     // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory.
     static void BuildStation()
     {

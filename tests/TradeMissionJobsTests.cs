@@ -195,6 +195,33 @@ public class TradeMissionJobsTests
             Assert.Equal(10, PLGameProgressManager.Instance.BiscuitsSoldIndividualTotal);
             Choose(run, "Care for some Fluffy Biscuits?");
             Assert.Equal(10, PLServer.Instance.PlayerCrew_BiscuitsSold);
+
+            // The sell tool in hand (the third item key), the crew member turns to face him: the sell panel over him
+            // offers a hard or a soft sell. The factory's sector is full of biscuits (every other 5 s the panel says
+            // so instead), so a buyer takes a tenth of what he wants: a soft sell to one who wants 90 sells him 2
+            // (a fifth of 9), paid to the crew.
+            Talk(run);      // closes the conversation
+            Assert.Null(Menu.CurrentActorInstance);
+            Engine.SetKey(KeyCode.Alpha3, true);
+            Stand(run, 1);
+            Engine.SetKey(KeyCode.Alpha3, false);
+            Stand(run, 2);
+            Assert.IsType<PLPawnItem_FBSellTool>(inventory.ActiveItem);
+            PLUIInsideWorldUI panel = UnityEngine.Object.FindObjectOfType<PLUIInsideWorldUI>();
+            clerk.BiscuitBuyerData.BiscuitDesireCount = 90;
+            Engine.SetAxis("mouse_axis_0", 1f);
+            StandUntil(run, "the sell panel shows over him", () => panel.FBSellUI_Option2Btn.gameObject.activeInHierarchy, 120);
+            Engine.SetAxis("mouse_axis_0", 0f);
+            Assert.Same(clerk, panel.FBSellUI_CurrentTarget);
+            Text soft = panel.FBSellUI_Option2Btn.GetComponentInChildren<Text>();
+            StandUntil(run, "the panel offers a soft sell", () => soft.text == "Soft Sell", 600);
+            Assert.Equal("Hard Sell", panel.FBSellUI_Option1Btn.GetComponentInChildren<Text>().text);
+            int crewCredits = PLServer.Instance.CurrentCrewCredits;
+            panel.FBSellUI_Option2Btn.onClick.Invoke();
+            Stand(run, 2);
+            Assert.Equal(12, PLServer.Instance.PlayerCrew_BiscuitsSold);
+            Assert.Equal(crewCredits + 2, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal("+2", panel.FBSellUI_LatestSellCountElement.text);
             Assert.Empty(run.Errors);
         }
     }
