@@ -245,6 +245,8 @@ public static partial class Prefabs
             lever.BoxCollider = lever.gameObject.AddComponent<BoxCollider>();
         }
         ship.CaptainsChairPivot = Child(ship.InteriorStatic, "CaptainsChair").transform;
+        // The chair is empty (player ID -1).
+        ship.CaptainsChairPlayerID = -1;
         PLWeaponsSystem weapons = (PLWeaponsSystem)ship.WeaponsSystem;
         weapons.MainTurretStationTransform = Child(ship.InteriorStatic, "MainTurretStation").transform;
         weapons.RegularTurretStationTransforms = Points(ship.InteriorStatic, "TurretStation", 3);

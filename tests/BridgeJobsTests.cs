@@ -81,7 +81,8 @@ public class BridgeJobsTests
     }
 
     // J42: the captain sets the alert level on the captain's screen (red, yellow, green, abandon ship) and from the
-    // order menu's alert buttons.
+    // order menu's alert buttons; then boards a crewless W.D. cruiser through its teleporter, takes its 14 screens and
+    // claims it on its captain's screen: it becomes the player ship, the old one a crewless ship of the sector.
     [Fact]
     public void SetsTheAlertLevel()
     {
@@ -108,6 +109,24 @@ public class BridgeJobsTests
             run.Frames(2);
             Assert.Equal(2, ship.AlertLevel);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "MasterClientShipSetAlertLevel");
+
+            var hull = (PLShipInfo)SpawnShip(run, ship, true);
+            BoardThroughTeleporter(run, ship, hull);
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
+            Assert.Same(hull.MyTLI, InGame.LocalPlayer().MyCurrentTLI);
+            // The enemy's screens are not the crew's, but for the teleport screen (always taken).
+            Assert.Equal(1, hull.MyScreenBase.AllScreens.Count(s => s.PlayerControlAlpha >= 0.9f));
+            // Standing between the screens of classes 0-2, then 2-4 (each within 4 units).
+            StandUntil(run, hull, 1, () => hull.MyScreenBase.AllScreens.Count(s => s.PlayerControlAlpha >= 0.9f) >= 8);
+            StandUntil(run, hull, 3, () => hull.MyScreenBase.AllScreens.All(s => s.PlayerControlAlpha >= 0.9f));
+            Assert.Equal(14, hull.MyScreenBase.AllScreens.Count);
+            InGame.MovePawn(pawn, Screen<PLCaptainScreen>(hull).transform.position);
+            InGame.ClickScreen(run, Screen<PLCaptainScreen>(hull), "ClaimShipBtn");
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "ClaimShip");
+            Assert.Same(hull, PLEncounterManager.Instance.PlayerShip);
+            Assert.Equal(0, hull.TeamID);
+            Assert.Equal(-1, ship.TeamID);
+            Assert.True(ship.PersistantShipInfo.EnsureNoCrew);
             Assert.Empty(run.Errors);
         }
     }
@@ -497,9 +516,9 @@ public class BridgeJobsTests
 
     // A ship arrives in the sector (a persistent ship of the sector that the encounter instantiates, as encounters
     // place theirs), 100 units ahead of the player ship, within its sensors' range.
-    static PLShipInfoBase SpawnShip(GameRun run, PLShipInfo ship)
+    static PLShipInfoBase SpawnShip(GameRun run, PLShipInfo ship, bool crewless = false)
     {
-        var psi = new PLPersistantShipInfo(EShipType.E_WDCRUISER, 1, PLServer.GetCurrentSector());
+        var psi = new PLPersistantShipInfo(EShipType.E_WDCRUISER, 1, PLServer.GetCurrentSector(), ensureNoCrew: crewless);
         PLServer.Instance.AllPSIs.Add(psi);
         psi.CreateShipInstance(PLEncounterManager.Instance.GetCPEI());
         psi.ShipInstance.Exterior.transform.position = ship.Exterior.transform.position + ship.Exterior.transform.forward * 100f;
@@ -540,6 +559,37 @@ public class BridgeJobsTests
     {
         PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.All, ship.ShipID, lever, !ship.StartupSwitchBoard.GetStatus(lever));
         run.Frames(40);
+    }
+
+    // The captain picks the ship's teleporter on the player ship's teleport screen (the Select button of the target
+    // row under the ship's name) and lands on its teleporter pad.
+    static void BoardThroughTeleporter(GameRun run, PLShipInfo ship, PLShipInfo hull)
+    {
+        PLTeleportationScreen screen = Screen<PLTeleportationScreen>(ship);
+        UIWidget select = null;
+        InGame.Step(run, "the teleport screen lists the ship", () =>
+        {
+            UILabel name = screen.MyRootPanel.GetComponentsInChildren<UILabel>(true)
+                .FirstOrDefault(l => l.text == hull.ShipName && hull.ShipName != string.Empty);
+            Vector3 row = name == null ? Vector3.zero : name.transform.parent.localPosition - new Vector3(0f, 55f);
+            select = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true).FirstOrDefault(w => name != null
+                && w.name == "Target_Select_Btn" && Vector3.Distance(w.transform.parent.localPosition, row) < 1f);
+            return select != null;
+        }, 600);
+        InGame.ClickScreen(run, screen, select);
+        InGame.Step(run, "the captain is aboard the ship", () => InGame.LocalPlayer().GetPawn().CurrentShip == hull, 120);
+    }
+
+    // The pawn stands at the screen of a class (there is no floor: it is held there) until the condition holds.
+    static void StandUntil(GameRun run, PLShipInfo ship, int classID, System.Func<bool> condition)
+    {
+        PLUIScreen screen = ship.MyScreenBase.AllScreens.First(s => s.transform.localPosition.x == classID * 2f);
+        PLPawn pawn = InGame.LocalPlayer().GetPawn();
+        InGame.Step(run, "the screens near class " + classID + "'s station are taken", () =>
+        {
+            InGame.MovePawn(pawn, screen.transform.position);
+            return condition();
+        }, 60 * 15);
     }
 
     static void PressKey(GameRun run, KeyCode key)
