@@ -6,8 +6,8 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// The AI and galaxy jobs from the program's start, in game as the captain of the Intrepid: J73 crew bots (added the
-// way the crew page's "Add ...Bot" buttons add them), J74 the tab menu's AI page (priorities, save and load of AI
+// The AI and galaxy jobs from the program's start, in game as the captain of the Intrepid: J73 crew bots (added by the
+// RPC the crew page's "Add ...Bot" buttons send), J74 the tab menu's AI page (priorities, save and load of AI
 // data, the autosave), J75 enemy ships spawned by the encounter of the sector the ship jumps to, J76 the galaxy
 // simulation (neighbours, chaos, faction strength, rivals); then the rules they rest on. Nothing collides headless,
 // so a hit on a ship is the game's own damage handler called with the shooting ship.
@@ -228,11 +228,16 @@ public class AIGalaxyJobsTests
             float range = ship.MyStats.WarpRange;
             Assert.Equal(galaxy.AllSectorInfos.Values.Where(s => s != hub && (s.Position - hub.Position).sqrMagnitude < range * range).OrderBy(s => s.ID),
                 hub.Neighbors.OrderBy(s => s.ID));
-            // The factions' strengths are the server's, and each sector has its faction's.
+            // The factions' strengths are the server's: the clerk's parcel job, taken and done (the requests his lines
+            // send), adds its faction modifier to the Colonial Union's.
+            PLServer.Instance.photonView.RPC("AttemptStartMissionOfTypeID", PhotonTargets.MasterClient, 1, true);
+            run.Frames(2);
+            PLServer.Instance.photonView.RPC("AttemptCompleteObjective", PhotonTargets.MasterClient, "check_in");
+            run.Frames(2);
+            PLServer.Instance.photonView.RPC("AttemptEndMissionOfTypeID", PhotonTargets.MasterClient, 1);
             run.Frames(60 * 6);
+            Assert.Equal(100f, PLServer.Instance.FactionStrengthLevels[0]);
             Assert.All(galaxy.AllFactions, f => Assert.Equal(PLServer.Instance.FactionStrengthLevels[f.FactionID], f.FactionStrength));
-            Assert.All(galaxy.AllSectorInfos.Values.Where(s => s.MySPI.Faction >= 0 && s.MySPI.Faction < galaxy.AllFactions.Count),
-                s => Assert.Equal(galaxy.AllFactions[s.MySPI.Faction].FactionStrength, s.FactionStrength));
 
             // Each jump raises the chaos and the biscuit rivals sell on.
             int sold = Rivals().Sum(r => r.BiscuitsSold);

@@ -6,7 +6,8 @@ using Xunit;
 
 // The away team's jobs from the program's start, in game as the captain: J77 teleport (the ship's teleport screen),
 // J78 moving on foot (keys), J80 the hand weapons, J81 health, death and respawn, J82 a planet creature, J83 the burrow
-// arena; then the rules they rest on. (J79, pickups, has no test: see the report.)
+// arena; then the rules they rest on. (J79, pickups, has no test: pickups register when a planet scene loads, and the
+// host builds none.)
 public class AwayTeamJobsTests
 {
     // J77: the captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's

@@ -368,9 +368,9 @@ public class BridgeJobsTests
         }
     }
 
-    // J48: the captain unlocks the blind jump, then jumps blind: the jump is logged and the ship takes heavy damage;
-    // it warps to another sector unless the damage destroyed it (a blind jump may: the damage is drawn at random
-    // around the ship's whole hull and shields).
+    // J48: the captain unlocks the blind jump, then jumps blind: the jump is logged, the ship takes heavy damage and
+    // warps to another sector. (The damage is drawn at random around the ship's whole hull and shields and may destroy
+    // it: the run's random source is seeded again before the jump, as GameRun seeds it, for a jump the ship survives.)
     [Fact]
     public void JumpsBlind()
     {
@@ -384,17 +384,16 @@ public class BridgeJobsTests
 
             InGame.ClickScreen(run, screen, "BlindJump");
             InGame.Step(run, "the blind jump is unlocked", () => ship.BlindJumpUnlocked, 30);
+            Engine.SeedRandom(3);
             InGame.ClickScreen(run, screen, "BlindJump");
-            InGame.Step(run, "the blind jump begins", () => ship.InWarp || ship.HasBeenDestroyed, 60);
+            InGame.Step(run, "the blind jump begins", () => ship.InWarp, 60);
             Assert.Contains(InGame.PlayerName + " has initiated a blind jump!", PLServer.Instance.ShipLogRight);
+            Assert.False(ship.HasBeenDestroyed);
             Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < hull);
-            if (!ship.HasBeenDestroyed)
-            {
-                Assert.NotEqual(hub, ship.WarpTargetID);
-                Assert.NotEqual(int.MinValue, ship.LastBeginBlindWarpServerTime);
-                Assert.False(ship.BlindJumpUnlocked);
-                InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
-            }
+            Assert.NotEqual(hub, ship.WarpTargetID);
+            Assert.NotEqual(int.MinValue, ship.LastBeginBlindWarpServerTime);
+            Assert.False(ship.BlindJumpUnlocked);
+            InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
             Assert.Empty(run.Errors);
         }
     }

@@ -161,8 +161,10 @@ public class EngineeringJobsTests
     }
 
     // J64: a derelict in the sector (an uncrewed ship of the sector's encounter, spawned the way the encounter spawns
-    // its ships) is tagged by the sensors; the salvage panel offers its components; EXTRACT either brings the chosen
-    // one into the cargo or breaks the derelict apart.
+    // its ships) is tagged by the sensors; the salvage panel offers its components; EXTRACT brings the one on offer
+    // into the cargo hold. (The attempt succeeds by a random roll against the component's rate, and a failed one
+    // breaks the derelict apart: the run's random source is seeded again before it, as GameRun seeds it, for a roll
+    // that succeeds.)
     [Fact]
     public void SalvagesADerelict()
     {
@@ -180,20 +182,23 @@ public class EngineeringJobsTests
             int cargo = ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO).Count;
             int wreckComponents = wreck.MyStats.AllComponents.Count;
 
+            // The panel offers the reactor first, then the shield generator, then the warp drive: the engineer steps
+            // (the next arrow) to the warp drive, the best odds on offer.
+            UnityEngine.UI.Text odds = ship.InteriorStatic.GetComponentsInChildren<UnityEngine.UI.Text>(true)
+                .Single(t => t.name == "Label" && t.text.EndsWith("%"));
+            Assert.Equal("17%", odds.text);
+            WorldButton(ship, "next_BTN").onClick.Invoke();
+            WorldButton(ship, "next_BTN").onClick.Invoke();
+            run.Frames(2);
+            Assert.Equal("42%", odds.text);
             LocalCloud.ClearRecord();
+            Engine.SeedRandom(1);
             WorldButton(ship, "EXTRACT_BTN").onClick.Invoke();
             run.Frames(30);
 
-            // The component on offer moves to the cargo hold, or the failed attempt destroys the derelict.
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AttemptExtraction");
-            if (ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO).Count == cargo + 1)
-            {
-                Assert.Equal(wreckComponents - 1, wreck.MyStats.AllComponents.Count);
-            }
-            else
-            {
-                Assert.True(wreck == null || wreck.MyStats.HullCurrent <= 0f);
-            }
+            Assert.Equal(cargo + 1, ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO).Count);
+            Assert.Equal(wreckComponents - 1, wreck.MyStats.AllComponents.Count);
             Assert.Empty(run.Errors);
         }
     }
@@ -227,18 +232,26 @@ public class EngineeringJobsTests
         }
     }
 
-    // J65: the engineer takes the repair tool (the third item slot) and holds the click: the tool goes to work and
-    // the crew is told. Its mending needs the pawn within 5 units of a damaged console; the stand-ins give the pawn
-    // no ground to stand on, so it falls away from the interior as it spawns and the mending itself isn't reached.
+    // J65: a hit damages the engineering system; the engineer takes the repair tool (the third item slot), stands by
+    // the system's console facing it and holds the click: the tool goes to work, the crew is told, and the system's
+    // health rises. (The stand-ins give the pawn no floor: it is held where it stands, as a teleport holds it.)
     [Fact]
     public void UsesTheRepairTool()
     {
         using (var run = new GameRun())
         {
             InGame.Start(run, 4);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
             PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
             InGame.Step(run, "the repair tool is taken from the locker",
                 () => inventory.AllItems.Any(item => item is PLPawnItem_RepairGun), 300);
+            LowerShields(run, ship);
+            PLSystemInstance console = ship.RepairableSystemInstances[0];
+            Hit(ship, 300f, 0);
+            run.Frames(2);
+            float damaged = console.MySystem.Health;
+            Assert.True(damaged < console.MySystem.MaxHealth);
 
             Engine.SetKey(KeyCode.Alpha3, true);
             run.Frames(1);
@@ -247,12 +260,18 @@ public class EngineeringJobsTests
             PLPawnItem_RepairGun tool = Assert.IsType<PLPawnItem_RepairGun>(inventory.ActiveItem);
             LocalCloud.ClearRecord();
             Engine.SetKey(KeyCode.Mouse0, true);
-            run.Frames(10);
+            for (int i = 0; i < 60; i++)
+            {
+                InGame.MovePawn(pawn, console.transform.position - pawn.HorizontalMouseLook.transform.forward * 2f);
+                run.Frames(1);
+            }
             Assert.True(tool.IsRepairingSystem);
+            Assert.Same(console, tool.TargetedSysInst);
             Engine.SetKey(KeyCode.Mouse0, false);
             run.Frames(2);
 
             Assert.False(tool.IsRepairingSystem);
+            Assert.True(console.MySystem.Health > damaged, "health " + console.MySystem.Health + " from " + damaged);
             Assert.Equal(new[] { true, false }, LocalCloud.Rpcs.Where(rpc => rpc.methodName == "RepairGun_ChangeStatus")
                 .Select(rpc => (bool)rpc.parameters[2]));
             Assert.Empty(run.Errors);

@@ -10,7 +10,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Test helper: the program started as the host starts it, in a temporary working directory, with every error and
-// exception the game logs recorded.
+// exception the game logs recorded. As a new process would, it starts with the engine reset and no mission objectives
+// (the game keeps them in a static list, which it clears only at game over).
 public sealed class GameRun : IDisposable
 {
     public readonly string WorkDir;
@@ -25,6 +26,7 @@ public sealed class GameRun : IDisposable
         Engine.Reset();
         Engine.SeedRandom(1);
         LocalCloud.Reset();
+        PLMissionObjective.ClearObjectives();
         Application.logMessageReceived += Record;
         GameHost.Boot();
     }
@@ -42,6 +44,7 @@ public sealed class GameRun : IDisposable
     {
         Engine.Reset();
         LocalCloud.Reset();
+        PLMissionObjective.ClearObjectives();
         GameHost.Boot();
     }
 

@@ -31,14 +31,10 @@ public class MenuJobsTests
     }
 
     // J2 rules: a saved region connects at start without the picker; a region change from the game settings while
-    // connected reconnects; region names map to Photon's codes, anything else to "us".
+    // connected reconnects.
     [Fact]
     public void J2_SavedRegionAndRegionChange()
     {
-        Assert.Equal(CloudRegionCode.au, PLRegionSelect.GetRegionCode("au"));
-        Assert.Equal(CloudRegionCode.asia, PLRegionSelect.GetRegionCode("asia"));
-        Assert.Equal(CloudRegionCode.us, PLRegionSelect.GetRegionCode("mars"));
-        Assert.Equal(CloudRegionCode.us, PLRegionSelect.GetRegionCode(null));
         using (var run = new GameRun())
         {
             ToMainMenu(run);

@@ -41,7 +41,7 @@ public class NetworkJobsTests
             PhotonPlayer host = HostServerArrives();
             InGame.Step(run, "the client asks for the sector", () => SentTo(host, "ServerSendClientCurrentSectorID").Any(), 60);
             Assert.Equal(string.Empty, SentTo(host, "AttemptGetVerified").Single().parameters[0]);
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -94,7 +94,7 @@ public class NetworkJobsTests
             Assert.True(PLEncounterManager.Instance.IsInPreGame);
             InGame.ClickDBM(run, "Confirm");
             Assert.IsType<PLJoinGameMenu>(TopMenu());
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -123,7 +123,7 @@ public class NetworkJobsTests
             PhotonPlayer host = HostServerArrives();
             InGame.Step(run, "the client asks to be verified", () => SentTo(host, "AttemptGetVerified").Any(), 60);
             Assert.Equal(PLGlobal.GetMd5Hash("secret"), SentTo(host, "AttemptGetVerified").Single().parameters[0]);
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -161,7 +161,7 @@ public class NetworkJobsTests
             Assert.Equal(2, PhotonNetwork.room.playerCount);
             Assert.DoesNotContain(PLServer.Instance.AllPlayers, p => p != null && p.GetPhotonPlayer() == silent);
             Assert.Contains(PLServer.Instance.AllPlayers, p => p != null && p.GetPhotonPlayer() == right);
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -190,7 +190,7 @@ public class NetworkJobsTests
             Assert.Equal(PLGlobal.GetMd5Hash("secret"), PLNetworkManager.Instance.PrivateGameHash);
             Assert.Equal("Renamed Ship", PLEncounterManager.Instance.PlayerShip.ShipName);
             Assert.IsType<PLPauseMenu>(TopMenu());
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -207,7 +207,7 @@ public class NetworkJobsTests
             PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
             run.Frames(2);
             Assert.IsType<PLPauseMenu>(TopMenu());
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
         using (var run = new GameRun())
         {
@@ -231,7 +231,7 @@ public class NetworkJobsTests
             Assert.False(PLNetworkManager.Instance.IsPrivateGame);
             Assert.Equal(string.Empty, PLNetworkManager.Instance.PrivateGameHash);
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "Captain_NameShip");
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -252,7 +252,7 @@ public class NetworkJobsTests
             InGame.Step(run, "the dialog closes", () => TopMenu() == null, 120);
             Assert.True(PhotonNetwork.connectedAndReady);
             Assert.True(PhotonNetwork.insideLobby);
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -269,7 +269,7 @@ public class NetworkJobsTests
             InGame.ClickDBM(run, "Go Offline");
             Assert.True(PhotonNetwork.offlineMode);
             Assert.False(TopMenu() is PLPhotonReconnectMenu);
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -289,7 +289,7 @@ public class NetworkJobsTests
             Assert.True(PLUIMainMenu.Instance.MainMenuVisuals.activeSelf);
             Assert.False(PLLoader.Instance.IsWaitingOnNetwork);
             Assert.Null(TopMenu());
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
         using (var run = new GameRun())
         {
@@ -300,7 +300,7 @@ public class NetworkJobsTests
             Shows(run, "Connection Failure. Host might have dropped game!");
             InGame.Step(run, "the room is left", () => !PhotonNetwork.inRoom, 60);
             Assert.Equal(PLGlobal.MainMenuLevelID, Application.loadedLevel);
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -327,7 +327,7 @@ public class NetworkJobsTests
             run.Frames(60 * 3);
             Assert.Equal(2, PhotonNetwork.room.playerCount);
             InGame.Step(run, "the crew member is gone", () => PhotonNetwork.room.playerCount == 1 && crew == null, 60 * 2);
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -360,14 +360,8 @@ public class NetworkJobsTests
             run.Frames(60 * 3);
             Assert.Equal(4, InGame.LocalPlayer().GetClassID());
             Assert.Null(ButtonLabelled(RowOf(crew), "Kick"));
-            NoErr(run);
+            Assert.Empty(run.Errors);
         }
-    }
-
-    static void NoErr(GameRun run, [System.Runtime.CompilerServices.CallerMemberName] string name = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
-    {
-        if (run.Errors.Count > 0) System.IO.File.WriteAllText("/tmp/nj_" + name + "_" + line + ".txt", string.Join("\n----\n", run.Errors));
-        Assert.Empty(run.Errors);
     }
 
     // ---- helpers ----

@@ -63,7 +63,7 @@ public class TabMenuJobsTests
             Press(run, KeyCode.M);
             Assert.False(map.IsActive);
             Assert.False(map.StarmapCanvas.enabled);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -92,7 +92,7 @@ public class TabMenuJobsTests
             run.Frames(1);
             Assert.Contains("[CRW]", tab.ShipLog.text);
             Assert.Contains(InGame.PlayerName + " is now The " + player.GetClassName(), tab.ShipLogRight.text);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -119,7 +119,7 @@ public class TabMenuJobsTests
                 Assert.Equal(19, InGame.LocalPlayer().MyInventory.AllItems.Count(item => item.PawnItemType == EPawnItemType.E_RESEARCH_MAT));
                 Chat(run, "/warpto nowhere");
                 Assert.Equal("Invalid Warp ID!", PLNetworkManager.Instance.ConsoleText[0]);
-                Dbg.NoErrors(run);
+                Assert.Empty(run.Errors);
             }
         }
         finally
@@ -140,7 +140,7 @@ public class TabMenuJobsTests
             Chat(run, "/creditsup");
             Assert.Equal(credits, PLServer.Instance.CurrentCrewCredits);
             Assert.EndsWith("]&%~]: /creditsup", PLNetworkManager.Instance.ConsoleText[0]);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -192,7 +192,7 @@ public class TabMenuJobsTests
             tab.OnClickAllowanceLeft();
             run.Frames(2);
             Assert.Equal(150, server.CurrentCrewCreditsAvailableToCrew);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -254,7 +254,7 @@ public class TabMenuJobsTests
             Assert.Equal(0, bot.Talents[(int)botTalent]);
             Assert.Equal(2, bot.TalentPointsAvailable);
             Assert.False(tab.ResetBotTalentsBtn.activeSelf);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -326,7 +326,7 @@ public class TabMenuJobsTests
             tab.ClickDiscardItem();
             run.Frames(2);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "TellServerToDropItem" && (int)rpc.parameters[0] == gun.NetID);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -383,7 +383,7 @@ public class TabMenuJobsTests
             tab.DiscardComponent();
             run.Frames(2);
             Assert.Null(ship.MyStats.GetComponentFromNetID(o2.NetID));
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -413,15 +413,13 @@ public class TabMenuJobsTests
             // Right-clicked again, the goal is taken off the course.
             Press(run, KeyCode.Mouse1);
             Assert.Empty(PLServer.Instance.m_ShipCourseGoals);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
     [Fact]
     public void ShowsTheMissions()
     {
-        // Mission objectives are listed in a static list the game clears only at game over; the tests share a process.
-        PLMissionObjective.ClearObjectives();
         using (var run = new GameRun())
         {
             InGame.Start(run);
@@ -466,7 +464,7 @@ public class TabMenuJobsTests
             tab.SetActiveMissionsAsView();
             StandBy(run, clerk, 2);
             Assert.Empty(tab.MissionGrid.GetComponentsInChildren<Button>());
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -602,7 +600,7 @@ public class TabMenuJobsTests
 
             Chat(run, new string('x', 501) + "\by");
             Assert.EndsWith("]&%~]: " + new string('x', 500) + " ...", PLNetworkManager.Instance.ConsoleText[0]);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -635,7 +633,7 @@ public class TabMenuJobsTests
             PointAt(run, map, hub);
             Press(run, KeyCode.Mouse1);
             Assert.Empty(PLServer.Instance.m_ShipCourseGoals);
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -679,7 +677,7 @@ public class TabMenuJobsTests
             Assert.DoesNotContain(LocalCloud.Rpcs, rpc => rpc.methodName == "CrewCreditAddToAvailable" || rpc.methodName == "CaptainFlushAirlockComponent"
                 || rpc.methodName == "CaptainChangeItemVisualSlot" || rpc.methodName == "AddCourseGoal");
             Assert.Same(o2, ship.MyStats.GetComponentFromNetID(o2.NetID));
-            Dbg.NoErrors(run);
+            Assert.Empty(run.Errors);
         }
     }
 
@@ -699,14 +697,5 @@ public class TabMenuJobsTests
         InGame.Step(run, "the bot joins", () => (bot = PLServer.Instance.AllPlayers.FirstOrDefault(p => p != null && p.IsBot)) != null, 60);
         run.Frames(10);
         return bot;
-    }
-}
-
-static class Dbg
-{
-    public static void NoErrors(GameRun run, [System.Runtime.CompilerServices.CallerMemberName] string name = "")
-    {
-        System.IO.File.WriteAllLines("/tmp/tm_" + name + ".txt", run.Errors.Select(e => string.Join("\n", e.Split('\n').Take(9))).Distinct().Take(10));
-        Assert.Empty(run.Errors);
     }
 }

@@ -9,21 +9,14 @@ using Xunit;
 // Hailing, dialogue, trade and missions from the program's start, the way a player does them: J66 hail the hub's
 // trading post from the comms screen, J67 teleport to the station and talk to its clerk, J68 buy and sell ship
 // components and fuel at the trading post, J69 buy and sell pawn items at the clerk and sell him biscuits, J70 take,
-// finish and get paid for the clerk's parcel job, J71 sign up for the supply run (a pickup mission), J72 the missions'
-// objectives; then the rules they rest on. The clerk's lines and the missions come from host/Resources/
+// finish (J72, its objective) and get paid for the clerk's parcel job, J71 sign up for the supply run (a pickup
+// mission); then the rules they rest on. The clerk's lines and the missions come from host/Resources/
 // default_campaign.xml.
 //
 // The stand-ins have no ground, so a pawn off the ship falls as soon as a teleport's hold ends; while talking to the
 // clerk the tests keep the pawn standing a step from him, where the station's floor would hold it.
 public class TradeMissionJobsTests
 {
-    // A program starts with no mission objectives; the game clears its list of them only at game over, and the tests
-    // share one process.
-    public TradeMissionJobsTests()
-    {
-        PLMissionObjective.ClearObjectives();
-    }
-
     const string ClerkGreeting = "Welcome to the station. What can I do for you?";
 
     [Fact]
@@ -75,10 +68,13 @@ public class TradeMissionJobsTests
             Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "TalkToNPCOfActorType" && (string)r.parameters[0] == "HubClerk");
             Assert.NotNull(clerk.GetPDA());
 
-            // A reply the player picks goes to the history, and the clerk answers.
+            // A reply the player picks goes to the history, and the clerk answers. Biscuits sell only from a biscuit
+            // crew's ship; the crew member's own tally counts the offer anyway.
             Choose(run, "Care for some Fluffy Biscuits?");
             Assert.Contains("I will take ten.", Menu.DialogueTextLabel.text);
             Assert.Contains("Any work for us?", Choices());
+            Assert.Equal(0, PLServer.Instance.PlayerCrew_BiscuitsSold);
+            Assert.Equal(10, PLGameProgressManager.Instance.BiscuitsSoldIndividualTotal);
             Assert.Empty(run.Errors);
         }
     }
@@ -221,7 +217,7 @@ public class TradeMissionJobsTests
         using (var run = new GameRun())
         {
             InGame.Start(run, 0);
-            ToStation(run);
+            PLDialogueActorInstance clerk = ToStation(run);
             Talk(run);
 
             Choose(run, "Any work for us?");
@@ -230,8 +226,28 @@ public class TradeMissionJobsTests
             Assert.Equal("Parcel", parcel.MyMissionData.Name);
             Assert.False(parcel.IsPickupMission);
             Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "NEW MISSION ACCEPTED");
+            // J72: its one objective, a custom one, is open; there is no pay yet.
+            PLMissionObjective checkIn = Assert.Single(parcel.Objectives);
+            Assert.IsType<PLMissionObjective_Custom>(checkIn);
+            Assert.Equal("check_in", checkIn.ScriptName);
+            Assert.Equal("Check in with the hub clerk", checkIn.CustomText);
+            Assert.False(checkIn.IsCompleted);
+            Assert.False(parcel.m_ObjectivesAreCompleted);
+            Assert.DoesNotContain("We are here for our pay.", Choices());
 
+            // Checking in completes it: the check-in line is gone, the pay line offered, and the clerk shows the
+            // mission-end marker.
             Choose(run, "Checking in.");
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AttemptCompleteObjective" && (string)r.parameters[0] == "check_in");
+            Assert.True(checkIn.IsCompleted);
+            Assert.Equal(1, checkIn.GetAmt());
+            Assert.True(parcel.m_ObjectivesAreCompleted);
+            Assert.True(PLMissionObjective.IDIsCompleted("check_in"));
+            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "OBJECTIVE COMPLETED");
+            Assert.DoesNotContain("Checking in.", Choices());
+            Assert.Contains("We are here for our pay.", Choices());
+            StandUntil(run, "the mission-end marker shows", () => clerk.transform.Find("MissionEndPrefab(Clone)") != null, 300);
+
             int level = PLServer.Instance.CurrentCrewLevel;
             int xp = PLServer.Instance.CurrentCrewXP;
             Choose(run, "We are here for our pay.");
@@ -271,39 +287,6 @@ public class TradeMissionJobsTests
             Assert.True(supply.Objectives[0].IsCompleted);
             Assert.Equal(300, PLServer.Instance.CurrentCrewCredits);
             Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "MISSION COMPLETED");
-            Assert.Empty(run.Errors);
-        }
-    }
-
-    [Fact]
-    public void CompletesMissionObjectives()
-    {
-        using (var run = new GameRun())
-        {
-            InGame.Start(run, 0);
-            PLDialogueActorInstance clerk = ToStation(run);
-            Talk(run);
-            Choose(run, "Any work for us?");
-            PLMissionBase parcel = PLServer.Instance.AllMissions[0];
-            PLMissionObjective checkIn = Assert.Single(parcel.Objectives);
-            Assert.IsType<PLMissionObjective_Custom>(checkIn);
-            Assert.Equal("check_in", checkIn.ScriptName);
-            Assert.Equal("Check in with the hub clerk", checkIn.CustomText);
-            Assert.False(checkIn.IsCompleted);
-            Assert.False(parcel.m_ObjectivesAreCompleted);
-            Assert.DoesNotContain("We are here for our pay.", Choices());
-
-            Choose(run, "Checking in.");
-            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AttemptCompleteObjective" && (string)r.parameters[0] == "check_in");
-            Assert.True(checkIn.IsCompleted);
-            Assert.Equal(1, checkIn.GetAmt());
-            Assert.True(parcel.m_ObjectivesAreCompleted);
-            Assert.True(PLMissionObjective.IDIsCompleted("check_in"));
-            Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "OBJECTIVE COMPLETED");
-            // The check-in line is gone, the pay line offered, and the clerk shows the mission-end marker.
-            Assert.DoesNotContain("Checking in.", Choices());
-            Assert.Contains("We are here for our pay.", Choices());
-            StandUntil(run, "the mission-end marker shows", () => clerk.transform.Find("MissionEndPrefab(Clone)") != null, 300);
             Assert.Empty(run.Errors);
         }
     }
@@ -456,22 +439,6 @@ public class TradeMissionJobsTests
             run.Frames(2);
             Assert.Equal("You are not the Captain! Can't buy fuel.", PLTabMenu.Instance.TimedErrorMsg);
             Assert.Equal(capsules, Ship.NumberOfFuelCapsules);
-            Assert.Empty(run.Errors);
-        }
-    }
-
-    // Biscuits sell only from a biscuit crew's ship; the crew member's own tally counts the offer anyway.
-    [Fact]
-    public void BiscuitRules()
-    {
-        using (var run = new GameRun())
-        {
-            InGame.Start(run, 0);
-            ToStation(run);
-            Talk(run);
-            Choose(run, "Care for some Fluffy Biscuits?");
-            Assert.Equal(0, PLServer.Instance.PlayerCrew_BiscuitsSold);
-            Assert.Equal(10, PLGameProgressManager.Instance.BiscuitsSoldIndividualTotal);
             Assert.Empty(run.Errors);
         }
     }

@@ -79,9 +79,8 @@ public class WeaponsScienceJobsTests
             Assert.False(main.IsVisiblyCharging);
             float released = main.VisibleChargeLevel;
             Assert.True(released > 0.4f && released < 0.6f);
-            // Three seconds after the charge began the beam fires.
-            // (The server clock is the Photon stand-in's: wall-clock milliseconds.)
-            Assert.True(run.RunUntil(() => !main.IsCharging, 60 * 300), "the main turret never fired");
+            // Three seconds after the charge began (by the server clock, which runs with the game's) the beam fires.
+            Assert.True(run.RunUntil(() => !main.IsCharging, 60 * 3), "the main turret never fired");
             Assert.True(main.TurretInstance.BeamObjectRenderer.enabled);
             Assert.Equal(1, PLGameProgressManager.Instance.TurretShotsFired);
 
@@ -402,17 +401,15 @@ public class WeaponsScienceJobsTests
             run.Frames(30);
             ship.MyWarpDrive.ChargePrograms(true);
 
-            // Run, it joins the ship's send queue; the enemy in sensor range gets an infection attempt at once,
-            // which its cyber defence (a random roll) lets through ("VirusSuccess") or not (broadcast as an attempt).
+            // Run, it joins the ship's send queue; the enemy in sensor range gets an infection attempt at once and every
+            // 3 s while it is queued (30 s), which its cyber defence (a random roll) stops (broadcast as an attempt) or
+            // lets through ("VirusSuccess").
             RunProgram(run, Screen<PLScientistComputerScreen>(ship), virus);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddToSendQueue");
-            Assert.True(run.RunUntil(() => LocalCloud.Rpcs.Any(rpc => (rpc.methodName == "VirusSuccess"
-                || rpc.methodName == "VirusBroadcastAttempt") && (int)rpc.parameters[1] == enemy.ShipID), 120), "no attempt on the enemy");
-            // A successful attempt leaves the virus on the enemy.
-            if (LocalCloud.Rpcs.Any(rpc => rpc.methodName == "VirusSuccess"))
-            {
-                Assert.True(run.RunUntil(() => enemy.MyStats.GetComponentsOfType(ESlotType.E_COMP_VIRUS).Count > 0, 60), "not infected");
-            }
+            Assert.True(run.RunUntil(() => LocalCloud.Rpcs.Any(rpc => rpc.methodName == "VirusSuccess" && (int)rpc.parameters[1] == enemy.ShipID), 60 * 30),
+                "the virus did not get through");
+            // It leaves the virus on the enemy.
+            Assert.True(run.RunUntil(() => enemy.MyStats.GetComponentsOfType(ESlotType.E_COMP_VIRUS).Count > 0, 60), "not infected");
             Assert.Empty(run.Errors);
         }
     }
