@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using PhotonStandIn;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -23,6 +24,9 @@ public sealed class GameRun : IDisposable
         WorkDir = Directory.CreateTempSubdirectory("game-run-").FullName;
         Directory.SetCurrentDirectory(WorkDir);
         Engine.Reset();
+        // A screen's cached quality setting (a static of the game's, -1 until the first screen reads it) starts empty,
+        // as in a new program: kept from an earlier run, it changes the random draws, so runs would not repeat.
+        typeof(PLUIScreen).GetField("SavedQualityLevel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
         Engine.SeedRandom(1);
         LocalCloud.Reset();
         Application.logMessageReceived += Record;
