@@ -25,11 +25,13 @@ public static partial class Prefabs
     }
 
     // PLGlobal's hand-weapon references: the pistol bolt (a beam quad with its renderer, its light, no particle
-    // systems), the spark its hit leaves and an overheated gun's smoke.
+    // systems), the spark its hit leaves and an overheated gun's smoke; and the model a ship component lying on the
+    // ground shows (by its one-based CargoVisualPrefabID).
     public static void AwayTeamGlobals(PLGlobal plGlobal)
     {
         plGlobal.LaserPistolBoltPrefab = Empty("LaserPistolBolt");
         plGlobal.LaserPistolBoltHit = Empty("LaserPistolBoltHit");
+        plGlobal.CargoVisualPrefabs = new[] { Empty("CargoVisual") };
         bool building = Engine.BuildingAssets;
         Engine.BuildingAssets = true;
         PLBolt bolt = plGlobal.LaserPistolBoltPrefab.AddComponent<PLBolt>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 
 // The away team's parts of the scenes: the bullet holes a hand weapon's shot leaves (on walls and on bodies), on the
-// camera rig; the burrow arena in the colonial hub's sector.
+// camera rig; a planet encounter's planet, with the burrow arena on its surface.
 public static partial class Scenes
 {
     static void BuildBulletDecals(PLCameraSystem cameras)
@@ -33,16 +33,61 @@ public static partial class Scenes
     // Scene view ID of the burrow arena.
     const int BurrowArenaViewID = 981;
 
-    // The burrow arena (a planet's in the game; here in the colonial hub's sector, as no planet scene is built yet): its
-    // own teleport location with the arena gate, its navmesh, the sign-up screen, and one arena of one wave (a creature).
-    static void BuildBurrowArena()
+    // A planet encounter's level: the planet game with its teleport location (the surface, its sub-hub set by the game)
+    // and its space view; the surface (PlanetRoot, activated and searched once the game is set up at the sector) holds
+    // the landing site, its navmesh, one pickup of each kind (a ship component, a pawn item, a random component), a
+    // creature's spawn marker, a radiation zone and the burrow arena.
+    static PLGamePlanet BuildPlanet(GameObject root)
     {
-        if (!(PLEncounterManager.Instance.GetCPEI() is PLColonialHubEncounter))
-        {
-            return;
-        }
-        GameObject root = Root("BurrowArena");
-        root.transform.position = new Vector3(0f, 1000f, 0f);
+        PLGamePlanet planet = root.AddComponent<PLGamePlanet>();
+        root.tag = "TLI";
+        PLTeleportationLocationInstance tli = root.AddComponent<PLTeleportationLocationInstance>();
+        tli.TeleporterLocationName = "Planet Surface";
+        planet.SpaceRoot = Child(root, "SpaceRoot");
+        GameObject surface = planet.PlanetRoot = Inactive(Child(root, "PlanetRoot"));
+        surface.transform.localPosition = new Vector3(0f, 500f, 0f);
+        PLTeleportationTargetInstance site = Child<PLTeleportationTargetInstance>(surface, "LandingSite");
+        site.TeleporterTargetName = "Landing Site";
+        tli.AllTTIs = new[] { site };
+        Navmesh(surface, tli, "Planet");
+
+        PLPickupComponent component = Child<PLPickupComponent>(surface, "PickupComponent");
+        component.transform.localPosition = new Vector3(5f, 0f, 0f);
+        component.ItemType = ESlotType.E_COMP_SHLD;
+        component.VisibleObject = Child(component.gameObject, "Model");
+        PLPickupObject item = Child<PLPickupObject>(surface, "PickupObject");
+        item.transform.localPosition = new Vector3(-5f, 0f, 0f);
+        item.ItemType = EPawnItemType.E_HEAVY_PISTOL;
+        Child<PLPickupRandomComponent>(surface, "PickupRandomComponent").transform.localPosition = Vector3.forward * 5f;
+        // The encounter spawns a creature at a marker by its tag.
+        GameObject spawn = Child(surface, "SpiderSpawn");
+        spawn.tag = "SpiderSpawn";
+        spawn.transform.localPosition = new Vector3(0f, 0f, 20f);
+        PLRadiationRadius radiation = Child<PLRadiationRadius>(surface, "Radiation");
+        radiation.transform.localPosition = new Vector3(0f, 0f, -40f);
+        radiation.RaditationMinRange = 0f;
+        radiation.RaditationMaxRange = 10f;
+        BuildBurrowArena(surface);
+        return planet;
+    }
+
+    // A teleport location's navmesh (where players and creatures are placed), from the text asset NavGraphs/<name>.
+    static void Navmesh(GameObject at, PLTeleportationLocationInstance tli, string name)
+    {
+        PLCustomAStarConnection navmesh = at.AddComponent<PLCustomAStarConnection>();
+        navmesh.TLI = tli;
+        navmesh.DataPath = "Assets/Resources/NavGraphs/" + name + ".bytes";
+        navmesh.SavedLoc = at.transform.position;
+        navmesh.SavedScale = Vector3.one;
+        Engine.RegisterResource("NavGraphs/" + name, new TextAsset(name));
+    }
+
+    // The burrow arena on the planet's surface: its own teleport location with the arena gate, its navmesh, the sign-up
+    // screen, and one arena of one wave (a creature).
+    static void BuildBurrowArena(GameObject surface)
+    {
+        GameObject root = Child(surface, "BurrowArena");
+        root.transform.localPosition = new Vector3(0f, 500f, 0f);
         root.tag = "TLI";
         PLTeleportationLocationInstance tli = root.AddComponent<PLTeleportationLocationInstance>();
         tli.SubHubID = 9002;
@@ -50,13 +95,7 @@ public static partial class Scenes
         PLTeleportationTargetInstance gate = Child<PLTeleportationTargetInstance>(root, "ArenaGate");
         gate.TeleporterTargetName = "Arena Gate";
         tli.AllTTIs = new[] { gate };
-        // The arena's walkable area (where players and creatures are placed).
-        PLCustomAStarConnection navmesh = root.AddComponent<PLCustomAStarConnection>();
-        navmesh.TLI = tli;
-        navmesh.DataPath = "Assets/Resources/NavGraphs/BurrowArena.bytes";
-        navmesh.SavedLoc = root.transform.position;
-        navmesh.SavedScale = Vector3.one;
-        Engine.RegisterResource("NavGraphs/BurrowArena", new TextAsset("BurrowArena"));
+        Navmesh(root, tli, "BurrowArena");
 
         GameObject arenaObject = Child(root, "Arena");
         arenaObject.transform.localPosition = new Vector3(0f, 0f, 30f);
@@ -64,8 +103,6 @@ public static partial class Scenes
         PLBurrowArena arena = arenaObject.AddComponent<PLBurrowArena>();
         view.ObservedComponents.Add(arena);
         view.viewID = BurrowArenaViewID;
-        // The sector's encounter keeps the arena's record, as a planet's encounter registers its arenas.
-        arena.MyPEI = PLEncounterManager.Instance.GetCPEI();
         arena.SpawnLocs = new[] { Child(arenaObject, "SpawnLoc").transform };
         arena.SpawnLocs[0].localPosition = new Vector3(0f, 0f, 10f);
         arena.PlayerSpawnLoc = Child(arenaObject, "PlayerSpawnLoc").transform;

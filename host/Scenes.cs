@@ -640,18 +640,21 @@ public static partial class Scenes
         Root("PLPreGame").AddComponent<PLPreGame>();
     }
 
-    // Any other level: a sector scene; the space scene (level 2) and the planet and station scenes alike hold the
-    // PLGameShip that the encounter's load waits for (NM.CurrentGame) and its exterior and interior lights.
+    // Any other level: a sector scene, holding the game that the encounter's load waits for (NM.CurrentGame) and its
+    // exterior and interior lights: the PLGamePlanet on a planet encounter's own level (not the space scene, level 2)
+    // unless the host stands a station there, else a PLGameShip.
     static void BuildSector(int level)
     {
         GameObject root = Root("PLGame");
-        PLGameShip game = root.AddComponent<PLGameShip>();
+        PLPersistantEncounterInstance encounter = PLEncounterManager.Instance.GetCPEI();
+        bool planet = level != 2 && encounter is PLPersistantPlanetEncounterInstance
+            && !(encounter is PLFluffyFactoryEncounter_01);
+        PLGameShip game = planet ? BuildPlanet(root) : root.AddComponent<PLGameShip>();
         game.SectorSpacePathNetwork = new PathNetwork();
         game.DirectionalLight_Exterior = Child<Light>(root, "DirectionalLight_Exterior");
         game.DirectionalLight_Interior = Child<Light>(root, "DirectionalLight_Interior");
         BuildStation();
         BuildWarpStation();
         BuildRepairDepot();
-        BuildBurrowArena();
     }
 }

@@ -29,13 +29,15 @@ public class PLShipComponent: PLSlotItem, System.IDisposable
 
 		/// <summary>
 		/// Every ship component is a ship-component ware, has no net ID (-1) until a ship or shop
-		/// gives it one, and salvages at the plain rate. Subclasses set their slot, type and stats.
+		/// gives it one, salvages at the plain rate and shows the first cargo model (the IDs start at
+		/// 1). Subclasses set their slot, type and stats.
 		/// </summary>
 		public PLShipComponent()
 		{
 			this.m_WareType = EWareType.SHIP_COMP;
 			this.m_NetID = -1;
 			this.m_SalvagePercentMultiplier = 1f;
+			this.m_CargoVisualPrefabID = 1;
 		}
 
 		public bool GetShouldSelfDestruct()

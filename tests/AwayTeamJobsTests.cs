@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using PhotonStandIn;
 using UnityEngine;
@@ -5,8 +6,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The away team's jobs from the program's start, in game as the captain: J77 teleport (the ship's teleport screen),
-// J78 moving on foot (keys), J80 the hand weapons, J81 health, death and respawn, J82 a planet creature, J83 the burrow
-// arena; then the rules they rest on. (J79, pickups, has no test: see the report.)
+// J78 moving on foot (keys), J79 picking up from a planet's ground, J80 the hand weapons, J81 health, death and
+// respawn, J82 a planet's creature and hazard, J83 the burrow arena (on the planet); then the rules they rest on.
 public class AwayTeamJobsTests
 {
     // J77: the captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's
@@ -129,39 +130,111 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J82 (with J80's damage): a creature spawned as a planet encounter spawns it (its "SpiderSpawn" marker) in front
-    // of the pawn; the phase pistol's bolt hits it and it loses health. (Its crawl up to the pawn and bite need ground
-    // under both, which the stand-ins don't give: they fall apart.)
+    // J79: the crew warps to a planet and the captain teleports down; the surface's ground pickups register, and E by
+    // each takes it: the ship component and the random one go into the ship's cargo, the pawn item into the player's
+    // inventory; each is marked taken in the sector's record, and the component's model hides.
+    [Fact]
+    public void PicksUpFromTheGround()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPlayer player = InGame.LocalPlayer();
+            PLPawn pawn = player.GetPawn();
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            WarpToPlanet(run);
+            // A random pickup's roll gives a part 2 times in 5 (else it lies empty): a seed with which it does.
+            Engine.SeedRandom(3);
+            SelectTeleportTarget(run, "Landing Site");
+            InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
+            PLGameStatic statics = PLGameStatic.Instance;
+            InGame.Step(run, "the ground pickups register", () => statics.m_AllPickupRandomComponents.Any(p => p.RandCompSetup), 120);
+            PLPersistantEncounterData record = PLEncounterManager.Instance.GetCPEI().MyPersistantData;
+            List<PLShipComponent> cargo = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true);
+            int stowed = cargo.Count;
+            LocalCloud.ClearRecord();
+
+            PLPickupComponent component = statics.m_AllPickupComponents.Single();
+            PickUp(run, pawn, component.transform.position);
+            Assert.True(component.PickedUp);
+            Assert.False(component.VisibleObject.activeSelf);
+            Assert.True(record.PickupComponentPersistantData[component.PickupID]);
+            cargo = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true);
+            Assert.Equal(stowed + 1, cargo.Count);
+            Assert.Contains(cargo, c => c.ActualSlotType == component.ItemType);
+
+            PLPickupObject item = statics.m_AllPickupObjects.Single();
+            PickUp(run, pawn, item.transform.position);
+            Assert.True(item.PickedUp);
+            Assert.True(record.PickupObjectPersistantData[item.PickupID]);
+            Assert.Contains(player.MyInventory.AllItems, i => i.PawnItemType == item.ItemType);
+
+            PLPickupRandomComponent random = statics.m_AllPickupRandomComponents.Single();
+            PickUp(run, pawn, random.transform.position);
+            Assert.True(random.PickedUp);
+            Assert.True(record.PickupRandomComponentPersistantData[random.PickupID]);
+            cargo = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true);
+            Assert.Equal(stowed + 2, cargo.Count);
+            Assert.Contains(cargo, c => c.GetItemName() == random.GetCompName());
+            Assert.Equal(new[] { "AttemptToPickupComponentAtID", "AttemptToPickupObjectAtID", "AttemptToPickupRandomComponentAtID" },
+                LocalCloud.Rpcs.Select(rpc => rpc.methodName).Where(name => name.StartsWith("AttemptToPickup")));
+            Assert.Empty(run.Errors);
+        }
+    }
+
+    // J82 (with J80's damage): in a planet's sector the encounter spawns a creature at the surface's "SpiderSpawn"
+    // marker; the captain teleports down and the phase pistol's bolt hits it: it loses health. The surface's radiation
+    // zone hurts the pawn standing in it. (The creature's crawl up to the pawn and bite need ground under both, which
+    // the stand-ins don't give: they fall apart.)
     [Fact]
     public void FightsAPlanetCreature()
     {
         using (var run = new GameRun())
         {
             InGame.Start(run);
-            PLPawn pawn = InGame.LocalPlayer().GetPawn();
-            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            PLPlayer player = InGame.LocalPlayer();
+            PLPawn pawn = player.GetPawn();
+            PLPawnInventory inventory = player.MyInventory;
             InGame.Step(run, "the phase pistol is taken from the locker", () => inventory.AllItems.Any(item => item is PLPawnItem_PhasePistol), 300);
-            // On the station the pawn stands still for a moment after the teleport (no floor holds it up headless).
-            SelectTeleportTarget(run, "Teleporter");
-            InGame.Step(run, "the pawn is on the station", () => pawn.CurrentShip == null, 120);
+            WarpToPlanet(run);
+            Transform marker = ((PLGamePlanet)PLNetworkManager.Instance.CurrentGame).PlanetRoot.transform.Find("SpiderSpawn");
+            PLSpider spider = null;
+            InGame.Step(run, "a creature spawns", () => (spider = Object.FindObjectOfType<PLSpider>()) != null, 60 * 5);
+            // It came out at the marker, and has dropped straight down since (no ground holds it up).
+            Assert.True(Vector3.Distance(Flat(marker.position), Flat(spider.transform.position)) < 0.1f);
+            Assert.Contains(spider, PLGameStatic.Instance.AllCreatures);
+
+            SelectTeleportTarget(run, "Landing Site");
+            InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
             Press(run, KeyCode.Alpha2);
             LocalCloud.ClearRecord();
-
-            PLSpider spider = SpawnSpider(pawn.PawnCamera.position + pawn.PawnCamera.forward * 4f);
+            // It is still falling (no ground holds it up): the shot leads it by its fall over the four frames until the
+            // bolt sweeps past it (the pawn's move, the click, the bolt's start, its first stretch).
+            Vector3 from = spider.transform.position;
             run.Frames(1);
-            Assert.Contains(spider, PLGameStatic.Instance.AllCreatures);
+            Face(run, pawn, spider.transform.position + (spider.transform.position - from) * 4f, 2f);
             float health = spider.Health;
             Press(run, KeyCode.Mouse0);
             InGame.Step(run, "the bolt hits the creature", () => spider.Health < health, 60);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "TakeBoltDamage");
 
+            // The pawn stands near the edge of the radiation zone (it is strongest there) for a second.
+            PLRadiationRadius zone = Object.FindObjectOfType<PLRadiationRadius>();
+            health = pawn.Health;
+            for (int i = 0; i < 60; i++)
+            {
+                pawn.transform.position = zone.transform.position + Vector3.right * zone.RaditationMaxRange * 0.9f;
+                run.Frames(1);
+            }
+            Assert.True(pawn.Health < health, "health " + pawn.Health + " from " + health);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "TakeRadiationDamage");
             Assert.Empty(run.Errors);
         }
     }
 
-    // J83: at the burrow's gate the captain signs up on the arena's screen (enter, then confirm the 100 credits): the
-    // crew pays, the pawn is taken to the arena's start; the wave's creature comes out; once it is dead the arena is
-    // won: 50,000 credits, and the pawn is taken out to the exit.
+    // J83: at the burrow's gate on the planet the captain signs up on the arena's screen (enter, then confirm the 100
+    // credits): the crew pays, the pawn is taken to the arena's start; the wave's creature comes out; once it is dead
+    // the arena is won: 50,000 credits, the pawn is taken out to the exit, and the sector's record keeps it cleared.
     [Fact]
     public void WinsTheBurrowArena()
     {
@@ -171,6 +244,7 @@ public class AwayTeamJobsTests
             PLPlayer player = InGame.LocalPlayer();
             PLPawn pawn = player.GetPawn();
             PLServer.Instance.CurrentCrewCredits = 1000;
+            WarpToPlanet(run);
             SelectTeleportTarget(run, "Arena Gate");
             InGame.Step(run, "the pawn is at the burrow", () => player.SubHubID == 9002, 120);
             PLBurrowArenaSignupScreen signup = Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
@@ -195,20 +269,11 @@ public class AwayTeamJobsTests
 
             Assert.False(arena.ArenaIsActive);
             Assert.Equal(50900, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal("0", PLEncounterManager.Instance.GetCPEI().MyPersistantData.MiscPersistantData["BurrowArena_ArenaIDCleared"]);
             Assert.False(pawn.SpawnedInArena);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddCrewWarning" && (string)rpc.parameters[0] == "YOU SURVIVED THE ARENA!");
             Assert.Empty(run.Errors);
         }
-    }
-
-    // A spider spawned at a point, as an encounter's "SpiderSpawn" marker there spawns it.
-    static PLSpider SpawnSpider(Vector3 at)
-    {
-        Transform marker = new GameObject("SpiderSpawn").transform;
-        marker.position = at;
-        GameObject spawned = PhotonNetwork.Instantiate("NetworkPrefabs/Spider", marker.position, marker.rotation, 0, null);
-        PLPersistantEncounterInstance.SetupTarget(spawned, marker);
-        return spawned.GetComponent<PLSpider>();
     }
 
     // Held fire keeps the phase pistol shooting until it overheats; overheated it doesn't fire however long the click is
@@ -269,6 +334,7 @@ public class AwayTeamJobsTests
         using (var run = new GameRun())
         {
             InGame.Start(run);
+            WarpToPlanet(run);
             PLServer.Instance.CurrentCrewCredits = 99;
             SelectTeleportTarget(run, "Arena Gate");
             PLBurrowArenaSignupScreen signup = Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
@@ -304,6 +370,51 @@ public class AwayTeamJobsTests
     static PLMenu TopMenu()
     {
         return PLNetworkManager.Instance.MainMenu.ActiveMenus.FirstOrDefault();
+    }
+
+    // The crew warps to the planet nearest the hub in the seeded galaxy (the AOG hideout, just beyond the ship's warp
+    // range) by way of a plain sector in range of both; returns once the ship has arrived.
+    static void WarpToPlanet(GameRun run)
+    {
+        PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+        PLSectorInfo hub = PLServer.GetCurrentSector();
+        PLSectorInfo planet = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.VisualIndication == ESectorVisualIndication.AOG_HIDEOUT_PLANET);
+        PLSectorInfo between = hub.Neighbors.First(n => n.VisualIndication == ESectorVisualIndication.NONE
+            && (n.Position - planet.Position).magnitude < ship.MyStats.WarpRange);
+        Jump(run, ship, hub, between);
+        Jump(run, ship, between, planet);
+    }
+
+    // The ship's nose is turned to the sector (galaxy positions map to the sector's space as (x, -z, y)); Jump on the
+    // warp drive's screen charges the drive, Jump again jumps, and once the jump has run 8 s Jump skips the rest.
+    static void Jump(GameRun run, PLShipInfo ship, PLSectorInfo from, PLSectorInfo to)
+    {
+        PLWarpDriveScreen screen = ship.MyScreenBase.AllScreens.OfType<PLWarpDriveScreen>().First();
+        Vector3 offset = to.Position - from.Position;
+        ship.Exterior.transform.rotation = Quaternion.LookRotation(new Vector3(offset.x, -offset.z, offset.y));
+        InGame.Step(run, "the ship aims at sector " + to.ID, () => ship.WarpTargetID == to.ID, 30);
+        InGame.ClickScreen(run, screen, "Jump");
+        InGame.Step(run, "the warp drive charges", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, 60 * 60);
+        InGame.ClickScreen(run, screen, "Jump");
+        InGame.Step(run, "sector " + to.ID + " loads", () => InGame.LocalPlayer().LoadedHubID == to.ID, 60 * 12);
+        run.Frames(60 * 8 + 10);
+        InGame.ClickScreen(run, screen, "Jump");
+        InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+    }
+
+    // The pawn is moved (as a teleport moves it) to where the point lies the distance straight ahead of its eyes.
+    static void Face(GameRun run, PLPawn pawn, Vector3 point, float distance)
+    {
+        Transform eyes = PLCameraSystem.GetCenterEyeAnchor();
+        InGame.MovePawn(pawn, pawn.transform.position + point - (eyes.position + eyes.forward * distance));
+        run.Frames(1);
+    }
+
+    // The pawn, by the pickup and looking at it, presses the pickup key (E).
+    static void PickUp(GameRun run, PLPawn pawn, Vector3 at)
+    {
+        Face(run, pawn, at, 1f);
+        Press(run, KeyCode.E);
     }
 
     // The captain looks at the Select button of the named target on the ship's teleport screen and clicks; returns the
