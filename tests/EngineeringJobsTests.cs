@@ -99,16 +99,18 @@ public class EngineeringJobsTests
 
     // J61: the reactor safety lever and the core eject lever. Their clicks come from a look-at ray against the lever's
     // collider, which never hits headless, so the test sends what each lever sends on a click. The eject lever sends
-    // only in a meltdown, which an idle ship can't reach (its loads keep the reactor below the heat it sheds); outside
-    // a meltdown the ejected core blows up beside the ship.
+    // only in a meltdown: with the safety off, a reactor loaded past the heat it sheds (the Stargazer cloaked, at full
+    // throttle) runs critical until its core turns unstable. The ejected core leaves the ship at once and blows up when
+    // the meltdown ends.
     [Fact]
     public void PullsTheReactorSafetyAndCoreEjectLevers()
     {
         using (var run = new GameRun())
         {
-            InGame.Start(run, 4);
+            InGame.Start(run, 4, EShipType.E_STARGAZER);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             PLReactorSafetyPanel safety = ship.InteriorStatic.GetComponentInChildren<PLReactorSafetyPanel>();
+            int me = InGame.LocalPlayer().GetPlayerID();
             run.Frames(60);
             Assert.True(ship.ReactorCoolingEnabled);
             Assert.True(safety.GetShouldBeActive());
@@ -118,13 +120,28 @@ public class EngineeringJobsTests
             Assert.False(ship.ReactorCoolingEnabled);
             Assert.False(safety.GetShouldBeActive());
 
+            ship.CloakingPanel.PullSwitchOne(me);
+            InGame.Step(run, "the cloak is primed", () => ship.CloakingSystemPrimeAmt >= 0.98f, 60 * 30);
+            ship.CloakingPanel.PullSwitchTwo(me);
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), ship.PilotingSystem.ActivationPoint.position);
+            run.Frames(2);
+            Engine.SetKey(KeyCode.E, true);
+            run.Frames(1);
+            Engine.SetKey(KeyCode.E, false);
+            Engine.SetKey(KeyCode.W, true);
+            InGame.Step(run, "the reactor melts down", ship.IsReactorInMeltdown, 60 * 150);
+
             float hull = ship.MyStats.HullCurrent;
             PLServer.Instance.photonView.RPC("ServerEjectReactorCore", PhotonTargets.MasterClient, ship.ShipID, PLServer.Instance.GetEstimatedServerMs());
             run.Frames(2);
             Assert.Null(ship.MyStats.GetShipComponent<PLReactor>(ESlotType.E_COMP_REACTOR, false));
             PLEnergySphere core = Object.FindObjectOfType<PLEnergySphere>();
             Assert.Equal(ship.ShipID, core.ShipOwnerID);
-            run.Frames(60);
+            run.Frames(60 * 10);
+            Assert.False(ship.IsReactorTempCritical());
+            Assert.True(ship.IsReactorInMeltdown());
+            Assert.Equal(hull, ship.MyStats.HullCurrent);
+            InGame.Step(run, "the core blows up", () => !ship.IsReactorInMeltdown(), 60 * 25);
             Assert.True(ship.MyStats.HullCurrent < hull);
             Assert.Empty(run.Errors);
         }

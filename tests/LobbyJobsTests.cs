@@ -103,28 +103,22 @@ public class LobbyJobsTests
             Assert.False(PLServer.Instance.GameHasStarted);
             Assert.Null(host.GetPawn());
 
-            // As captain the host starts the game.
-            menu.SelectClassID(0);
-            run.Frames(1);
-            menu.ClickReady();
-            InGame.Step(run, "the captain's pawn spawns", () => host.GetPawn() != null, 600);
-
-            // A second player joins and logs in (its client's LoginMessage): it gets a crew member with no class.
+            // A second player joins and its client logs in (LoginMessage): it gets a crew member with no class.
             PhotonPlayer remote = LocalCloud.JoinRemotePlayer();
             run.Frames(2);
-            PLServer.Instance.photonView.RPC("LoginMessage", PhotonTargets.All, remote, "Remote");
+            LocalCloud.RemoteRpc(remote, PLServer.Instance.photonView, "LoginMessage", remote, "Remote");
             PLPlayer joiner = null;
             InGame.Step(run, "the second crew member appears",
                 () => (joiner = PLServer.Instance.AllPlayers.FirstOrDefault(p => p != null && p != host)) != null, 60);
             Assert.Equal(-1, joiner.GetClassID());
-            Assert.Same(host, PLServer.Instance.GetCachedFriendlyPlayerOfClass(0));
+            Assert.Same(host, PLServer.Instance.GetCachedFriendlyPlayerOfClass(2));
 
-            // Its request for the captain's class is refused; a free class is granted.
-            PLServer.Instance.photonView.RPC("SetPlayerAsClassID", PhotonTargets.All, joiner.GetPlayerID(), 0);
+            // Its client's request for the host's class is refused; a free class is granted.
+            LocalCloud.RemoteRpc(remote, PLServer.Instance.photonView, "SetPlayerAsClassID", joiner.GetPlayerID(), 2);
             run.Frames(2);
             Assert.Equal(-1, joiner.GetClassID());
-            Assert.Equal(0, host.GetClassID());
-            PLServer.Instance.photonView.RPC("SetPlayerAsClassID", PhotonTargets.All, joiner.GetPlayerID(), 3);
+            Assert.Equal(2, host.GetClassID());
+            LocalCloud.RemoteRpc(remote, PLServer.Instance.photonView, "SetPlayerAsClassID", joiner.GetPlayerID(), 3);
             run.Frames(2);
             Assert.Equal(3, joiner.GetClassID());
             Assert.Empty(run.Errors);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ExitGames.Client.Photon;
 using PhotonStandIn;
 using UnityEngine;
@@ -12,7 +11,7 @@ using Xunit;
 // a private game, J24 edit the room settings in game (captain), J26 reconnect after losing Photon, J28 kick a crew
 // member (captain); then the rules they rest on. The other players run no game code in this process: a room another
 // player opened (LocalCloud.OpenRemoteRoom) has a master that never answers, and what another player's client sends
-// is delivered here as the network delivers it (FromRemote).
+// is delivered here as the network delivers it (LocalCloud.RemoteInstantiate, LocalCloud.RemoteRpc).
 public class NetworkJobsTests
 {
     // J18: the game browser lists the room; a click on its row joins it as a client, and once the host's server
@@ -23,7 +22,7 @@ public class NetworkJobsTests
         using (var run = new GameRun())
         {
             InGame.ToMainMenu(run);
-            LocalCloud.OpenRemoteRoom("Remote Crew", ListedRoom(1, false));
+            PhotonPlayer host = LocalCloud.OpenRemoteRoom("Remote Crew", ListedRoom(1, false));
             OpenGameBrowser(run);
             Button row = Row("Remote Crew");
             Assert.Equal("Roland", RowText(row, "ShipType"));
@@ -38,7 +37,7 @@ public class NetworkJobsTests
             Assert.False(PLEncounterManager.Instance.IsInPreGame);
             Assert.True(PLLoader.Instance.IsWaitingOnNetwork);
 
-            PhotonPlayer host = HostServerArrives();
+            HostServerArrives(host);
             InGame.Step(run, "the client asks for the sector", () => SentTo(host, "ServerSendClientCurrentSectorID").Any(), 60);
             Assert.Equal(string.Empty, SentTo(host, "AttemptGetVerified").Single().parameters[0]);
             NoErr(run);
@@ -106,7 +105,7 @@ public class NetworkJobsTests
         using (var run = new GameRun())
         {
             InGame.ToMainMenu(run);
-            LocalCloud.OpenRemoteRoom("Hidden Crew", ListedRoom(1, true));
+            PhotonPlayer host = LocalCloud.OpenRemoteRoom("Hidden Crew", ListedRoom(1, true));
             OpenGameBrowser(run);
             PLUIPlayMenu browser = PLUIPlayMenu.Instance;
             Assert.False(browser.PrivateGameWindow.activeSelf);
@@ -120,7 +119,7 @@ public class NetworkJobsTests
             browser.PrivateGamePassword.text = "Secret";
             browser.AttemptJoinPrivateGame();
             InGame.Step(run, "the room is joined", () => PhotonNetwork.inRoom, 10);
-            PhotonPlayer host = HostServerArrives();
+            HostServerArrives(host);
             InGame.Step(run, "the client asks to be verified", () => SentTo(host, "AttemptGetVerified").Any(), 60);
             Assert.Equal(PLGlobal.GetMd5Hash("secret"), SentTo(host, "AttemptGetVerified").Single().parameters[0]);
             NoErr(run);
@@ -148,8 +147,8 @@ public class NetworkJobsTests
             PhotonPlayer wrong = JoinAndLogIn(run, "Wrong");
             PhotonPlayer silent = JoinAndLogIn(run, "Silent");
             LocalCloud.ClearRecord();
-            FromRemote(right, PLServer.Instance.photonView, "AttemptGetVerified", PLGlobal.GetMd5Hash("secret"));
-            FromRemote(wrong, PLServer.Instance.photonView, "AttemptGetVerified", PLGlobal.GetMd5Hash("guess"));
+            LocalCloud.RemoteRpc(right, PLServer.Instance.photonView, "AttemptGetVerified", PLGlobal.GetMd5Hash("secret"));
+            LocalCloud.RemoteRpc(wrong, PLServer.Instance.photonView, "AttemptGetVerified", PLGlobal.GetMd5Hash("guess"));
             Assert.True(right.Verified);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "VerifyClient" && rpc.parameters[0] == right);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "SetGalaxySeed" && rpc.targetPlayer == right);
@@ -447,21 +446,19 @@ public class NetworkJobsTests
     static PhotonPlayer JoinRemoteGame(GameRun run)
     {
         InGame.ToMainMenu(run);
-        LocalCloud.OpenRemoteRoom("Remote Crew", ListedRoom(1, false));
+        PhotonPlayer host = LocalCloud.OpenRemoteRoom("Remote Crew", ListedRoom(1, false));
         OpenGameBrowser(run);
         Row("Remote Crew").onClick.Invoke();
         InGame.Step(run, "the room is joined", () => PhotonNetwork.inRoom, 10);
-        return HostServerArrives();
+        HostServerArrives(host);
+        return host;
     }
 
-    // The host's server object reaches this client as its PhotonNetwork.Instantiate delivers it: the prefab, with a
-    // view of the host (actor 1 of a room another player opened). Returns the host.
-    static PhotonPlayer HostServerArrives()
+    // The host's server object reaches this client: the host's PhotonNetwork.Instantiate of it, as the game's network
+    // manager makes it.
+    static void HostServerArrives(PhotonPlayer host)
     {
-        GameObject server = Object.Instantiate(Resources.Load<GameObject>("NetworkPrefabs/PLServer"));
-        PhotonView view = server.GetComponent<PhotonView>();
-        view.viewID = 1001;
-        return view.owner;
+        LocalCloud.RemoteInstantiate(host, "NetworkPrefabs/PLServer", Vector3.zero, Quaternion.identity, null);
     }
 
     static IEnumerable<SentRpc> SentTo(PhotonPlayer player, string method)
@@ -469,19 +466,12 @@ public class NetworkJobsTests
         return LocalCloud.Rpcs.Where(rpc => rpc.methodName == method && rpc.receivers.Length == 1 && rpc.receivers[0] == player);
     }
 
-    // An RPC that another player's client sent, as it arrives here (the method runs with that player as sender).
-    static void FromRemote(PhotonPlayer sender, PhotonView view, string method, params object[] parameters)
-    {
-        typeof(NetworkingPeer).GetMethod("ExecuteRpc", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(PhotonNetwork.networkingPeer, new object[] { view, method, parameters, sender });
-    }
-
     // Another player joins the local player's game and its client logs in: the host spawns its crew member.
     static PhotonPlayer JoinAndLogIn(GameRun run, string name)
     {
         PhotonPlayer remote = LocalCloud.JoinRemotePlayer();
         run.Frames(2);
-        FromRemote(remote, PLServer.Instance.photonView, "LoginMessage", remote, name);
+        LocalCloud.RemoteRpc(remote, PLServer.Instance.photonView, "LoginMessage", remote, name);
         InGame.Step(run, name + "'s crew member appears",
             () => PLServer.Instance.AllPlayers.Any(p => p != null && p.GetPhotonPlayer() == remote), 60);
         return remote;

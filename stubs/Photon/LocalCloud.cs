@@ -1,7 +1,9 @@
 // Stand-in for Photon's cloud (the server side of PUN): the rooms of this one process, a record of what was sent, test hooks.
-// The record holds the local player's RPCs and raised events; the hooks add other players and their rooms. Nothing leaves the process.
+// The record holds the local player's RPCs and raised events; the hooks add other players and their rooms, and deliver
+// what their clients send. Nothing leaves the process.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
+using UnityEngine;
 
 namespace PhotonStandIn
 {
@@ -57,13 +59,14 @@ namespace PhotonStandIn
         }
 
         // A room made by another player, who is its master client; it is listed in the lobby if open and visible.
-        public static Room OpenRemoteRoom(string roomName, RoomOptions options)
+        // Returns that player.
+        public static PhotonPlayer OpenRemoteRoom(string roomName, RoomOptions options)
         {
             var room = new Room(roomName, options);
             AddPlayer(room, new PhotonPlayer(false, 0));
             room.masterClientId = room.players[0].ID;
             rooms.Add(room);
-            return room;
+            return room.players[0];
         }
 
         // Another player joins the local player's room: buffered RPCs are replayed to it, and the game hears
@@ -91,6 +94,15 @@ namespace PhotonStandIn
                 if (newMaster != null) PhotonHandler.SendMonoMessage("OnMasterClientSwitched", newMaster);
             });
         }
+
+        // Another player's PhotonNetwork.Instantiate, as it arrives at the local player's room: the prefab with views of
+        // that player, and OnPhotonInstantiate with that player as sender.
+        public static GameObject RemoteInstantiate(PhotonPlayer player, string prefabName, Vector3 position, Quaternion rotation, object[] data) =>
+            PhotonNetwork.networkingPeer.Instantiate(prefabName, position, rotation, data, false, player);
+
+        // Another player's RPC on a view, as it arrives here: the view's method runs with that player as sender.
+        public static void RemoteRpc(PhotonPlayer sender, PhotonView view, string methodName, params object[] parameters) =>
+            PhotonNetwork.networkingPeer.ExecuteRpc(view, methodName, parameters, sender);
 
         internal static Room FindRoom(string roomName) => rooms.Find(r => r.name == roomName);
 

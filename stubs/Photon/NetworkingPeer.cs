@@ -337,7 +337,9 @@ public class NetworkingPeer : PhotonPeer
         throw new Exception("AllocateViewID() failed. User " + ownerId + " is out of subIds, as all viewIDs are used.");
     }
 
-    internal GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, object[] data, bool sceneObject)
+    // The sender is the player whose PhotonNetwork.Instantiate this is: the local player, or another player whose
+    // message arrives here (LocalCloud.RemoteInstantiate).
+    internal GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, object[] data, bool sceneObject, PhotonPlayer sender)
     {
         if (CurrentRoom == null)
         {
@@ -361,7 +363,7 @@ public class NetworkingPeer : PhotonPeer
             Debug.LogError("PhotonNetwork.Instantiate() can only instantiate objects with a PhotonView component. This prefab does not have one: " + prefabName);
             return null;
         }
-        int ownerId = sceneObject ? 0 : LocalPlayer.ID;
+        int ownerId = sceneObject ? 0 : sender.ID;
         var viewIDs = new int[viewCount];
         for (int i = 0; i < viewCount; i++) viewIDs[i] = AllocateViewID(ownerId);
 
@@ -373,7 +375,7 @@ public class NetworkingPeer : PhotonPeer
             views[i].instantiationId = viewIDs[0];
             views[i].instantiationData = data;
         }
-        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(LocalPlayer, ServerTimeInMilliSeconds, null), SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(sender, ServerTimeInMilliSeconds, null), SendMessageOptions.DontRequireReceiver);
         return go;
     }
 

@@ -186,11 +186,11 @@ public static class PhotonNetwork
     // Loads the prefab from Resources, gives each of its PhotonViews a fresh viewID of the local player and the data,
     // and sends OnPhotonInstantiate to the new object.
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data) =>
-        networkingPeer.Instantiate(prefabName, position, rotation, data, false);
+        networkingPeer.Instantiate(prefabName, position, rotation, data, false, player);
 
     // As Instantiate, for the master client, with scene view IDs: the object belongs to the room, not to a player.
     public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data) =>
-        networkingPeer.Instantiate(prefabName, position, rotation, data, true);
+        networkingPeer.Instantiate(prefabName, position, rotation, data, true, player);
 
     public static void Destroy(GameObject targetGo) => networkingPeer.RemoveInstantiatedGO(targetGo, !inRoom);
 
