@@ -133,7 +133,7 @@ public static partial class Prefabs
         // The scrap a destroyed ship leaves (its rigidbody takes the push away from the wreck) and the effect of its
         // collection.
         global.ScrapPrefab = Empty("Scrap");
-        bool building = Engine.BuildingAssets;
+        building = Engine.BuildingAssets;
         Engine.BuildingAssets = true;
         global.ScrapPrefab.AddComponent<PLSpaceScrap>();
         global.ScrapPrefab.AddComponent<Rigidbody>();
