@@ -48,25 +48,38 @@ public static partial class Prefabs
         return grenade;
     }
 
-    // PLGlobal's hand-weapon references: the pistol bolt (a beam quad with its renderer, its light, no particle
-    // systems), the spark its hit leaves, an overheated gun's smoke and the grenade launcher.
+    // PLGlobal's hand-weapon references: the bolts of the pistol, the beam pistols and the hand cannon (each a beam quad
+    // with its renderer, its light, no particle systems), the spark a hit leaves, an overheated gun's smoke and the
+    // grenade launcher.
     public static void AwayTeamGlobals(PLGlobal plGlobal)
     {
-        plGlobal.LaserPistolBoltPrefab = Empty("LaserPistolBolt");
+        plGlobal.LaserPistolBoltPrefab = Bolt("LaserPistolBolt");
+        plGlobal.PiercingLaserPistolBoltPrefab = Bolt("PiercingLaserPistolBolt");
+        plGlobal.HeavyBeamPistolBoltPrefab = Bolt("HeavyBeamPistolBolt");
+        plGlobal.ShotgunPistolBoltPrefab = Bolt("ShotgunPistolBolt");
         plGlobal.LaserPistolBoltHit = Empty("LaserPistolBoltHit");
         bool building = Engine.BuildingAssets;
         Engine.BuildingAssets = true;
-        PLBolt bolt = plGlobal.LaserPistolBoltPrefab.AddComponent<PLBolt>();
-        GameObject quad = Child(bolt.gameObject, "Quad");
-        quad.AddComponent<MeshRenderer>().sharedMaterial = Blank.Material("LaserPistolBolt");
-        bolt.QuadGOs = new[] { quad };
-        bolt.LightGO = Child<Light>(bolt.gameObject, "Light").gameObject;
-        bolt.OnFirePSs = new ParticleSystem[0];
         // The smoke an overheated gun gives off at its muzzle.
         plGlobal.OverheatPSPrefab = Empty("OverheatPS");
         plGlobal.OverheatPSPrefab.AddComponent<ParticleSystem>();
         Engine.BuildingAssets = building;
         // The launcher every grenade is thrown from (a hand-held item's model).
         plGlobal.GrenadeLauncherPrefab = ItemModel("GrenadeLauncher");
+    }
+
+    static GameObject Bolt(string name)
+    {
+        GameObject prefab = Empty(name);
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        PLBolt bolt = prefab.AddComponent<PLBolt>();
+        GameObject quad = Child(prefab, "Quad");
+        quad.AddComponent<MeshRenderer>().sharedMaterial = Blank.Material(name);
+        bolt.QuadGOs = new[] { quad };
+        bolt.LightGO = Child<Light>(prefab, "Light").gameObject;
+        bolt.OnFirePSs = new ParticleSystem[0];
+        Engine.BuildingAssets = building;
+        return prefab;
     }
 }

@@ -6,6 +6,10 @@ public class PLPawnItem_HandShotgun : PLPawnItem_PhasePistol
 	{
 		m_MarketPrice = 4000;
 		MinAutoFireDelay = 0.8f;
+		// Starts loaded with 12 rounds of four pellets; an ammo refill tops it up by a fifth.
+		UsesAmmo = true;
+		AmmoMax = 12;
+		AmmoCurrent = AmmoMax;
 	}
 
 	protected override float CalcDamageDone()

@@ -9,6 +9,10 @@ public class PLPawnItem_PierceLaserPistol : PLPawnItem_PhasePistol
 	{
 		m_MarketPrice = 2000;
 		MinAutoFireDelay = 0.3f;
+		// Beam pistols (the heavy one too) start loaded with 12 rounds; an ammo refill tops them up by a fifth.
+		UsesAmmo = true;
+		AmmoMax = 12;
+		AmmoCurrent = AmmoMax;
 	}
 
 	protected override GameObject CreateBoltGO()

@@ -94,6 +94,28 @@ public class AwayTeamJobsTests
             Assert.True(pistol.Heat > 0f);
             Assert.NotNull(Object.FindObjectOfType<PLBolt>());
             run.Frames(60);
+
+            // The beam pistol and the hand cannon (as a shop hands them over, in item slots 5 and 6) spend ammo: a
+            // click fires one beam, and one round of the hand cannon fires four pellets.
+            int beamID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(beamID, (int)EPawnItemType.E_PIERCING_BEAM_PISTOL, 0, 0, 4);
+            int cannonID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(cannonID, (int)EPawnItemType.E_HAND_SHOTGUN, 0, 0, 5);
+            Press(run, KeyCode.Alpha5);
+            PLPawnItem beam = Assert.IsType<PLPawnItem_PierceLaserPistol>(inventory.ActiveItem);
+            LocalCloud.ClearRecord();
+            Press(run, KeyCode.Mouse0);
+            Assert.Single(LocalCloud.Rpcs, rpc => rpc.methodName == "PhasePistol_FireShot" && (int)rpc.parameters[1] == beamID);
+            Assert.Equal(beam.AmmoMax - 1, beam.AmmoCurrent);
+            Assert.True(beam.Heat > 0f);
+            Press(run, KeyCode.Alpha6);
+            PLPawnItem cannon = Assert.IsType<PLPawnItem_HandShotgun>(inventory.ActiveItem);
+            LocalCloud.ClearRecord();
+            Press(run, KeyCode.Mouse0);
+            Assert.Equal(4, LocalCloud.Rpcs.Count(rpc => rpc.methodName == "PhasePistol_FireShot" && (int)rpc.parameters[1] == cannonID));
+            Assert.Equal(cannon.AmmoMax - 1, cannon.AmmoCurrent);
+            Assert.True(cannon.Heat > 0.5f, "four pellets heat the hand cannon by 0.56: " + cannon.Heat);
+            run.Frames(60);
             Assert.Empty(run.Errors);
         }
     }
