@@ -110,8 +110,8 @@ public class PLGrenadeInstance : PLMonoBehaviour
 
         }
 
-        // Every instance runs this check on its own timer; with MaxLifetime left at 0 it explodes
-        // on the first Update.
+        // Every instance runs this check on its own timer: each grenade sets its fuse (MaxLifetime)
+        // in Start.
         if (Lifetime > MaxLifetime)
         {
             Explode();

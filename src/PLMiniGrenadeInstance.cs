@@ -17,6 +17,7 @@ public class PLMiniGrenadeInstance : PLGrenadeInstance
         PLMusic.PostEvent("play_sx_player_item_minigrenade_ambient", this.gameObject);
         // Update timing is slowed to 1.5 times the base rate.
         this.m_UpdateTimingFactor = 1.5f;
+        this.MaxLifetime = 10f;
     }
 
     /// <summary>

@@ -123,6 +123,7 @@ public class PLPulseGrenadeInstance : PLGrenadeInstance
 	protected override void Start()
 	{
 		PLMusic.PostEvent("play_sx_player_item_pulsegrenade_ambient", base.gameObject);
+		this.MaxLifetime = 10f;
 	}
 
 	public Light MainLight;

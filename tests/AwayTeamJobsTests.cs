@@ -121,8 +121,8 @@ public class AwayTeamJobsTests
     }
 
     // J80: a pulse grenade (as a shop hands one over, in item slot 6) is thrown on a click: the throw goes to the
-    // others, one grenade is spent, and it goes off at once by the launcher: the ship's system console beside the pawn
-    // takes damage.
+    // others and one grenade is spent; it lies live until a right-click sets it off: the ship's system console beside
+    // the pawn takes damage. A mini grenade (slot 5) left alone goes off by itself when its fuse runs out.
     [Fact]
     public void ThrowsAPulseGrenade()
     {
@@ -143,7 +143,22 @@ public class AwayTeamJobsTests
             Press(run, KeyCode.Mouse0);
             Assert.Single(LocalCloud.Rpcs, rpc => rpc.methodName == "PulseGrenade_FireShot" && (int)rpc.parameters[1] == netID);
             Assert.Equal(launcher.AmmoMax - 1, launcher.AmmoCurrent);
+            run.Frames(60);
+            Assert.NotNull(Object.FindObjectOfType<PLPulseGrenadeInstance>());
+            Assert.Equal(health, system.Health);
+            Press(run, KeyCode.Mouse1);
             Assert.Null(Object.FindObjectOfType<PLPulseGrenadeInstance>());
+            Assert.True(system.Health < health);
+
+            int miniID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(miniID, (int)EPawnItemType.E_MINI_GRENADE, 0, 0, 4);
+            Press(run, KeyCode.Alpha5);
+            Assert.IsType<PLPawnItem_MiniGrenade>(inventory.ActiveItem);
+            health = system.Health;
+            Press(run, KeyCode.Mouse0);
+            run.Frames(60);
+            Assert.NotNull(Object.FindObjectOfType<PLMiniGrenadeInstance>());
+            InGame.Step(run, "the mini grenade's fuse runs out", () => Object.FindObjectOfType<PLMiniGrenadeInstance>() == null, 60 * 15);
             Assert.True(system.Health < health);
             Assert.Empty(run.Errors);
         }
