@@ -16,6 +16,7 @@ public class PLAntiFireGrenadeInstance : PLGrenadeInstance
     {
         base.Start();
         this.MaxLifetime = 12f;
+        this.m_FirefightingEffect_Strength = 1f;
     }
 
     [PunRPC]

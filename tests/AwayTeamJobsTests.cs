@@ -122,7 +122,8 @@ public class AwayTeamJobsTests
 
     // J80: a pulse grenade (as a shop hands one over, in item slot 6) is thrown on a click: the throw goes to the
     // others and one grenade is spent; it lies live until a right-click sets it off: the ship's system console beside
-    // the pawn takes damage. A mini grenade (slot 5) left alone goes off by itself when its fuse runs out.
+    // the pawn takes damage. A mini grenade (slot 5) left alone goes off by itself when its fuse runs out; an anti-fire
+    // grenade puts a fire out.
     [Fact]
     public void ThrowsAPulseGrenade()
     {
@@ -160,6 +161,27 @@ public class AwayTeamJobsTests
             Assert.NotNull(Object.FindObjectOfType<PLMiniGrenadeInstance>());
             InGame.Step(run, "the mini grenade's fuse runs out", () => Object.FindObjectOfType<PLMiniGrenadeInstance>() == null, 60 * 15);
             Assert.True(system.Health < health);
+
+            // An anti-fire grenade (in the pulse launcher's slot, unequipped) damps a fire while it lies in it, and sets
+            // the fire back when it goes off. (The stand-ins don't fly the throw: the fire is made where the grenade
+            // lies, as the host sends a joining client each fire.)
+            inventory.UpdateItem(netID, (int)EPawnItemType.E_PULSE_GRENADE, 0, 0, -1);
+            inventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)EPawnItemType.E_ANTIFIRE_GRENADE, 0, 0, 5);
+            Press(run, KeyCode.Alpha6);
+            Assert.IsType<PLPawnItem_AntiFireGrenade>(inventory.ActiveItem);
+            Press(run, KeyCode.Mouse0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            int fireID = PLServer.Instance.ServerFireIDCounter++;
+            Vector3 lies = Object.FindObjectOfType<PLAntiFireGrenadeInstance>().transform.position;
+            PLServer.Instance.photonView.RPC("ClientCreateFireAtLoc_WithIntensity", PhotonTargets.All, ship.ShipID, lies, fireID, 3f);
+            PLFire fire = ship.AllFires[fireID];
+            float intensity = fire.Intensity;
+            run.Frames(60);
+            Assert.True(fire.Intensity < intensity, "the fire grew to " + fire.Intensity);
+            intensity = fire.Intensity;
+            Press(run, KeyCode.Mouse1);
+            Assert.Null(Object.FindObjectOfType<PLAntiFireGrenadeInstance>());
+            Assert.True(fire.Intensity < intensity - 1.5f, "the fire went from " + intensity + " to " + fire.Intensity);
             Assert.Empty(run.Errors);
         }
     }
