@@ -26,6 +26,8 @@ public partial class PLShipInfo : PLShipInfoBase
 
 	public virtual void OnIsNewStartingShip()
 	{
+		// A new game's ship starts in its first sector, which gives no XP.
+		FirstVistedSector = true;
 	}
 
 	public bool IsGoodFireLoc(Vector3 inPos)

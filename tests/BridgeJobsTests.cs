@@ -329,7 +329,7 @@ public class BridgeJobsTests
 
     // J47: aimed at a neighbour, the warp drive charges (Jump), jumps (Jump once ready) and, once the jump has run
     // long enough, skips the rest of it (Jump): the ship arrives in the new sector, its scene loaded, one fuel capsule
-    // spent, the jump counted.
+    // spent, the jump counted; the new sector, unvisited, gives the crew one XP (the starting sector gave none).
     [Fact]
     public void ChargesTheWarpDriveAndJumps()
     {
@@ -344,6 +344,8 @@ public class BridgeJobsTests
             int jumps = PLGameProgressManager.Instance.JumpsCompleted;
             Aim(ship, hub, target);
             run.Frames(30);
+            Assert.True(hub.Visited);
+            Assert.Equal(0, PLServer.Instance.CurrentCrewXP);
 
             InGame.ClickScreen(run, screen, "Jump");
             InGame.Step(run, "the charge starts", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_PREPPING, 30);
@@ -365,6 +367,8 @@ public class BridgeJobsTests
             Assert.NotNull(PLNetworkManager.Instance.CurrentGame);
             run.Frames(90);
             Assert.True(target.Visited);
+            Assert.Equal(1, PLServer.Instance.CurrentCrewXP);
+            Assert.Contains("+1 XP (unvisited sector)", PLServer.Instance.ShipLogRight);
             Assert.Empty(run.Errors);
         }
     }

@@ -201,7 +201,7 @@ public class TabMenuJobsTests
     {
         using (var run = new GameRun())
         {
-            // The W.D. cruiser: the crew earns its first XP before the captain has picked a class.
+            // The W.D. cruiser: a new crew, whose first sector gives no XP.
             InGame.Start(run, 0, EShipType.E_WDCRUISER);
             PLPlayer captain = InGame.LocalPlayer();
             PLServer server = PLServer.Instance;
