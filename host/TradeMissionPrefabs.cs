@@ -50,9 +50,11 @@ public static partial class Prefabs
     }
 
     // The models of the hand-held items that shopkeepers sell (and the biscuit crews' sell tool), as PLGlobal holds
-    // them: a bought item is set up in its owner's hand.
+    // them: a bought item is set up in its owner's hand; the laser pistol's is the model of the items that have none of
+    // their own (armour, hands), shown where one is dropped.
     public static void TradeMissionGlobals(PLGlobal global)
     {
+        global.LaserPistolPrefab = ItemModel("LaserPistol");
         global.HeavyPistolPrefab = ItemModel("HeavyPistol");
         global.HeavyPiercingBeamPistolPrefab = ItemModel("HeavyPiercingBeamPistol");
         global.PiercingBeamPistolPrefab = ItemModel("PiercingBeamPistol");

@@ -135,13 +135,36 @@ public class AwayTeamJobsTests
             Assert.True(pistol.Heat > 0f);
             Assert.NotNull(Object.FindObjectOfType<PLBolt>());
             run.Frames(60);
+
+            // The beam pistol and the hand cannon (as a shop hands them over, in item slots 5 and 6) spend ammo: a
+            // click fires one beam, and one round of the hand cannon fires four pellets.
+            int beamID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(beamID, (int)EPawnItemType.E_PIERCING_BEAM_PISTOL, 0, 0, 4);
+            int cannonID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(cannonID, (int)EPawnItemType.E_HAND_SHOTGUN, 0, 0, 5);
+            Press(run, KeyCode.Alpha5);
+            PLPawnItem beam = Assert.IsType<PLPawnItem_PierceLaserPistol>(inventory.ActiveItem);
+            LocalCloud.ClearRecord();
+            Press(run, KeyCode.Mouse0);
+            Assert.Single(LocalCloud.Rpcs, rpc => rpc.methodName == "PhasePistol_FireShot" && (int)rpc.parameters[1] == beamID);
+            Assert.Equal(beam.AmmoMax - 1, beam.AmmoCurrent);
+            Assert.True(beam.Heat > 0f);
+            Press(run, KeyCode.Alpha6);
+            PLPawnItem cannon = Assert.IsType<PLPawnItem_HandShotgun>(inventory.ActiveItem);
+            LocalCloud.ClearRecord();
+            Press(run, KeyCode.Mouse0);
+            Assert.Equal(4, LocalCloud.Rpcs.Count(rpc => rpc.methodName == "PhasePistol_FireShot" && (int)rpc.parameters[1] == cannonID));
+            Assert.Equal(cannon.AmmoMax - 1, cannon.AmmoCurrent);
+            Assert.True(cannon.Heat > 0.5f, "four pellets heat the hand cannon by 0.56: " + cannon.Heat);
+            run.Frames(60);
             Assert.Empty(run.Errors);
         }
     }
 
     // J80: a pulse grenade (as a shop hands one over, in item slot 6) is thrown on a click: the throw goes to the
-    // others, one grenade is spent, and it goes off at once by the launcher: the ship's system console beside the pawn
-    // takes damage.
+    // others and one grenade is spent; it lies live until a right-click sets it off: the ship's system console beside
+    // the pawn takes damage. A mini grenade (slot 5) left alone goes off by itself when its fuse runs out; an anti-fire
+    // grenade puts a fire out.
     [Fact]
     public void ThrowsAPulseGrenade()
     {
@@ -162,8 +185,44 @@ public class AwayTeamJobsTests
             Press(run, KeyCode.Mouse0);
             Assert.Single(LocalCloud.Rpcs, rpc => rpc.methodName == "PulseGrenade_FireShot" && (int)rpc.parameters[1] == netID);
             Assert.Equal(launcher.AmmoMax - 1, launcher.AmmoCurrent);
+            run.Frames(60);
+            Assert.NotNull(Object.FindObjectOfType<PLPulseGrenadeInstance>());
+            Assert.Equal(health, system.Health);
+            Press(run, KeyCode.Mouse1);
             Assert.Null(Object.FindObjectOfType<PLPulseGrenadeInstance>());
             Assert.True(system.Health < health);
+
+            int miniID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(miniID, (int)EPawnItemType.E_MINI_GRENADE, 0, 0, 4);
+            Press(run, KeyCode.Alpha5);
+            Assert.IsType<PLPawnItem_MiniGrenade>(inventory.ActiveItem);
+            health = system.Health;
+            Press(run, KeyCode.Mouse0);
+            run.Frames(60);
+            Assert.NotNull(Object.FindObjectOfType<PLMiniGrenadeInstance>());
+            InGame.Step(run, "the mini grenade's fuse runs out", () => Object.FindObjectOfType<PLMiniGrenadeInstance>() == null, 60 * 15);
+            Assert.True(system.Health < health);
+
+            // An anti-fire grenade (in the pulse launcher's slot, unequipped) damps a fire while it lies in it, and sets
+            // the fire back when it goes off. (The stand-ins don't fly the throw: the fire is made where the grenade
+            // lies, as the host sends a joining client each fire.)
+            inventory.UpdateItem(netID, (int)EPawnItemType.E_PULSE_GRENADE, 0, 0, -1);
+            inventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)EPawnItemType.E_ANTIFIRE_GRENADE, 0, 0, 5);
+            Press(run, KeyCode.Alpha6);
+            Assert.IsType<PLPawnItem_AntiFireGrenade>(inventory.ActiveItem);
+            Press(run, KeyCode.Mouse0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            int fireID = PLServer.Instance.ServerFireIDCounter++;
+            Vector3 lies = Object.FindObjectOfType<PLAntiFireGrenadeInstance>().transform.position;
+            PLServer.Instance.photonView.RPC("ClientCreateFireAtLoc_WithIntensity", PhotonTargets.All, ship.ShipID, lies, fireID, 3f);
+            PLFire fire = ship.AllFires[fireID];
+            float intensity = fire.Intensity;
+            run.Frames(60);
+            Assert.True(fire.Intensity < intensity, "the fire grew to " + fire.Intensity);
+            intensity = fire.Intensity;
+            Press(run, KeyCode.Mouse1);
+            Assert.Null(Object.FindObjectOfType<PLAntiFireGrenadeInstance>());
+            Assert.True(fire.Intensity < intensity - 1.5f, "the fire went from " + intensity + " to " + fire.Intensity);
             Assert.Empty(run.Errors);
         }
     }
