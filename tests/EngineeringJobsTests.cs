@@ -442,7 +442,8 @@ public class EngineeringJobsTests
                 .Where(b => b.name == "DHTC").Select(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text));
 
             PLServer.Instance.CurrentCrewCredits = 15;
-            Hit(ship, 300f, -1);
+            // A light hit: a hull loss over 60 may spark the screens, and a spark's fire burns the captain at his station.
+            Hit(ship, 50f, -1);
             run.Frames(20);
             float hull = ship.MyStats.HullCurrent;
             LocalCloud.ClearRecord();
