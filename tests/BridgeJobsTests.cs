@@ -584,7 +584,7 @@ public class BridgeJobsTests
         InGame.Step(run, "the captain is aboard the ship", () => InGame.LocalPlayer().GetPawn().CurrentShip == hull, 120);
     }
 
-    // The pawn stands at the screen of a class (there is no floor: it is held there) until the condition holds.
+    // The pawn stands at the screen of a class (held there, as a teleport holds it) until the condition holds.
     static void StandUntil(GameRun run, PLShipInfo ship, int classID, System.Func<bool> condition)
     {
         PLUIScreen screen = ship.MyScreenBase.AllScreens.First(s => s.transform.localPosition.x == classID * 2f);

@@ -40,7 +40,7 @@ namespace UnityEngine
         const float SkinWidth = 0.08f;
 
         // Moves horizontally at the given speed for this frame (the y component is ignored, as in
-        // Unity). Gravity has no ground to stop it here, so none is applied.
+        // Unity); no gravity is applied.
         public bool SimpleMove(Vector3 speed)
         {
             Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
