@@ -121,6 +121,7 @@ public partial class PLServer : PLServerBase
 			this.PlayerCrew_BiscuitsSold += biscuitsSold;
 			this.m_CurrentCrewCredits += biscuitsSold;
 			this.m_CurrentCrewCreditsAvailableToCrew += biscuitsSold;
+			PLGameProgressManager.Instance.OnCreditsEarned(biscuitsSold);
 			if (PLServer.GetCurrentSector() != null)
 			{
 				PLServer.GetCurrentSector().BiscuitsSoldCounter += Mathf.RoundToInt(0.45f * (float)biscuitsSold);

@@ -211,7 +211,7 @@ public class TradeMissionJobsTests
             // The sell tool in hand (the third item key), the crew member turns to face him: the sell panel over him
             // offers a hard or a soft sell. The factory's sector is full of biscuits (every other 5 s the panel says
             // so instead), so a buyer takes a tenth of what he wants: a soft sell to one who wants 90 sells him 2
-            // (a fifth of 9), paid to the crew.
+            // (a fifth of 9), paid to the crew and counted as credits earned.
             Talk(run);      // closes the conversation
             Assert.Null(Menu.CurrentActorInstance);
             Engine.SetKey(KeyCode.Alpha3, true);
@@ -229,10 +229,12 @@ public class TradeMissionJobsTests
             StandUntil(run, "the panel offers a soft sell", () => soft.text == "Soft Sell", 600);
             Assert.Equal("Hard Sell", panel.FBSellUI_Option1Btn.GetComponentInChildren<Text>().text);
             int crewCredits = PLServer.Instance.CurrentCrewCredits;
+            int earned = PLGameProgressManager.Instance.CreditsEarned;
             panel.FBSellUI_Option2Btn.onClick.Invoke();
             Stand(run, 2);
             Assert.Equal(12, PLServer.Instance.PlayerCrew_BiscuitsSold);
             Assert.Equal(crewCredits + 2, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(earned + 2, PLGameProgressManager.Instance.CreditsEarned);
             Assert.Equal("+2", panel.FBSellUI_LatestSellCountElement.text);
             Assert.Empty(run.Errors);
         }
