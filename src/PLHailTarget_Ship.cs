@@ -415,6 +415,7 @@ public class PLHailTarget_Ship : PLHailTarget
 				PLEncounterManager.Instance.PlayerShip.FBCrateSupply -= num;
 				PLServer.Instance.PlayerCrew_BiscuitsSold += 100 * num;
 				PLServer.Instance.CurrentCrewCredits += 100 * num;
+				PLGameProgressManager.Instance.OnCreditsEarned(100 * num);
 				PLShipInfo pLShipInfo = PLEncounterManager.Instance.GetShipFromID(ShipID) as PLShipInfo;
 				if (pLShipInfo != null && pLShipInfo.FBCrateSupply < pLShipInfo.FBCrateSupplyMax)
 				{

@@ -84,6 +84,7 @@ public partial class PLServer : PLServerBase
 
 							Instance.PlayerCrew_BiscuitsSold += (100 * numCratesToSell);
 							Instance.CurrentCrewCredits += (100 * numCratesToSell);
+							PLGameProgressManager.Instance.OnCreditsEarned(100 * numCratesToSell);
 						}
 					}
 					break;
