@@ -47,6 +47,13 @@ public class WeaponsScienceJobsTests
             run.Frames(2);
             Assert.True(enemy.MyStats.ShieldsCurrent < shields);
             Assert.Equal(hull, enemy.MyStats.HullCurrent);
+            // The enemy's laser turret burns back: its beam's check on the player ship (the handler its spherecast
+            // calls) bursts on the shield, which takes the hit.
+            PLTurret laser = enemy.MyStats.GetComponentsOfType(ESlotType.E_COMP_TURRET).OfType<PLLaserTurret>().First();
+            shields = ship.MyStats.ShieldsCurrent;
+            PLServer.Instance.LaserTurretDamage(ship.ShipID, enemy.ShipID, 6f, 0.5f, Vector3.forward, laser.TurretID, 0, 1,
+                laser.TurretID);
+            Assert.True(ship.MyStats.ShieldsCurrent < shields);
 
             Press(run, KeyCode.E);
             Assert.Equal(-1, ship.GetCurrentTurretControllerPlayerID(turret.TurretID));
