@@ -164,10 +164,11 @@ public static partial class Prefabs
     }
 
     // What an NPC ship flies and is seen with: the flight control and autopilot on the exterior, its collider and its
-    // sensor object; destroyed, it leaves scrap.
+    // sensor object; destroyed, it leaves scrap and credits (1500, as the drones set theirs).
     static void NPCParts(PLShipInfoBase ship)
     {
         ship.DropScrap = true;
+        ship.CreditsLeftBehind = 1500;
         PLShipControl control = ship.Exterior.AddComponent<PLShipControl>();
         control.ShipInfo = ship;
         ship.MyShipControl = control;

@@ -61,10 +61,12 @@ public static partial class Prefabs
             ship.CachedResearchMaterials = new int[6];
             ship.CachedResearchMaterials_LastEditTime = new float[6];
             // The sensor dish's tractor beam: it takes scrap out to the 400 units that scrap is labelled at, after
-            // the right button is held 2 s; the ship type leaves scrap when it is destroyed as an NPC ship.
+            // the right button is held 2 s; the ship type leaves scrap and credits (1500, as the other NPC ships) when
+            // it is destroyed as an NPC ship.
             ship.SensorDishCollectingScrapRange = 400f;
             ship.CollectingScrapTimerMax = 2f;
             ship.DropScrap = true;
+            ship.CreditsLeftBehind = 1500;
         }
     }
 

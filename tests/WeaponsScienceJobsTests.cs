@@ -183,12 +183,14 @@ public class WeaponsScienceJobsTests
             Assert.Equal(3, ship.NuclearLaunchStage);
 
             // Detonated 50 units from the enemy (once the detonator is live, 3 s after launch), the blast destroys
-            // it; the firing ship, 112 units away, is spared. The device is used up.
+            // it (its credits paid to the crew); the firing ship, 112 units away, is spared. The device is used up.
             run.Frames(200);
+            int credits = PLServer.Instance.CurrentCrewCredits;
             nuke.transform.position = enemy.Exterior.transform.position + ship.Exterior.transform.right * 50f;
             InGame.ClickScreen(run, screen, Button(screen, "DetonateDevice"));
             run.Frames(2);
             Assert.True(enemy.HasBeenDestroyed);
+            Assert.Equal(credits + 1500, PLServer.Instance.CurrentCrewCredits);
             Assert.False(ship.HasBeenDestroyed);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "Nuclear_Explosion");
             Assert.Null(ship.ActiveNuke);
@@ -381,13 +383,17 @@ public class WeaponsScienceJobsTests
             Assert.Single(ship.GetLaunchedProbes());
 
             // A drone destroyed where the dish looks, 200 units out (beyond the 80 at which the ship takes scrap by
-            // itself), leaves scrap; the tractor beam aims at a piece and, the right button held, collects it into the
-            // cargo hold.
+            // itself), pays the crew its credits, earned, and leaves scrap (2 + credits / 2000 pieces); the tractor
+            // beam aims at a piece and, the right button held, collects it into the cargo hold.
             PLShipInfoBase drone = SpawnEnemy(run, EShipType.E_WDDRONE1, ship.Exterior.transform.position + ship.TractorBeamRotation * Vector3.forward * 200f);
+            int credits = PLServer.Instance.CurrentCrewCredits;
+            int earned = PLGameProgressManager.Instance.CreditsEarned;
             drone.TakeDamage(100000f, false, EDamageType.E_PHYSICAL, 0f, -1, ship, -1);
             run.Frames(2);
             Assert.True(drone.HasBeenDestroyed);
-            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "CreateSpecificShipScrapAtLocation");
+            Assert.Equal(credits + 1500, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(earned + 1500, PLGameProgressManager.Instance.CreditsEarned);
+            Assert.Equal(2, LocalCloud.Rpcs.Count(rpc => rpc.methodName == "CreateSpecificShipScrapAtLocation"));
             PLSlot cargo = ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
             int cargoBefore = cargo.Count;
             InGame.Step(run, "the tractor beam aims at scrap", () => ship.SensorDishCurrentSecondaryTarget_Scrap != null, 60 * 6);
