@@ -1909,7 +1909,7 @@ public class PLGalaxy : PLMonoBehaviour {
 		// Sectors share panels by ID modulo numSide².
 		return inSectorID % (numSide*numSide);
 	}
-	float HWeight;
+	float HWeight = 0.5f;
 	private int DepthCounter = 0;
 	int numSide;
 	private void AddFaction(PLFactionInfo inFactionInfo) {

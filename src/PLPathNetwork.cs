@@ -11,7 +11,7 @@ public class PLPathNetwork : PLMonoBehaviour
 
 	private List<PLPathNode> OpenList;
 
-	private float HWeight;
+	private float HWeight = 0.5f;
 
 	public float NodeMaxRange;
 

@@ -430,7 +430,8 @@ public class TabMenuJobsTests
             Assert.Equal(new[] { goal.ID }, PLServer.Instance.m_ShipCourseGoals);
             run.Frames(90);
             Assert.Same(goal, map.CurrentShipPath.Last());
-            Assert.True(map.CurrentShipPath.Count >= 2);
+            // The course runs from the ship's sector, jump by jump.
+            Assert.Equal(3, map.CurrentShipPath.Count);
             Image waypoint = Assert.Single(map.WaypointInfoRoot.GetComponentsInChildren<Image>(), image => image.name == "Waypoint");
             Assert.Equal(new Vector3(goal.Position.x, goal.Position.y, 0f) * 2000f, waypoint.transform.localPosition);
 
