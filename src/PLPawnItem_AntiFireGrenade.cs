@@ -7,6 +7,7 @@ public class PLPawnItem_AntiFireGrenade : PLPawnItem_Gun
 	public PLPawnItem_AntiFireGrenade()
 	{
 		m_MarketPrice = 800;
+		MyUtilityType = EItemUtilityType.E_ANTIFIRE;
 		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
 		UsesAmmo = true;
 		AmmoMax = 12;

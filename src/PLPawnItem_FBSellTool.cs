@@ -5,6 +5,7 @@ public class PLPawnItem_FBSellTool : PLPawnItem_RepairGun
 	public PLPawnItem_FBSellTool()
 	{
 		m_MarketPrice = 2000;
+		MyUtilityType = EItemUtilityType.E_SELLING;
 	}
 
 	public override string GetTypeString()

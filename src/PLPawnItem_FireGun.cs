@@ -6,6 +6,7 @@ public class PLPawnItem_FireGun : PLPawnItem_Gun
 	public PLPawnItem_FireGun()
 	{
 		m_MarketPrice = 1000;
+		MyUtilityType = EItemUtilityType.E_ANTIFIRE;
 	}
 
 	public override string GetTypeString()

@@ -10,6 +10,7 @@ public class PLPawnItem_HealGrenade : PLPawnItem_Gun
   public PLPawnItem_HealGrenade()
   {
     m_MarketPrice = 1200;
+    MyUtilityType = EItemUtilityType.E_HEALING;
     // A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
     UsesAmmo = true;
     AmmoMax = 12;

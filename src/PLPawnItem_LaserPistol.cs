@@ -3,6 +3,11 @@
 /// </summary>
 public class PLPawnItem_LaserPistol : PLPawnItem_Gun
 {
+  public PLPawnItem_LaserPistol()
+  {
+    MyUtilityType = EItemUtilityType.E_DAMAGE;
+  }
+
   public override string GetItemName()
   {
     return "Лазерный пистолет";

@@ -21,6 +21,7 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 	public PLPawnItem_PhasePistol()
 	{
 		m_MarketPrice = 1500;
+		MyUtilityType = EItemUtilityType.E_DAMAGE;
 		MinAutoFireDelay = 0.2f;
 	}
 

@@ -11,6 +11,7 @@ public class PLPawnItem_PulseGrenade : PLPawnItem_Gun
 	public PLPawnItem_PulseGrenade()
 	{
 		m_MarketPrice = 1500;
+		MyUtilityType = EItemUtilityType.E_DAMAGE;
 		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
 		UsesAmmo = true;
 		AmmoMax = 12;

@@ -11,6 +11,7 @@ public class PLPawnItem_RepairGrenade : PLPawnItem_Gun
 	public PLPawnItem_RepairGrenade()
 	{
 		m_MarketPrice = 1000;
+		MyUtilityType = EItemUtilityType.E_REPAIR;
 		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
 		UsesAmmo = true;
 		AmmoMax = 12;

@@ -10,6 +10,7 @@ public class PLPawnItem_RepairGun : PLPawnItem_Gun
 	public PLPawnItem_RepairGun()
 	{
 		m_MarketPrice = 1500;
+		MyUtilityType = EItemUtilityType.E_REPAIR;
 	}
 
 	public override string GetTypeString()

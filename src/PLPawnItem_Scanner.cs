@@ -8,6 +8,7 @@ public class PLPawnItem_Scanner : PLPawnItem
 		// Held in the hands: it takes an item slot (ServerEquip) and can be the active item.
 		CanBeEquipped = true;
 		m_MarketPrice = 1500;
+		MyUtilityType = EItemUtilityType.E_SCANNING;
 	}
 
 	public override string GetTypeString()

@@ -32,6 +32,11 @@ public class AIGalaxyJobsTests
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "Anim_PushButton");
             // With a bot at the helm the ship's autopilot picks what to fly.
             InGame.Step(run, "the autopilot picks a priority", () => ship.MyFlightAI.CurrentPriorityType != BLPilotAI.PriorityType.TYPE_30, 60 * 5);
+            // A damaged system: a bot takes its repair tool in hand and mends it.
+            PLMainSystem engineering = ship.EngineeringSystem;
+            engineering.TakeDamage(45f);
+            InGame.Step(run, "a bot takes its repair tool", () => PLServer.Instance.AllPlayers.Any(p => p.IsBot && p.MyInventory.ActiveItem is PLPawnItem_RepairGun), 60 * 30);
+            InGame.Step(run, "the engineering system is mended", () => engineering.Health == engineering.MaxHealth, 60 * 60);
             Assert.Empty(run.Errors);
         }
     }
