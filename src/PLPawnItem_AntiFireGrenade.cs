@@ -6,6 +6,7 @@ public class PLPawnItem_AntiFireGrenade : PLPawnItem_Gun
 {
 	public PLPawnItem_AntiFireGrenade()
 	{
+		AIEffectiveRange = 8f;
 		m_MarketPrice = 800;
 		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
 		UsesAmmo = true;

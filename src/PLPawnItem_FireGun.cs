@@ -5,6 +5,7 @@ public class PLPawnItem_FireGun : PLPawnItem_Gun
 {
 	public PLPawnItem_FireGun()
 	{
+		AIEffectiveRange = 6.5f;
 		m_MarketPrice = 1000;
 	}
 

@@ -9,6 +9,7 @@ public class PLPawnItem_HealGrenade : PLPawnItem_Gun
 {
   public PLPawnItem_HealGrenade()
   {
+    AIEffectiveRange = 10f;
     m_MarketPrice = 1200;
     // A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
     UsesAmmo = true;

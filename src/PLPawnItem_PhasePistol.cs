@@ -20,6 +20,7 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 
 	public PLPawnItem_PhasePistol()
 	{
+		AIEffectiveRange = 50f;
 		m_MarketPrice = 1500;
 		MinAutoFireDelay = 0.2f;
 	}

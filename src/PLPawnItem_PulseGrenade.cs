@@ -10,6 +10,7 @@ public class PLPawnItem_PulseGrenade : PLPawnItem_Gun
 {
 	public PLPawnItem_PulseGrenade()
 	{
+		AIEffectiveRange = 7f;
 		m_MarketPrice = 1500;
 		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
 		UsesAmmo = true;

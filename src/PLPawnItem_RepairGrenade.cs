@@ -10,6 +10,7 @@ public class PLPawnItem_RepairGrenade : PLPawnItem_Gun
 {
 	public PLPawnItem_RepairGrenade()
 	{
+		AIEffectiveRange = 5f;
 		m_MarketPrice = 1000;
 		// A launcher loaded with 12 grenades (an ammo refill tops it up by a fifth of that).
 		UsesAmmo = true;

@@ -9,6 +9,7 @@ public class PLPawnItem_RepairGun : PLPawnItem_Gun
 {
 	public PLPawnItem_RepairGun()
 	{
+		AIEffectiveRange = 5f;
 		m_MarketPrice = 1500;
 	}
 

@@ -7,6 +7,7 @@ public class PLPawnItem_Scanner : PLPawnItem
 	{
 		// Held in the hands: it takes an item slot (ServerEquip) and can be the active item.
 		CanBeEquipped = true;
+		AIEffectiveRange = 200f;
 		m_MarketPrice = 1500;
 	}
 
