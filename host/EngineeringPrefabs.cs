@@ -50,7 +50,8 @@ public static partial class Prefabs
             ship.AuxSystemPowerAmounts[i] = 1000f;
         }
         // The four main systems' consoles in the interior, which the repair tool mends (engineering in front of the
-        // engineer's spawn point, the others along the wall): a model that darkens with damage, smoke and sparks.
+        // engineer's spawn point, the others along the wall): a model that darkens with damage, smoke and sparks, and
+        // the point where a fire starts when the system burns.
         ship.RepairableSystemInstances = new PLSystemInstance[4];
         for (int i = 0; i < 4; i++)
         {
@@ -59,6 +60,7 @@ public static partial class Prefabs
             instance.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Blank.Material("SystemConsole");
             instance.MySmokePS = Child<ParticleSystem>(instance.gameObject, "Smoke");
             instance.MySparksPS = Child<ParticleSystem>(instance.gameObject, "Sparks");
+            instance.FireSpawnLoc = Child(instance.gameObject, "FireSpawnLoc").transform;
             instance.MySystem = ship.GetSystemFromID(i);
             instance.MySystem.MyInstance = instance;
             ship.RepairableSystemInstances[i] = instance;

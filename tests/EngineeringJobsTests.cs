@@ -251,7 +251,7 @@ public class EngineeringJobsTests
 
     // J65: a hit damages the engineering system; the engineer takes the repair tool (the third item slot), stands by
     // the system's console facing it and holds the click: the tool goes to work, the crew is told, and the system's
-    // health rises. (The pawn is held by the console, as a teleport holds it.)
+    // health rises; a heavier hit then sets the system on fire. (The pawn is held by the console, as a teleport holds it.)
     [Fact]
     public void UsesTheRepairTool()
     {
@@ -291,6 +291,15 @@ public class EngineeringJobsTests
             Assert.True(console.MySystem.Health > damaged, "health " + console.MySystem.Health + " from " + damaged);
             Assert.Equal(new[] { true, false }, LocalCloud.Rpcs.Where(rpc => rpc.methodName == "RepairGun_ChangeStatus")
                 .Select(rpc => (bool)rpc.parameters[2]));
+
+            // A phase hit (four times a physical one's system damage) leaves the system under half its health: it
+            // catches fire on the floor by its console.
+            Engine.SeedRandom(1);
+            Hit(ship, 300f, 0, EDamageType.E_PHASE);
+            run.Frames(2);
+            Assert.True(console.MySystem.GetHealthRatio() < 0.5f);
+            Assert.Contains(console.MySystem.MyFire, ship.AllFires.Values);
+            Assert.Equal(console.FireSpawnLoc.position.x, console.MySystem.MyFire.transform.position.x);
             Assert.Empty(run.Errors);
         }
     }
@@ -484,12 +493,12 @@ public class EngineeringJobsTests
         }
     }
 
-    // A shot's hit on the ship, reported to the master as a projectile does (physical damage, optionally aimed at a
-    // main system).
-    static void Hit(PLShipInfo ship, float damage, int systemID)
+    // A shot's hit on the ship, reported to the master as a projectile does (physical damage unless told, optionally
+    // aimed at a main system).
+    static void Hit(PLShipInfo ship, float damage, int systemID, EDamageType type = EDamageType.E_PHYSICAL)
     {
         PLServer.Instance.photonView.RPC("ServerTakeDamageProjectile", PhotonTargets.MasterClient, ship.ShipID, damage, false,
-            Random.Range(1000, 100000), (int)EDamageType.E_PHYSICAL, systemID, -1, -1);
+            Random.Range(1000, 100000), (int)type, systemID, -1, -1);
     }
 
     // An uncrewed ship of the current sector, spawned by the sector's encounter.
