@@ -272,7 +272,7 @@ public class AwayTeamJobsTests
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             WarpToPlanet(run);
             // A random pickup's roll gives a part 2 times in 5 (else it lies empty): a seed with which it does.
-            Engine.SeedRandom(3);
+            Engine.SeedRandom(1);
             SelectTeleportTarget(run, "Landing Site");
             InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
             PLGameStatic statics = PLGameStatic.Instance;
@@ -311,9 +311,8 @@ public class AwayTeamJobsTests
     }
 
     // J82 (with J80's damage): in a planet's sector the encounter spawns a creature at the surface's "SpiderSpawn"
-    // marker; the captain teleports down and the phase pistol's bolt hits it: it loses health. The surface's radiation
-    // zone hurts the pawn standing in it. (The creature's crawl up to the pawn and bite need ground under both, which
-    // the stand-ins don't give: they fall apart.)
+    // marker and it stands on the planet's ground; the captain teleports down and the phase pistol's bolt hits it: it
+    // loses health. The surface's radiation zone hurts the pawn standing in it.
     [Fact]
     public void FightsAPlanetCreature()
     {
@@ -328,19 +327,18 @@ public class AwayTeamJobsTests
             Transform marker = ((PLGamePlanet)PLNetworkManager.Instance.CurrentGame).PlanetRoot.transform.Find("SpiderSpawn");
             PLSpider spider = null;
             InGame.Step(run, "a creature spawns", () => (spider = Object.FindObjectOfType<PLSpider>()) != null, 60 * 5);
-            // It came out at the marker, and has dropped straight down since (no ground holds it up).
-            Assert.True(Vector3.Distance(Flat(marker.position), Flat(spider.transform.position)) < 0.1f);
+            // It came out at the marker.
+            Assert.True(Vector3.Distance(marker.position, spider.transform.position) < 0.1f);
             Assert.Contains(spider, PLGameStatic.Instance.AllCreatures);
 
             SelectTeleportTarget(run, "Landing Site");
             InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
             Press(run, KeyCode.Alpha2);
+            // It stands on the ground, at the marker's height (the floor is a pawn's height below it).
+            Assert.True(spider.MyCharacterController.isGrounded);
+            Assert.Equal(marker.position.y, spider.transform.position.y, 2);
             LocalCloud.ClearRecord();
-            // It is still falling (no ground holds it up): the shot leads it by its fall over the four frames until the
-            // bolt sweeps past it (the pawn's move, the click, the bolt's start, its first stretch).
-            Vector3 from = spider.transform.position;
-            run.Frames(1);
-            Face(run, pawn, spider.transform.position + (spider.transform.position - from) * 4f, 2f);
+            Face(run, pawn, spider.transform.position, 2f);
             float health = spider.Health;
             Press(run, KeyCode.Mouse0);
             InGame.Step(run, "the bolt hits the creature", () => spider.Health < health, 60);
