@@ -5,6 +5,7 @@ public class PLPawnItem_LaserPistol : PLPawnItem_Gun
 {
   public PLPawnItem_LaserPistol()
   {
+    AIEffectiveRange = 50f;
     MyUtilityType = EItemUtilityType.E_DAMAGE;
   }
 
