@@ -16,12 +16,15 @@ public static partial class Prefabs
             atrium.MyShipInfo = ship;
         }
         // A planet creature (an encounter's "SpiderSpawn" marker, an arena wave's "Spider"): its character controller
-        // (its bottom on the floor, as a pawn's), its body, the sphere bolts hit, and the point it bites from.
+        // (its bottom on the floor, as a pawn's), its animator, its body, the sphere bolts hit, and the point it bites from.
         PLSpider spider = Network<PLSpider>("Spider");
         spider.MyCharacterController = spider.gameObject.AddComponent<CharacterController>();
         spider.MyCharacterController.height = 1.8f;
         spider.MyCharacterController.center = new Vector3(0f, 0.9f - PawnOverFloor, 0f);
         spider.MyAnim = spider.gameObject.AddComponent<Animator>();
+        // Its "Attack" clip bites at its event.
+        AnimationEvent bite = new AnimationEvent { functionName = "OnMeleeAttackFrame" };
+        spider.MyAnim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Attack", events = new[] { bite } } } };
         spider.MeleeDamageLoc = Child(spider.gameObject, "MeleeDamageLoc").transform;
         Child<PLPawnCollisionSphere>(spider.gameObject, "Body").Radius = 1f;
 

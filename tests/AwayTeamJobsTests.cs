@@ -312,7 +312,7 @@ public class AwayTeamJobsTests
 
     // J82 (with J80's damage): in a planet's sector the encounter spawns a creature at the surface's "SpiderSpawn"
     // marker and it stands on the planet's ground; the captain teleports down and the phase pistol's bolt hits it: it
-    // loses health. The surface's radiation zone hurts the pawn standing in it.
+    // loses health, and bites the pawn beside it. The surface's radiation zone hurts the pawn standing in it.
     [Fact]
     public void FightsAPlanetCreature()
     {
@@ -343,6 +343,10 @@ public class AwayTeamJobsTests
             Press(run, KeyCode.Mouse0);
             InGame.Step(run, "the bolt hits the creature", () => spider.Health < health, 60);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "TakeBoltDamage");
+            // Beside the pawn, it turns to it and bites.
+            health = pawn.Health;
+            InGame.Step(run, "the creature bites the pawn", () => pawn.Health < health, 60 * 3);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "MeleeAttack");
 
             // The pawn stands near the edge of the radiation zone (it is strongest there) for a second.
             PLRadiationRadius zone = Object.FindObjectOfType<PLRadiationRadius>();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animator: parameters, layer weights and the controller kept as state; evaluates no state machine and moves nothing.
+// Stand-in for Unity's UnityEngine.Animator: parameters, layer weights and the controller kept as state; evaluates no state machine and moves nothing (a trigger sends its clip's events).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,8 +35,16 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) { m_Ints[name] = value; }
 
-        // No state machine consumes it, so a trigger stays set.
-        public void SetTrigger(string name) { m_Triggers.Add(name); }
+        // No state machine consumes it, so a trigger stays set. The state it enters plays the controller's clip of its
+        // name: the clip's events are sent to the animator's object at once (no time passes here).
+        public void SetTrigger(string name)
+        {
+            m_Triggers.Add(name);
+            if (runtimeAnimatorController == null || !isActiveAndEnabled) return;
+            foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
+                if (clip.name == name)
+                    foreach (AnimationEvent animationEvent in clip.events) SendMessage(animationEvent.functionName);
+        }
 
         public void SetLayerWeight(int layerIndex, float weight)
         {
