@@ -2,10 +2,11 @@ using UnityEngine;
 using UnityEngine.StandIn;
 
 // The away team's parts: the phase pistol's bolt and its hit effect, each player ship's atrium (where the crew
-// respawns and heals), a planet creature, and the grenades with their launcher.
+// respawns and heals) and exosuits, a planet creature, and the grenades with their launcher.
 public static partial class Prefabs
 {
-    // Each player ship's atrium in its interior, beside the spawners: it respawns the crew whose starting ship it is.
+    // Each player ship's atrium in its interior, beside the spawners: it respawns the crew whose starting ship it is;
+    // and the crew's exosuits, one a class (SuitID), in a row at x = -8 (a suit's model hides while its class wears it).
     static void BuildAwayTeamPrefabs()
     {
         foreach (string name in PlayerShipNames)
@@ -14,6 +15,14 @@ public static partial class Prefabs
             PLAtrium atrium = Child<PLAtrium>(ship.InteriorStatic, "Atrium");
             atrium.transform.localPosition = new Vector3(4f, 0f, -4f);
             atrium.MyShipInfo = ship;
+            for (int i = 0; i < 5; i++)
+            {
+                PLExosuitVisualAsset suit = Child<PLExosuitVisualAsset>(ship.InteriorStatic, "Exosuit" + i);
+                suit.gameObject.AddComponent<MeshRenderer>();
+                suit.transform.localPosition = new Vector3(-8f, 0f, i * 2f);
+                suit.MyShipInfo = ship;
+                suit.SuitID = i;
+            }
         }
         // A planet creature (an encounter's "SpiderSpawn" marker, an arena wave's "Spider"): its character controller
         // (its bottom on the floor, as a pawn's), its body, the sphere bolts hit, and the point it bites from.

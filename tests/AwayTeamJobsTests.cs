@@ -37,7 +37,8 @@ public class AwayTeamJobsTests
     }
 
     // J78: W walks the pawn the way its camera faces, sprinting (shift) goes faster and spends stamina, F switches the
-    // flashlight and tells the others. (The jetpack isn't tried here.)
+    // flashlight and tells the others, Space lifts the pawn on its jetpack (spending fuel) and it lands back on the
+    // floor, X beside the ship's suit puts the exosuit on.
     [Fact]
     public void MovesOnFoot()
     {
@@ -72,6 +73,20 @@ public class AwayTeamJobsTests
             Press(run, KeyCode.F);
             Assert.Equal(!light, pawn.Flashlight.enabled);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "SetFlashlightStatus" && (bool)rpc.parameters[0] == !light);
+
+            float floor = pawn.transform.position.y;
+            Engine.SetKey(KeyCode.Space, true);
+            run.Frames(60);
+            Engine.SetKey(KeyCode.Space, false);
+            Assert.True(pawn.transform.position.y > floor + 5f);
+            Assert.True(controller.JetpackFuel < 0.5f);
+            run.Frames(180);
+            Assert.Equal(floor, pawn.transform.position.y, 3);
+
+            InGame.MovePawn(pawn, pawn.CurrentShip.ExosuitVisualAssets[0].transform.position);
+            run.Frames(2);
+            Press(run, KeyCode.X);
+            InGame.Step(run, "the exosuit is put on", () => pawn.GetExosuitIsActive(), 120);
 
             Assert.Empty(run.Errors);
         }
