@@ -83,14 +83,15 @@ public static partial class Prefabs
         NPCParts(Hull<PLAlienTentacleCreatureInfo>("AlienTentacleCreature_Ship"));
     }
 
-    // A crewless ship, flown by its autopilot: the hull (exterior with its rigidbody), the four main systems by ID and
-    // the turret mounts. The whole ship is its root (it outlives level loads; the encounter destroys it when the
-    // sector is left).
+    // A crewless ship, flown by its autopilot: the hull (exterior with its rigidbody), the four main systems by ID, the
+    // turret mounts and the whole reactor output allowed (at 0 no component gets power). The whole ship is its root (it
+    // outlives level loads; the encounter destroys it when the sector is left).
     static T Hull<T>(string name) where T : PLShipInfoBase
     {
         T ship = ShipHull<T>(name);
         ship.ShipRoot = ship.gameObject;
         ship.AIControlled = true;
+        ship.ReactorTotalPowerLimitPercent = 1f;
         ship.MainTurretPoint = Child(ship.Exterior, "MainTurretPoint").transform;
         ship.RegularTurretPoints = Points(ship.Exterior, "TurretPoint", 3);
         ship.AutoTurretPoints = Points(ship.Exterior, "AutoTurretPoint", 3);

@@ -207,6 +207,19 @@ public class AIGalaxyJobsTests
             victim.TakeDamage(100f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
             Assert.True(victim.HostileShips.Contains(ship.ShipID));
             Assert.Equal(2, victim.AlertLevel);
+            // Jump skips the rest of the warp (8 s after it began); out of it, the enemy's powered sensors find the
+            // player ship: it targets it, and its turrets, charged, turn to it.
+            run.Frames(60 * 8 + 10);
+            InGame.ClickScreen(run, ship.MyScreenBase.AllScreens.OfType<PLWarpDriveScreen>().First(), "Jump");
+            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            run.Frames(60 * 5);
+            Assert.Same(ship, victim.TargetShip);
+            Assert.All(victim.MyStats.GetComponentsOfType(ESlotType.E_COMP_TURRET).OfType<PLTurret>(), t =>
+            {
+                Assert.Equal(1f, t.ChargeAmount);
+                Assert.True(Vector3.Dot(t.TurretInstance.FiringLoc.forward, (ship.Exterior.transform.position
+                    - t.TurretInstance.FiringLoc.position).normalized) > 0.98f);
+            });
             int level = PLServer.Instance.CurrentCrewLevel;
             int xp = PLServer.Instance.CurrentCrewXP;
             victim.TakeDamage(100000f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
