@@ -37,7 +37,8 @@ public static partial class Prefabs
 
     // The engineer's side of a ship: the reactor and aux settings the prefab starts with (the whole reactor output
     // allowed, a full coolant tank, reactor safety on, all eight aux systems on, each worth 1000 W to the reactor when
-    // switched off), the main systems' consoles, the salvage panel, the reactor safety lever and core eject lever in the interior, and on the ships that carry a
+    // switched off), the main systems' consoles, the salvage panel, the reactor safety lever, core eject lever and warp
+    // fuel boost lever (it spends the loaded fuel capsule on the programs' charge) in the interior, and on the ships that carry a
     // cloak (Stargazer, Carrier) the cloaking panel with its two switches.
     static void EngineeringParts(PLShipInfo ship)
     {
@@ -81,6 +82,14 @@ public static partial class Prefabs
         eject.AnimationName = "CoreEjectLever";
         eject.MyAnimation = Lever(eject.gameObject, eject.AnimationName);
         eject.BoxCollider = eject.gameObject.AddComponent<BoxCollider>();
+        PLWarpFuelBoostLever boost = Child<PLWarpFuelBoostLever>(ship.InteriorStatic, "WarpFuelBoostLever");
+        boost.transform.localPosition = new Vector3(8f, 1f, -6f);
+        boost.MyShipInfo = ship;
+        boost.AnimationName = "WarpFuelBoostLever";
+        boost.MyAnimation = Lever(boost.gameObject, boost.AnimationName);
+        boost.BoxCollider = boost.gameObject.AddComponent<BoxCollider>();
+        boost.FuelIsLoadedLight = Child<Light>(boost.gameObject, "Light");
+        boost.CapsuleMeshRenderer = Child<MeshRenderer>(boost.gameObject, "Capsule");
         if (ship is PLStarGazerInfo || ship is PLCarrierInfo)
         {
             PLCloakingSystemPanel cloak = Child<PLCloakingSystemPanel>(ship.InteriorStatic, "CloakingSystemPanel");

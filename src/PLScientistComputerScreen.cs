@@ -762,12 +762,12 @@ public class PLScientistComputerScreen : PLUIScreen
 					if (pLSectorInfo.MySPI != null && pLSectorInfo.MySPI.HasPlanet)
 					{
 						text2 += "Есть планета: \n";
-						text3 += "Да";
+						text3 += "Да\n";
 					}
 					else
 					{
 						text2 += "Есть планета: \n";
-						text3 += "Нет";
+						text3 += "Нет\n";
 					}
 					// Distance is shown only when the current hub is a known sector. The raw
 					// position distance is scaled by 250; for example, 0.4 apart shows "100.0".

@@ -266,6 +266,10 @@ public class WeaponsScienceJobsTests
             }
             InGame.ClickScreen(run, screen, Button(screen, "NumberPadSearch"));
             run.Frames(90);
+            // The result's stats, each value on its name's line (faction, status, planet, distance).
+            var result = (System.Collections.Generic.Dictionary<string, UIWidget>)Field(screen, "UIElements");
+            Assert.Equal(((UILabel)result["SearchResult_StatsLeft"]).text.Split('\n').Length,
+                ((UILabel)result["SearchResult_StatsRight"]).text.Split('\n').Length);
             InGame.ClickScreen(run, screen, Button(screen, "FindSector"));
             run.Frames(2);
             Assert.True(PLStarmap.Instance.IsActive);
@@ -327,6 +331,19 @@ public class WeaponsScienceJobsTests
             Assert.Equal(0, booster.Level);
             run.Frames(10);
             Assert.True(ship.MyStats.ShieldsChargeRateMax > rateBefore);
+
+            // The engineer's fuel boost lever shows the capsule the coolant screen loads; pulled (its own RPC: it is
+            // pulled by a physics ray), it spends the capsule on a charge of the first program, the booster.
+            PLWarpFuelBoostLever lever = ship.InteriorStatic.GetComponentInChildren<PLWarpFuelBoostLever>();
+            PLServer.Instance.photonView.RPC("ServerSetWarpCapsuleIsLoadedState", PhotonTargets.All, ship.ShipID, true);
+            run.Frames(2);
+            Assert.True(lever.CapsuleMeshRenderer.enabled);
+            int capsules = ship.NumberOfFuelCapsules;
+            PLServer.Instance.photonView.RPC("ServerManualProgramCharge", PhotonTargets.MasterClient, ship.ShipID);
+            run.Frames(2);
+            Assert.Equal(capsules - 1, ship.NumberOfFuelCapsules);
+            Assert.False(lever.CapsuleMeshRenderer.enabled);
+            Assert.Equal(1, booster.Level);
             Assert.Empty(run.Errors);
         }
     }
