@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.StandIn;
 
 // The away team's parts: the phase pistol's bolt and its hit effect, each player ship's atrium (where the crew
-// respawns and heals) and exosuits, a planet creature, and the grenades with their launcher.
+// respawns and heals) and exosuits, the pawns' death animation and team-effect rings, a planet creature, and the
+// grenades with their launcher.
 public static partial class Prefabs
 {
     // Each player ship's atrium in its interior, beside the spawners: it respawns the crew whose starting ship it is;
@@ -24,6 +25,16 @@ public static partial class Prefabs
                 suit.SuitID = i;
             }
         }
+        // The crew pawns' death animation: a dead pawn lies where it fell (a crewmate by it can revive it) until it is
+        // taken away 16 s on, instead of at once.
+        foreach (string name in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
+        {
+            Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLPawn>().DeathAnimatorController = new RuntimeAnimatorController();
+        }
+        // The rings a crumble biscuit's team effect shows under its pawn (PawnStatusEffect.PawnEffectPrefabName).
+        Engine.RegisterResource("HealBerryAOE", new GameObject("HealBerryAOE"));
+        Engine.RegisterResource("SpicyAOE", new GameObject("SpicyAOE"));
+
         // A planet creature (an encounter's "SpiderSpawn" marker, an arena wave's "Spider"): its character controller
         // (its bottom on the floor, as a pawn's), its animator, its body, the sphere bolts hit, and the point it bites from.
         PLSpider spider = Network<PLSpider>("Spider");

@@ -26,6 +26,14 @@ public class PLPlayerDiedMenu : PLMenu
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 250f), new Vector2(800f, 200f)), new Color(0f, 0f, 0f, 0.75f), PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Text(new Rect(new Vector2(0f, 290f), new Vector2(800f, 80f)), Color.red, "You have died", 42, TextAnchor.MiddleCenter, false));
+		// The cause of death, as the pawn saved its last hit: the one that hit it, else what hurt it.
+		PLPawn pawn = PLNetworkManager.Instance.LocalPlayer.GetPawn();
+		if (pawn != null)
+		{
+			PLCombatTarget killer = (pawn.LastHit_CombatTargetID >= 0) ? PLServer.GetCombatTargetWithID(pawn.LastHit_CombatTargetID) : null;
+			string cause = (killer != null) ? ("Killed by " + killer.GetName()) : pawn.LastHit_String;
+			PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Text(new Rect(new Vector2(0f, 210f), new Vector2(800f, 60f)), Color.white, cause, 24, TextAnchor.MiddleCenter, false));
+		}
 	}
 
 	public override void Draw(bool inputEnabled = true)

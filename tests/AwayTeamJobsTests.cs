@@ -3,6 +3,7 @@ using System.Linq;
 using PhotonStandIn;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 // The away team's jobs from the program's start, in game as the captain: J77 teleport (the ship's teleport screen),
@@ -242,8 +243,10 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J81: damage lowers the pawn's health; at none it dies and the died screen shows; the ship's atrium respawns the
-    // player with a new pawn on the ship and the screen closes.
+    // J81: damage lowers the pawn's health; killed beside the scientist bot, the pawn lies dead and the died screen shows
+    // until the bot revives it (once a warp: the crew has warped once); then a fire by a damaged system burns it to death,
+    // the died screen tells the cause, and the ship's atrium respawns the player with a new pawn and the screen closes; a
+    // team-heal biscuit eaten shows its ring under the pawn.
     [Fact]
     public void DiesAndRespawns()
     {
@@ -253,6 +256,13 @@ public class AwayTeamJobsTests
             PLPlayer player = InGame.LocalPlayer();
             PLPawn pawn = player.GetPawn();
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLSectorInfo hub = PLServer.GetCurrentSector();
+            Jump(run, ship, hub, hub.Neighbors.First(n => n.VisualIndication == ESectorVisualIndication.NONE
+                && (n.Position - hub.Position).magnitude < ship.MyStats.WarpRange));
+            PLServer.Instance.photonView.RPC("ServerAddCrewBotPlayer", PhotonTargets.MasterClient, 2);
+            run.Frames(2);
+            PLPawn bot = PLServer.Instance.AllPlayers.Single(p => p.IsBot).GetPawn();
+            InGame.MovePawn(pawn, bot.transform.position + Vector3.forward);
 
             pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 30f, true, -1);
             run.Frames(2);
@@ -261,6 +271,20 @@ public class AwayTeamJobsTests
             run.Frames(2);
             Assert.True(pawn.IsDead);
             InGame.Step(run, "the died screen shows", () => TopMenu() is PLPlayerDiedMenu, 10);
+            InGame.Step(run, "the bot revives the player", () => !pawn.IsDead, 60 * 5);
+            Assert.Same(pawn, PLNetworkManager.Instance.MyLocalPawn);
+            Assert.Equal(pawn.MaxHealth * 0.25f, pawn.Health);
+            Assert.Null(TopMenu());
+
+            // Engineering catches fire on the floor by its console, as a damaged system does.
+            PLServer.Instance.CreateFireAtSystem(ship.EngineeringSystem);
+            run.Frames(2);
+            Vector3 fire = ship.EngineeringSystem.MyFire.transform.position;
+            InGame.MovePawn(pawn, new Vector3(fire.x, pawn.transform.position.y, fire.z));
+            InGame.Step(run, "the fire kills the pawn", () => pawn.IsDead, 60 * 5);
+            InGame.Step(run, "the died screen shows", () => TopMenu() is PLPlayerDiedMenu, 10);
+            run.Frames(2);
+            Assert.Contains("Fire", PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Text>().Select(t => t.text));
 
             InGame.Step(run, "the player respawns", () => player.GetPawn() != null && player.GetPawn() != pawn && !player.GetPawn().IsDead,
                 60 * (int)(PLAtrium.PlayerProcessingTimeLimit + 5f));
@@ -269,6 +293,22 @@ public class AwayTeamJobsTests
             Assert.Same(player.GetPawn(), PLNetworkManager.Instance.MyLocalPawn);
             Assert.Equal(player.GetPawn().MaxHealth, player.GetPawn().Health);
             Assert.Null(TopMenu());
+
+            // A healberry crumble biscuit eaten (Use on the tab menu's inventory page) heals the crew around the pawn,
+            // its ring shown under it.
+            int netID = PLServer.Instance.PawnInvItemIDCounter++;
+            player.MyInventory.UpdateItem(netID, (int)EPawnItemType.E_FOOD, (int)EFoodType.HEALBERRY_CRUMBLE_BISCUIT, 0, -1);
+            Press(run, KeyCode.Tab);
+            PLTabMenu.Instance.SelectTab(2);
+            run.Frames(2);
+            string biscuit = player.MyInventory.GetItemAtNetID(netID).GetItemName();
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(PLTabMenu.Instance.InventoryGrid
+                .GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == biscuit).gameObject);
+            run.Frames(2);
+            PLTabMenu.Instance.ClickUseItem();
+            run.Frames(2);
+            Assert.Equal(EPawnStatusEffectType.HEAL_TEAM, player.GetPawn().MyStatusEffects.Single().Type);
+            Assert.NotNull(player.GetPawn().transform.Find("HealBerryAOE(Clone)"));
             Assert.Empty(run.Errors);
         }
     }
