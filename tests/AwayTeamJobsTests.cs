@@ -326,12 +326,14 @@ public class AwayTeamJobsTests
             PLPawn pawn = player.GetPawn();
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             WarpToPlanet(run);
-            // A random pickup's roll gives a part 2 times in 5 (else it lies empty): a seed with which it does.
-            Engine.SeedRandom(1);
             SelectTeleportTarget(run, "Landing Site");
             InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
             PLGameStatic statics = PLGameStatic.Instance;
-            InGame.Step(run, "the ground pickups register", () => statics.m_AllPickupRandomComponents.Any(p => p.RandCompSetup), 120);
+            InGame.Step(run, "the ground pickups register", () => statics.m_AllPickupRandomComponents.Any(), 120);
+            // A random pickup's roll gives a part 2 times in 5 (else it lies empty): the master's roll again, from a
+            // seed with which it does.
+            Engine.SeedRandom(4);
+            statics.m_AllPickupRandomComponents.Single().SetupRandComp();
             PLPersistantEncounterData record = PLEncounterManager.Instance.GetCPEI().MyPersistantData;
             List<PLShipComponent> cargo = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true);
             int stowed = cargo.Count;
