@@ -520,9 +520,9 @@ public class BridgeJobsTests
 
     // A ship arrives in the sector (a persistent ship of the sector that the encounter instantiates, as encounters
     // place theirs), 100 units ahead of the player ship, within its sensors' range.
-    static PLShipInfoBase SpawnShip(GameRun run, PLShipInfo ship, bool crewless = false)
+    internal static PLShipInfoBase SpawnShip(GameRun run, PLShipInfo ship, bool crewless = false, EShipType type = EShipType.E_WDCRUISER)
     {
-        var psi = new PLPersistantShipInfo(EShipType.E_WDCRUISER, 1, PLServer.GetCurrentSector(), ensureNoCrew: crewless);
+        var psi = new PLPersistantShipInfo(type, 1, PLServer.GetCurrentSector(), ensureNoCrew: crewless);
         PLServer.Instance.AllPSIs.Add(psi);
         psi.CreateShipInstance(PLEncounterManager.Instance.GetCPEI());
         psi.ShipInstance.Exterior.transform.position = ship.Exterior.transform.position + ship.Exterior.transform.forward * 100f;

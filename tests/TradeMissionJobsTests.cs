@@ -7,11 +7,11 @@ using UnityEngine.UI;
 using Xunit;
 
 // Hailing, dialogue, trade and missions from the program's start, the way a player does them: J66 hail the hub's
-// trading post from the comms screen, J67 teleport to the station and talk to its clerk, J68 buy and sell ship
-// components and fuel at the trading post, J69 buy and sell pawn items at the clerk and sell him biscuits, J70 take,
-// finish (J72, its objective) and get paid for the clerk's parcel job, J71 sign up for the supply run (a pickup
-// mission); then the rules they rest on. The clerk's lines and the missions come from host/Resources/
-// default_campaign.xml.
+// trading post from the comms screen, then a hostile and a neutral ship, J67 teleport to the station and talk to its
+// clerk, J68 buy and sell ship components and fuel at the trading post, J69 buy and sell pawn items at the clerk and
+// sell him biscuits, J70 take, finish (J72, its objective) and get paid for the clerk's parcel job, J71 sign up for
+// the supply run (a pickup mission); then the rules they rest on. The clerk's and the ships' lines and the missions
+// come from host/Resources/default_campaign.xml.
 //
 // The station has no floor here (no navigation graph), so a pawn off the ship falls as soon as a teleport's hold ends;
 // while talking to the clerk the tests keep the pawn standing a step from him, where the station's floor would hold it.
@@ -43,6 +43,38 @@ public class TradeMissionJobsTests
             InGame.Step(run, "the trading post's wares are listed", () => Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Count() == post.MyPDE.Wares.Count, 600);
             Assert.True(Shop.RootWidget.gameObject.activeSelf);
             Assert.Equal(post.Name, Shop.ShopTitle.text);
+
+            // A W.D. destroyer arrives, hostile to the crew, and hails the ship with its demand. The captain surrenders:
+            // the shields drop, it stands down and ends the transmission, and stays peaceful.
+            PLShipInfoBase raider = BridgeJobsTests.SpawnShip(run, Ship, type: EShipType.E_DESTROYER);
+            InGame.Step(run, "the destroyer hails the ship", () => Ship.CurrentHailTargetSelection is PLHailTarget_Ship
+                && HailChoices().Any(b => b.gameObject.activeInHierarchy), 240);
+            PLHailTarget_Ship raiderComms = (PLHailTarget_Ship)Ship.CurrentHailTargetSelection;
+            Assert.Equal(raider.ShipID, raiderComms.ShipID);
+            Assert.True(raiderComms.Hostile());
+            Assert.Equal(Color.red, ShipText("DialogueText").color);
+            Assert.StartsWith("This is " + raider.ShipName + ". Lower your shields", ShipText("DialogueText").text);
+            Assert.Equal(new[] { "We surrender.", "Back off, or we open fire.", "Never." }, HailChoices().Select(b => Label(b)));
+            ClickHailChoice(run, "We surrender.");
+            InGame.Step(run, "the shields drop", () => Ship.MyStats.ShieldsCurrent == 0f, 60);
+            InGame.Step(run, "the destroyer ends the transmission", () => Ship.CurrentHailTargetSelection == null, 60);
+            Assert.EndsWith("A wise choice. Be on your way.", raiderComms.GetCurrentDialogueText().Trim());
+            Assert.False(raiderComms.Hostile());
+            Assert.Empty(raider.HostileShips);
+
+            // A neutral freighter waits to be hailed from the list. Investigating the diplomacy choice shows its chance
+            // (50% and the Intrepid's 15% diplomacy bonus); goodbye ends the transmission.
+            PLShipInfoBase freighter = BridgeJobsTests.SpawnShip(run, Ship, type: EShipType.E_STARGAZER);
+            Hail(run, freighter.ShipName);
+            Assert.Equal(freighter.ShipName + " here. Safe travels.", ShipText("DialogueText").text.Trim());
+            Assert.Equal(Color.white, ShipText("DialogueText").color);
+            Button ask = HailChoices().First(b => Label(b) == "Can you spare some fuel?");
+            ask.GetComponentsInChildren<Button>().First(b => b.name == "InvestigateBtnGO").onClick.Invoke();
+            run.Frames(2);
+            Assert.Equal("65%", ask.GetComponentsInChildren<Text>().First(t => t.name == "DHTCTextRight").text);
+            ClickHailChoice(run, "Goodbye.");
+            InGame.Step(run, "the freighter ends the transmission", () => Ship.CurrentHailTargetSelection == null, 60);
+            Assert.Empty(freighter.HostileShips);
             Assert.Empty(run.Errors);
         }
     }
@@ -488,7 +520,8 @@ public class TradeMissionJobsTests
         InGame.Step(run, "the comms screen lists " + name, () => (button = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
             .FirstOrDefault(w => w.name == "Button" && w.GetComponentInChildren<UILabel>().text == name)) != null, 120);
         screen.OnButtonClick(button);
-        InGame.Step(run, "the hail's choices show", () => HailChoices().Length > 0, 60);
+        // (They hide for 2.5 s after a pick.)
+        InGame.Step(run, "the hail's choices show", () => HailChoices().Any(b => b.gameObject.activeInHierarchy), 180);
     }
 
     // The choice buttons on the ship's comms panel.
