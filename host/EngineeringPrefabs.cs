@@ -69,6 +69,11 @@ public static partial class Prefabs
         // The salvage panel (extractor, the component to extract, next/prev, EXTRACT) by the engineer's station.
         ship.SalvageOpUIWorldRoot = Child(ship.InteriorStatic, "SalvagePanel").transform;
         ship.SalvageOpUIWorldRoot.localPosition = new Vector3(9f, 2f, 2f);
+        // The reactor behind engineering (PLShipInfo.ReactorInstance): run past its heat limit it irradiates the crew near it.
+        PLReactorInstance reactor = Child<PLReactorInstance>(ship.InteriorStatic, "Reactor");
+        reactor.transform.localPosition = new Vector3(11f, 1f, 0f);
+        reactor.MyShipInfo = ship;
+        reactor.MyLight = Child<Light>(reactor.gameObject, "Light");
         PLReactorSafetyPanel safety = Child<PLReactorSafetyPanel>(ship.InteriorStatic, "ReactorSafetyPanel");
         safety.transform.localPosition = new Vector3(8f, 1f, -2f);
         safety.MyShipInfo = ship;
@@ -105,6 +110,9 @@ public static partial class Prefabs
             }
             cloak.GatePS = Child<ParticleSystem>(cloak.gameObject, "GatePS");
             cloak.CenterPS = Child<ParticleSystem>(cloak.gameObject, "CenterPS");
+            // Above the panel, where the ship builds the cloak's status screen (priming, ready, active, needs power).
+            ship.CloakingScreenUIWorldRoots = new[] { Child(cloak.gameObject, "CloakingScreen").transform };
+            ship.CloakingScreenUIWorldRoots[0].localPosition = new Vector3(0f, 1.5f, 0f);
         }
     }
 

@@ -130,6 +130,10 @@ public class EngineeringJobsTests
             Engine.SetKey(KeyCode.E, false);
             Engine.SetKey(KeyCode.W, true);
             InGame.Step(run, "the reactor melts down", ship.IsReactorInMeltdown, 60 * 150);
+            // Run past its heat limit, the reactor irradiates the engineer who stands by it.
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), ship.ReactorInstance.transform.position + Vector3.right);
+            run.Frames(20);
+            Assert.True(InGame.LocalPlayer().GetPawn().Radiation > 0f);
 
             float hull = ship.MyStats.HullCurrent;
             PLServer.Instance.photonView.RPC("ServerEjectReactorCore", PhotonTargets.MasterClient, ship.ShipID, PLServer.Instance.GetEstimatedServerMs());
@@ -163,10 +167,14 @@ public class EngineeringJobsTests
             ship.CloakingPanel.PullSwitchOne(me);
             run.Frames(1);
             Assert.True(ship.GetIsCloakingSystemBeingPrimed());
-            InGame.Step(run, "the cloak is primed", () => ship.CloakingSystemPrimeAmt >= 0.98f, 60 * 30);
+            InGame.Step(run, "the cloak is primed", () => ship.CloakingSystemPrimeAmt >= 0.99f, 60 * 30);
+            run.Frames(1);
+            // The cloak's status screen, above the panel.
+            Assert.Equal("Cloak\nREADY", WorldText(ship, "CloakingScreenStatusLabel").text);
             ship.CloakingPanel.PullSwitchTwo(me);
             run.Frames(1);
 
+            Assert.Equal("Cloak\nACTIVE", WorldText(ship, "CloakingScreenStatusLabel").text);
             Assert.True(ship.GetIsCloakingSystemActive());
             Assert.False(ship.GetIsCloakingSystemBeingPrimed());
             Assert.True(ship.MySensorObjectShip.GetIsCloaked());
@@ -412,6 +420,8 @@ public class EngineeringJobsTests
             run.Frames(1);
             Assert.True(ship.GetIsCloakingSystemActive());
             float cloakedAt = Time.time;
+            run.Frames(60);
+            Assert.Equal("Cloak\nNEEDS POWER", WorldText(ship, "CloakingScreenStatusLabel").text);
             InGame.Step(run, "the starved cloak shuts down", () => !ship.GetIsCloakingSystemActive(), 60 * 30);
             Assert.True(Time.time - cloakedAt >= PLCloakingSystem.LowPowerTime_Max);
             Assert.Empty(run.Errors);
