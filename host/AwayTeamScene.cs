@@ -131,5 +131,22 @@ public static partial class Scenes
         signup.transform.localPosition = new Vector3(2f, 1.5f, 1f);
         signup.MyScreenHubBase = hub;
         signup.MyArena = arena;
+
+        // The arena's own screens on the same hub: enemies in the arena, wave and timer, participants, status.
+        ArenaScreen<PLBurrowArenaScoreScreen>(hub, 4f).MyArena = arena;
+        ArenaScreen<PLBurrowArenaStatsScreen>(hub, 6f).MyArena = arena;
+        ArenaScreen<PLBurrowArenaPlayersScreen>(hub, 8f).MyArena = arena;
+        ArenaScreen<PLBurrowArenaStatusScreen>(hub, 10f).MyArena = arena;
+    }
+
+    // One of the arena's screens beside the sign-up screen, x along the gate: its renderer and collider, on the hub.
+    static T ArenaScreen<T>(PLScreenHubBase hub, float x) where T : PLUIScreen
+    {
+        T screen = Child<T>(hub.gameObject, typeof(T).Name.Substring(2));
+        screen.gameObject.AddComponent<MeshRenderer>();
+        screen.gameObject.AddComponent<BoxCollider>();
+        screen.transform.localPosition = new Vector3(x, 1.5f, 1f);
+        screen.MyScreenHubBase = hub;
+        return screen;
     }
 }

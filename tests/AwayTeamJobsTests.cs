@@ -422,6 +422,8 @@ public class AwayTeamJobsTests
     // J83: at the burrow's gate on the planet the captain signs up on the arena's screen (enter, then confirm the 100
     // credits): the crew pays, the pawn is taken to the arena's start; the wave's creature comes out; once it is dead
     // the arena is won: 50,000 credits, the pawn is taken out to the exit, and the sector's record keeps it cleared.
+    // The arena's screens follow it: the status setting up the wave (1 of the arena's 1), then the enemy spawned, the
+    // player IN, and FIGHT!.
     [Fact]
     public void WinsTheBurrowArena()
     {
@@ -448,7 +450,16 @@ public class AwayTeamJobsTests
             InGame.Step(run, "the pawn is at the arena's start", () => Vector3.Distance(pawn.transform.position, arena.PlayerSpawnLoc.position) < 3f, 60);
 
             PLCreature creature = null;
+            var status = Object.FindObjectOfType<PLBurrowArenaStatusScreen>();
+            string[] Labels(PLUIScreen screen) => screen.MyRootPanel.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+            InGame.Step(run, "the status screen sets up the wave", () => status.MainLabel.text == "Setting up the arena . . .", 60 * 8);
+            string[] stats = Labels(Object.FindObjectOfType<PLBurrowArenaStatsScreen>());
+            Assert.Equal(new[] { "1", arena.Arenas[0].Waves.Count.ToString() }, stats.Skip(1).Take(2));
             InGame.Step(run, "the wave's creature comes out", () => (creature = arena.SpawnedPawns.OfType<PLCreature>().FirstOrDefault()) != null, 60 * 20);
+            InGame.Step(run, "the status screen reads FIGHT!", () => status.MainLabel.text == "FIGHT!", 120);
+            Assert.Equal("1", Object.FindObjectOfType<PLBurrowArenaScoreScreen>().EnemyCountValue.text);
+            string[] players = Labels(Object.FindObjectOfType<PLBurrowArenaPlayersScreen>());
+            Assert.Equal(new[] { player.GetPlayerName(false), "IN", "-" }, players.Take(3));
             // A bolt's hit, as the shooter's bolt reports it.
             creature.photonView.RPC("TakeBoltDamage", PhotonTargets.All, 1000f, 1, pawn.CombatTargetID, false);
             InGame.Step(run, "the arena is won", () => arena.GetArenaIDCleared() == 0, 60 * 10);
