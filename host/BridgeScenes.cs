@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.StandIn;
 using UnityEngine.UI;
 
 // The bridge's parts of the scene: the asteroids of a sector the ship jumps to, the warp network's station, the
@@ -15,6 +16,37 @@ public static partial class Scenes
         global.AsteroidPrefabs = new GameObject[1];
         global.AsteroidPrefabs[0] = Prefabs.Empty("Asteroid");
         global.AsteroidPrefabs[0].AddComponent<Rigidbody>();
+        BuildMineGlobals(global);
+    }
+
+    // The mines of a mine field, a graveyard and an infected sector and the graveyard's wrecks. A proximity mine
+    // (PLProximityMine: its renderer's third material glows, its collider is off once it has gone off) bursts into
+    // an empty explosion; an infected sector's big mines are blank models, its small ones PLInfectedMine. The
+    // graveyard (PLRandomChildItem) holds one wreck with four points tagged "Mines" and four tagged "Scraps", 300-400
+    // units out once the encounter scales it to 0.2.
+    static void BuildMineGlobals(PLGlobal global)
+    {
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        global.ProximityMineExplosionPrefab = Prefabs.Empty("ProximityMineExplosion");
+        global.ProximityMinePrefab = Prefabs.Model("ProximityMine");
+        global.ProximityMinePrefab.GetComponent<Renderer>().sharedMaterials = Blank.Materials("ProximityMine", 3);
+        global.ProximityMinePrefab.AddComponent<SphereCollider>();
+        global.ProximityMinePrefab.AddComponent<PLProximityMine>();
+        global.InfectedMinePrefab = Prefabs.Model("InfectedMine");
+        global.InfectedMineSmallPrefab = Prefabs.Model("InfectedMineSmall");
+        global.InfectedMineSmallPrefab.AddComponent<PLInfectedMine>();
+        global.GraveyardPrefab = Prefabs.Empty("Graveyard");
+        PLRandomChildItem graveyard = global.GraveyardPrefab.AddComponent<PLRandomChildItem>();
+        GameObject wreck = Child(global.GraveyardPrefab, "Wreck");
+        graveyard.Children.Add(new PLRandomChild(wreck, 1f, true));
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject point = Child(wreck, i < 4 ? "Mine" + i : "Scrap" + i);
+            point.tag = i < 4 ? "Mines" : "Scraps";
+            point.transform.localPosition = Quaternion.Euler(0f, i * 45f, 0f) * new Vector3(0f, 0f, 1500f + i * 60f);
+        }
+        Engine.BuildingAssets = building;
     }
 
     // The captain's part of the order menu (held open with the order key): a button per fixed order (0-7) and per

@@ -422,6 +422,42 @@ public class BridgeJobsTests
         }
     }
 
+    // J47: the master warps the ship (NetworkBeginWarp, as its warp command sends it) to a mine field, then to a
+    // graveyard: each arrives with its mines and scrap (the graveyard's at its wreck's four tagged points each); the
+    // ship flown up to a mine sets it off and takes the blast. An infected sector of the mine kind arrives with its mines.
+    [Fact]
+    public void WarpsToAMineFieldAndAGraveyard()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            foreach (var kind in new[] { ESectorVisualIndication.MINE_FIELD, ESectorVisualIndication.GRAVEYARD })
+            {
+                PLSectorInfo target = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.VisualIndication == kind);
+                WarpTo(run, ship, target);
+                Assert.Equal(target.ID, PLServer.Instance.GetCurrentHubID());
+                Assert.Equal(target.ID, PLEncounterManager.Instance.GetCPEI().GetSectorID());
+                Assert.NotEmpty(Object.FindObjectsOfType<PLProximityMine>());
+                Assert.NotEmpty(Object.FindObjectsOfType<PLSpaceScrap>());
+            }
+            Assert.Equal(4, Object.FindObjectsOfType<PLProximityMine>().Length);
+            Assert.Equal(4, Object.FindObjectsOfType<PLSpaceScrap>().Length);
+
+            PLProximityMine mine = Object.FindObjectsOfType<PLProximityMine>().First();
+            float hull = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
+            ship.Exterior.transform.position = mine.transform.position + Vector3.up * 20f;
+            InGame.Step(run, "the mine goes off", () => mine.Exploded, 30);
+            Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < hull);
+
+            PLSectorInfo infected = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.MySPI.Faction == (int)EPlayerFaction.PK && s.ID % 15 < 5);
+            WarpTo(run, ship, infected);
+            Assert.IsType<PLInfectedEncounter>(PLEncounterManager.Instance.GetCPEI());
+            Assert.NotEmpty(Object.FindObjectsOfType<PLInfectedMine>());
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J49: at the colonial hub (a sector on the long-range warp network) the captain hails the warp station and pays
     // for an alignment to a warp station sector; the station turns to it, the ship flies into the station and is
     // sent through the network to that sector, without spending fuel.
@@ -528,6 +564,17 @@ public class BridgeJobsTests
         psi.ShipInstance.Exterior.transform.position = ship.Exterior.transform.position + ship.Exterior.transform.forward * 100f;
         run.Frames(10);
         return psi.ShipInstance;
+    }
+
+    // The master's warp to the sector, for everyone; once the jump has run 8 s, Jump on the warp drive's screen skips
+    // the rest.
+    static void WarpTo(GameRun run, PLShipInfo ship, PLSectorInfo target)
+    {
+        PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, target.ID, PLServer.Instance.GetEstimatedServerMs());
+        InGame.Step(run, "sector " + target.ID + " loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 12);
+        run.Frames(60 * 8 + 10);
+        InGame.ClickScreen(run, Screen<PLWarpDriveScreen>(ship), "Jump");
+        InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
     }
 
     // A neighbour of the sector where no ship waits, or else the one with the fewest, among the plain sectors.
