@@ -90,6 +90,20 @@ public static partial class Scenes
         hail.SensorObject = station.MySensorObject;
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = WarpStationCommsViewID;
+
+        // The jump screen at the hub, where the crew can reach it: on a screen hub of its own in the hub station's
+        // interior (BuildStation's, at (0, 500, 0)), beside its teleporter. The warp station sectors have no interior.
+        if (encounter is PLColonialHubEncounter)
+        {
+            PLScreenHubBase hub = Root("WarpStationScreens").AddComponent<PLScreenHubBase>();
+            hub.transform.position = new Vector3(0f, 500f, 0f);
+            PLWarpStationScreen screen = Child<PLWarpStationScreen>(hub.gameObject, "WarpStationScreen");
+            screen.gameObject.AddComponent<MeshRenderer>();
+            screen.gameObject.AddComponent<BoxCollider>();
+            screen.transform.localPosition = new Vector3(-2f, 1.5f, 1f);
+            screen.MyScreenHubBase = hub;
+            screen.MyWarpStation = station;
+        }
     }
 
     static void BuildBridgeHUD(PLUIOutsideWorldUI outside)

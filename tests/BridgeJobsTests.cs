@@ -424,7 +424,8 @@ public class BridgeJobsTests
 
     // J49: at the colonial hub (a sector on the long-range warp network) the captain hails the warp station and pays
     // for an alignment to a warp station sector; the station turns to it, the ship flies into the station and is
-    // sent through the network to that sector, without spending fuel.
+    // sent through the network to that sector, without spending fuel. First, at the hub station, the station's own jump
+    // screen targets a network station.
     [Fact]
     public void JumpsThroughTheWarpNetwork()
     {
@@ -438,6 +439,35 @@ public class BridgeJobsTests
             PLServer.Instance.CurrentCrewCredits = 5000;
             int credits = PLServer.Instance.CurrentCrewCredits;
             int fuel = ship.NumberOfFuelCapsules;
+            // At the hub station (the captain teleports there) the warp station's screen lists the network's stations;
+            // a click on one targets it, unpaid (priority), the station turns to it (aligned, ready); Cancel clears it.
+            PLPlayer player = InGame.LocalPlayer();
+            PLTeleportationScreen teleport = Screen<PLTeleportationScreen>(ship);
+            UIWidget select = null;
+            InGame.Step(run, "the teleport screen lists the station", () => (select = teleport.MyRootPanel.GetComponentsInChildren<UISprite>(true)
+                .FirstOrDefault(w => w.name == "Target_Select_Btn" && w.transform.parent.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Teleporter"))) != null, 600);
+            InGame.ClickScreen(run, teleport, select);
+            InGame.Step(run, "the pawn is on the station", () => player.GetPawn().CurrentShip == null, 120);
+            PLWarpStationScreen screen = Object.FindObjectOfType<PLWarpStationScreen>();
+            int[] stations = PLGlobal.Instance.Galaxy.AllSectorInfos.Values
+                .Where(s => s.VisualIndication == ESectorVisualIndication.WARP_NETWORK_STATION).Select(s => s.ID).OrderBy(id => id).ToArray();
+            PLSectorInfo other = PLGlobal.Instance.Galaxy.AllSectorInfos[stations.First(id => id != hub.ID)];
+            InGame.ClickScreen(run, screen, "WTI_" + other.ID);
+            Assert.Equal(stations, screen.MyRootPanel.GetComponentsInChildren<UISprite>(true).Where(w => w.name.StartsWith("WTI_"))
+                .Select(w => int.Parse(w.name.Substring(4))).OrderBy(id => id));
+            Assert.Equal(other.ID, station.TargetedWarpSectorID);
+            Assert.Equal(new[] { "Плата: [00ff00]Приоритет[-]", "Наведено: [ff0000]Нет[-]", "Готовность: [ff0000]Нет[-]" },
+                new[] { screen.PaidStatus.text, screen.AlignStatus.text, screen.ReadyStatus.text });
+            Aim(station.transform, hub, other);
+            InGame.Step(run, "the station is aligned", () => screen.ReadyStatus.text == "Готовность: [00ff00]Да[-]", 30);
+            Assert.Equal("Наведено: [00ff00]Да[-]", screen.AlignStatus.text);
+            InGame.ClickScreen(run, screen, "Cancel");
+            Assert.Equal(-1, station.TargetedWarpSectorID);
+            Assert.Equal(credits, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(new[] { "Плата: [ff0000]Нет[-]", "Готовность: [ff0000]Нет[-]" }, new[] { screen.PaidStatus.text, screen.ReadyStatus.text });
+            // Back aboard, as a teleport takes the pawn (the station holds no teleport screen).
+            player.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, ship.MyTLI.SubHubID, 0);
+            InGame.Step(run, "the pawn is aboard", () => player.GetPawn().CurrentShip == ship, 120);
             Hail(run, ship, "Warp Station");
             Button align = HailChoices(ship).First(b => HailChoiceText(b).StartsWith("Align to "));
             PLSectorInfo target = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s != hub && s.IsPartOfLongRangeWarpNetwork
