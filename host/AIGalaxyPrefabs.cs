@@ -41,6 +41,7 @@ public static partial class Prefabs
         {
             PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
             NavGraph(ship, name);
+            PathNetwork(ship);
             FlightAI(ship);
             TeleporterInside(ship);
         }
@@ -213,6 +214,26 @@ public static partial class Prefabs
         connection.ShipInfo = ship;
         connection.DataPath = "Assets/Resources/NavGraphs/" + name + ".bytes";
         Engine.RegisterResource("NavGraphs/" + name, NavGraphData(-PawnOverFloor));
+    }
+
+    // The interior's path network (PLShipInfo.ShipPathNetwork), built as the prefab holds it (StaticBuild, its nodes
+    // listed): fires that a star too close or a fire hit starts aboard, and the spiders of a spore, start at a random
+    // node. The nodes stand across the interior, clear of the spawn points and stations, 1 over the floor (a fire starts
+    // 1 below its node, on the floor).
+    static void PathNetwork(PLShipInfo ship)
+    {
+        PLPathNetwork network = ship.InteriorStatic.AddComponent<PLPathNetwork>();
+        network.StaticBuild = true;
+        network.AllPathNodes = new System.Collections.Generic.List<PLPathNode>();
+        Vector3[] spots = { new Vector3(-1f, 0f, -5f), new Vector3(3f, 0f, -7f), new Vector3(6f, 0f, -9f), new Vector3(-4f, 0f, -9f) };
+        for (int i = 0; i < spots.Length; i++)
+        {
+            PLPathNode node = Child<PLPathNode>(ship.InteriorStatic, "PathNode" + i);
+            node.transform.localPosition = spots[i] + Vector3.up * (1f - PawnOverFloor);
+            node.MyPathNetwork = network;
+            network.AllPathNodes.Add(node);
+        }
+        ship.ShipPathNetwork = network;
     }
 
     // A graph's data for the pathfinding stand-in: its floor's height where it was baked (its loader's SavedLoc).

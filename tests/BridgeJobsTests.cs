@@ -422,6 +422,36 @@ public class BridgeJobsTests
         }
     }
 
+    // J48: a blind jump that ends too close to a star (a new sector, as the seed draws it): once the ship is out of
+    // warp, fires start on the floor of its interior, each below one of its path nodes.
+    [Fact]
+    public void BlindJumpTooCloseToAStarStartsFires()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLWarpDriveScreen screen = Screen<PLWarpDriveScreen>(ship);
+            InGame.ClickScreen(run, screen, "BlindJump");
+            InGame.Step(run, "the blind jump is unlocked", () => ship.BlindJumpUnlocked, 30);
+            Engine.SeedRandom(9);
+            InGame.ClickScreen(run, screen, "BlindJump");
+            InGame.Step(run, "the blind jump begins", () => ship.InWarp, 60);
+            Assert.Equal(ESectorVisualIndication.TOO_CLOSE_TO_STAR, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID].VisualIndication);
+            InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
+            run.Frames(60 * 8 + 10);
+            InGame.ClickScreen(run, screen, "Jump");
+            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            InGame.Step(run, "fires start aboard", () => ship.AllFires.Count >= 2, 60 * 12);
+            Assert.All(ship.AllFires.Values, fire =>
+            {
+                Assert.Equal(ship.InteriorDynamic.transform, fire.transform.parent);
+                Assert.Contains(ship.ShipPathNetwork.AllPathNodes, node => (node.transform.position - Vector3.up - fire.transform.position).sqrMagnitude < 0.01f);
+            });
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J49: at the colonial hub (a sector on the long-range warp network) the captain hails the warp station and pays
     // for an alignment to a warp station sector; the station turns to it, the ship flies into the station and is
     // sent through the network to that sector, without spending fuel.
