@@ -98,10 +98,13 @@ public static partial class Prefabs
         return ship;
     }
 
-    // The corrupted drone glows through one of its hull's materials.
+    // The corrupted drone glows through one of its hull's materials; alerted, it launches a missile from each of its two
+    // missile points ("AncientMissle").
     static PLShipInfoBase CorruptedDrone(PLCorruptedDroneShipInfo drone)
     {
         drone.Exterior.AddComponent<MeshRenderer>().sharedMaterials = Blank.Materials("CorruptedDrone", drone.CorruptedGreenMaterialIndex + 1);
+        drone.MissleFireLocs = Points(drone.Exterior, "MissleFireLoc", 2);
+        Missile<PLAncientMissle>("AncientMissle");
         return drone;
     }
 

@@ -107,15 +107,16 @@ public static partial class Prefabs
         ship.NukeProjPoint = Child(ship.Exterior, "NukeProjPoint").transform;
     }
 
-    // The scene data of these jobs on PLGlobal: the tracker missile names, the nuke's and the laser beams' explosions,
-    // the effects each ship's shield bubble carries (supershield charge, space brake), the light a hit on it flashes
-    // and the cloaked shield's materials, the research icons.
+    // The scene data of these jobs on PLGlobal: the tracker missile names, the nuke's, the laser beams' and the ancient
+    // sentry's EMP explosions, the effects each ship's shield bubble carries (supershield charge, space brake), the light
+    // a hit on it flashes and the cloaked shield's materials, the research icons.
     public static void WeaponsScienceGlobals(PLGlobal global)
     {
         global.TrackerMissilePrefabNames = TrackerMissileNames;
         global.NukeExplosion = Empty("NukeExplosion");
         global.TurretExplosionPrefab = Empty("TurretExplosion");
         global.LightningExplosionPrefab = Empty("LightningExplosion");
+        global.EMPExplosionPrefab = Empty("EMPExplosion");
         global.Supershield_ChargePS = Empty("Supershield_ChargePS");
         global.SpacebrakePS = Empty("SpacebrakePS");
         global.ShieldEffectLightPrefab = Empty("ShieldEffectLight");

@@ -229,6 +229,28 @@ public class AIGalaxyJobsTests
             Assert.True(run.RunUntil(() => PLServer.Instance.ShipLogRight.Contains(" destroyed "), 60 * 5), "no ship log line");
             // A level-up spends the old level's number plus one.
             Assert.True(PLServer.Instance.CurrentCrewXP + (PLServer.Instance.CurrentCrewLevel - level) * (level + 1) > xp);
+
+            // The ancient sentry waits in its own sector (warped to as the developer command does). Hit, it launches its
+            // missiles at the player ship; its next EMP (every 40 s) hurts the ship within its reach and cuts its power.
+            PLSectorInfo sentrySector = PLGlobal.Instance.Galaxy.AllSectorInfos.Values
+                .First(s => s.VisualIndication == ESectorVisualIndication.ANCIENT_SENTRY);
+            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, sentrySector.ID,
+                PLServer.Instance.GetEstimatedServerMs());
+            InGame.Step(run, "the sentry's sector loads", () => InGame.LocalPlayer().LoadedHubID == sentrySector.ID, 60 * 10);
+            run.Frames(60 * 8 + 10);
+            InGame.ClickScreen(run, ship.MyScreenBase.AllScreens.OfType<PLWarpDriveScreen>().First(), "Jump");
+            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            var sentry = (PLCorruptedDroneShipInfo)PLServer.Instance.AllPSIs.First(p => p.MyCurrentSector == sentrySector).ShipInstance;
+            sentry.TakeDamage(100f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
+            run.Frames(2);
+            PLAncientMissle[] missiles = Object.FindObjectsOfType<PLAncientMissle>();
+            Assert.NotEmpty(missiles);
+            Assert.All(missiles, m => Assert.Equal(ship.ShipID, m.TargetShipID));
+            ship.Exterior.transform.position = sentry.Exterior.transform.position + Vector3.right * 250f;
+            float health = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
+            InGame.Step(run, "the EMP", () => LocalCloud.Rpcs.Count(rpc => rpc.methodName == "EMPBlast") == 2, 60 * 41);
+            Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < health - 300f);
+            Assert.False(ship.StartupSwitchBoard.GetStatus(0));
             Assert.Empty(run.Errors);
         }
     }
