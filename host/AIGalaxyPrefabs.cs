@@ -181,11 +181,12 @@ public static partial class Prefabs
         ship.MySensorObjectShip = sensor;
     }
 
-    // An NPC ship built like the player ships: its flight parts, and the teleporter pad in its interior.
+    // An NPC ship built like the player ships: its flight parts, and the teleporter pad and atrium in its interior.
     static void NPCShipWithInterior(PLShipInfo ship)
     {
         NPCParts(ship);
         TeleporterInside(ship);
+        Atrium(ship);
     }
 
     // The ship's teleporter pad stands in its interior (a crew member put aboard lands there), behind the captain's

@@ -6,6 +6,15 @@ using UnityEngine.StandIn;
 // grenades with their launcher.
 public static partial class Prefabs
 {
+    // A ship's atrium in its interior, beside the spawners (the player ships' and the NPC ships' built with an interior:
+    // a hurt crew bot heads for it).
+    static void Atrium(PLShipInfo ship)
+    {
+        PLAtrium atrium = Child<PLAtrium>(ship.InteriorStatic, "Atrium");
+        atrium.transform.localPosition = new Vector3(4f, 0f, -4f);
+        atrium.MyShipInfo = ship;
+    }
+
     // Each player ship's atrium in its interior, beside the spawners: it respawns the crew whose starting ship it is;
     // and the crew's exosuits, one a class (SuitID), in a row at x = -8 (a suit's model hides while its class wears it).
     static void BuildAwayTeamPrefabs()
@@ -13,9 +22,7 @@ public static partial class Prefabs
         foreach (string name in PlayerShipNames)
         {
             PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
-            PLAtrium atrium = Child<PLAtrium>(ship.InteriorStatic, "Atrium");
-            atrium.transform.localPosition = new Vector3(4f, 0f, -4f);
-            atrium.MyShipInfo = ship;
+            Atrium(ship);
             for (int i = 0; i < 5; i++)
             {
                 PLExosuitVisualAsset suit = Child<PLExosuitVisualAsset>(ship.InteriorStatic, "Exosuit" + i);

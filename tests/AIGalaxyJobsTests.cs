@@ -233,6 +233,24 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // J75: a hurt crew bot of an enemy ship built with an interior (the Alchemist) makes for its own ship's atrium.
+    [Fact]
+    public void HurtEnemyCrewBotMakesForItsAtrium()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            var alchemist = (PLShipInfo)BridgeJobsTests.SpawnShip(run, PLEncounterManager.Instance.PlayerShip, type: EShipType.E_ALCHEMIST);
+            PLPlayer crew = null;
+            InGame.Step(run, "the Alchemist's crew is aboard", () => (crew = PLServer.Instance.AllPlayers.FirstOrDefault(p => p != null
+                && p.IsBot && p.StartingShip == alchemist && p.GetPawn() != null)) != null, 60 * 10);
+            crew.GetPawn().Health = 10f;
+            run.Frames(60 * 2);
+            Assert.Equal(alchemist.MyAtrium.transform.position, crew.MyBot.AI_TargetPos);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     [Fact]
     public void GalaxySimulationRuns()
     {
