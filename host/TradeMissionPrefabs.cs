@@ -47,6 +47,29 @@ public static partial class Prefabs
             ship.DialogueWorldRoot_Choices = Child(ship.InteriorStatic, "DialogueChoices").transform;
             ship.DialogueWorldRoot_Choices.localPosition = new Vector3(1f, 2f, 2f);
         }
+        BiscuitOven(Resources.Load<GameObject>("NetworkPrefabs/FluffyShip_01").GetComponent<PLFluffyShipInfo>());
+    }
+
+    // The biscuit ship's oven, 2 to port of the captain's spawn: its PhotonView (the oven syncs its cook), where it
+    // builds its recipe panel, progress bar and supply bar on the ship's world canvas, where the cooking biscuit
+    // turns, and its cooking particles and light.
+    static void BiscuitOven(PLFluffyShipInfo ship)
+    {
+        GameObject go = Child(ship.InteriorStatic, "FluffyOven");
+        go.transform.localPosition = new Vector3(-2f, 0f, 0f);
+        PhotonView view = go.AddComponent<PhotonView>();
+        PLFluffyOven oven = go.AddComponent<PLFluffyOven>();
+        view.ObservedComponents.Add(oven);
+        oven.UI_RootTransform = Child(go, "UIRoot");
+        oven.UI_RootTransform.transform.localPosition = new Vector3(0f, 2f, 0f);
+        oven.ProgressUI_RootTransform = Child(go, "ProgressUIRoot");
+        oven.ProgressUI_RootTransform.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        oven.SupplyUI_RootTransform = Child(go, "SupplyUIRoot");
+        oven.SupplyUI_RootTransform.transform.localPosition = new Vector3(0f, 2.5f, 0f);
+        oven.BiscuitVisuals_RootTransform = Child(go, "BiscuitVisuals");
+        oven.BiscuitVisuals_RootTransform.transform.localPosition = new Vector3(0f, 1f, 0f);
+        oven.CookingParticleSystems = new[] { Child<ParticleSystem>(go, "CookingParticles") };
+        oven.CookingLights = new[] { Child<Light>(go, "CookingLight") };
     }
 
     // The models of the hand-held items that shopkeepers sell (and the biscuit crews' sell tool), as PLGlobal holds

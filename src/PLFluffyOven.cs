@@ -762,8 +762,11 @@ public class PLFluffyOven : PLMonoBehaviour
     private Image OvenUIBG;
     private float LastLocalTakeBiscuitTime;
     private float LastCookTimeInSeconds;
-    private int FoodBaseMatterSupply;
-    private int FoodBaseMatterSupplyMax;
+    // Full from the start, and refilled to the most on each warp (OnWarp).
+    private int FoodBaseMatterSupply = 10;
+    // A bake of each recipe the biscuit ship starts with: the classic (GetFoodSupplyCost 1) and three of the next
+    // tier (3 each).
+    private int FoodBaseMatterSupplyMax = 10;
     private GameObject BiscuitVisual;
     private Renderer BiscuitVisualRenderer;
     private PLPawnItem_Food InternalBiscuitVisualInfo;

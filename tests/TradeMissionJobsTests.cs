@@ -180,11 +180,12 @@ public class TradeMissionJobsTests
     {
         using (var run = new GameRun())
         {
-            // A biscuit crew starts at the biscuit factory, whose station has a clerk too.
+            // A biscuit crew starts at the biscuit factory, whose station has a clerk too; aboard, it bakes biscuits.
             InGame.Start(run, 0, EShipType.E_FLUFFY_DELIVERY);
+            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
+            BakesBiscuits(run, inventory);
             PLDialogueActorInstance clerk = ToStation(run);
             PLShopkeeper keeper = clerk.GetComponent<PLShopkeeper>();
-            PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
             StandUntil(run, "the crew member has his gear", () => inventory.AllItems.Any(i => i.PawnItemType == EPawnItemType.E_FIREGUN), 600);
             Talk(run);
             Choose(run, "Show me your goods.");
@@ -270,6 +271,54 @@ public class TradeMissionJobsTests
             Assert.Equal("+2", panel.FBSellUI_LatestSellCountElement.text);
             Assert.Empty(run.Errors);
         }
+    }
+
+    // The oven, 2 from the captain's spawn: a recipe picked on its panel prepares, then cooks; the activate key takes
+    // the biscuit into the inventory at the doneness of that moment. Its supply (10, full at the start) pays each
+    // recipe's cost; the classic (1) and three accuracy biscuits (3) spend it, and then even a classic is refused.
+    static void BakesBiscuits(GameRun run, PLPawnInventory inventory)
+    {
+        PLFluffyOven oven = Assert.Single(PLGameStatic.Instance.AllOvens);
+        Assert.Equal(10, oven.GetFoodBaseMatterSupply());
+        PLPawnItem_Food biscuit = Bake(run, oven, inventory, "Classic Biscuit", "Perfectly Cooked");
+        Assert.Equal((int)EFoodType.CLASSIC_BISC, biscuit.SubType);
+        Assert.Equal(2, biscuit.Level);
+        Assert.Equal(9, oven.GetFoodBaseMatterSupply());
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal((int)EFoodType.ACCURACY_BISCUIT, Bake(run, oven, inventory, "Accuracy Biscuit", "Undercooked").SubType);
+        }
+        Assert.Equal(0, oven.GetFoodBaseMatterSupply());
+        int items = inventory.AllItems.Count;
+        RecipeButton(run, "Classic Biscuit").onClick.Invoke();
+        run.Frames(300);
+        Assert.False(oven.CookIsActive());
+        Assert.Equal(items, inventory.AllItems.Count);
+    }
+
+    // Picks the recipe on the oven's panel, waits for the take prompt at this doneness and presses the activate key.
+    static PLPawnItem_Food Bake(GameRun run, PLFluffyOven oven, PLPawnInventory inventory, string biscuit, string doneness)
+    {
+        int items = inventory.AllItems.Count;
+        RecipeButton(run, biscuit).onClick.Invoke();
+        InGame.Step(run, "the oven cooks the " + biscuit, () => oven.CookIsActive(), 60);
+        InGame.Step(run, "the oven offers the " + doneness + " " + biscuit, () => oven.GetInternalItemInfo() != null && PLGlobal.Instance
+            .BottomInfoLabelStringTop == "[E] Take " + oven.GetInternalItemInfo().GetItemName() + "   (" + doneness + ")", 900);
+        Engine.SetKey(KeyCode.E, true);
+        run.Frames(1);
+        Engine.SetKey(KeyCode.E, false);
+        InGame.Step(run, "the " + biscuit + " is in the inventory", () => inventory.AllItems.Count == items + 1, 60);
+        // The oven is ready again a second after the biscuit's 3 s on show.
+        run.Frames(300);
+        return Assert.IsType<PLPawnItem_Food>(inventory.AllItems.Last());
+    }
+
+    static HoverButton RecipeButton(GameRun run, string biscuit)
+    {
+        HoverButton button = null;
+        InGame.Step(run, "the oven's panel shows the " + biscuit + " recipe", () => (button = Ship.worldUiCanvas
+            .GetComponentsInChildren<HoverButton>().FirstOrDefault(b => b.GetComponentsInChildren<Text>().Any(t => t.text == biscuit + " Recipe"))) != null, 300);
+        return button;
     }
 
     [Fact]

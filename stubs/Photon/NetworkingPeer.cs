@@ -367,7 +367,12 @@ public class NetworkingPeer : PhotonPeer
         var viewIDs = new int[viewCount];
         for (int i = 0; i < viewCount; i++) viewIDs[i] = AllocateViewID(ownerId);
 
+        // As PUN does, the prefab's views hold the new IDs while it is cloned (so each clone wakes with its own),
+        // then are cleared.
+        PhotonView[] prefabViews = prefab.GetComponentsInChildren<PhotonView>(true);
+        for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(viewIDs[i]);
         var go = (GameObject)Object.Instantiate(prefab, position, rotation);
+        for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(0);
         PhotonView[] views = go.GetComponentsInChildren<PhotonView>(true);
         for (int i = 0; i < views.Length; i++)
         {

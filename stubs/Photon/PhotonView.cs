@@ -7,6 +7,8 @@ public class PhotonView : Photon.MonoBehaviour
 {
     internal const int MaxViewIds = 1000;
 
+    // Serialized, as in PUN: a view instantiated with its ID set on the prefab keeps it.
+    [SerializeField]
     private int viewIdField;
     internal int ownerId;
     internal int instantiationId;
@@ -26,6 +28,9 @@ public class PhotonView : Photon.MonoBehaviour
             PhotonNetwork.networkingPeer.RegisterView(this);
         }
     }
+
+    // Sets a prefab's view ID without registering it (NetworkingPeer.Instantiate).
+    internal void SetPrefabViewID(int id) => viewIdField = id;
 
     public object[] instantiationData { get; internal set; }
 
@@ -49,6 +54,12 @@ public class PhotonView : Photon.MonoBehaviour
 
     public void RpcSecure(string methodName, PhotonPlayer targetPlayer, bool encrypt, params object[] parameters) =>
         PhotonNetwork.networkingPeer.RPC(this, methodName, null, targetPlayer, encrypt, parameters);
+
+    // A view cloned with its ID registers as it wakes, as in PUN (one its object's Awake moves out of the clone too).
+    private void Awake()
+    {
+        if (viewIdField != 0) viewID = viewIdField;
+    }
 
     private void OnDestroy()
     {
