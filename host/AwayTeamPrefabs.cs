@@ -26,10 +26,14 @@ public static partial class Prefabs
             }
         }
         // The crew pawns' death animation: a dead pawn lies where it fell (a crewmate by it can revive it) until it is
-        // taken away 16 s on, instead of at once.
+        // taken away 16 s on, instead of at once; meanwhile the view is its appearance camera's, 2 ahead, facing it.
         foreach (string name in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
         {
-            Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLPawn>().DeathAnimatorController = new RuntimeAnimatorController();
+            PLPawn pawn = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLPawn>();
+            pawn.DeathAnimatorController = new RuntimeAnimatorController();
+            pawn.PawnCustomAppearanceCamera = Child(pawn.gameObject, "PawnCustomAppearanceCamera").transform;
+            pawn.PawnCustomAppearanceCamera.localPosition = new Vector3(0f, 0.5f, 2f);
+            pawn.PawnCustomAppearanceCamera.localRotation = Quaternion.Euler(0f, 180f, 0f);
         }
         // The rings a crumble biscuit's team effect shows under its pawn (PawnStatusEffect.PawnEffectPrefabName).
         Engine.RegisterResource("HealBerryAOE", new GameObject("HealBerryAOE"));

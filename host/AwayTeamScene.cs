@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 
 // The away team's parts of the scenes: the bullet holes a hand weapon's shot leaves (on walls and on bodies), on the
-// camera rig; a planet encounter's planet, with the burrow arena on its surface.
+// camera rig; a planet encounter's planet, with the burrow arena on its surface (and the snow train's train).
 public static partial class Scenes
 {
     static void BuildBulletDecals(PLCameraSystem cameras)
@@ -46,6 +46,10 @@ public static partial class Scenes
         planet.SpaceRoot = Child(root, "SpaceRoot");
         GameObject surface = planet.PlanetRoot = Inactive(Child(root, "PlanetRoot"));
         surface.transform.localPosition = new Vector3(0f, 500f, 0f);
+        if (PLEncounterManager.Instance.GetCPEI() is PLSnowTrainEncounter)
+        {
+            BuildSnowTrain(planet);
+        }
         PLTeleportationTargetInstance site = Child<PLTeleportationTargetInstance>(surface, "LandingSite");
         site.TeleporterTargetName = "Landing Site";
         tli.AllTTIs = new[] { site };
@@ -69,6 +73,14 @@ public static partial class Scenes
         radiation.RaditationMaxRange = 10f;
         BuildBurrowArena(surface);
         return planet;
+    }
+
+    // The snow train's level: the train ("TrainRoot", at the surface) and the far view's start of its track ("TrainStart",
+    // in the space view), both active when the encounter finds them, before the surface is.
+    static void BuildSnowTrain(PLGamePlanet planet)
+    {
+        Child(planet.gameObject, "TrainRoot").transform.localPosition = planet.PlanetRoot.transform.localPosition;
+        Child(planet.SpaceRoot, "TrainStart");
     }
 
     // A teleport location's navmesh (where players and creatures are placed), from the text asset NavGraphs/<name>: a

@@ -419,6 +419,46 @@ public class AwayTeamJobsTests
         }
     }
 
+    // J82 on the snow train planet: the crew warps there (the master's NetworkBeginWarp, as its /warpto sends it) and the
+    // captain teleports down: the pawn stays on the train, the far view rides from "TrainStart" along the track, 5 units a
+    // second; killed there, the pawn's view turns to its appearance camera.
+    [Fact]
+    public void RidesTheSnowTrain()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPlayer player = InGame.LocalPlayer();
+            PLPawn pawn = player.GetPawn();
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLSectorInfo train = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.VisualIndication == ESectorVisualIndication.SNOW_TRAIN);
+            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, train.ID, PLServer.Instance.GetEstimatedServerMs());
+            Arrive(run, ship, train);
+            SelectTeleportTarget(run, "Landing Site");
+            InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
+
+            PLCameraSystem cameras = PLCameraSystem.Instance;
+            Assert.Equal("TrainStart", cameras.CurrentTransformFar.name);
+            float x = cameras.CurrentTransformPositionOffsetFar.x;
+            run.Frames(60 * 2);
+            // 10 units on in 2 s (the track repeats every 610 s, 3,050 units).
+            Assert.InRange(Mathf.Repeat(cameras.CurrentTransformPositionOffsetFar.x - x, 3050f), 9.9f, 10.1f);
+            Assert.True(player.OnPlanet);
+            // Hurt to 1 health, the pawn stands in the surface's radiation zone until the dose kills it in its own update,
+            // so the camera sees it dead that frame.
+            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, pawn.Health - 1f, true, -1);
+            PLRadiationRadius zone = Object.FindObjectOfType<PLRadiationRadius>();
+            for (int i = 0; i < 60 * 5 && !pawn.IsDead; i++)
+            {
+                pawn.transform.position = zone.transform.position + Vector3.right * zone.RaditationMaxRange * 0.9f;
+                run.Frames(1);
+            }
+            Assert.True(pawn.IsDead);
+            Assert.Equal(pawn.PawnCustomAppearanceCamera.position, cameras.CurrentTransformPositionOffsetNear);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J83: at the burrow's gate on the planet the captain signs up on the arena's screen (enter, then confirm the 100
     // credits): the crew pays, the pawn is taken to the arena's start; the wave's creature comes out; once it is dead
     // the arena is won: 50,000 credits, the pawn is taken out to the exit, and the sector's record keeps it cleared.
@@ -597,9 +637,15 @@ public class AwayTeamJobsTests
         InGame.ClickScreen(run, screen, "Jump");
         InGame.Step(run, "the warp drive charges", () => ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, 60 * 60);
         InGame.ClickScreen(run, screen, "Jump");
+        Arrive(run, ship, to);
+    }
+
+    // Once the sector has loaded and the jump has run 8 s, Jump on the warp drive's screen skips the rest.
+    static void Arrive(GameRun run, PLShipInfo ship, PLSectorInfo to)
+    {
         InGame.Step(run, "sector " + to.ID + " loads", () => InGame.LocalPlayer().LoadedHubID == to.ID, 60 * 12);
         run.Frames(60 * 8 + 10);
-        InGame.ClickScreen(run, screen, "Jump");
+        InGame.ClickScreen(run, ship.MyScreenBase.AllScreens.OfType<PLWarpDriveScreen>().First(), "Jump");
         InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
     }
 
