@@ -63,9 +63,9 @@ public static partial class Prefabs
         PLBoardingDroneInfo boardingDrone = Ship<PLBoardingDroneInfo>("BoardingDrone");
         boardingDrone.AIControlled = true;
         NPCShipWithInterior(boardingDrone);
-        NPCShipWithInterior(Ship<PLWDDestroyerInfo>("AbandonedShips/WD_Destroyer_Abandoned"));
-        NPCShipWithInterior(Ship<PLCarrierInfo>("AbandonedShips/Carrier_Abandoned"));
-        NPCShipWithInterior(Ship<PLIntrepidInfo>("AbandonedShips/Intrepid_Abandoned"));
+        NPCShipWithInterior(Abandoned(Ship<PLWDDestroyerInfo>("AbandonedShips/WD_Destroyer_Abandoned")));
+        NPCShipWithInterior(Abandoned(Ship<PLCarrierInfo>("AbandonedShips/Carrier_Abandoned")));
+        NPCShipWithInterior(Abandoned(Ship<PLIntrepidInfo>("AbandonedShips/Intrepid_Abandoned")));
         PLAlchemistShipInfo alchemist = Ship<PLAlchemistShipInfo>("Alchemist");
         alchemist.SurroundingGas = Child<ParticleSystem>(alchemist.Exterior, "SurroundingGas");
         NPCShipWithInterior(alchemist);
@@ -191,6 +191,13 @@ public static partial class Prefabs
         NPCParts(ship);
         TeleporterInside(ship);
         Atrium(ship);
+    }
+
+    // An abandoned ship: no crew comes aboard, it stays at alert 0 and out of fights, and waits to be restarted.
+    static PLShipInfo Abandoned(PLShipInfo ship)
+    {
+        ship.SetAbandoned(true);
+        return ship;
     }
 
     // The ship's teleporter pad stands in its interior (a crew member put aboard lands there), behind the captain's

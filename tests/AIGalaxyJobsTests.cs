@@ -273,6 +273,23 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // J75: an abandoned ship lies crewless; hit by the player ship, it stays at alert 0 and fights not.
+    [Fact]
+    public void AbandonedShipStaysAtAlertZero()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLShipInfoBase wreck = BridgeJobsTests.SpawnShip(run, ship, type: EShipType.E_ABANDONED_SHIP_DESTROYER);
+            wreck.TakeDamage(100f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
+            run.Frames(60 * 10);
+            Assert.Equal(0, wreck.AlertLevel);
+            Assert.DoesNotContain(PLServer.Instance.AllPlayers, p => p != null && p.StartingShip == wreck);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     [Fact]
     public void GalaxySimulationRuns()
     {
