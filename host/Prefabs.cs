@@ -354,7 +354,55 @@ public static partial class Prefabs
         pawn.VerticalMouseLook = pawn.PawnCamera.gameObject.AddComponent<PLMouseLook>();
         pawn.VerticalMouseLook.IsVerticalMouseLook = true;
         pawn.MyMouseLooks = new[] { pawn.HorizontalMouseLook, pawn.VerticalMouseLook };
+        pawn.CustomPawnMale = CustomPawn<PLCustomPawn_Male>(pawn, "CustomPawnMale");
+        pawn.CustomPawnFemale = CustomPawn<PLCustomPawn_Female>(pawn, "CustomPawnFemale");
         return pawn;
+    }
+
+    // A pawn's appearance rig by gender (PLCustomPawn): body and head renderers (blank materials; the head takes the
+    // chosen face mesh), the head bone the head is seated on and its accessory point, three blank face meshes, three
+    // hair prefabs, two accessories per face and, for the male, two facial hairs per face (each a blank mesh model).
+    static T CustomPawn<T>(PLPawn pawn, string name) where T : PLCustomPawn
+    {
+        T rig = Child<T>(pawn.gameObject, name);
+        rig.MyPawn = pawn;
+        rig.BodyRenderer = Child<SkinnedMeshRenderer>(rig.gameObject, "Body");
+        rig.BodyRenderer.sharedMaterial = Blank.Material(name + "Body");
+        rig.HeadTransform = Child(rig.gameObject, "HeadBone").transform;
+        rig.HeadAccessoryTransform = Child(rig.HeadTransform.gameObject, "HeadAccessoryPoint").transform;
+        rig.HeadRenderer = Child<SkinnedMeshRenderer>(Child(rig.gameObject, "HeadRoot"), "Head");
+        rig.HeadRenderer.sharedMaterial = Blank.Material(name + "Head");
+        rig.FaceMeshes = new Mesh[3];
+        rig.TechAccessoryPrefabsPerFace = new GameObjectArray[3];
+        PLCustomPawn_Male male = rig as PLCustomPawn_Male;
+        if (male != null)
+        {
+            male.FacialHairPrefabsPerFace = new GameObjectArray[3];
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            rig.FaceMeshes[i] = new Mesh { name = "Face" + i };
+            rig.TechAccessoryPrefabsPerFace[i] = new GameObjectArray { Items = MeshModels(name + "Face" + i + "Accessory", 2) };
+            if (male != null)
+            {
+                male.FacialHairPrefabsPerFace[i] = new GameObjectArray { Items = MeshModels(name + "Face" + i + "FacialHair", 2) };
+            }
+        }
+        rig.HeadRenderer.sharedMesh = rig.FaceMeshes[0];
+        rig.HairPrefabs = MeshModels(name + "Hair", 3);
+        return rig;
+    }
+
+    // Blank models with a mesh filter (a blank mesh) and a material, as the appearance menu's thumbnails read them.
+    static GameObject[] MeshModels(string name, int count)
+    {
+        GameObject[] list = Models(name, count);
+        foreach (GameObject go in list)
+        {
+            go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = go.name };
+            go.GetComponent<MeshRenderer>().sharedMaterial = Blank.Material(go.name);
+        }
+        return list;
     }
 
     // Any ship's hull: the exterior with its rigidbody, the shield bubble around it (up while the shield generator

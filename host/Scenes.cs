@@ -201,6 +201,7 @@ public static partial class Scenes
         appearance.RaceDescriptions = new GameObject[3];
         appearance.NextPageBtn = Child<Button>(appearance.Visuals, "NextPage");
         appearance.PrevPageBtn = Child<Button>(appearance.Visuals, "PrevPage");
+        AppearancePickers(appearance);
 
         PLUIClassSelectionMenu classSelection = UIMenu<PLUIClassSelectionMenu>();
         classSelection.ClassButtons = Children<Button>(classSelection.Visuals, "ClassButton", 5);
@@ -237,6 +238,31 @@ public static partial class Scenes
         keyboard.EnterButton = Child<Button>(keyboard.Visuals, "Enter");
         keyboard.ShiftButton = Child<Button>(keyboard.Visuals, "Shift");
         keyboard.BackspaceButton = Child<Button>(keyboard.Visuals, "Backspace");
+    }
+
+    // The appearance menu's tabs (0 race, 1 face, 2 hair, 3 facial hair, 4 accessory; a tab button opens its tab), the
+    // picker button template (inactive: frame image, and under its mask the thumbnail "RawImage" and "LockedIcon"),
+    // eight thumbnails a page, the effect of a first opening, and the thumbnail renderer with its camera.
+    static void AppearancePickers(PLUIPawnAppearanceMenu appearance)
+    {
+        appearance.Tabs = new GameObject[5];
+        appearance.TabButtons = Children<Button>(appearance.Visuals, "TabButton", 5);
+        for (int i = 0; i < 5; i++)
+        {
+            appearance.Tabs[i] = Child(appearance.Visuals, "Tab" + i);
+            int tab = i;
+            appearance.TabButtons[i].onClick.AddListener(() => appearance.OpenTab(tab));
+        }
+        appearance.FaceButton = Child<HoverButton>(appearance.Visuals, "FaceButton");
+        appearance.FaceButton.gameObject.AddComponent<Image>();
+        appearance.FaceButton.gameObject.SetActive(false);
+        GameObject mask = Child<Mask>(appearance.FaceButton.gameObject, "Mask").gameObject;
+        Child<RawImage>(mask, "RawImage");
+        Child<RawImage>(mask, "LockedIcon");
+        appearance.ThumbnailPerPageCount = 8;
+        appearance.OpeningPS = Prefabs.Empty("OpeningPS");
+        appearance.ThumbnailRenderer = Child<PLCustomPawn_ThumbnailRenderer>(appearance.gameObject, "ThumbnailRenderer");
+        appearance.ThumbnailRenderer.MyCamera = appearance.ThumbnailRenderer.gameObject.AddComponent<Camera>();
     }
 
     // The game browser (PLJoinGameMenu): the room list, its filters and sort buttons, the private-game password window.

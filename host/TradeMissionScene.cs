@@ -103,6 +103,12 @@ public static partial class Scenes
         keeper.ItemsForSale.Add(new PLShopkeeperItem { PawnItemType = EPawnItemType.E_PHASEPISTOL, SubType = 0, Level = 1 });
         clerkView.ObservedComponents.Add(keeper);
         clerkView.viewID = ClerkViewID;
+        // The hub's appearance station, 3 units the other side of the teleporter (the appearance menu keeps an edit
+        // within 5 units of one).
+        if (encounter is PLColonialHubEncounter)
+        {
+            Child<PLAppearanceStation>(station, "AppearanceStation").transform.localPosition = new Vector3(-3f, 0f, 0f);
+        }
 
         // The trading post beside the ship, and its comms channel.
         GameObject post = Root("TradingPost");
