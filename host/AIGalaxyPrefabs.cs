@@ -154,14 +154,18 @@ public static partial class Prefabs
         return keeper;
     }
 
-    // The matrix drone: the point it surrounds itself with (a hit sphere with its explosion), and the projectile it fires.
+    // The matrix drone: the point it surrounds itself with (a hit sphere with its explosion), and the projectile it fires
+    // (a missile, which the drone sets nothing else of: it flies as fast as the standard tracker missile and bursts as a
+    // 100-damage one, hurting ships 60 units around).
     static PLShipInfoBase MatrixDrone(PLMatrixDroneInfo drone)
     {
         drone.MatrixPointPrefab = Child(drone.Exterior, "MatrixPoint");
         drone.MatrixPointPrefab.AddComponent<SphereCollider>();
         drone.MatrixPointPrefab.AddComponent<PLMatrixPoint>().ExplosionPS = Child<ParticleSystem>(drone.MatrixPointPrefab, "ExplosionPS");
-        PLMissle projectile = Network<PLMissle>("SpecialObjects/MatrixAttackProj_Prefab");
-        projectile.gameObject.AddComponent<Rigidbody>();
+        PLMissle projectile = Missile<PLMissle>("SpecialObjects/MatrixAttackProj_Prefab");
+        projectile.Speed = 240f;
+        projectile.Damage = projectile.MaxDamage = 100f;
+        projectile.DmgRadius = 60f;
         return drone;
     }
 
@@ -247,7 +251,8 @@ public static partial class Prefabs
     }
 
     // The models of the items every crew member takes from the class locker (PLPawn: pistol, repair tool, fire
-    // extinguisher, scanner), as PLGlobal holds them; the items are set up on a bot's pawn as soon as it spawns.
+    // extinguisher, scanner), as PLGlobal holds them; the items are set up on a bot's pawn as soon as it spawns. And the
+    // phase drone's effects.
     public static void AIGalaxyGlobals(PLGlobal global)
     {
         if (global.PhasePistolPrefab == null)
@@ -256,6 +261,15 @@ public static partial class Prefabs
             global.RepairGunPrefab = ItemModel("RepairGun");
             global.FireGunPrefab = ItemModel("FireGun");
             global.ScannerPrefab = ItemModel("Scanner");
+            // The phase drone's burst where it leaves and arrives, and its trail between the two.
+            global.PhasePS = Empty("PhasePS");
+            global.PhaseTrailPS = Empty("PhaseTrailPS");
+            bool building = Engine.BuildingAssets;
+            Engine.BuildingAssets = true;
+            global.PhasePS.AddComponent<ParticleSystem>();
+            global.PhaseTrailPS.AddComponent<ParticleSystem>();
+            global.PhaseTrailPS.AddComponent<PLPhaseTrail>();
+            Engine.BuildingAssets = building;
         }
     }
 

@@ -178,6 +178,36 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // J75: an enemy matrix drone's projectile flies at the player ship at its speed; bursting on it, it hurts it. An
+    // enemy phase drone, hit by the player ship, phases to a new place.
+    [Fact]
+    public void MatrixDroneFiresAndPhaseDronePhases()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            BridgeJobsTests.SpawnShip(run, ship, type: EShipType.E_MATRIX_DRONE);
+            PLMissle projectile = null;
+            InGame.Step(run, "the drone fires", () => (projectile = Object.FindObjectOfType<PLMissle>()) != null, 60 * 60);
+            run.Frames(60 * 5);
+            Vector3 velocity = projectile.GetComponent<Rigidbody>().velocity;
+            Assert.True(velocity.magnitude > 200f);
+            Assert.True(Vector3.Dot(velocity.normalized, (ship.Exterior.transform.position - projectile.transform.position).normalized) > 0.99f);
+            float health = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
+            projectile.Explode(ship, ship.Exterior.transform.position, Vector3.up);
+            run.Frames(2);
+            Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < health);
+
+            PLShipInfoBase phaseDrone = BridgeJobsTests.SpawnShip(run, ship, type: EShipType.E_PHASE_DRONE);
+            phaseDrone.TakeDamage(10f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
+            Vector3 start = phaseDrone.Exterior.transform.position;
+            InGame.Step(run, "the phase drone phases", () => LocalCloud.Rpcs.Any(rpc => rpc.methodName == "Phase"), 60 * 30);
+            Assert.True(Vector3.Distance(start, phaseDrone.Exterior.transform.position) >= 80f);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     [Fact]
     public void EnemyShipsSpawnInTheSectorJumpedTo()
     {
