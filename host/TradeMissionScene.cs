@@ -103,6 +103,7 @@ public static partial class Scenes
         keeper.ItemsForSale.Add(new PLShopkeeperItem { PawnItemType = EPawnItemType.E_PHASEPISTOL, SubType = 0, Level = 1 });
         clerkView.ObservedComponents.Add(keeper);
         clerkView.viewID = ClerkViewID;
+        BuildNeuralRewriter(station);
 
         // The trading post beside the ship, and its comms channel.
         GameObject post = Root("TradingPost");
@@ -119,5 +120,12 @@ public static partial class Scenes
         hail.SensorObject = shop.MySensorObject;
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = TradingPostCommsViewID;
+    }
+
+    // The talent-reset station (a bare PLNeuralRewriter; the game finds it as the sector sets up), behind the clerk, out
+    // of his talking range: a pawn within 2 units of it holds activate_station 6 s to get its talent points back.
+    static void BuildNeuralRewriter(GameObject station)
+    {
+        Child<PLNeuralRewriter>(station, "NeuralRewriter").transform.localPosition = new Vector3(1f, 0f, -3f);
     }
 }

@@ -206,8 +206,8 @@ public class TabMenuJobsTests
     {
         using (var run = new GameRun())
         {
-            // The W.D. cruiser: a new crew, whose first sector gives no XP.
-            InGame.Start(run, 0, EShipType.E_WDCRUISER);
+            // A new crew, whose first sector (the hub) gives no XP.
+            InGame.Start(run, 0);
             PLPlayer captain = InGame.LocalPlayer();
             PLServer server = PLServer.Instance;
             PLTabMenu tab = PLTabMenu.Instance;
@@ -259,6 +259,21 @@ public class TabMenuJobsTests
             Assert.Equal(0, bot.Talents[(int)botTalent]);
             Assert.Equal(2, bot.TalentPointsAvailable);
             Assert.False(tab.ResetBotTalentsBtn.activeSelf);
+
+            // On foot at the hub's station, the captain holds the activate key 6 s beside the talent-reset station:
+            // his ranks are cleared and his points given back.
+            Press(run, KeyCode.Tab);
+            TradeMissionJobsTests.ToStation(run);
+            Vector3 rewriter = Object.FindObjectOfType<PLNeuralRewriter>().transform.position;
+            Engine.SetKey(KeyCode.E, true);
+            for (int i = 0; i < 60 * 7 && captain.Talents[(int)talent] != 0; i++)
+            {
+                InGame.MovePawn(captain.GetPawn(), rewriter);
+                run.Frames(1);
+            }
+            Engine.SetKey(KeyCode.E, false);
+            Assert.Equal(0, captain.Talents[(int)talent]);
+            Assert.Equal(2, captain.TalentPointsAvailable);
             Assert.Empty(run.Errors);
         }
     }

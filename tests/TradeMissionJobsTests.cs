@@ -559,7 +559,7 @@ public class TradeMissionJobsTests
 
     // Selects the station's teleporter on the ship's teleport screen (the captain looks at its Select button and
     // clicks); returns the clerk, the pawn standing a step from him.
-    static PLDialogueActorInstance ToStation(GameRun run)
+    internal static PLDialogueActorInstance ToStation(GameRun run)
     {
         PLTeleportationScreen screen = Ship.InteriorStatic.GetComponentInChildren<PLTeleportationScreen>();
         UIWidget select = null;
