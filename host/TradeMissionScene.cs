@@ -109,6 +109,7 @@ public static partial class Scenes
         {
             Child<PLAppearanceStation>(station, "AppearanceStation").transform.localPosition = new Vector3(-3f, 0f, 0f);
         }
+        BuildNeuralRewriter(station);
 
         // The trading post beside the ship, and its comms channel.
         GameObject post = Root("TradingPost");
@@ -125,5 +126,12 @@ public static partial class Scenes
         hail.SensorObject = shop.MySensorObject;
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = TradingPostCommsViewID;
+    }
+
+    // The talent-reset station (a bare PLNeuralRewriter; the game finds it as the sector sets up), behind the clerk, out
+    // of his talking range: a pawn within 2 units of it holds activate_station 6 s to get its talent points back.
+    static void BuildNeuralRewriter(GameObject station)
+    {
+        Child<PLNeuralRewriter>(station, "NeuralRewriter").transform.localPosition = new Vector3(1f, 0f, -3f);
     }
 }
