@@ -77,7 +77,7 @@ public static partial class Prefabs
         NPCParts(SwarmCommander(Hull<PLSwarmCommanderInfo>("SwarmCommander")));
         NPCParts(SwarmKeeper(Hull<PLSwarmKeeperShipInfo>("SwarmKeeper")));
         NPCParts(MatrixDrone(Hull<PLMatrixDroneInfo>("MatrixDrone")));
-        NPCParts(Hull<PLInfectedCarrier>("InfectedCarrier_01"));
+        NPCParts(InfectedCarrier(Hull<PLInfectedCarrier>("InfectedCarrier_01")));
         NPCParts(Hull<PLTriCorpShockDrone>("ShockDrone"));
         NPCParts(Hull<PLPhaseDroneInfo>("PhaseDrone"));
         NPCParts(Hull<PLDeathseekerDrone>("DeathseekerDrone"));
@@ -167,6 +167,29 @@ public static partial class Prefabs
         PLMissle projectile = Network<PLMissle>("SpecialObjects/MatrixAttackProj_Prefab");
         projectile.gameObject.AddComponent<Rigidbody>();
         return drone;
+    }
+
+    // The infected carrier's spore turret fires spores (PLInfectedSporeProj: body, collider, the burst on a shield;
+    // it lives 60 s, to reach its target and hatch on it), which hatch crawlers inside the ship they stick to
+    // ("Infected_Spider_01", PLInfectedSpider: built as the planet's spider, with the dust it emerges in).
+    static PLShipInfoBase InfectedCarrier(PLInfectedCarrier carrier)
+    {
+        var spore = new GameObject("SporeProjectile");
+        spore.AddComponent<Rigidbody>();
+        spore.AddComponent<SphereCollider>();
+        PLInfectedSporeProj proj = spore.AddComponent<PLInfectedSporeProj>();
+        proj.ExplosionPrefab = Empty("SporeExplosion");
+        proj.MaxLifetime = 60f;
+        proj.SFXName = string.Empty;
+        Resources.Load<GameObject>("NetworkPrefabs/Component_Prefabs/SporeTurret").GetComponent<PLTurretInstance>().Proj = spore;
+        PLInfectedSpider crawler = Network<PLInfectedSpider>("Infected_Spider_01");
+        crawler.MyCharacterController = crawler.gameObject.AddComponent<CharacterController>();
+        crawler.MyCharacterController.height = 1.8f;
+        crawler.MyCharacterController.center = new Vector3(0f, 0.9f - PawnOverFloor, 0f);
+        crawler.MyAnim = crawler.gameObject.AddComponent<Animator>();
+        crawler.EmergePS = Child<ParticleSystem>(crawler.gameObject, "EmergePS");
+        Child<PLPawnCollisionSphere>(crawler.gameObject, "Body").Radius = 1f;
+        return carrier;
     }
 
     // What an NPC ship flies and is seen with: the flight control and autopilot on the exterior, its collider and its

@@ -274,7 +274,7 @@ public static partial class Prefabs
 
     // The turret models by Resources path (PLTurret.GetTurretPrefabPath): a joint that aims, the firing points and
     // camera on it, the targeting and beam visuals, and the optional parts some turrets use by index (particle
-    // systems, renderers, a light); all fire the same projectile.
+    // systems, renderers, a light); all fire the same projectile (the spore turret its own, AIGalaxyPrefabs).
     static void Turrets()
     {
         var projectile = new GameObject("Projectile");

@@ -273,6 +273,42 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // J75: an enemy infected carrier's spore turns to the player ship, its shields down (the startup board's shields
+    // lever), and its contact handler explodes it there: it sticks to the hull and eats at it. The stand-in's rays find
+    // no ceiling for the spore to hatch from, so the crawler hatches as the spore hatches it once its ray finds one,
+    // over the captain: it drops and bites.
+    [Fact]
+    public void InfectedCarrierSporeSticksAndHatchesCrawlers()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.All, ship.ShipID, 2, false);
+            BridgeJobsTests.SpawnShip(run, ship, type: EShipType.E_INFECTED_CARRIER);
+            PLInfectedSporeProj spore = null;
+            InGame.Step(run, "the carrier fires a spore", () => (spore = Object.FindObjectOfType<PLInfectedSporeProj>()) != null, 60 * 60);
+            run.Frames(60);
+            Assert.True(Vector3.Dot(spore.transform.forward, (ship.Exterior.transform.position - spore.transform.position).normalized) > 0.9f);
+            Assert.False(ship.ShieldIsActive);
+            float hull = ship.MyStats.HullCurrent;
+            spore.Explode(ship, ship.Exterior.transform.position, Vector3.up);
+            run.Frames(2);
+            Assert.Same(ship.Exterior.transform, spore.transform.parent);
+            Assert.True(ship.MyStats.HullCurrent < hull);
+
+            PLPawn captain = PLNetworkManager.Instance.MyLocalPawn;
+            PLInfectedSpider crawler = PhotonNetwork.Instantiate("NetworkPrefabs/Infected_Spider_01", captain.transform.position
+                + Vector3.up * 4f, Quaternion.identity, 0, null).GetComponent<PLInfectedSpider>();
+            crawler.MyCurrentTLI = ship.MyTLI;
+            float health = captain.Health;
+            run.Frames(60 * 7);
+            Assert.True(crawler.MyCharacterController.isGrounded);
+            Assert.True(captain.Health < health);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     [Fact]
     public void GalaxySimulationRuns()
     {
