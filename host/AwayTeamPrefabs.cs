@@ -90,11 +90,13 @@ public static partial class Prefabs
     public static void AwayTeamGlobals(PLGlobal plGlobal)
     {
         plGlobal.LaserPistolBoltPrefab = Bolt("LaserPistolBolt");
-        plGlobal.PiercingLaserPistolBoltPrefab = Bolt("PiercingLaserPistolBolt");
-        plGlobal.HeavyBeamPistolBoltPrefab = Bolt("HeavyBeamPistolBolt");
+        plGlobal.PiercingLaserPistolBoltPrefab = BeamBolt<PLPierceBeamBolt>("PiercingLaserPistolBolt");
+        plGlobal.HeavyBeamPistolBoltPrefab = BeamBolt<PLHeavyBeamBolt>("HeavyBeamPistolBolt");
         plGlobal.ShotgunPistolBoltPrefab = Bolt("ShotgunPistolBolt");
         plGlobal.HeavyPistolBoltPrefab = Bolt("HeavyPistolBolt");
         plGlobal.LaserPistolBoltHit = Empty("LaserPistolBoltHit");
+        plGlobal.PiercingLaserPistolBoltHit = Empty("PiercingLaserPistolBoltHit");
+        plGlobal.HeavyBeamPistolBoltHit = Empty("HeavyBeamPistolBoltHit");
         plGlobal.CargoVisualPrefabs = new[] { Empty("CargoVisual") };
         bool building = Engine.BuildingAssets;
         Engine.BuildingAssets = true;
@@ -108,10 +110,28 @@ public static partial class Prefabs
 
     static GameObject Bolt(string name)
     {
+        return Bolt<PLBolt>(name);
+    }
+
+    // A beam pistol's bolt (strikes every hostile on its line): a second, wider beam quad beside the first.
+    static GameObject BeamBolt<T>(string name) where T : PLPierceBeamBolt
+    {
+        GameObject prefab = Bolt<T>(name);
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        GameObject quad = Child(prefab, "AltQuad");
+        quad.AddComponent<MeshRenderer>().sharedMaterial = Blank.Material(name);
+        prefab.GetComponent<T>().AltQuadGOs = new[] { quad };
+        Engine.BuildingAssets = building;
+        return prefab;
+    }
+
+    static GameObject Bolt<T>(string name) where T : PLBolt
+    {
         GameObject prefab = Empty(name);
         bool building = Engine.BuildingAssets;
         Engine.BuildingAssets = true;
-        PLBolt bolt = prefab.AddComponent<PLBolt>();
+        T bolt = prefab.AddComponent<T>();
         GameObject quad = Child(prefab, "Quad");
         quad.AddComponent<MeshRenderer>().sharedMaterial = Blank.Material(name);
         bolt.QuadGOs = new[] { quad };

@@ -405,6 +405,18 @@ public class AwayTeamJobsTests
             InGame.Step(run, "the creature bites the pawn", () => pawn.Health < health, 60 * 3);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "MeleeAttack");
 
+            // J80: the beam pistol (as a shop hands one over, in item slot 5) hurts every hostile on its line: a second
+            // creature (as the encounter spawns one) behind the first loses health to the same shot.
+            inventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)EPawnItemType.E_PIERCING_BEAM_PISTOL, 0, 0, 4);
+            Press(run, KeyCode.Alpha5);
+            PLSpider behind = PhotonNetwork.Instantiate("NetworkPrefabs/Spider", spider.transform.position, Quaternion.identity, 0, null).GetComponent<PLSpider>();
+            Face(run, pawn, spider.transform.position, 2f);
+            behind.transform.position = spider.transform.position + PLCameraSystem.GetCenterEyeAnchor().forward * 3f;
+            health = spider.Health;
+            float behindHealth = behind.Health;
+            Press(run, KeyCode.Mouse0);
+            Assert.True(spider.Health < health && behind.Health < behindHealth, spider.Health + " and " + behind.Health);
+
             // The pawn stands near the edge of the radiation zone (it is strongest there) for a second.
             PLRadiationRadius zone = Object.FindObjectOfType<PLRadiationRadius>();
             health = pawn.Health;
