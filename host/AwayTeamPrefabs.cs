@@ -15,6 +15,13 @@ public static partial class Prefabs
         atrium.MyShipInfo = ship;
     }
 
+    // A player ship's ammo refill (the ship finds it in its interior and hands it its teleport location; its supply is
+    // the ship's), aft on the port side, clear of the spawners, the ship log and the research locker.
+    static void AmmoRefill(PLShipInfo ship)
+    {
+        Child<PLAmmoRefill>(ship.InteriorStatic, "AmmoRefill").transform.localPosition = new Vector3(-4f, 0f, -12f);
+    }
+
     // Each player ship's atrium in its interior, beside the spawners: it respawns the crew whose starting ship it is;
     // and the crew's exosuits, one a class (SuitID), in a row at x = -8 (a suit's model hides while its class wears it).
     static void BuildAwayTeamPrefabs()
@@ -23,6 +30,7 @@ public static partial class Prefabs
         {
             PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
             Atrium(ship);
+            AmmoRefill(ship);
             for (int i = 0; i < 5; i++)
             {
                 PLExosuitVisualAsset suit = Child<PLExosuitVisualAsset>(ship.InteriorStatic, "Exosuit" + i);

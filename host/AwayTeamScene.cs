@@ -96,7 +96,7 @@ public static partial class Scenes
     }
 
     // The burrow arena on the planet's surface: its own teleport location with the arena gate, its navmesh, the sign-up
-    // screen, and one arena of one wave (a creature).
+    // screen, and one arena of one wave (a creature) with its ammo refill.
     static void BuildBurrowArena(GameObject surface)
     {
         GameObject root = Child(surface, "BurrowArena");
@@ -134,6 +134,10 @@ public static partial class Scenes
         var first = new PLBurrowArena.Arena();
         first.Waves.Add(wave);
         arena.Arenas = new System.Collections.Generic.List<PLBurrowArena.Arena> { first };
+        // The arena's ammo refill beside the players' start: in the arena's teleport location, drawing on the ship's.
+        PLAmmoRefill_Arena refill = Child<PLAmmoRefill_Arena>(arenaObject, "AmmoRefill");
+        refill.transform.localPosition = new Vector3(2f, 0f, 0f);
+        refill.MyTLI = tli;
 
         // The sign-up screen at the gate, on a screen hub of its own.
         PLScreenHubBase hub = Child<PLScreenHubBase>(root, "Screens");

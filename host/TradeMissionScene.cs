@@ -70,6 +70,10 @@ public static partial class Scenes
         ui.AttemptIcons = Children<Image>(sell, "AttemptIcon", 5);
         ui.FBAttempt_Fill = Blank.Sprite("FBAttempt_Fill", 32, 32);
         ui.FBAttempt_Outline = Blank.Sprite("FBAttempt_Outline", 32, 32);
+        // The supply label over an ammo refill near the pawn (inactive template; its bar "Fill" and label "Text").
+        ui.AmmoRefillUIPrefab = Inactive(Child(ui.gameObject, "AmmoRefillUI"));
+        Child<Text>(ui.AmmoRefillUIPrefab, "Text");
+        Child<Image>(ui.AmmoRefillUIPrefab, "Fill");
     }
 
     // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory.

@@ -179,8 +179,8 @@ public class AwayTeamJobsTests
 
     // J80: a pulse grenade (as a shop hands one over, in item slot 6) is thrown on a click: the throw goes to the
     // others and one grenade is spent; it lies live until a right-click sets it off: the ship's system console beside
-    // the pawn takes damage. A mini grenade (slot 5) left alone goes off by itself when its fuse runs out; an anti-fire
-    // grenade puts a fire out.
+    // the pawn takes damage; emptied, the launcher fills again at the ship's ammo refill. A mini grenade (slot 5) left
+    // alone goes off by itself when its fuse runs out; an anti-fire grenade puts a fire out.
     [Fact]
     public void ThrowsAPulseGrenade()
     {
@@ -207,6 +207,19 @@ public class AwayTeamJobsTests
             Press(run, KeyCode.Mouse1);
             Assert.Null(Object.FindObjectOfType<PLPulseGrenadeInstance>());
             Assert.True(system.Health < health);
+
+            // Emptied, the launcher fills again beside the ship's ammo refill, a fifth of its ammo every 2 s, the
+            // supply told to the master; the ship's supply spent, it stops.
+            PLAmmoRefill refill = PLEncounterManager.Instance.PlayerShip.MyAmmoRefills.Single();
+            launcher.AmmoCurrent = 0;
+            InGame.MovePawn(pawn, refill.transform.position + Vector3.right);
+            InGame.Step(run, "the launcher is refilled", () => launcher.AmmoCurrent == 3, 60 * 3);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "RemoveAmmoSupply");
+            Assert.Equal(0.975f, refill.SupplyAmount, 3);
+            refill.SupplyAmount = 0f;
+            run.Frames(60 * 3);
+            Assert.Equal(3, launcher.AmmoCurrent);
+            InGame.MovePawn(pawn, system.MyInstance.transform.position);
 
             int miniID = PLServer.Instance.PawnInvItemIDCounter++;
             inventory.UpdateItem(miniID, (int)EPawnItemType.E_MINI_GRENADE, 0, 0, 4);
@@ -488,6 +501,10 @@ public class AwayTeamJobsTests
             Assert.True(pawn.SpawnedInArena);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddCrewWarning" && (string)rpc.parameters[0] == "WELCOME TO THE ARENA!");
             InGame.Step(run, "the pawn is at the arena's start", () => Vector3.Distance(pawn.transform.position, arena.PlayerSpawnLoc.position) < 3f, 60);
+            // An emptied grenade launcher fills again at the arena's ammo refill, from the ship's supply.
+            player.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)EPawnItemType.E_PULSE_GRENADE, 0, 0, 6);
+            PLPawnItem launcher = player.MyInventory.AllItems.OfType<PLPawnItem_PulseGrenade>().Single();
+            launcher.AmmoCurrent = 0;
 
             PLCreature creature = null;
             var status = Object.FindObjectOfType<PLBurrowArenaStatusScreen>();
@@ -500,6 +517,8 @@ public class AwayTeamJobsTests
             Assert.Equal("1", Object.FindObjectOfType<PLBurrowArenaScoreScreen>().EnemyCountValue.text);
             string[] players = Labels(Object.FindObjectOfType<PLBurrowArenaPlayersScreen>());
             Assert.Equal(new[] { player.GetPlayerName(false), "IN", "-" }, players.Take(3));
+            Assert.True(launcher.AmmoCurrent >= 3);
+            Assert.True(PLEncounterManager.Instance.PlayerShip.MyAmmoRefills.Single().SupplyAmount < 1f);
             // A bolt's hit, as the shooter's bolt reports it.
             creature.photonView.RPC("TakeBoltDamage", PhotonTargets.All, 1000f, 1, pawn.CombatTargetID, false);
             InGame.Step(run, "the arena is won", () => arena.GetArenaIDCleared() == 0, 60 * 10);
