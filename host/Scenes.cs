@@ -186,6 +186,9 @@ public static partial class Scenes
 
         GameObject top = UICanvas("TopLevelUI");
         top.AddComponent<TopLevelUI>().Crosshair = Child<Image>(top, "Crosshair");
+        // The hover card of wares and ship components (drawn in OnGUI, no widgets). Built before the menus that ask for
+        // it, so its Update clears last frame's requests before theirs of this frame arrive.
+        Persistent("PLTooltip").AddComponent<PLTooltip>();
 
         PLUIDynamicBasicMenu basicMenu = UIMenu<PLUIDynamicBasicMenu>();
         basicMenu.DBM_Button_Prefab = Prefabs.DBMButton;

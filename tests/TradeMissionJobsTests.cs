@@ -126,6 +126,14 @@ public class TradeMissionJobsTests
             PLShopItemDisplay_Ware row = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Where(s => !s.IsSellView && s.GetPrice(false) > 0).OrderBy(s => s.GetPrice(false)).First();
             PLShipComponent offered = (PLShipComponent)row.MyWare;
             int price = row.GetPrice(false);
+            // Hovering its icon shows its card, drawn for this frame only; leaving it hides the card.
+            var hover = row.IconTexture.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+            hover.OnPointerEnter(null);
+            run.Frames(2);
+            Assert.Same(offered, Assert.Single(PLTooltip.AllTooltipRequests).Ware);
+            hover.OnPointerExit(null);
+            run.Frames(1);
+            Assert.Empty(PLTooltip.AllTooltipRequests);
             row.BuySellButton.onClick.Invoke();
             run.Frames(2);
             Assert.Equal(20000 - price, PLServer.Instance.CurrentCrewCredits);
