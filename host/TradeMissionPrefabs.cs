@@ -48,6 +48,7 @@ public static partial class Prefabs
             ship.DialogueWorldRoot_Choices.localPosition = new Vector3(1f, 2f, 2f);
         }
         BiscuitOven(Resources.Load<GameObject>("NetworkPrefabs/FluffyShip_01").GetComponent<PLFluffyShipInfo>());
+        ContestBoard(Resources.Load<GameObject>("NetworkPrefabs/FluffyShip_01").GetComponent<PLFluffyShipInfo>());
     }
 
     // The biscuit ship's oven, 2 to port of the captain's spawn: its PhotonView (the oven syncs its cook), where it
@@ -70,6 +71,17 @@ public static partial class Prefabs
         oven.BiscuitVisuals_RootTransform.transform.localPosition = new Vector3(0f, 1f, 0f);
         oven.CookingParticleSystems = new[] { Child<ParticleSystem>(go, "CookingParticles") };
         oven.CookingLights = new[] { Child<Light>(go, "CookingLight") };
+    }
+
+    // The biscuit ship's contest board, high on the wall behind the captain's spawn: the ship collects it from its
+    // dynamic interior and its PhotonView observes it (the crew's count and the crew table); it builds its rankings
+    // and goal bar on the ship's world canvas. The crown it cuts for the winner is a blank 128x128 placeholder.
+    static void ContestBoard(PLFluffyShipInfo ship)
+    {
+        PLFluffyRankingUI board = Child<PLFluffyRankingUI>(ship.InteriorDynamic, "FluffyRankingUI");
+        board.transform.localPosition = new Vector3(0f, 3f, -4f);
+        ship.photonView.ObservedComponents.Add(board);
+        Engine.RegisterResource("Icons/Crown", new Texture2D { name = "Crown", width = 128, height = 128 });
     }
 
     // The models of the hand-held items that shopkeepers sell (and the biscuit crews' sell tool), as PLGlobal holds

@@ -269,8 +269,27 @@ public class TradeMissionJobsTests
             Assert.Equal(crewCredits + 2, PLServer.Instance.CurrentCrewCredits);
             Assert.Equal(earned + 2, PLGameProgressManager.Instance.CreditsEarned);
             Assert.Equal("+2", panel.FBSellUI_LatestSellCountElement.text);
+
+            // Back aboard (a teleport takes the pawn), the ship's contest board ranks the crew's 12 among the rival
+            // biscuit ships (most sold first, ties by name, last first) and lists the crew member's 2 sold by hand.
+            PLFluffyShipInfo ship = (PLFluffyShipInfo)PLEncounterManager.Instance.PlayerShip;
+            InGame.LocalPlayer().photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, ship.MyTLI.SubHubID, 0);
+            InGame.Step(run, "the pawn is aboard", () => InGame.LocalPlayer().GetPawn().CurrentShip == ship, 120);
+            run.Frames(2);
+            GameObject board = Assert.Single(ship.RankingUIs).MyShipUIRootTransform;
+            int ahead = PLServer.Instance.AllPSIs.OfType<PLPersistantShipInfo_FBRival>()
+                .Count(p => p.BiscuitsSold > 12 || p.BiscuitsSold == 12 && p.ShipName.CompareTo(ship.ShipName) > 0);
+            Assert.Equal(new[] { "#" + (ahead + 1), "12" }, BoardRow(board, "RankingUI", ship.ShipName));
+            Assert.Equal(new[] { "#1", "2" }, BoardRow(board, "RankingUIElement_Crew", InGame.LocalPlayer().GetPlayerName(false)));
             Assert.Empty(run.Errors);
         }
+    }
+
+    // A shown row of the contest board by its name label: its rank and count labels.
+    static string[] BoardRow(GameObject board, string row, string name)
+    {
+        Transform shown = board.GetComponentsInChildren<Text>().Single(t => t.name == "Name" && t.transform.parent.name == row && t.text == name).transform.parent;
+        return new[] { shown.Find("Rank").GetComponent<Text>().text, shown.Find("Score").GetComponent<Text>().text };
     }
 
     // The oven, 2 from the captain's spawn: a recipe picked on its panel prepares, then cooks; the activate key takes
