@@ -459,7 +459,8 @@ public class BridgeJobsTests
     }
 
     // J48: a blind jump that ends too close to a star (a new sector, as the seed draws it): once the ship is out of
-    // warp, fires start on the floor of its interior, each below one of its path nodes.
+    // warp, fires start on the floor of its interior, each below one of its path nodes. The seed is set just before
+    // the master gets the jump request the button sends (AttemptBlindJump), so other objects' draws don't move it.
     [Fact]
     public void BlindJumpTooCloseToAStarStartsFires()
     {
@@ -470,8 +471,8 @@ public class BridgeJobsTests
             PLWarpDriveScreen screen = Screen<PLWarpDriveScreen>(ship);
             InGame.ClickScreen(run, screen, "BlindJump");
             InGame.Step(run, "the blind jump is unlocked", () => ship.BlindJumpUnlocked, 30);
-            Engine.SeedRandom(9);
-            InGame.ClickScreen(run, screen, "BlindJump");
+            Engine.SeedRandom(4);
+            PLServer.Instance.photonView.RpcSecure("AttemptBlindJump", PhotonTargets.MasterClient, true, ship.ShipID);
             InGame.Step(run, "the blind jump begins", () => ship.InWarp, 60);
             Assert.Equal(ESectorVisualIndication.TOO_CLOSE_TO_STAR, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID].VisualIndication);
             InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
