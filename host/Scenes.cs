@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
 using UnityEngine.UI;
 using AdvancedColorPicker;
 
@@ -61,6 +62,27 @@ public static partial class Scenes
         return Child(parent, name).AddComponent<T>();
     }
 
+    // The scanner's radar, what its camera shows while a scanner is held (PLScanner): the zoom text, the legend, the
+    // radar face the blips sit on with its ping ring, the blip prefab (a texture and its glow) and blank mission icons.
+    static void BuildScannerRadar(GameObject root)
+    {
+        PLScanner scanner = root.AddComponent<PLScanner>();
+        scanner.ZoomText = Child<UILabel>(root, "ZoomText");
+        scanner.TargetInfoLabel = Child<UILabel>(root, "TargetInfoLabel");
+        scanner.RadarBG = Child<UITexture>(root, "RadarBG");
+        scanner.PingCircle = Child<UITexture>(scanner.RadarBG.gameObject, "PingCircle");
+        GameObject blip = Prefabs.Empty("Target_Scanner");
+        bool building = Engine.BuildingAssets;
+        Engine.BuildingAssets = true;
+        blip.AddComponent<UITexture>();
+        Child<UITexture>(blip, "Glow");
+        Engine.BuildingAssets = building;
+        scanner.Target_Scanner_Prefab = blip;
+        Texture2D[] icons = Blank.Textures("ScannerMissionIcon", 2);
+        scanner.DAI_MissionStartTexture = icons[0];
+        scanner.DAI_MissionEndTexture = icons[1];
+    }
+
     // Level 0: the managers, canvases and camera rig that live for the whole session, and the intro that loads the
     // main menu after 10 s.
     static void BuildStart()
@@ -112,6 +134,7 @@ public static partial class Scenes
         plGlobal.DefaultStarFlare.AddComponent<ProFlare>();
         plGlobal.ScannerRootObject = Persistent("ScannerRoot");
         plGlobal.ScannerRootObjectCamera = Child<Camera>(plGlobal.ScannerRootObject, "ScannerCamera");
+        BuildScannerRadar(plGlobal.ScannerRootObject);
         GameObject shipNameRender = Persistent("ShipNameRender");
         plGlobal.ShipNameRenderCamera = Child<Camera>(shipNameRender, "ShipNameRenderCamera");
         plGlobal.ShipNameRenderCamera_UIPanel = Child<UIPanel>(shipNameRender, "ShipNamePanel");

@@ -243,6 +243,35 @@ public class AwayTeamJobsTests
         }
     }
 
+    // J80: the scientist takes the scanner from the locker (item key 5); held on the planet, its radar shows the
+    // creature's blip in red and the crew's (the pawn's own) in green, and a click steps the zoom.
+    [Fact]
+    public void ScansWithTheScanner()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 2);
+            PLPlayer player = InGame.LocalPlayer();
+            PLPawn pawn = player.GetPawn();
+            InGame.Step(run, "the scanner is taken from the locker", () => player.MyInventory.AllItems.Any(item => item is PLPawnItem_Scanner), 300);
+            WarpToPlanet(run);
+            InGame.Step(run, "a creature spawns", () => Object.FindObjectOfType<PLSpider>() != null, 60 * 5);
+            SelectTeleportTarget(run, "Landing Site");
+            InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
+            Press(run, KeyCode.Alpha5);
+            Assert.IsType<PLPawnItem_Scanner>(player.MyInventory.ActiveItem);
+            PLScanner radar = PLGlobal.Instance.ScannerRootObject.GetComponent<PLScanner>();
+            run.Frames(60);
+            UITexture[] blips = radar.RadarBG.GetComponentsInChildren<UITexture>().Where(t => t.name.StartsWith("Target_Scanner")).ToArray();
+            Assert.Contains(blips, blip => blip.color == new Color(1f, 0f, 0f, blip.alpha) && blip.alpha > 0f);
+            Assert.Contains(blips, blip => blip.color == new Color(0f, 1f, 0f, blip.alpha) && blip.alpha > 0f);
+            Assert.Equal("ZOOM LEVEL: 1 / 3", radar.ZoomText.text);
+            Press(run, KeyCode.Mouse0);
+            Assert.Equal("ZOOM LEVEL: 2 / 3", radar.ZoomText.text);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J81: damage lowers the pawn's health; killed beside the scientist bot, the pawn lies dead and the died screen shows
     // until the bot revives it (once a warp: the crew has warped once); then a fire by a damaged system burns it to death,
     // the died screen tells the cause, and the ship's atrium respawns the player with a new pawn and the screen closes; a
