@@ -44,6 +44,10 @@ public static partial class Scenes
         PLTeleportationLocationInstance tli = root.AddComponent<PLTeleportationLocationInstance>();
         tli.TeleporterLocationName = "Planet Surface";
         planet.SpaceRoot = Child(root, "SpaceRoot");
+        // The planet as a sensor contact (its warnings from this location's atmosphere), which the encounter adds.
+        PLSensorObjectPlanet contact = planet.SpaceRoot.AddComponent<PLSensorObjectPlanet>();
+        contact.MyTLI = tli;
+        planet.ManualSensorObjects = new PLSensorObject[] { contact };
         GameObject surface = planet.PlanetRoot = Inactive(Child(root, "PlanetRoot"));
         surface.transform.localPosition = new Vector3(0f, 500f, 0f);
         if (PLEncounterManager.Instance.GetCPEI() is PLSnowTrainEncounter)

@@ -646,7 +646,7 @@ public class AwayTeamJobsTests
 
     // The crew warps to the planet nearest the hub in the seeded galaxy (the AOG hideout, just beyond the ship's warp
     // range) by way of a plain sector in range of both; returns once the ship has arrived.
-    static void WarpToPlanet(GameRun run)
+    internal static void WarpToPlanet(GameRun run)
     {
         PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
         PLSectorInfo hub = PLServer.GetCurrentSector();

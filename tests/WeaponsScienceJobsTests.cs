@@ -232,11 +232,27 @@ public class WeaponsScienceJobsTests
             // detected objects then opens its page; there the shield weak point is marked on it.
             InGame.ClickScreenAt(run, screen, InGame.MouseLocOf(screen, new Vector2(497f, -487f)));
             run.Frames(60);
-            InGame.ClickScreen(run, screen, DetectedRow(screen, enemy));
+            InGame.ClickScreen(run, screen, DetectedRows(screen).First(row => row.SensorObject == enemy.MySensorObjectShip).BGSprite);
             Assert.Same(enemy, Field(screen, "TargetShip"));
             run.Frames(30);
             InGame.ClickScreen(run, screen, Button(screen, "weaknessScanShieldWeakPoint"));
             Assert.True(enemy.IsSensorWeaknessActive(ESensorWeakness.SHLD_WEAKPOINT));
+
+            // In a planet sector the planet is listed (no distance); its row opens its page, whose readout warns of
+            // its surface's atmosphere (as a level sets it: acidic, no oxygen).
+            AwayTeamJobsTests.WarpToPlanet(run);
+            AtmoSettings air = PLNetworkManager.Instance.CurrentGame.GetComponent<PLTeleportationLocationInstance>().AtmoSettings;
+            air.Acidic = true;
+            air.Oxygen = false;
+            PLDetectedDrawObject planet = null;
+            InGame.Step(run, "the planet is listed", () => (planet = DetectedRows(screen).FirstOrDefault(row => row.NameLabel.text == "Planet")) != null, 60 * 10);
+            Assert.Equal("--", planet.DistLabel.text);
+            InGame.ClickScreen(run, screen, planet.BGSprite);
+            run.Frames(2);
+            Assert.Equal("Planet", Widget<UILabel>(screen, "ShipInfoScreen_ShipName").text);
+            string readout = Widget<UILabel>(screen, "ShipInfoScreen_TacticalReadout").text;
+            Assert.Contains("WARNING: ACIDIC", readout);
+            Assert.Contains("WARNING: NO OXYGEN", readout);
             Assert.Empty(run.Errors);
         }
     }
@@ -490,13 +506,10 @@ public class WeaponsScienceJobsTests
             | System.Reflection.BindingFlags.Public).GetValue(owner);
     }
 
-    // The row of the sensor screen's detected-object list that shows the ship.
-    static UIWidget DetectedRow(PLScientistSensorScreen screen, PLShipInfoBase ship)
+    // The rows of the sensor screen's detected-object list.
+    static System.Collections.Generic.List<PLDetectedDrawObject> DetectedRows(PLScientistSensorScreen screen)
     {
-        var rows = (System.Collections.Generic.List<PLDetectedDrawObject>)typeof(PLScientistSensorScreen)
-            .GetField("AllDetectedObjectDrawObjects", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .GetValue(screen);
-        return rows.First(row => row.SensorObject == ship.MySensorObjectShip).BGSprite;
+        return (System.Collections.Generic.List<PLDetectedDrawObject>)Field(screen, "AllDetectedObjectDrawObjects");
     }
 
     static float Integrity(PLShipInfoBase ship)
