@@ -655,5 +655,6 @@ public static partial class Scenes
         BuildStation();
         BuildWarpStation();
         BuildRepairDepot();
+        BuildAlienCaveMonster();
     }
 }

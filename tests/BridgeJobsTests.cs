@@ -458,6 +458,27 @@ public class BridgeJobsTests
         }
     }
 
+    // J48's outcome, the alien cave (a blind jump's or, in an internal build's galaxy, a plain sector made one): its
+    // creature's eye turns to the player ship, charges and fires its beam, which hits.
+    [Fact]
+    public void TheAlienCaveEyeFiresAtTheShip()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLSectorInfo cave = QuietNeighbour(PLServer.GetCurrentSector());
+            cave.VisualIndication = ESectorVisualIndication.ALIEN_SPACE_CAVE;
+            WarpTo(run, ship, cave);
+            PLAlienTentacleMonsterInCave eye = Object.FindObjectOfType<PLAlienTentacleMonsterInCave>();
+            float hull = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
+            InGame.Step(run, "the eye charges", () => eye.FiringProcessActive, 60 * 30);
+            InGame.Step(run, "the eye fires", () => !eye.FiringProcessActive, 60);
+            Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < hull);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J49: at the colonial hub (a sector on the long-range warp network) the captain hails the warp station and pays
     // for an alignment to a warp station sector; the station turns to it, the ship flies into the station and is
     // sent through the network to that sector, without spending fuel.

@@ -1,5 +1,5 @@
-// Stand-in for FinalIK's RootMotion.FinalIK.IKSolver: base of the IK solvers; nothing is solved, the weights and targets are kept.
-// The bones keep their animated pose.
+// Stand-in for FinalIK's RootMotion.FinalIK.IKSolver: base of the IK solvers; the weights and targets are kept, and only
+// the aim solver turns a bone (the others leave the bones in their animated pose).
 using System;
 
 namespace RootMotion.FinalIK
@@ -15,8 +15,13 @@ namespace RootMotion.FinalIK
         // Called after each solve; no solve runs, so it is never called.
         public UpdateDelegate OnPostUpdate;
 
-        // Solves once; there is no IK to apply.
+        // Solves once.
         public void Update()
+        {
+            OnUpdate();
+        }
+
+        protected virtual void OnUpdate()
         {
         }
     }

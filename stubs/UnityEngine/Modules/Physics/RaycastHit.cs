@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.RaycastHit: the result of a query; no queries hit here, so only default values occur.
+// Stand-in for Unity's UnityEngine.RaycastHit: the result of a query; only a sphere cast that reports its hit fills it.
 namespace UnityEngine
 {
     public struct RaycastHit
