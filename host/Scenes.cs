@@ -707,5 +707,6 @@ public static partial class Scenes
         BuildStation();
         BuildWarpStation();
         BuildRepairDepot();
+        BuildAlienCaveMonster();
     }
 }
