@@ -49,6 +49,7 @@ public static partial class Prefabs
         }
         BiscuitOven(Resources.Load<GameObject>("NetworkPrefabs/FluffyShip_01").GetComponent<PLFluffyShipInfo>());
         ContestBoard(Resources.Load<GameObject>("NetworkPrefabs/FluffyShip_01").GetComponent<PLFluffyShipInfo>());
+        BiscuitShipVentsAndDisplays(Resources.Load<GameObject>("NetworkPrefabs/FluffyShip_01").GetComponent<PLFluffyShipInfo>());
     }
 
     // The biscuit ship's oven, 2 to port of the captain's spawn: its PhotonView (the oven syncs its cook), where it
@@ -82,6 +83,32 @@ public static partial class Prefabs
         board.transform.localPosition = new Vector3(0f, 3f, -4f);
         ship.photonView.ObservedComponents.Add(board);
         Engine.RegisterResource("Icons/Crown", new Texture2D { name = "Crown", width = 128, height = 128 });
+    }
+
+    // The biscuit ship's two gas vents, high on the side walls (the ship builds one from the vent prefab at each point):
+    // the vent with its health, its visual (the mesh it swaps by state) and its gas, win and spark particles. Beside the
+    // contest board on the back wall, the navigation display (observed by the ship's PhotonView: the sectors with
+    // customers) and the crate count; each builds its own UI on the ship's world canvas.
+    static void BiscuitShipVentsAndDisplays(PLFluffyShipInfo ship)
+    {
+        GameObject vent = Empty("FBVent");
+        PLFBVent script = vent.AddComponent<PLFBVent>();
+        script.MaxHealth = 100f;
+        script.Health = 100f;
+        script.Visual = Child(vent, "Visual");
+        script.Visual.AddComponent<MeshRenderer>();
+        script.Visual.AddComponent<MeshFilter>();
+        script.GasPSSys = Child<ParticleSystem>(vent, "Gas");
+        script.WinPSSys = Child<ParticleSystem>(vent, "Win");
+        script.SparksPSSys = Child<ParticleSystem>(vent, "Sparks");
+        ship.FBVentPrefab = vent;
+        ship.FBVentTransforms = Points(ship.InteriorDynamic, "FBVentPoint", 2);
+        ship.FBVentTransforms[0].localPosition = new Vector3(-5f, 3f, 0f);
+        ship.FBVentTransforms[1].localPosition = new Vector3(11f, 3f, 0f);
+        PLFluffyNavigationUI nav = Child<PLFluffyNavigationUI>(ship.InteriorDynamic, "FluffyNavigationUI");
+        nav.transform.localPosition = new Vector3(-4f, 3f, -4f);
+        ship.photonView.ObservedComponents.Add(nav);
+        Child<PLFluffyCrateSupplyUI>(ship.InteriorDynamic, "FluffyCrateSupplyUI").transform.localPosition = new Vector3(4f, 3f, -4f);
     }
 
     // The models of the hand-held items that shopkeepers sell (and the biscuit crews' sell tool), as PLGlobal holds

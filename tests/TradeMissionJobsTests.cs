@@ -289,9 +289,16 @@ public class TradeMissionJobsTests
                 .Count(p => p.BiscuitsSold > 12 || p.BiscuitsSold == 12 && p.ShipName.CompareTo(ship.ShipName) > 0);
             Assert.Equal(new[] { "#" + (ahead + 1), "12" }, BoardRow(board, "RankingUI", ship.ShipName));
             Assert.Equal(new[] { "#1", "2" }, BoardRow(board, "RankingUIElement_Crew", InGame.LocalPlayer().GetPlayerName(false)));
+            // Beside it the crate count (full from the start: sales by hand take no crates) and the navigation
+            // display's interest level (none in the factory's sector, which starts at 32,767 biscuits sold).
+            Assert.Equal("32 / 32", Label(ship, "SupplyLabel"));
+            Assert.Equal("Interest Level: None", Label(ship, "CurrentSector_Stats"));
             Assert.Empty(run.Errors);
         }
     }
+
+    // A label the ship's displays built on its world canvas, by name.
+    static string Label(PLShipInfo ship, string name) => ship.worldUiCanvas.GetComponentsInChildren<Text>().Single(t => t.name == name).text;
 
     // A shown row of the contest board by its name label: its rank and count labels.
     static string[] BoardRow(GameObject board, string row, string name)
