@@ -32,5 +32,12 @@ public static partial class Scenes
         hail.SensorObject = depot.MySensorObject;
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = RepairDepotCommsViewID;
+
+        // The depot's screen where the crew can reach it: on a screen hub of its own in the hub station's interior
+        // (BuildStation's, at (0, 500, 0)), the other side of its teleporter from the warp station's screen.
+        PLScreenHubBase hub = Root("RepairDepotScreens").AddComponent<PLScreenHubBase>();
+        hub.transform.position = new Vector3(0f, 500f, 0f);
+        // (Placed as the arena's screens are: renderer, collider, on the hub.)
+        ArenaScreen<PLRepairDepotScreen>(hub, 2f).MyDepot = depot;
     }
 }

@@ -229,7 +229,7 @@ public class EngineeringJobsTests
     }
 
     // J65: the captain hails the hub's repair depot and buys the automatic repair: the hull is whole again and the
-    // crew pays 2 credits a hull point.
+    // crew pays 2 credits a hull point. Then the depot's own screen, at the hub station: its fixed repair.
     [Fact]
     public void RepairsTheHullAtTheDepot()
     {
@@ -253,6 +253,27 @@ public class EngineeringJobsTests
             Assert.Equal(ship.MyStats.HullMax, ship.MyStats.HullCurrent);
             Assert.Equal(1000 - missing * 2, PLServer.Instance.CurrentCrewCredits);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "OnRepairTargetShip" && (int)rpc.parameters[0] == missing);
+
+            // Hit again, the captain teleports to the hub station, where the depot's screen shows the ship in its bay;
+            // its fixed repair mends 50 hull for 100 credits, and nothing with fewer credits than that.
+            Hit(ship, 300f, -1);
+            PLTeleportationScreen teleport = Screen<PLTeleportationScreen>(ship);
+            UIWidget select = null;
+            InGame.Step(run, "the teleport screen lists the station", () => (select = Widgets(teleport, "Target_Select_Btn").FirstOrDefault(w =>
+                w.transform.parent.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Teleporter"))) != null, 600);
+            InGame.ClickScreen(run, teleport, select);
+            InGame.Step(run, "the pawn is on the station", () => InGame.LocalPlayer().GetPawn().CurrentShip == null, 120);
+            PLRepairDepotScreen screen = Object.FindObjectOfType<PLRepairDepotScreen>();
+            float hull = ship.MyStats.HullCurrent;
+            PLServer.Instance.CurrentCrewCredits = 99;
+            InGame.ClickScreen(run, screen, "Repair_Fixed");
+            Assert.Equal(new[] { hull, 99f }, new[] { ship.MyStats.HullCurrent, PLServer.Instance.CurrentCrewCredits });
+            PLServer.Instance.CurrentCrewCredits = 1000;
+            InGame.ClickScreen(run, screen, "Repair_Fixed");
+            run.Frames(2);
+            Assert.Equal(new[] { Mathf.Ceil(hull) + 50f, 900f }, new[] { ship.MyStats.HullCurrent, PLServer.Instance.CurrentCrewCredits });
+            string[] labels = { "Цель: " + ship.ShipName, "[00ff00]ЩИТ: НЕ АКТИВЕН[-]", "КОРПУС: " + ship.MyStats.HullCurrent + " / " + ship.MyStats.HullMax };
+            InGame.Step(run, "the screen shows the mended hull", () => Widgets(screen, "Label").Skip(1).Take(3).Select(l => ((UILabel)l).text).SequenceEqual(labels), 60);
             Assert.Empty(run.Errors);
         }
     }
