@@ -130,6 +130,49 @@ public static partial class Scenes
         hail.SensorObject = shop.MySensorObject;
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = TradingPostCommsViewID;
+        BuildFluffyFactory();
+    }
+
+    // Scene view IDs of the biscuit factory's networked parts.
+    const int FactoryViewID = 954, FactoryRepairViewID = 955, FactoryCommsViewID = 956, FactoryShopViewID = 957;
+
+    // At the biscuit factory, across from the trading post: the factory (its sensor entry, lets ships refit) with its
+    // hull repair (a depot without laser mounts, in 50 units of the ship's start), its comms channel and its recipe shop.
+    static void BuildFluffyFactory()
+    {
+        if (!(PLEncounterManager.Instance.GetCPEI() is PLFluffyFactoryEncounter_01))
+        {
+            return;
+        }
+        GameObject factoryObject = Root("FluffyFactory");
+        factoryObject.transform.position = new Vector3(0f, 0f, -20f);
+        PhotonView view = factoryObject.AddComponent<PhotonView>();
+        PLFluffyFactory factory = factoryObject.AddComponent<PLFluffyFactory>();
+        factory.MySensorObject = factoryObject.AddComponent<PLSensorObject>();
+        factory.MySensorObject.AllowsComponentEditing = true;
+        view.ObservedComponents.Add(factory);
+        view.viewID = FactoryViewID;
+        GameObject repair = Child(factoryObject, "RepairDepot");
+        PhotonView repairView = repair.AddComponent<PhotonView>();
+        factory.MyRepairDepot = repair.AddComponent<PLRepairDepot>();
+        factory.MyRepairDepot.AllRepairLasersTransforms = new Transform[0];
+        factory.MyRepairDepot.AllRepairLasers = new System.Collections.Generic.List<PLRepairLaser>();
+        factory.MyRepairDepot.RepairDepot_Entrances = new Transform[0];
+        repairView.ObservedComponents.Add(factory.MyRepairDepot);
+        repairView.viewID = FactoryRepairViewID;
+        GameObject shopObject = Child(factoryObject, "RecipeShop");
+        PhotonView shopView = shopObject.AddComponent<PhotonView>();
+        PLShop_FBFactory shop = shopObject.AddComponent<PLShop_FBFactory>();
+        shopView.ObservedComponents.Add(shop);
+        shopView.viewID = FactoryShopViewID;
+        GameObject comms = Child(factoryObject, "Comms");
+        PhotonView commsView = comms.AddComponent<PhotonView>();
+        PLHailTarget_FBFactory hail = comms.AddComponent<PLHailTarget_FBFactory>();
+        hail.MyFactory = factory;
+        hail.MyShop = shop;
+        hail.SensorObject = factory.MySensorObject;
+        commsView.ObservedComponents.Add(hail);
+        commsView.viewID = FactoryCommsViewID;
     }
 
     // The talent-reset station (a bare PLNeuralRewriter; the game finds it as the sector sets up), behind the clerk, out

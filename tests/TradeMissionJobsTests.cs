@@ -192,6 +192,7 @@ public class TradeMissionJobsTests
             InGame.Start(run, 0, EShipType.E_FLUFFY_DELIVERY);
             PLPawnInventory inventory = InGame.LocalPlayer().MyInventory;
             BakesBiscuits(run, inventory);
+            VisitsTheFactory(run, (PLFluffyShipInfo)Ship);
             PLDialogueActorInstance clerk = ToStation(run);
             PLShopkeeper keeper = clerk.GetComponent<PLShopkeeper>();
             StandUntil(run, "the crew member has his gear", () => inventory.AllItems.Any(i => i.PawnItemType == EPawnItemType.E_FIREGUN), 600);
@@ -291,6 +292,30 @@ public class TradeMissionJobsTests
             Assert.Equal(new[] { "#1", "2" }, BoardRow(board, "RankingUIElement_Crew", InGame.LocalPlayer().GetPlayerName(false)));
             Assert.Empty(run.Errors);
         }
+    }
+
+    // The factory's channel, hailed from the comms screen: it refills the crates (down to 5 here; its choices follow a
+    // frame later) to their 32, and opens its recipe shop, where a recipe module is bought into the cargo hold.
+    static void VisitsTheFactory(GameRun run, PLFluffyShipInfo ship)
+    {
+        PLHailTarget_FBFactory comms = UnityEngine.Object.FindObjectOfType<PLHailTarget_FBFactory>();
+        ship.FBCrateSupply = 5;
+        run.Frames(2);
+        Hail(run, comms.GetName());
+        Assert.Equal(new[] { "Request Biscuit Crate refill", "Buy New Recipe Modules", "Install Ship Components" }, HailChoices().Select(b => Label(b)));
+        ClickHailChoice(run, "Request Biscuit Crate refill");
+        Assert.Equal(32, ship.FBCrateSupply);
+        InGame.Step(run, "the hail's choices show again", () => HailChoices().Any(b => b.gameObject.activeInHierarchy), 180);
+        ClickHailChoice(run, "Buy New Recipe Modules");
+        Assert.Same(comms.MyShop, Shop.GetTraderInfo());
+        PLShopItemDisplay_Ware row = null;
+        InGame.Step(run, "the recipe modules are listed", () => (row = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().FirstOrDefault(s => s.MyWare is PLFBRecipeModule)) != null, 600);
+        PLServer.Instance.CurrentCrewCredits = row.GetPrice(false);
+        row.BuySellButton.onClick.Invoke();
+        run.Frames(2);
+        Assert.Equal(0, PLServer.Instance.CurrentCrewCredits);
+        Assert.Contains(ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true), c => c.GetItemName() == row.MyWare.GetItemName());
+        Shop.OnClickCLOSE();
     }
 
     // A shown row of the contest board by its name label: its rank and count labels.
