@@ -293,6 +293,42 @@ public class TradeMissionJobsTests
             // display's interest level (none in the factory's sector, which starts at 32,767 biscuits sold).
             Assert.Equal("32 / 32", Label(ship, "SupplyLabel"));
             Assert.Equal("Interest Level: None", Label(ship, "CurrentSector_Stats"));
+
+            // The board knocks out the ships ranked at or past its line (17 at chaos 0, one rank higher for each half
+            // of chaos); a crew on the line is gassed instead: with chaos risen to the crew's rank the company takes
+            // the ship, turns its air scrubber (aux system 2) off and opens the vents, and the acid in its air rises.
+            Assert.All(ship.Vents, v => Assert.Equal(0, v.State));
+            PLServer.Instance.ChaosLevel = (17 - ahead) / 2f;
+            InGame.Step(run, "the rivals start their gas attack", () => ship.ToxicGasAttackActive, 60);
+            run.Frames(120);
+            Assert.Null(PLEncounterManager.Instance.PlayerShip);
+            Assert.False(ship.IsAuxSystemActive(2));
+            Assert.All(ship.Vents, v => Assert.Equal(1, v.State));
+            Assert.True(ship.AcidicAtmoBoostAlpha > 0f);
+            // The company's command calls once the crew has a ship again: the captain takes his own back, standing
+            // among the screens of classes 0-2 until half of them are the crew's, and claims it.
+            PLPawn pawn = InGame.LocalPlayer().GetPawn();
+            PLUIScreen[] screens = ship.MyScreenBase.AllScreens.Where(s => !s.IsClonedScreen).ToArray();
+            Vector3 amid = screens.First(s => s.transform.localPosition.x == 2f).transform.position;
+            InGame.Step(run, "the crew takes back the ship's screens", () =>
+            {
+                InGame.MovePawn(pawn, amid);
+                return screens.Count(s => s.PlayerControlAlpha >= 0.9f) >= screens.Length / 2;
+            }, 60 * 40);
+            PLCaptainScreen captain = screens.OfType<PLCaptainScreen>().Single();
+            InGame.MovePawn(pawn, captain.transform.position);
+            InGame.ClickScreen(run, captain, "ClaimShipBtn");
+            Assert.Same(ship, PLEncounterManager.Instance.PlayerShip);
+            // Command's warning shows (its choices settle after the selection restarts the dialogue); the crew's one
+            // reply ends the transmission.
+            InGame.Step(run, "the company's command hails the ship", () => Ship.CurrentHailTargetSelection is PLHailTarget_BasicLongRangeActor
+                && HailChoices().Any(b => b.gameObject.activeInHierarchy), 300);
+            run.Frames(60);
+            Assert.Equal("FB Command (LONG RANGE)", ShipText("DialogueTitle").text);
+            Assert.StartsWith("Command to your crew: you have fallen too far behind", ShipText("DialogueText").text.Trim());
+            Assert.Equal(new[] { "Understood." }, HailChoices().Select(b => Label(b)));
+            ClickHailChoice(run, "Understood.");
+            InGame.Step(run, "command ends the transmission", () => Ship.CurrentHailTargetSelection == null, 60 * 20);
             Assert.Empty(run.Errors);
         }
     }
