@@ -128,8 +128,8 @@ public static partial class Scenes
             "Atrium Healing", "Oxygen Refill", "Hull Coating", "Exterior Lights", "Target Leading", "Cyber Defense",
             "Interior Lights", "Missile Lock"
         };
-        // The research materials' models by material type (0-5).
-        plGlobal.ResearchMaterialsVisualPrefabs = Prefabs.Models("ResearchMaterial", 6);
+        // The research materials' models by material type (each of the 19 an item's SubType names).
+        plGlobal.ResearchMaterialsVisualPrefabs = Prefabs.Models("ResearchMaterial", (int)EResearchMaterialType.MAX);
         plGlobal.DefaultStarFlare = Prefabs.Empty("DefaultStarFlare");
         plGlobal.DefaultStarFlare.AddComponent<ProFlare>();
         plGlobal.ScannerRootObject = Persistent("ScannerRoot");

@@ -336,6 +336,13 @@ public class TabMenuJobsTests
             Assert.DoesNotContain(drink, inventory.AllItems);
             Assert.Equal(0.1f, player.BAC, 3);
 
+            // A research material of the last of the 19 kinds (as a planet's ground hands one over) shows its model.
+            netID = PLServer.Instance.PawnInvItemIDCounter++;
+            inventory.UpdateItem(netID, (int)EPawnItemType.E_RESEARCH_MAT, (int)EResearchMaterialType.STRANGE_ORE, 0, -1);
+            run.Frames(2);
+            SelectItem(run, tab, inventory.GetItemAtNetID(netID));
+            Assert.Equal("ResearchMaterial18(Clone)", tab.InvItemRenderer_ItemRoot.transform.GetChild(0).name);
+
             // Discard on an item that isn't equipped drops it at the pawn's feet (the ship's floor is below it): it
             // leaves the inventory and lies on the ship, shown there.
             SelectItem(run, tab, gun);
