@@ -459,8 +459,9 @@ public class BridgeJobsTests
     }
 
     // J48: a blind jump that ends too close to a star (a new sector, as the seed draws it): once the ship is out of
-    // warp, fires start on the floor of its interior, each below one of its path nodes. The seed is set just before
-    // the master gets the jump request the button sends (AttemptBlindJump), so other objects' draws don't move it.
+    // warp, fires start on the floor of its interior below its path nodes (beside the fires of its damaged systems).
+    // The seed is set just before the master gets the jump request the button sends (AttemptBlindJump), so other
+    // objects' draws don't move it.
     [Fact]
     public void BlindJumpTooCloseToAStarStartsFires()
     {
@@ -479,12 +480,9 @@ public class BridgeJobsTests
             run.Frames(60 * 8 + 10);
             InGame.ClickScreen(run, screen, "Jump");
             InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
-            InGame.Step(run, "fires start aboard", () => ship.AllFires.Count >= 2, 60 * 12);
-            Assert.All(ship.AllFires.Values, fire =>
-            {
-                Assert.Equal(ship.InteriorDynamic.transform, fire.transform.parent);
-                Assert.Contains(ship.ShipPathNetwork.AllPathNodes, node => (node.transform.position - Vector3.up - fire.transform.position).sqrMagnitude < 0.01f);
-            });
+            InGame.Step(run, "fires start on the floor below its path nodes", () => ship.AllFires.Values.Count(fire =>
+                fire.transform.parent == ship.InteriorDynamic.transform && ship.ShipPathNetwork.AllPathNodes.Any(node =>
+                (node.transform.position - Vector3.up - fire.transform.position).sqrMagnitude < 0.01f)) >= 2, 60 * 12);
             Assert.Empty(run.Errors);
         }
     }
