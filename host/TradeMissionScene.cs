@@ -114,6 +114,7 @@ public static partial class Scenes
             Child<PLAppearanceStation>(station, "AppearanceStation").transform.localPosition = new Vector3(-3f, 0f, 0f);
         }
         BuildNeuralRewriter(station);
+        BuildStationTeleportScreen(station, tli);
 
         // The trading post beside the ship, and its comms channel.
         GameObject post = Root("TradingPost");
@@ -180,5 +181,15 @@ public static partial class Scenes
     static void BuildNeuralRewriter(GameObject station)
     {
         Child<PLNeuralRewriter>(station, "NeuralRewriter").transform.localPosition = new Vector3(1f, 0f, -3f);
+    }
+
+    // The station's teleport screen, so a pawn that came over can go back: on a screen hub tied to the station's teleport
+    // location (the screen then lists the player ship), beside the teleporter and clear of the clerk, the appearance and
+    // talent-reset stations and the warp station's and repair depot's screens.
+    static void BuildStationTeleportScreen(GameObject station, PLTeleportationLocationInstance tli)
+    {
+        PLScreenHubBase hub = Child<PLScreenHubBase>(station, "Screens");
+        hub.OptionalTLI = tli;
+        ArenaScreen<PLTeleportationScreen>(hub, -1f).transform.localPosition = new Vector3(-1f, 1.5f, -2f);
     }
 }

@@ -13,7 +13,7 @@ using Xunit;
 public class AwayTeamJobsTests
 {
     // J77: the captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's
-    // sub-hub, off the ship, standing on the teleporter.
+    // sub-hub, off the ship, standing on the teleporter; the station's teleport screen takes him back aboard.
     [Fact]
     public void TeleportsToTheStation()
     {
@@ -33,6 +33,9 @@ public class AwayTeamJobsTests
             Assert.Same(teleporter.GetComponentInParent<PLTeleportationLocationInstance>(), player.MyCurrentTLI);
             Assert.True(Vector3.Distance(teleporter.transform.position, pawn.transform.position) < 1f);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "NetworkTeleportToSubHub" && (int)rpc.parameters[0] == 9001);
+
+            TradeMissionJobsTests.ToShip(run);
+            Assert.Same(ship.MyTLI, player.MyCurrentTLI);
             Assert.Empty(run.Errors);
         }
     }
@@ -372,10 +375,13 @@ public class AwayTeamJobsTests
             InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
             PLGameStatic statics = PLGameStatic.Instance;
             InGame.Step(run, "the ground pickups register", () => statics.m_AllPickupRandomComponents.Any(), 120);
-            // A random pickup's roll gives a part 2 times in 5 (else it lies empty): the master's roll again, from a
-            // seed with which it does.
-            Engine.SeedRandom(4);
-            statics.m_AllPickupRandomComponents.Single().SetupRandComp();
+            // A random pickup's roll gives a part 2 times in 5 (else it lies empty): if it lies empty, the master's roll
+            // again, from a seed with which it does.
+            if (!statics.m_AllPickupRandomComponents.Single().RandCompSetup)
+            {
+                Engine.SeedRandom(4);
+                statics.m_AllPickupRandomComponents.Single().SetupRandComp();
+            }
             PLPersistantEncounterData record = PLEncounterManager.Instance.GetCPEI().MyPersistantData;
             List<PLShipComponent> cargo = ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true);
             int stowed = cargo.Count;

@@ -553,9 +553,8 @@ public class BridgeJobsTests
             Assert.Equal(-1, station.TargetedWarpSectorID);
             Assert.Equal(credits, PLServer.Instance.CurrentCrewCredits);
             Assert.Equal(new[] { "Плата: [ff0000]Нет[-]", "Готовность: [ff0000]Нет[-]" }, new[] { screen.PaidStatus.text, screen.ReadyStatus.text });
-            // Back aboard, as a teleport takes the pawn (the station holds no teleport screen).
-            player.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, ship.MyTLI.SubHubID, 0);
-            InGame.Step(run, "the pawn is aboard", () => player.GetPawn().CurrentShip == ship, 120);
+            // Back aboard through the station's teleport screen.
+            TradeMissionJobsTests.ToShip(run);
             Hail(run, ship, "Warp Station");
             Button align = HailChoices(ship).First(b => HailChoiceText(b).StartsWith("Align to "));
             PLSectorInfo target = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s != hub && s.IsPartOfLongRangeWarpNetwork
@@ -620,7 +619,7 @@ public class BridgeJobsTests
         PLCommsScreen screen = Screen<PLCommsScreen>(ship);
         UIWidget button = null;
         InGame.Step(run, "the comms screen lists " + name, () => (button = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
-            .FirstOrDefault(w => w.name == "Button" && w.GetComponentInChildren<UILabel>().text == name)) != null, 120);
+            .FirstOrDefault(w => w.name == "Button" && w.gameObject.activeInHierarchy && w.GetComponentInChildren<UILabel>().text == name)) != null, 120);
         InGame.ClickScreen(run, screen, button);
         InGame.Step(run, "the hail's choices show", () => HailChoices(ship).Length > 0, 60);
     }

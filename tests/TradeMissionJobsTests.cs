@@ -279,11 +279,10 @@ public class TradeMissionJobsTests
             Assert.Equal(earned + 2, PLGameProgressManager.Instance.CreditsEarned);
             Assert.Equal("+2", panel.FBSellUI_LatestSellCountElement.text);
 
-            // Back aboard (a teleport takes the pawn), the ship's contest board ranks the crew's 12 among the rival
+            // Back aboard (the station's teleport screen), the ship's contest board ranks the crew's 12 among the rival
             // biscuit ships (most sold first, ties by name, last first) and lists the crew member's 2 sold by hand.
             PLFluffyShipInfo ship = (PLFluffyShipInfo)PLEncounterManager.Instance.PlayerShip;
-            InGame.LocalPlayer().photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, ship.MyTLI.SubHubID, 0);
-            InGame.Step(run, "the pawn is aboard", () => InGame.LocalPlayer().GetPawn().CurrentShip == ship, 120);
+            ToShip(run);
             run.Frames(2);
             GameObject board = Assert.Single(ship.RankingUIs).MyShipUIRootTransform;
             int ahead = PLServer.Instance.AllPSIs.OfType<PLPersistantShipInfo_FBRival>()
@@ -679,6 +678,19 @@ public class TradeMissionJobsTests
         PLDialogueActorInstance clerk = UnityEngine.Object.FindObjectOfType<PLDialogueActorInstance>();
         StandUntil(run, "the clerk knows his lines", () => clerk.ActorTypeData != null && clerk.GetPDA() != null && clerk.HasMissionStartAvailable, 600);
         return clerk;
+    }
+
+    // Back aboard through the station's teleport screen (its hub tied to the station's location): the captain selects
+    // the one target it lists, the ship's teleporter.
+    internal static void ToShip(GameRun run)
+    {
+        PLTeleportationLocationInstance station = InGame.LocalPlayer().MyCurrentTLI;
+        PLTeleportationScreen screen = UnityEngine.Object.FindObjectsOfType<PLTeleportationScreen>().First(s => s.MyScreenHubBase.OptionalTLI == station);
+        UIWidget select = null;
+        InGame.Step(run, "the station's teleport screen lists the ship", () => (select = screen.MyRootPanel.GetComponentsInChildren<UISprite>(true)
+            .FirstOrDefault(w => w.name == "Target_Select_Btn")) != null, 600);
+        InGame.ClickScreen(run, screen, select);
+        InGame.Step(run, "the pawn is aboard", () => InGame.LocalPlayer().GetPawn().CurrentShip == Ship, 120);
     }
 
     // Presses and releases the talk key, standing by the clerk.
