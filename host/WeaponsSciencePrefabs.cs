@@ -28,6 +28,16 @@ public static partial class Prefabs
         {
             Missile<PLMissle>("SpecialObjects/Missiles/" + name);
         }
+        // The defender turret's shot is a swarm of small tracking missiles (PLDefenderTurret reads PLMissle on it).
+        var swarm = new GameObject("DefenderMissile");
+        swarm.AddComponent<Rigidbody>();
+        swarm.AddComponent<SphereCollider>();
+        PLMissle small = swarm.AddComponent<PLMissle>();
+        small.ExplosionPrefab = Empty("DefenderMissileExplosion");
+        small.VisibleObjects = new GameObject[0];
+        small.SFXName = string.Empty;
+        small.TurnFactor = 2f;
+        Resources.Load<GameObject>("NetworkPrefabs/Component_Prefabs/DefenderTurret").GetComponent<PLTurretInstance>().Proj = swarm;
         PLNuke nuke = Missile<PLNuke>("Nuke");
         nuke.SmokeSys = Child<ParticleSystem>(nuke.gameObject, "Smoke");
         nuke.MaxLifetime = 120f;

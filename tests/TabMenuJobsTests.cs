@@ -426,6 +426,38 @@ public class TabMenuJobsTests
         }
     }
 
+    // J36 (with J68's fitting): a component a shop's trade fits, used at once. The defender turret, fitted in place of
+    // the first regular turret (the shop sells the old one and fits the new), fired from its seat at an enemy ahead:
+    // it launches its swarm of four small tracking missiles.
+    [Fact]
+    public void FitsAndFiresADefenderTurret()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            BridgeJobsTests.SpawnShip(run, ship);
+            PLShop_General post = Object.FindObjectOfType<PLShop_General>();
+            int me = InGame.LocalPlayer().GetPlayerID();
+            PLServer.Instance.CurrentCrewCredits = 20000;
+            PLTurret old = ship.MyStats.GetRegularTurretAtIndex(0);
+            var defender = new PLDefenderTurret();
+            post.photonView.RPC("SellComponent", PhotonTargets.MasterClient, ship.ShipID, old.NetID, 0, me);
+            post.photonView.RPC("BuyAndEquipComponent", PhotonTargets.MasterClient, ship.ShipID, (int)defender.getHash(), 0, -1, me);
+            run.Frames(30);
+            PLTurret fitted = Assert.IsType<PLDefenderTurret>(ship.MyStats.GetRegularTurretAtIndex(0));
+            Assert.True(fitted.IsEquipped);
+
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), ((PLWeaponsSystem)ship.WeaponsSystem).RegularTurretStationTransforms[fitted.TurretID - 1].position);
+            run.Frames(2);
+            Press(run, KeyCode.E);
+            Engine.SetKey(KeyCode.Mouse0, true);
+            Assert.True(run.RunUntil(() => PLServer.Instance.m_ActiveProjectiles.OfType<PLMissle>().Count(m => m != null && m.TurretID == fitted.TurretID) == 4, 60 * 15), "no swarm");
+            Engine.SetKey(KeyCode.Mouse0, false);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     [Fact]
     public void PlotsACourseOnTheStarmap()
     {
