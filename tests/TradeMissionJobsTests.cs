@@ -337,7 +337,8 @@ public class TradeMissionJobsTests
     static string Label(PLShipInfo ship, string name) => ship.worldUiCanvas.GetComponentsInChildren<Text>().Single(t => t.name == name).text;
 
     // The factory's channel, hailed from the comms screen: it refills the crates (down to 5 here; its choices follow a
-    // frame later) to their 32, and opens its recipe shop, where a recipe module is bought into the cargo hold.
+    // frame later) to their 32, and opens its recipe shop, where a recipe module is bought into the cargo hold; then the
+    // transmission is closed.
     static void VisitsTheFactory(GameRun run, PLFluffyShipInfo ship)
     {
         PLHailTarget_FBFactory comms = UnityEngine.Object.FindObjectOfType<PLHailTarget_FBFactory>();
@@ -358,6 +359,10 @@ public class TradeMissionJobsTests
         Assert.Equal(0, PLServer.Instance.CurrentCrewCredits);
         Assert.Contains(ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true), c => c.GetItemName() == row.MyWare.GetItemName());
         Shop.OnClickCLOSE();
+        PLCommsScreen screen = ship.InteriorStatic.GetComponentInChildren<PLCommsScreen>();
+        screen.OnButtonClick(screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == "CloseTransmission"));
+        run.Frames(2);
+        Assert.Null(ship.CurrentHailTargetSelection);
     }
 
     // A shown row of the contest board by its name label: its rank and count labels.
