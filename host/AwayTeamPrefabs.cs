@@ -49,23 +49,17 @@ public static partial class Prefabs
             pawn.PawnCustomAppearanceCamera = Child(pawn.gameObject, "PawnCustomAppearanceCamera").transform;
             pawn.PawnCustomAppearanceCamera.localPosition = new Vector3(0f, 0.5f, 2f);
             pawn.PawnCustomAppearanceCamera.localRotation = Quaternion.Euler(0f, 180f, 0f);
+            // The sphere a creature's, a turret's or a bandit's bolt hits.
+            Child<PLPawnCollisionSphere>(pawn.gameObject, "BodySphere").Radius = 1f;
         }
         // The rings a crumble biscuit's team effect shows under its pawn (PawnStatusEffect.PawnEffectPrefabName).
         Engine.RegisterResource("HealBerryAOE", new GameObject("HealBerryAOE"));
         Engine.RegisterResource("SpicyAOE", new GameObject("SpicyAOE"));
 
-        // A planet creature (an encounter's "SpiderSpawn" marker, an arena wave's "Spider"): its character controller
-        // (its bottom on the floor, as a pawn's), its animator, its body, the sphere bolts hit, and the point it bites from.
-        PLSpider spider = Network<PLSpider>("Spider");
-        spider.MyCharacterController = spider.gameObject.AddComponent<CharacterController>();
-        spider.MyCharacterController.height = 1.8f;
-        spider.MyCharacterController.center = new Vector3(0f, 0.9f - PawnOverFloor, 0f);
-        spider.MyAnim = spider.gameObject.AddComponent<Animator>();
-        // Its "Attack" clip bites at its event.
-        AnimationEvent bite = new AnimationEvent { functionName = "OnMeleeAttackFrame" };
-        spider.MyAnim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Attack", events = new[] { bite } } } };
-        spider.MeleeDamageLoc = Child(spider.gameObject, "MeleeDamageLoc").transform;
-        Child<PLPawnCollisionSphere>(spider.gameObject, "Body").Radius = 1f;
+        // A planet creature (an encounter's "SpiderSpawn" marker, an arena wave's "Spider"); the others the encounters'
+        // markers spawn.
+        Creature<PLSpider>("Spider");
+        BuildPlanetCreatures();
 
         // The thrown grenades (NetworkPrefabs/SpecialObjects/...): each its body, collider, pulsing light and the
         // explosion it leaves; the heal grenade heals out to 10 units.
@@ -81,6 +75,104 @@ public static partial class Prefabs
         repair.MainLight = Child<Light>(repair.gameObject, "Light");
         PLAntiFireGrenadeInstance antiFire = Grenade<PLAntiFireGrenadeInstance>("AntiFireGrenade");
         antiFire.MainLight = Child<Light>(antiFire.gameObject, "Light");
+    }
+
+    // A planet creature: its character controller (its bottom on the floor, as a pawn's), its animator (its "Attack"
+    // clip bites at its event), its body, the sphere bolts hit, and the point it bites from.
+    static T Creature<T>(string name) where T : PLCreature
+    {
+        T creature = Network<T>(name);
+        creature.MyCharacterController = creature.gameObject.AddComponent<CharacterController>();
+        creature.MyCharacterController.height = 1.8f;
+        creature.MyCharacterController.center = new Vector3(0f, 0.9f - PawnOverFloor, 0f);
+        creature.MyAnim = creature.gameObject.AddComponent<Animator>();
+        AnimationEvent bite = new AnimationEvent { functionName = "OnMeleeAttackFrame" };
+        creature.MyAnim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Attack", events = new[] { bite } } } };
+        creature.MeleeDamageLoc = Child(creature.gameObject, "MeleeDamageLoc").transform;
+        Child<PLPawnCollisionSphere>(creature.gameObject, "Body").Radius = 1f;
+        return creature;
+    }
+
+    // The creatures and ground turrets a planet encounter's markers spawn (PLPersistantEncounterInstance), by prefab
+    // name: each a creature as the spider, with the parts its script reads. The twisters have no script of their own:
+    // a plain creature (an air elemental) that stands and takes hits.
+    static void BuildPlanetCreatures()
+    {
+        Creature<PLSpider>("Spider_Blue");
+        Creature<PLRat>("LargeRat");
+        Creature<PLRat>("LargeRat_Rad");
+        Creature<PLWasteWasp>("WasteWasp_01");
+        Creature<PLWasteWasp>("FrozenMonster").PawnType = EPawnType.E_FROZEN_MONSTER;
+        Creature<PLAnt>("Ant_Drone");
+        Creature<PLAnt>("Ant_Drone_Glowing");
+        Creature<PLAnt>("Ant_Drone_Toxic");
+        // The ravager spits acid bolts from its mouth.
+        PLAntRavager ravager = Creature<PLAntRavager>("Ant_Ravager");
+        ravager.FireLoc = Child(ravager.gameObject, "FireLoc").transform;
+        ravager.ProjPrefab = Bolt("AntAcidBolt");
+        // A slime's bite is its attack RPC itself: its clip has no event.
+        foreach (string name in new[] { "LargeSlime", "LargeSlime_Lava" })
+        {
+            Creature<PLSlime>(name).MyAnim.runtimeAnimatorController = new RuntimeAnimatorController();
+        }
+        // The raptor finds its paths with a seeker.
+        Creature<PLRaptor>("Raptor").gameObject.AddComponent<Pathfinding.Seeker>();
+        // The brain creature glows: its mesh's rim colour and light.
+        PLBrainCreature brain = Creature<PLBrainCreature>("BrainCreature_01");
+        brain.MySkinnedMeshRenderer = Child<SkinnedMeshRenderer>(brain.gameObject, "Mesh");
+        brain.MySkinnedMeshRenderer.sharedMaterial = Blank.Material("BrainCreature");
+        brain.MySkinnedMeshRenderer.sharedMaterial.SetColor("_RimColor", Color.cyan);
+        brain.MySkinnedMeshRenderer.sharedMaterial.SetFloat("_RimPower", 2f);
+        Child<Light>(brain.gameObject, "Light");
+        foreach (string name in new[] { "Twister", "SnowTwister", "FireTwister", "SandTwister", "SandTwisterSmall" })
+        {
+            Creature<PLCreature>(name).PawnType = EPawnType.E_AIR_ELEMENTAL;
+        }
+        // The walkers carry ground turrets (two, the large four) and fire a beam from their cannon.
+        RobotWalker("RobotWalker", 2);
+        RobotWalker("RobotWalkerLarge", 4);
+        // The land drone carries two turrets (the first reversed), walks its heading and lobs missiles.
+        PLBanditLandDrone drone = Creature<PLBanditLandDrone>("BanditLandDrone");
+        drone.TurretLocs = new[] { Child(drone.gameObject, "TurretLoc0").transform, Child(drone.gameObject, "TurretLoc1").transform };
+        drone.MoveDir = Child(drone.gameObject, "MoveDir").transform;
+        drone.FireLoc = Child(drone.gameObject, "FireLoc").transform;
+        drone.ProjPrefab = Bolt<PLBolt_MissileCurve>("BanditLandDroneMissile");
+        foreach (string name in new[] { "GroundTurret", "GroundTurretFloor", "GroundTurret_BanditLandDrone", "GroundTurret_BanditLandDrone_Reversed" })
+        {
+            GroundTurret(name);
+        }
+    }
+
+    static void RobotWalker(string name, int turrets)
+    {
+        PLRobotWalker walker = Creature<PLRobotWalker>(name);
+        walker.FireLoc = Child(walker.gameObject, "FireLoc").transform;
+        walker.BeamPS = Child<ParticleSystem>(walker.FireLoc.gameObject, "BeamPS");
+        walker.Fire_Flare = Child<ProFlare>(walker.FireLoc.gameObject, "Flare");
+        walker.Fire_LightPoint = Child<Light>(walker.FireLoc.gameObject, "Light");
+        walker.HitPSPrefab = Empty(name + "Hit");
+        walker.MyAimIK = walker.gameObject.AddComponent<RootMotion.FinalIK.AimIK>();
+        walker.TurretLocs = new Transform[turrets];
+        for (int i = 0; i < turrets; i++)
+        {
+            walker.TurretLocs[i] = Child(walker.gameObject, "TurretLoc" + i).transform;
+        }
+    }
+
+    // A ground turret: its base, its barrel with the muzzle, the spotlight and flare it shows on a target, its bolt.
+    static void GroundTurret(string name)
+    {
+        PLGroundTurret turret = Network<PLGroundTurret>(name);
+        turret.Base = Child(turret.gameObject, "Base").transform;
+        turret.Barrel = Child(turret.gameObject, "Barrel").transform;
+        turret.FireLoc = Child(turret.Barrel.gameObject, "FireLoc").transform;
+        turret.Spotlight = Child<Light>(turret.Barrel.gameObject, "Spotlight");
+        turret.MyProFlare = Child<ProFlare>(turret.FireLoc.gameObject, "Flare");
+        turret.FlarePSs = new ParticleSystem[0];
+        turret.BoltPrefab = Bolt(name + "Bolt");
+        turret.MaxHealth = turret.Health = 150f;
+        turret.TargetLockOnRange = 40f;
+        turret.FireRatePerSecond = 2f;
     }
 
     static T Grenade<T>(string name) where T : PLGrenadeInstance

@@ -473,6 +473,85 @@ public class AwayTeamJobsTests
         }
     }
 
+    // J82: each creature and ground turret a planet encounter's markers spawn, by its prefab name, as the encounter
+    // spawns it (at the marker, under its parent), the captain 4 ahead: it is counted, stands at the marker's height,
+    // loses health to a bolt and attacks (a bite, an acid spit or missiles that hit the pawn, a walker's start-up; not
+    // the twisters or a lone turret); the land drone carries its two turrets. The captain is healed between them.
+    // The surface's acid pool hurts the pawn standing in it.
+    [Fact]
+    public void MeetsEachPlanetCreature()
+    {
+        var attacks = new Dictionary<string, string>
+        {
+            { "Spider_Blue", "MeleeAttack" }, { "LargeRat", "MeleeAttack" }, { "LargeRat_Rad", "MeleeAttack" },
+            { "LargeSlime", "MeleeAttack" }, { "LargeSlime_Lava", "MeleeAttack" }, { "Ant_Drone", "MeleeAttack" },
+            { "Ant_Drone_Glowing", "MeleeAttack" }, { "Ant_Drone_Toxic", "MeleeAttack" }, { "Ant_Ravager", "FireProj" },
+            { "Raptor", "MeleeAttack" }, { "WasteWasp_01", "MeleeAttack" }, { "FrozenMonster", "MeleeAttack" },
+            { "BrainCreature_01", "MeleeAttack" }, { "RobotWalker", "Startup" }, { "RobotWalkerLarge", "Startup" },
+            { "BanditLandDrone", "FireProj" }, { "Twister", null }, { "SnowTwister", null }, { "FireTwister", null },
+            { "SandTwister", null }, { "SandTwisterSmall", null }, { "GroundTurret", null }, { "GroundTurretFloor", null },
+        };
+        using (var run = new GameRun())
+        {
+            InGame.Start(run);
+            PLPlayer player = InGame.LocalPlayer();
+            PLPawn pawn = player.GetPawn();
+            WarpToPlanet(run);
+            SelectTeleportTarget(run, "Landing Site");
+            InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
+            Transform marker = ((PLGamePlanet)PLNetworkManager.Instance.CurrentGame).PlanetRoot.transform.Find("SpiderSpawn");
+            PhotonNetwork.Destroy(Object.FindObjectOfType<PLSpider>().gameObject);
+            foreach (KeyValuePair<string, string> entry in attacks)
+            {
+                pawn.Health = pawn.MaxHealth;
+                InGame.MovePawn(pawn, marker.position + Vector3.forward * 4f);
+                LocalCloud.ClearRecord();
+                GameObject spawned = PhotonNetwork.Instantiate("NetworkPrefabs/" + entry.Key, marker.position, marker.rotation, 0, null);
+                spawned.transform.parent = marker.parent;
+                PLPersistantEncounterInstance.SetupTarget(spawned, marker);
+                PLCombatTarget target = spawned.GetComponent<PLCombatTarget>();
+                int view = target.photonView.viewID;
+                if (entry.Value == null)
+                {
+                    run.Frames(60 * 2);
+                }
+                else
+                {
+                    InGame.Step(run, entry.Key + " attacks", () => LocalCloud.Rpcs.Any(rpc => rpc.viewID == view && rpc.methodName == entry.Value), 60 * 8);
+                }
+                if (entry.Value == "MeleeAttack")
+                {
+                    InGame.Step(run, entry.Key + " hurts the pawn", () => pawn.Health < pawn.MaxHealth, 60);
+                }
+                if (entry.Value == "FireProj")
+                {
+                    InGame.Step(run, entry.Key + "'s shot hits the pawn", () => LocalCloud.Rpcs.Any(rpc => rpc.viewID == pawn.photonView.viewID
+                        && rpc.methodName == "TakeBoltDamage" && (int)rpc.parameters[2] == target.CombatTargetID), 60 * 4);
+                }
+                Assert.True(target is PLGroundTurret turret ? PLGameStatic.Instance.AllGroundTurrets.Contains(turret)
+                    : PLGameStatic.Instance.AllCreatures.Contains((PLCreature)target), entry.Key);
+                Assert.Equal(marker.position.y, spawned.transform.position.y, 1);
+                float health = target.Health;
+                target.photonView.RPC("TakeBoltDamage", PhotonTargets.All, 10f, 0, pawn.CombatTargetID, false);
+                Assert.True(target.Health < health, entry.Key);
+                PLGroundTurret[] carried = Object.FindObjectsOfType<PLGroundTurret>().Where(t => t.Owner == target).ToArray();
+                Assert.Equal(entry.Key == "BanditLandDrone" ? 2 : entry.Key == "RobotWalker" ? 2 : entry.Key == "RobotWalkerLarge" ? 4 : 0, carried.Length);
+                foreach (PLGroundTurret carriedTurret in carried)
+                {
+                    PhotonNetwork.Destroy(carriedTurret.gameObject);
+                }
+                PhotonNetwork.Destroy(spawned);
+                run.Frames(1);
+            }
+
+            // The pawn stands in the acid pool: the acidic air burns it within 2 s.
+            pawn.Health = pawn.MaxHealth;
+            InGame.MovePawn(pawn, Object.FindObjectOfType<PLAcidRadius>().transform.position);
+            InGame.Step(run, "the acid burns the pawn", () => pawn.Health < pawn.MaxHealth, 60 * 3);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J82 on the snow train planet: the crew warps there (the master's NetworkBeginWarp, as its /warpto sends it) and the
     // captain teleports down: the pawn stays on the train, the far view rides from "TrainStart" along the track, 5 units a
     // second; killed there, the pawn's view turns to its appearance camera.
