@@ -104,7 +104,7 @@ public static partial class Prefabs
         Ship<PLIntrepidCommanderInfo>("Intrepid_SC");
         Ship<PLRolandInfo>("Roland");
         Ship<PLWDDestroyerInfo>("WD_Destroyer");
-        Ship<PLCarrierInfo>("Carrier");
+        Carrier(Ship<PLCarrierInfo>("Carrier"));
         Outrider(Ship<PLOutriderInfo>("Outrider"));
         FluffyShip(Ship<PLFluffyShipInfo>("FluffyShip_01"));
         BuildAIGalaxyPrefabs();
@@ -144,6 +144,8 @@ public static partial class Prefabs
         ship.MainTurretPoint = Child(ship.Exterior, "MainTurretPoint").transform;
         ship.RegularTurretPoints = Points(ship.Exterior, "TurretPoint", 3);
         ship.AutoTurretPoints = Points(ship.Exterior, "AutoTurretPoint", 3);
+        // The hull's own mesh (shadows only while the interior shows; the destroyer hides it while its dish is used).
+        ship.ExteriorMeshRenderer = Child<MeshRenderer>(ship.Exterior, "Hull");
         Interior(ship);
         EngineeringParts(ship);
         return ship;
@@ -162,10 +164,31 @@ public static partial class Prefabs
         ship.ResearchMaterialTransforms = Points(ship.InteriorStatic, "ResearchMaterialGauge", 6);
     }
 
-    // The delivery ship carries its biscuit bomb on the hull; the bomb is a network object of its own.
+    // The carrier's hidden door: a poster (its collider is what a look opens) on a hinge, the ramp behind it and the
+    // switch by it (collider; its "SwitchON" clip played forwards to open, backwards to close), aft to starboard.
+    static void Carrier(PLCarrierInfo ship)
+    {
+        ship.SecretPosterRotRoot = Child(ship.InteriorStatic, "SecretPosterHinge");
+        ship.SecretPosterRotRoot.transform.localPosition = new Vector3(10f, 1.5f, -10f);
+        ship.SecretPoster = Child<BoxCollider>(ship.SecretPosterRotRoot, "SecretPoster");
+        ship.SecretRamp = Child(ship.InteriorStatic, "SecretRamp");
+        ship.SecretRamp.transform.localPosition = new Vector3(10f, 0f, -11f);
+        ship.SecretSwitch = Lever(Child(ship.InteriorStatic, "SecretSwitch"), "SwitchON");
+        ship.SecretSwitch.transform.localPosition = new Vector3(9f, 1.5f, -10f);
+        ship.SecretSwitchCollider = ship.SecretSwitch.gameObject.AddComponent<BoxCollider>();
+    }
+
+    // The delivery ship carries its biscuit bomb on the hull; the bomb is a network object of its own. Its cargo bay
+    // shows one crate model a crate of supply (FBCrateSupplyMax 32), in rows of 8.
     static void FluffyShip(PLFluffyShipInfo ship)
     {
         ship.BiscuitAttachPoint = Child(ship.Exterior, "BiscuitAttachPoint").transform;
+        ship.CrateRenderers = new MeshRenderer[32];
+        for (int i = 0; i < 32; i++)
+        {
+            ship.CrateRenderers[i] = Child<MeshRenderer>(ship.InteriorStatic, "Crate" + i);
+            ship.CrateRenderers[i].transform.localPosition = new Vector3(-10f + i % 8, 0.5f, 10f + i / 8);
+        }
         PLBiscuitBomb bomb = Network<PLBiscuitBomb>("BiscuitBomb_01");
         bomb.gameObject.AddComponent<Rigidbody>();
         bomb.gameObject.AddComponent<SphereCollider>();

@@ -392,6 +392,58 @@ public class BridgeJobsTests
         }
     }
 
+    // The parts one ship type's own code reads, on ship types the create-game menu offers: the carrier's hidden door
+    // (the RPC a click on its poster sends; the stand-ins cast no rays) tilts the poster and ramp and throws the
+    // switch, then closes; the biscuit ship shows one crate a crate of supply; the destroyer's hull hides while its
+    // scientist works the sensor dish.
+    [Fact]
+    public void ShipTypePartsWork()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0, EShipType.E_CARRIER);
+            var carrier = (PLCarrierInfo)PLEncounterManager.Instance.PlayerShip;
+            carrier.photonView.RPC("SetSecretDoorIsOpen", PhotonTargets.MasterClient, true);
+            run.Frames(60);
+            Assert.True(Quaternion.Angle(Quaternion.identity, carrier.SecretPosterRotRoot.transform.localRotation) > 10f);
+            Assert.True(Quaternion.Angle(Quaternion.identity, carrier.SecretRamp.transform.localRotation) > 1f);
+            Assert.Equal(1f, carrier.SecretSwitch["SwitchON"].speed);
+            carrier.photonView.RPC("SetSecretDoorIsOpen", PhotonTargets.MasterClient, false);
+            run.Frames(60);
+            Assert.True(Quaternion.Angle(Quaternion.identity, carrier.SecretPosterRotRoot.transform.localRotation) < 1f);
+            Assert.Equal(-1f, carrier.SecretSwitch["SwitchON"].speed);
+            Assert.Empty(run.Errors);
+        }
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0, EShipType.E_FLUFFY_DELIVERY);
+            PLShipInfo fluffy = PLEncounterManager.Instance.PlayerShip;
+            var crates = ((PLFluffyShipInfo)fluffy).CrateRenderers;
+            Assert.Equal(fluffy.FBCrateSupplyMax, crates.Count(c => c.enabled));
+            fluffy.FBCrateSupply = 5;
+            run.Frames(1);
+            Assert.Equal(5, crates.Count(c => c.enabled));
+            Assert.True(crates.Take(5).All(c => c.enabled));
+            Assert.Empty(run.Errors);
+        }
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 2, EShipType.E_DESTROYER);
+            PLShipInfo destroyer = PLEncounterManager.Instance.PlayerShip;
+            run.Frames(120);
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), Screen<PLScientistSensorScreen>(destroyer).transform.position);
+            run.Frames(2);
+            PressKey(run, KeyCode.E);
+            Assert.Equal("SensorDish", PLCameraSystem.Instance.GetModeString());
+            Assert.False(destroyer.ExteriorMeshRenderer.enabled);
+            // The dish changes hands again only 0.2 s after the last change.
+            run.Frames(15);
+            PressKey(run, KeyCode.E);
+            Assert.True(destroyer.ExteriorMeshRenderer.enabled);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J48: the captain unlocks the blind jump, then jumps blind: the jump is logged, the ship takes heavy damage and
     // warps to another sector. (The damage is drawn at random around the ship's whole hull and shields and may destroy
     // it: the run's random source is seeded again before the jump, as GameRun seeds it, for a jump the ship survives.)
