@@ -60,6 +60,7 @@ public static partial class Prefabs
         // markers spawn.
         Creature<PLSpider>("Spider");
         BuildPlanetCreatures();
+        BanditPawns();
 
         // The thrown grenades (NetworkPrefabs/SpecialObjects/...): each its body, collider, pulsing light and the
         // explosion it leaves; the heal grenade heals out to 10 units.
@@ -140,6 +141,23 @@ public static partial class Prefabs
         foreach (string name in new[] { "GroundTurret", "GroundTurretFloor", "GroundTurret_BanditLandDrone", "GroundTurret_BanditLandDrone_Reversed" })
         {
             GroundTurret(name);
+        }
+    }
+
+    // The bandits' robot pawns (SpawnSimpleCombatBotAtTransformForPlayer: an encounter's bandit and robot guard markers,
+    // an arena's bots), each a crew pawn with the parts a bot reads (flashlight, arm poses) and the sphere bolts hit;
+    // no death animation (a killed bandit is taken away at once).
+    static void BanditPawns()
+    {
+        foreach (string name in new[] { "PLRoboticPawn", "PLRoboticPawn_MetalBandit", "PLRoboticPawn_HeavyMetalBandit", "PLRoboticPawn_EliteMetalBandit" })
+        {
+            PLPawn pawn = Pawn(name);
+            pawn.PawnType = name.Contains("Heavy") ? EPawnType.E_HEAVY_METAL_BANDIT : EPawnType.E_METAL_BANDIT;
+            pawn.Flashlight = Child<Light>(pawn.PawnCamera.gameObject, "Flashlight");
+            pawn.MyIK = pawn.gameObject.AddComponent<PLPawnIK>();
+            pawn.MyIK.MyPawn = pawn;
+            pawn.MyIK.MyAnimator = pawn.MyAnim;
+            Child<PLPawnCollisionSphere>(pawn.gameObject, "BodySphere").Radius = 1f;
         }
     }
 

@@ -482,7 +482,8 @@ public class AwayTeamJobsTests
     // J82: each creature and ground turret a planet encounter's markers spawn, by its prefab name, as the encounter
     // spawns it (at the marker, under its parent), the captain 4 ahead: it is counted, stands at the marker's height,
     // loses health to a bolt and attacks (a bite, an acid spit or missiles that hit the pawn, a walker's start-up; not
-    // the twisters or a lone turret); the land drone carries its two turrets. The captain is healed between them.
+    // the twisters or a lone turret); the land drone carries its two turrets. Then each bandit robot: it stands at the
+    // marker's height, shoots the captain and loses health to a bolt. The captain is healed between them.
     // The surface's acid pool hurts the pawn standing in it.
     [Fact]
     public void MeetsEachPlanetCreature()
@@ -547,6 +548,35 @@ public class AwayTeamJobsTests
                     PhotonNetwork.Destroy(carriedTurret.gameObject);
                 }
                 PhotonNetwork.Destroy(spawned);
+                run.Frames(1);
+            }
+
+            // The bandits, each a bot player of team 1 in the surface's sub-hub with a phase pistol and its robot pawn by
+            // prefab name, as an encounter's bandit and robot guard markers spawn them.
+            foreach (string name in new[] { "PLRoboticPawn_MetalBandit", "PLRoboticPawn_HeavyMetalBandit", "PLRoboticPawn_EliteMetalBandit", "PLRoboticPawn" })
+            {
+                pawn.Health = pawn.MaxHealth;
+                InGame.MovePawn(pawn, marker.position + Vector3.forward * 4f);
+                GameObject botObject = PhotonNetwork.Instantiate("NetworkPrefabs/PLPlayer", Vector3.zero, Quaternion.identity, 0, null);
+                PLPlayer bot = botObject.GetComponent<PLPlayer>();
+                bot.SetPlayerID(PLServer.Instance.GetLowestAvailableBotPlayerID());
+                bot.IsBot = true;
+                bot.SetSubHubAndTTIID(player.SubHubID, 0);
+                bot.TeamID = 1;
+                bot.MyBot = botObject.AddComponent<PLBanditBot>();
+                bot.MyBot.PlayerOwner = bot;
+                bot.MyBot.AttackRange = 20f;
+                PLNetworkManager.Instance.CurrentGame.SpawnSimpleCombatBotAtTransformForPlayer(marker.position, bot, name);
+                bot.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, 2, 0, 1, 1);
+                PLPawn bandit = bot.GetPawn();
+                InGame.Step(run, name + " shoots the captain", () => LocalCloud.Rpcs.Any(rpc => rpc.viewID == pawn.photonView.viewID
+                    && rpc.methodName == "TakeBoltDamage" && (int)rpc.parameters[2] == bandit.CombatTargetID), 60 * 8);
+                Assert.Equal(marker.position.y, bandit.transform.position.y, 1);
+                float health = bandit.Health;
+                bandit.photonView.RPC("TakeBoltDamage", PhotonTargets.All, 10f, 0, pawn.CombatTargetID, false);
+                Assert.True(bandit.Health < health, name);
+                PhotonNetwork.Destroy(bandit.gameObject);
+                PhotonNetwork.Destroy(botObject);
                 run.Frames(1);
             }
 
