@@ -46,6 +46,7 @@ public static partial class Prefabs
             TeleporterInside(ship);
         }
         NPCShips();
+        Investigator();
 
         // The sensor probe a ship fires (Resources "Probe"): its trail and flare.
         var probe = new GameObject("Probe");
@@ -78,6 +79,11 @@ public static partial class Prefabs
         NPCParts(SwarmKeeper(Hull<PLSwarmKeeperShipInfo>("SwarmKeeper")));
         NPCParts(MatrixDrone(Hull<PLMatrixDroneInfo>("MatrixDrone")));
         NPCParts(InfectedCarrier(Hull<PLInfectedCarrier>("InfectedCarrier_01")));
+        // The fighter the infected flagship's sector launches (with the carrier) and sends at its target: of the enemy
+        // team, as the sector sets no team.
+        PLInfectedFighterInfo fighter = Hull<PLInfectedFighterInfo>("InfectedFighter");
+        fighter.TeamID = 1;
+        NPCParts(fighter);
         NPCParts(Hull<PLTriCorpShockDrone>("ShockDrone"));
         NPCParts(Hull<PLPhaseDroneInfo>("PhaseDrone"));
         NPCParts(Hull<PLDeathseekerDrone>("DeathseekerDrone"));
@@ -193,6 +199,8 @@ public static partial class Prefabs
         crawler.MyAnim = crawler.gameObject.AddComponent<Animator>();
         crawler.EmergePS = Child<ParticleSystem>(crawler.gameObject, "EmergePS");
         Child<PLPawnCollisionSphere>(crawler.gameObject, "Body").Radius = 1f;
+        // The enemy team's (as the infected flagship's sector launches it, its team unset).
+        carrier.TeamID = 1;
         return carrier;
     }
 
@@ -235,12 +243,29 @@ public static partial class Prefabs
         ship.MyTLI.AllTTIs[0].transform.localPosition = new Vector3(0f, 0f, -2f);
     }
 
-    // The autopilot on the exterior (a class-1 bot flies the player ship with it; NPC ships fly with it).
+    // The autopilot on the ship's root (a class-1 bot flies the player ship with it; NPC ships fly with it; the infected
+    // flagship's sector finds a launched fighter's there).
     static void FlightAI(PLShipInfoBase ship)
     {
-        PLFlightAI ai = ship.Exterior.AddComponent<PLFlightAI>();
+        PLFlightAI ai = ship.gameObject.AddComponent<PLFlightAI>();
         ai.MyShipInfo = ship;
         ship.MyFlightAI = ai;
+    }
+
+    // The contraband station's investigator drone (NetworkPrefabs/Investigator, PLCUInvestigatorDrone), put aboard the
+    // player ship at its teleporter: its seeker (it paths across the interior's graph), its light (red once it finds
+    // contraband), the scan beam and its outline, and the scan grid root with its three sweeping lines.
+    static void Investigator()
+    {
+        PLCUInvestigatorDrone drone = Network<PLCUInvestigatorDrone>("Investigator");
+        drone.gameObject.AddComponent<Pathfinding.Seeker>();
+        Child<Light>(drone.gameObject, "Light");
+        drone.Scan = Child<ParticleSystem>(drone.gameObject, "Scan");
+        drone.ScanOutline = Child<ParticleSystem>(drone.gameObject, "ScanOutline");
+        drone.ScanGridRoot = Child(drone.gameObject, "ScanGridRoot");
+        drone.GridScanX = Child<ParticleSystem>(drone.ScanGridRoot, "GridScanX");
+        drone.GridScanY = Child<ParticleSystem>(drone.ScanGridRoot, "GridScanY");
+        drone.GridScanZ = Child<ParticleSystem>(drone.ScanGridRoot, "GridScanZ");
     }
 
     // A ship's baked navigation graph: the interior's loader (on the master, 3 s after the ship starts) reads the

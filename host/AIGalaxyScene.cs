@@ -12,6 +12,21 @@ public static partial class Scenes
     // Scene view ID of the creature in the alien cave.
     const int AlienCaveMonsterViewID = 991;
 
+    // The infected flagship's sector (PLInfectedFlagshipEncounter; its level a planet encounter's): the objects its
+    // encounter finds by name, the infected fog that follows the viewed ship, the two spawners it launches infected
+    // fighters and carriers at (400 units either side of the ship's arrival) and the target it sends them to (the arrival).
+    static void BuildInfectedFlagship()
+    {
+        if (!(PLEncounterManager.Instance.GetCPEI() is PLInfectedFlagshipEncounter))
+        {
+            return;
+        }
+        Root("InfectedSpecialFog");
+        Root("InfectedFighterSpawner").transform.position = new Vector3(400f, 0f, 0f);
+        Root("InfectedFighterSpawner2").transform.position = new Vector3(-400f, 0f, 0f);
+        Root("InfectedFighterTarget");
+    }
+
     // The alien cave's creature (PLAlienTentacleMonsterInCave), in the sector whose encounter is
     // PLAlienTentacleCreatureEncounter, at the spot its ship (the eye's hull) spawns: its idle clip, aim IK on the eye
     // bone (EyeBJ, which the beam leaves along), a skinned model of two materials (eye, skin), its lights, charge and

@@ -60,6 +60,7 @@ public static partial class Prefabs
         // markers spawn.
         Creature<PLSpider>("Spider");
         BuildPlanetCreatures();
+        PerimeterWorm();
 
         // The thrown grenades (NetworkPrefabs/SpecialObjects/...): each its body, collider, pulsing light and the
         // explosion it leaves; the heal grenade heals out to 10 units.
@@ -75,6 +76,17 @@ public static partial class Prefabs
         repair.MainLight = Child<Light>(repair.gameObject, "Light");
         PLAntiFireGrenadeInstance antiFire = Grenade<PLAntiFireGrenadeInstance>("AntiFireGrenade");
         antiFire.MainLight = Child<Light>(antiFire.gameObject, "Light");
+    }
+
+    // The worm a planet's worm spawner brings (NetworkPrefabs/SpecialObjects/PerimeterWorm, PLPerimieterWorm): its
+    // animation (its "Attack_01" clip as it eats), its skinned body and its sand particles, shown while it hunts.
+    static void PerimeterWorm()
+    {
+        PLPerimieterWorm worm = Network<PLPerimieterWorm>("SpecialObjects/PerimeterWorm");
+        worm.MyAnim = worm.gameObject.AddComponent<Animation>();
+        worm.MyRenderer = Child<SkinnedMeshRenderer>(worm.gameObject, "Body");
+        worm.MyRenderer.sharedMaterial = Blank.Material("PerimeterWorm");
+        worm.MyPSs = new[] { Child<ParticleSystem>(worm.gameObject, "Sand") };
     }
 
     // A planet creature: its character controller (its bottom on the floor, as a pawn's), its animator (its "Attack"

@@ -80,6 +80,10 @@ public static partial class Scenes
         acid.transform.localPosition = new Vector3(40f, 0f, 0f);
         acid.Range = 5f;
         BuildBurrowArena(surface);
+        if (PLEncounterManager.Instance.GetCPEI() is PLDesertHubEncounter)
+        {
+            BuildWormSpawner(surface);
+        }
         return planet;
     }
 
@@ -89,6 +93,13 @@ public static partial class Scenes
     {
         Child(planet.gameObject, "TrainRoot").transform.localPosition = planet.PlanetRoot.transform.localPosition;
         Child(planet.SpaceRoot, "TrainStart");
+    }
+
+    // The desert hub's worm spawner at the landing site: a pawn more than 60 units from it on the surface is hunted by the
+    // worm (the encounter spawns it once it finds the spawner).
+    static void BuildWormSpawner(GameObject surface)
+    {
+        Child<PLWormSpawner>(surface, "WormSpawner").Range = 60f;
     }
 
     // A teleport location's navmesh (where players and creatures are placed), from the text asset NavGraphs/<name>: a

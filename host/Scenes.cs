@@ -708,5 +708,6 @@ public static partial class Scenes
         BuildWarpStation();
         BuildRepairDepot();
         BuildAlienCaveMonster();
+        BuildInfectedFlagship();
     }
 }

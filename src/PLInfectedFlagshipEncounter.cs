@@ -85,6 +85,9 @@ public class PLInfectedFlagshipEncounter : PLPersistantPlanetEncounterInstance
 				// Takes the next ID from the shared server counter so each spawned ship gets its
 				// own ID.
 				component.SetShipID(PLServer.ServerSpaceTargetIDCounter++);
+				// Registered, it is seen by every ship's sensors from this frame on: its stats are set
+				// up at once, as SpawnEnemyShip sets up its ships', not at its Start.
+				component.SetupShipStats(false, false);
 				this.CreatedShipInfos.Add(component);
 			}
 

@@ -356,6 +356,49 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // J75: the sectors of an internal build's galaxy (plain sectors made them, as its warp commands find them). At a
+    // contraband station its investigator comes aboard at the teleporter, searches and leaves; in the infected
+    // flagship's sector fighters launch at its spawners and fly to its target, and one hit by the player ship targets
+    // it; on the desert hub the worm comes up under the surface, hidden while it hunts no one.
+    [Fact]
+    public void EncounterSectorsSendTheirInvestigatorFightersAndWorm()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLSectorInfo station = BridgeJobsTests.QuietNeighbour(PLServer.GetCurrentSector());
+            station.VisualIndication = ESectorVisualIndication.CONTRABAND_STATION;
+            BridgeJobsTests.WarpTo(run, ship, station);
+            PLCUInvestigatorDrone investigator = null;
+            InGame.Step(run, "the investigator comes aboard", () => (investigator = Object.FindObjectOfType<PLCUInvestigatorDrone>()) != null, 60 * 10);
+            Assert.Same(ship.MyTLI, investigator.MyCurrentTLI);
+            InGame.Step(run, "its search ends", () => Object.FindObjectOfType<PLCUInvestigatorDrone>() == null, 60 * 130);
+            Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddCrewWarning" && (string)rpc.parameters[0] == "Search Complete!");
+
+            PLSectorInfo flagship = BridgeJobsTests.QuietNeighbour(station);
+            flagship.VisualIndication = ESectorVisualIndication.WD_INFECTEDFLAGSHIP;
+            BridgeJobsTests.WarpTo(run, ship, flagship);
+            PLInfectedFighterInfo fighter = null;
+            InGame.Step(run, "a fighter launches", () => (fighter = Object.FindObjectOfType<PLInfectedFighterInfo>()) != null, 60 * 120);
+            run.Frames(60);
+            Assert.Equal("InfectedFighterTarget", fighter.MyFlightAI.TargetObjectToFlyTo.name);
+            Assert.Equal(BLPilotAI.PriorityType.GoToTargetObject, fighter.MyFlightAI.CurrentPriorityType);
+            ship.Exterior.transform.position = fighter.Exterior.transform.position + Vector3.forward * 100f;
+            fighter.TakeDamage(10f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
+            InGame.Step(run, "the fighter targets the player ship", () => fighter.TargetShip == ship, 60 * 5);
+
+            PLSectorInfo hub = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.VisualIndication == ESectorVisualIndication.DESERT_HUB);
+            BridgeJobsTests.WarpTo(run, ship, hub);
+            PLPerimieterWorm worm = null;
+            InGame.Step(run, "the worm comes up", () => (worm = Object.FindObjectOfType<PLPerimieterWorm>()) != null, 60 * 5);
+            Assert.Same(((PLGamePlanet)PLNetworkManager.Instance.CurrentGame).PlanetRoot.transform, worm.transform.parent);
+            Assert.NotNull(worm.MySpawner);
+            Assert.False(worm.MyRenderer.enabled);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     [Fact]
     public void GalaxySimulationRuns()
     {

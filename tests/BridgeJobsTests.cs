@@ -647,7 +647,7 @@ public class BridgeJobsTests
 
     // The master's warp to the sector, for everyone; once the jump has run 8 s, Jump on the warp drive's screen skips
     // the rest.
-    static void WarpTo(GameRun run, PLShipInfo ship, PLSectorInfo target)
+    internal static void WarpTo(GameRun run, PLShipInfo ship, PLSectorInfo target)
     {
         PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, target.ID, PLServer.Instance.GetEstimatedServerMs());
         InGame.Step(run, "sector " + target.ID + " loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 12);
@@ -657,7 +657,7 @@ public class BridgeJobsTests
     }
 
     // A neighbour of the sector where no ship waits, or else the one with the fewest, among the plain sectors.
-    static PLSectorInfo QuietNeighbour(PLSectorInfo hub)
+    internal static PLSectorInfo QuietNeighbour(PLSectorInfo hub)
     {
         return hub.Neighbors.Where(n => n.VisualIndication == ESectorVisualIndication.NONE)
             .OrderBy(n => PLServer.Instance.AllPSIs.Count(p => p.MyCurrentSector == n)).First();
