@@ -705,6 +705,7 @@ public static partial class Scenes
         game.DirectionalLight_Exterior = Child<Light>(root, "DirectionalLight_Exterior");
         game.DirectionalLight_Interior = Child<Light>(root, "DirectionalLight_Interior");
         BuildStation();
+        BuildExoticShop();
         BuildWarpStation();
         BuildRepairDepot();
         BuildAlienCaveMonster();

@@ -176,6 +176,36 @@ public static partial class Scenes
         commsView.viewID = FactoryCommsViewID;
     }
 
+    // Scene view IDs of an exotic shop and its comms channel (one such sector is loaded at a time).
+    const int ExoticShopViewID = 958, ExoticShopCommsViewID = 959;
+
+    // In an exotic shop's sector (EXOTIC1-3 on the galaxy map, their own encounters): the contraband dealer's shop
+    // beside the ship (its sensor entry) and its comms channel, whose hail browses its exotic goods.
+    static void BuildExoticShop()
+    {
+        PLPersistantEncounterInstance encounter = PLEncounterManager.Instance.GetCPEI();
+        if (!(encounter is PLExoticShop1Encounter) && !(encounter is PLExoticShop2Encounter) && !(encounter is PLExoticShop3Encounter))
+        {
+            return;
+        }
+        GameObject post = Root("ExoticShop");
+        post.transform.position = new Vector3(0f, 0f, 20f);
+        PhotonView view = post.AddComponent<PhotonView>();
+        PLShop shop = encounter is PLExoticShop1Encounter ? post.AddComponent<PLShop_Exotic1>()
+            : encounter is PLExoticShop2Encounter ? post.AddComponent<PLShop_Exotic2>() : (PLShop)post.AddComponent<PLShop_Exotic3>();
+        shop.MySensorObject = post.AddComponent<PLSensorObject>();
+        view.ObservedComponents.Add(shop);
+        view.viewID = ExoticShopViewID;
+        GameObject comms = Child(post, "Comms");
+        PhotonView commsView = comms.AddComponent<PhotonView>();
+        PLHailTarget_ExoticShop hail = comms.AddComponent<PLHailTarget_ExoticShop>();
+        hail.OpeningLine = "Rare goods, no questions asked. Have a look.";
+        hail.MyShop = shop;
+        hail.SensorObject = shop.MySensorObject;
+        commsView.ObservedComponents.Add(hail);
+        commsView.viewID = ExoticShopCommsViewID;
+    }
+
     // The talent-reset station (a bare PLNeuralRewriter; the game finds it as the sector sets up), behind the clerk, out
     // of his talking range: a pawn within 2 units of it holds activate_station 6 s to get its talent points back.
     static void BuildNeuralRewriter(GameObject station)

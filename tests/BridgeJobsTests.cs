@@ -699,7 +699,7 @@ public class BridgeJobsTests
 
     // The master's warp to the sector, for everyone; once the jump has run 8 s, Jump on the warp drive's screen skips
     // the rest.
-    static void WarpTo(GameRun run, PLShipInfo ship, PLSectorInfo target)
+    internal static void WarpTo(GameRun run, PLShipInfo ship, PLSectorInfo target)
     {
         PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, target.ID, PLServer.Instance.GetEstimatedServerMs());
         InGame.Step(run, "sector " + target.ID + " loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 12);

@@ -183,6 +183,38 @@ public class TradeMissionJobsTests
         }
     }
 
+    // J68 at the exotic shops: in each exotic shop's sector the hail browses the dealer's goods, which are listed and
+    // can be bought into the cargo hold.
+    [Fact]
+    public void BuysAtTheExoticShops()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLServer.Instance.CurrentCrewCredits = 100000;
+            var kinds = new[] { (ESectorVisualIndication.EXOTIC1, typeof(PLShop_Exotic1)), (ESectorVisualIndication.EXOTIC2, typeof(PLShop_Exotic2)), (ESectorVisualIndication.EXOTIC3, typeof(PLShop_Exotic3)) };
+            foreach (var (kind, type) in kinds)
+            {
+                BridgeJobsTests.WarpTo(run, Ship, PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.VisualIndication == kind));
+                PLShop shop = (PLShop)UnityEngine.Object.FindObjectOfType(type);
+                Hail(run, shop.Name);
+                Assert.Equal(new[] { "Browse Exotic Goods" }, HailChoices().Select(b => Label(b)));
+                ClickHailChoice(run, "Browse Exotic Goods");
+                Assert.Same(shop, Shop.GetTraderInfo());
+                InGame.Step(run, "the dealer's wares are listed", () => shop.MyPDE != null && shop.MyPDE.Wares.Count > 0
+                    && Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Count() == shop.MyPDE.Wares.Count, 600);
+                PLShopItemDisplay_Ware row = Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(s => !s.IsSellView && s.GetPrice(false) > 0);
+                int credits = PLServer.Instance.CurrentCrewCredits - row.GetPrice(false), cargo = Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true).Count;
+                row.BuySellButton.onClick.Invoke();
+                run.Frames(2);
+                Assert.Equal(credits, PLServer.Instance.CurrentCrewCredits);
+                Assert.Equal(cargo + 1, Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_CARGO, true).Count);
+                Assert.DoesNotContain(row.MyWare, shop.MyPDE.Wares.Values);
+            }
+            Assert.Empty(run.Errors);
+        }
+    }
+
     [Fact]
     public void TradesPawnItemsAndSellsBiscuits()
     {
