@@ -76,10 +76,16 @@ public static partial class Scenes
         Child<Image>(ui.AmmoRefillUIPrefab, "Fill");
     }
 
-    // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory.
+    // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory; a general store's
+    // sector holds the trading post alone.
     static void BuildStation()
     {
         PLPersistantEncounterInstance encounter = PLEncounterManager.Instance.GetCPEI();
+        if (encounter is PLGeneralStoreEncounter)
+        {
+            BuildTradingPost();
+            return;
+        }
         if (!(encounter is PLColonialHubEncounter) && !(encounter is PLFluffyFactoryEncounter_01))
         {
             return;
@@ -115,8 +121,13 @@ public static partial class Scenes
         }
         BuildNeuralRewriter(station);
         BuildStationTeleportScreen(station, tli);
+        BuildTradingPost();
+        BuildFluffyFactory();
+    }
 
-        // The trading post beside the ship, and its comms channel.
+    // The trading post beside the ship, and its comms channel.
+    static void BuildTradingPost()
+    {
         GameObject post = Root("TradingPost");
         post.transform.position = new Vector3(0f, 0f, 20f);
         PhotonView postView = post.AddComponent<PhotonView>();
@@ -131,7 +142,6 @@ public static partial class Scenes
         hail.SensorObject = shop.MySensorObject;
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = TradingPostCommsViewID;
-        BuildFluffyFactory();
     }
 
     // Scene view IDs of the biscuit factory's networked parts.

@@ -183,8 +183,8 @@ public class TradeMissionJobsTests
         }
     }
 
-    // J68 at the exotic shops: in each exotic shop's sector the hail browses the dealer's goods, which are listed and
-    // can be bought into the cargo hold.
+    // J68 at the exotic shops and a general store: in each such sector the hail browses the shop's goods, which are
+    // listed and can be bought into the cargo hold.
     [Fact]
     public void BuysAtTheExoticShops()
     {
@@ -192,14 +192,15 @@ public class TradeMissionJobsTests
         {
             InGame.Start(run, 0);
             PLServer.Instance.CurrentCrewCredits = 100000;
-            var kinds = new[] { (ESectorVisualIndication.EXOTIC1, typeof(PLShop_Exotic1)), (ESectorVisualIndication.EXOTIC2, typeof(PLShop_Exotic2)), (ESectorVisualIndication.EXOTIC3, typeof(PLShop_Exotic3)) };
+            var kinds = new[] { (ESectorVisualIndication.EXOTIC1, typeof(PLShop_Exotic1)), (ESectorVisualIndication.EXOTIC2, typeof(PLShop_Exotic2)), (ESectorVisualIndication.EXOTIC3, typeof(PLShop_Exotic3)), (ESectorVisualIndication.GENERAL_STORE, typeof(PLShop_General)) };
             foreach (var (kind, type) in kinds)
             {
+                string[] choices = type == typeof(PLShop_General) ? new[] { "Browse Goods", "Install Ship Components" } : new[] { "Browse Exotic Goods" };
                 BridgeJobsTests.WarpTo(run, Ship, PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.VisualIndication == kind));
                 PLShop shop = (PLShop)UnityEngine.Object.FindObjectOfType(type);
                 Hail(run, shop.Name);
-                Assert.Equal(new[] { "Browse Exotic Goods" }, HailChoices().Select(b => Label(b)));
-                ClickHailChoice(run, "Browse Exotic Goods");
+                Assert.Equal(choices, HailChoices().Select(b => Label(b)));
+                ClickHailChoice(run, choices[0]);
                 Assert.Same(shop, Shop.GetTraderInfo());
                 InGame.Step(run, "the dealer's wares are listed", () => shop.MyPDE != null && shop.MyPDE.Wares.Count > 0
                     && Shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Count() == shop.MyPDE.Wares.Count, 600);
