@@ -168,14 +168,15 @@ public static partial class Scenes
         signup.MyArena = arena;
 
         // The arena's own screens on the same hub: enemies in the arena, wave and timer, participants, status.
-        ArenaScreen<PLBurrowArenaScoreScreen>(hub, 4f).MyArena = arena;
-        ArenaScreen<PLBurrowArenaStatsScreen>(hub, 6f).MyArena = arena;
-        ArenaScreen<PLBurrowArenaPlayersScreen>(hub, 8f).MyArena = arena;
-        ArenaScreen<PLBurrowArenaStatusScreen>(hub, 10f).MyArena = arena;
+        HubScreen<PLBurrowArenaScoreScreen>(hub, 4f).MyArena = arena;
+        HubScreen<PLBurrowArenaStatsScreen>(hub, 6f).MyArena = arena;
+        HubScreen<PLBurrowArenaPlayersScreen>(hub, 8f).MyArena = arena;
+        HubScreen<PLBurrowArenaStatusScreen>(hub, 10f).MyArena = arena;
     }
 
-    // One of the arena's screens beside the sign-up screen, x along the gate: its renderer and collider, on the hub.
-    static T ArenaScreen<T>(PLScreenHubBase hub, float x) where T : PLUIScreen
+    // A station screen on a screen hub of its own, x along it (beside the arena's sign-up screen at 2): its renderer and
+    // collider, on the hub.
+    static T HubScreen<T>(PLScreenHubBase hub, float x) where T : PLUIScreen
     {
         T screen = Child<T>(hub.gameObject, typeof(T).Name.Substring(2));
         screen.gameObject.AddComponent<MeshRenderer>();

@@ -129,12 +129,7 @@ public static partial class Scenes
         {
             PLScreenHubBase hub = Root("WarpStationScreens").AddComponent<PLScreenHubBase>();
             hub.transform.position = new Vector3(0f, 500f, 0f);
-            PLWarpStationScreen screen = Child<PLWarpStationScreen>(hub.gameObject, "WarpStationScreen");
-            screen.gameObject.AddComponent<MeshRenderer>();
-            screen.gameObject.AddComponent<BoxCollider>();
-            screen.transform.localPosition = new Vector3(-2f, 1.5f, 1f);
-            screen.MyScreenHubBase = hub;
-            screen.MyWarpStation = station;
+            HubScreen<PLWarpStationScreen>(hub, -2f).MyWarpStation = station;
         }
     }
 

@@ -37,7 +37,6 @@ public static partial class Scenes
         // (BuildStation's, at (0, 500, 0)), the other side of its teleporter from the warp station's screen.
         PLScreenHubBase hub = Root("RepairDepotScreens").AddComponent<PLScreenHubBase>();
         hub.transform.position = new Vector3(0f, 500f, 0f);
-        // (Placed as the arena's screens are: renderer, collider, on the hub.)
-        ArenaScreen<PLRepairDepotScreen>(hub, 2f).MyDepot = depot;
+        HubScreen<PLRepairDepotScreen>(hub, 2f).MyDepot = depot;
     }
 }

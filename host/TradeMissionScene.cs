@@ -230,6 +230,6 @@ public static partial class Scenes
     {
         PLScreenHubBase hub = Child<PLScreenHubBase>(station, "Screens");
         hub.OptionalTLI = tli;
-        ArenaScreen<PLTeleportationScreen>(hub, -1f).transform.localPosition = new Vector3(-1f, 1.5f, -2f);
+        HubScreen<PLTeleportationScreen>(hub, -1f).transform.localPosition = new Vector3(-1f, 1.5f, -2f);
     }
 }

@@ -12,7 +12,7 @@ namespace RootMotion.FinalIK
         // How much the solver pulls towards its target, 0 to 1.
         public float IKPositionWeight = 1f;
 
-        // Called after each solve; no solve runs, so it is never called.
+        // Called after each solve in FinalIK; never called here.
         public UpdateDelegate OnPostUpdate;
 
         // Solves once.
