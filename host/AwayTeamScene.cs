@@ -36,7 +36,7 @@ public static partial class Scenes
     // A planet encounter's level: the planet game with its teleport location (the surface, its sub-hub set by the game)
     // and its space view; the surface (PlanetRoot, activated and searched once the game is set up at the sector) holds
     // the landing site, its navmesh, one pickup of each kind (a ship component, a pawn item, a random component), a
-    // creature's spawn marker, a radiation zone, an acid pool and the burrow arena.
+    // creature's spawn marker, a radiation zone and the burrow arena.
     static PLGamePlanet BuildPlanet(GameObject root)
     {
         PLGamePlanet planet = root.AddComponent<PLGamePlanet>();
@@ -75,10 +75,6 @@ public static partial class Scenes
         radiation.transform.localPosition = new Vector3(0f, 0f, -40f);
         radiation.RaditationMinRange = 0f;
         radiation.RaditationMaxRange = 10f;
-        // An acid pool: its atmosphere is acidic out to 5 units.
-        PLAcidRadius acid = Child<PLAcidRadius>(surface, "Acid");
-        acid.transform.localPosition = new Vector3(40f, 0f, 0f);
-        acid.Range = 5f;
         BuildBurrowArena(surface);
         if (PLEncounterManager.Instance.GetCPEI() is PLDesertHubEncounter)
         {

@@ -1611,7 +1611,6 @@ public class PLPawn : PLPawnBase
 				this.AtmoSettings.Temperature = 1f;
 			}
 			this.AtmoSettings.Temperature = this.AtmoSettings.CalculateTempAtPosition(base.transform.position, base.GetPlayer());
-			this.AtmoSettings.Acidic = this.AtmoSettings.CalculateAcidAtPosition(base.transform.position, base.GetPlayer());
 			if (this.CurrentShip != null && !this.CurrentShip.InWarp && PLServer.GetCurrentSector() != null)
 			{
 				if (PLServer.GetCurrentSector().VisualIndication == ESectorVisualIndication.TOO_CLOSE_TO_STAR)

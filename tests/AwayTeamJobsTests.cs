@@ -484,7 +484,6 @@ public class AwayTeamJobsTests
     // loses health to a bolt and attacks (a bite, an acid spit or missiles that hit the pawn, a walker's start-up; not
     // the twisters or a lone turret); the land drone carries its two turrets. Then each bandit robot: it stands at the
     // marker's height, shoots the captain and loses health to a bolt. The captain is healed between them.
-    // The surface's acid pool hurts the pawn standing in it.
     [Fact]
     public void MeetsEachPlanetCreature()
     {
@@ -579,11 +578,6 @@ public class AwayTeamJobsTests
                 PhotonNetwork.Destroy(botObject);
                 run.Frames(1);
             }
-
-            // The pawn stands in the acid pool: the acidic air burns it within 2 s.
-            pawn.Health = pawn.MaxHealth;
-            InGame.MovePawn(pawn, Object.FindObjectOfType<PLAcidRadius>().transform.position);
-            InGame.Step(run, "the acid burns the pawn", () => pawn.Health < pawn.MaxHealth, 60 * 3);
             Assert.Empty(run.Errors);
         }
     }
