@@ -367,19 +367,14 @@ public class NetworkingPeer : PhotonPeer
         var viewIDs = new int[viewCount];
         for (int i = 0; i < viewCount; i++) viewIDs[i] = AllocateViewID(ownerId);
 
-        // As PUN does, the prefab's views hold the new IDs while it is cloned (so each clone wakes with its own),
-        // then are cleared.
+        // As PUN does, the prefab's views hold the new view and instantiation IDs while it is cloned (so each clone
+        // wakes with its own), then are cleared; the data, which is not serialized, goes to the woken views by their IDs.
         PhotonView[] prefabViews = prefab.GetComponentsInChildren<PhotonView>(true);
-        for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(viewIDs[i]);
+        for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(viewIDs[i], viewIDs[0]);
         var go = (GameObject)Object.Instantiate(prefab, position, rotation);
-        for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(0);
-        PhotonView[] views = go.GetComponentsInChildren<PhotonView>(true);
-        for (int i = 0; i < views.Length; i++)
-        {
-            views[i].viewID = viewIDs[i];
-            views[i].instantiationId = viewIDs[0];
-            views[i].instantiationData = data;
-        }
+        for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(0, 0);
+        foreach (int viewID in viewIDs)
+            if (GetPhotonView(viewID) is PhotonView view) view.instantiationData = data;
         go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(sender, ServerTimeInMilliSeconds, null), SendMessageOptions.DontRequireReceiver);
         return go;
     }

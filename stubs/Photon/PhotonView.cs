@@ -7,10 +7,11 @@ public class PhotonView : Photon.MonoBehaviour
 {
     internal const int MaxViewIds = 1000;
 
-    // Serialized, as in PUN: a view instantiated with its ID set on the prefab keeps it.
+    // Serialized, as in PUN: a view instantiated with its IDs set on the prefab keeps them.
     [SerializeField]
     private int viewIdField;
     internal int ownerId;
+    [SerializeField]
     internal int instantiationId;
 
     public ViewSynchronization synchronization;
@@ -29,8 +30,12 @@ public class PhotonView : Photon.MonoBehaviour
         }
     }
 
-    // Sets a prefab's view ID without registering it (NetworkingPeer.Instantiate).
-    internal void SetPrefabViewID(int id) => viewIdField = id;
+    // Sets a prefab's view and instantiation IDs without registering it (NetworkingPeer.Instantiate).
+    internal void SetPrefabViewID(int id, int instantiationId)
+    {
+        viewIdField = id;
+        this.instantiationId = instantiationId;
+    }
 
     public object[] instantiationData { get; internal set; }
 
