@@ -192,13 +192,10 @@ public static partial class Prefabs
         proj.MaxLifetime = 60f;
         proj.SFXName = string.Empty;
         Resources.Load<GameObject>("NetworkPrefabs/Component_Prefabs/SporeTurret").GetComponent<PLTurretInstance>().Proj = spore;
-        PLInfectedSpider crawler = Network<PLInfectedSpider>("Infected_Spider_01");
-        crawler.MyCharacterController = crawler.gameObject.AddComponent<CharacterController>();
-        crawler.MyCharacterController.height = 1.8f;
-        crawler.MyCharacterController.center = new Vector3(0f, 0.9f - PawnOverFloor, 0f);
-        crawler.MyAnim = crawler.gameObject.AddComponent<Animator>();
+        PLInfectedSpider crawler = Creature<PLInfectedSpider>("Infected_Spider_01");
+        // A crawler hurts by being close (its Update): as a slime's, its attack clip has no event.
+        crawler.MyAnim.runtimeAnimatorController = new RuntimeAnimatorController();
         crawler.EmergePS = Child<ParticleSystem>(crawler.gameObject, "EmergePS");
-        Child<PLPawnCollisionSphere>(crawler.gameObject, "Body").Radius = 1f;
         // The enemy team's (as the infected flagship's sector launches it, its team unset).
         carrier.TeamID = 1;
         return carrier;

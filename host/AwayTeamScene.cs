@@ -160,12 +160,7 @@ public static partial class Scenes
 
         // The sign-up screen at the gate, on a screen hub of its own.
         PLScreenHubBase hub = Child<PLScreenHubBase>(root, "Screens");
-        PLBurrowArenaSignupScreen signup = Child<PLBurrowArenaSignupScreen>(hub.gameObject, "BurrowArenaSignupScreen");
-        signup.gameObject.AddComponent<MeshRenderer>();
-        signup.gameObject.AddComponent<BoxCollider>();
-        signup.transform.localPosition = new Vector3(2f, 1.5f, 1f);
-        signup.MyScreenHubBase = hub;
-        signup.MyArena = arena;
+        HubScreen<PLBurrowArenaSignupScreen>(hub, 2f).MyArena = arena;
 
         // The arena's own screens on the same hub: enemies in the arena, wave and timer, participants, status.
         HubScreen<PLBurrowArenaScoreScreen>(hub, 4f).MyArena = arena;
@@ -174,7 +169,7 @@ public static partial class Scenes
         HubScreen<PLBurrowArenaStatusScreen>(hub, 10f).MyArena = arena;
     }
 
-    // A station screen on a screen hub of its own, x along it (beside the arena's sign-up screen at 2): its renderer and
+    // A station screen on a screen hub of its own, x along it (the arena's sign-up screen at 2): its renderer and
     // collider, on the hub.
     static T HubScreen<T>(PLScreenHubBase hub, float x) where T : PLUIScreen
     {

@@ -264,12 +264,7 @@ public class AIGalaxyJobsTests
             // missiles at the player ship; its next EMP (every 40 s) hurts the ship within its reach and cuts its power.
             PLSectorInfo sentrySector = PLGlobal.Instance.Galaxy.AllSectorInfos.Values
                 .First(s => s.VisualIndication == ESectorVisualIndication.ANCIENT_SENTRY);
-            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, sentrySector.ID,
-                PLServer.Instance.GetEstimatedServerMs());
-            InGame.Step(run, "the sentry's sector loads", () => InGame.LocalPlayer().LoadedHubID == sentrySector.ID, 60 * 10);
-            run.Frames(60 * 8 + 10);
-            InGame.ClickScreen(run, ship.MyScreenBase.AllScreens.OfType<PLWarpDriveScreen>().First(), "Jump");
-            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            BridgeJobsTests.WarpTo(run, ship, sentrySector);
             var sentry = (PLCorruptedDroneShipInfo)PLServer.Instance.AllPSIs.First(p => p.MyCurrentSector == sentrySector).ShipInstance;
             sentry.TakeDamage(100f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
             run.Frames(2);

@@ -601,8 +601,7 @@ public class AwayTeamJobsTests
             PLPawn pawn = player.GetPawn();
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             PLSectorInfo train = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.VisualIndication == ESectorVisualIndication.SNOW_TRAIN);
-            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, train.ID, PLServer.Instance.GetEstimatedServerMs());
-            Arrive(run, ship, train);
+            BridgeJobsTests.WarpTo(run, ship, train);
             SelectTeleportTarget(run, "Landing Site");
             InGame.Step(run, "the pawn is on the planet", () => player.OnPlanet && pawn.CurrentShip == null, 120);
 
@@ -816,7 +815,7 @@ public class AwayTeamJobsTests
     }
 
     // Once the sector has loaded and the jump has run 8 s, Jump on the warp drive's screen skips the rest.
-    static void Arrive(GameRun run, PLShipInfo ship, PLSectorInfo to)
+    internal static void Arrive(GameRun run, PLShipInfo ship, PLSectorInfo to)
     {
         InGame.Step(run, "sector " + to.ID + " loads", () => InGame.LocalPlayer().LoadedHubID == to.ID, 60 * 12);
         run.Frames(60 * 8 + 10);

@@ -528,10 +528,7 @@ public class BridgeJobsTests
             PLServer.Instance.photonView.RpcSecure("AttemptBlindJump", PhotonTargets.MasterClient, true, ship.ShipID);
             InGame.Step(run, "the blind jump begins", () => ship.InWarp, 60);
             Assert.Equal(ESectorVisualIndication.TOO_CLOSE_TO_STAR, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID].VisualIndication);
-            InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
-            run.Frames(60 * 8 + 10);
-            InGame.ClickScreen(run, screen, "Jump");
-            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            AwayTeamJobsTests.Arrive(run, ship, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID]);
             InGame.Step(run, "fires start on the floor below its path nodes", () => ship.AllFires.Values.Count(fire =>
                 fire.transform.parent == ship.InteriorDynamic.transform && ship.ShipPathNetwork.AllPathNodes.Any(node =>
                 (node.transform.position - Vector3.up - fire.transform.position).sqrMagnitude < 0.01f)) >= 2, 60 * 12);
@@ -697,15 +694,11 @@ public class BridgeJobsTests
         return psi.ShipInstance;
     }
 
-    // The master's warp to the sector, for everyone; once the jump has run 8 s, Jump on the warp drive's screen skips
-    // the rest.
+    // The master's warp to the sector, for everyone, until the ship arrives.
     internal static void WarpTo(GameRun run, PLShipInfo ship, PLSectorInfo target)
     {
         PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, target.ID, PLServer.Instance.GetEstimatedServerMs());
-        InGame.Step(run, "sector " + target.ID + " loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 12);
-        run.Frames(60 * 8 + 10);
-        InGame.ClickScreen(run, Screen<PLWarpDriveScreen>(ship), "Jump");
-        InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+        AwayTeamJobsTests.Arrive(run, ship, target);
     }
 
     // A neighbour of the sector where no ship waits, or else the one with the fewest, among the plain sectors.
