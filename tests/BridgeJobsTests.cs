@@ -617,10 +617,7 @@ public class BridgeJobsTests
             ship.Exterior.transform.position = station.transform.position;
             InGame.Step(run, "the station sends the ship", () => ship.InWarp, 60);
             Assert.Equal(target.ID, ship.WarpTargetID);
-            InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == target.ID, 60 * 10);
-            run.Frames(60 * 8 + 10);
-            InGame.ClickScreen(run, Screen<PLWarpDriveScreen>(ship), "Jump");
-            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            AwayTeamJobsTests.Arrive(run, ship, target);
             Assert.Equal(target.ID, PLServer.Instance.GetCurrentHubID());
             Assert.IsType<PLWarpStationEncounter>(PLEncounterManager.Instance.GetCPEI());
             Assert.Equal(fuel, ship.NumberOfFuelCapsules);
