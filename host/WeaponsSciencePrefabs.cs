@@ -28,16 +28,11 @@ public static partial class Prefabs
         {
             Missile<PLMissle>("SpecialObjects/Missiles/" + name);
         }
-        // The defender turret's shot is a swarm of small tracking missiles (PLDefenderTurret reads PLMissle on it).
-        var swarm = new GameObject("DefenderMissile");
-        swarm.AddComponent<Rigidbody>();
-        swarm.AddComponent<SphereCollider>();
-        PLMissle small = swarm.AddComponent<PLMissle>();
-        small.ExplosionPrefab = Empty("DefenderMissileExplosion");
-        small.VisibleObjects = new GameObject[0];
-        small.SFXName = string.Empty;
-        small.TurnFactor = 2f;
-        Resources.Load<GameObject>("NetworkPrefabs/Component_Prefabs/DefenderTurret").GetComponent<PLTurretInstance>().Proj = swarm;
+        // The defender turret's shot is a swarm of small tracking missiles (PLDefenderTurret reads PLMissle on it), which
+        // each client launches by itself (no network view), as fast as the standard tracker missile.
+        PLMissle small = Missile<PLMissle>("DefenderMissile", false);
+        small.Speed = 240f;
+        Resources.Load<GameObject>("NetworkPrefabs/Component_Prefabs/DefenderTurret").GetComponent<PLTurretInstance>().Proj = small.gameObject;
         PLNuke nuke = Missile<PLNuke>("Nuke");
         nuke.SmokeSys = Child<ParticleSystem>(nuke.gameObject, "Smoke");
         nuke.MaxLifetime = 120f;
@@ -80,10 +75,11 @@ public static partial class Prefabs
         }
     }
 
-    // A missile (network object): its body, collider and the explosion it leaves; nothing else shows.
-    static T Missile<T>(string name) where T : PLMissle
+    // A missile (a network object unless said otherwise): its body, collider and the explosion it leaves; nothing else
+    // shows.
+    static T Missile<T>(string name, bool networked = true) where T : PLMissle
     {
-        T missile = Network<T>(name);
+        T missile = networked ? Network<T>(name) : new GameObject(name).AddComponent<T>();
         missile.gameObject.AddComponent<Rigidbody>();
         missile.gameObject.AddComponent<SphereCollider>();
         missile.ExplosionPrefab = Empty(name + "Explosion");

@@ -443,7 +443,7 @@ public class TabMenuJobsTests
         {
             InGame.Start(run);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
-            BridgeJobsTests.SpawnShip(run, ship);
+            PLShipInfoBase enemy = BridgeJobsTests.SpawnShip(run, ship);
             PLShop_General post = Object.FindObjectOfType<PLShop_General>();
             int me = InGame.LocalPlayer().GetPlayerID();
             PLServer.Instance.CurrentCrewCredits = 20000;
@@ -461,6 +461,14 @@ public class TabMenuJobsTests
             Engine.SetKey(KeyCode.Mouse0, true);
             Assert.True(run.RunUntil(() => PLServer.Instance.m_ActiveProjectiles.OfType<PLMissle>().Count(m => m != null && m.TurretID == fitted.TurretID) == 4, 60 * 15), "no swarm");
             Engine.SetKey(KeyCode.Mouse0, false);
+            // A missile flies at the enemy, and bursts on it.
+            PLMissle missile = PLServer.Instance.m_ActiveProjectiles.OfType<PLMissle>().First(m => m != null && m.TurretID == fitted.TurretID);
+            run.Frames(60);
+            Vector3 velocity = missile.GetComponent<Rigidbody>().velocity;
+            Assert.True(velocity.magnitude > 50f);
+            Assert.True(Vector3.Dot(velocity.normalized, (enemy.Exterior.transform.position - missile.transform.position).normalized) > 0.99f);
+            missile.Explode(enemy, missile.transform.position, Vector3.up);
+            run.Frames(2);
             Assert.Empty(run.Errors);
         }
     }
