@@ -512,8 +512,6 @@ public class BridgeJobsTests
 
     // J48: a blind jump that ends too close to a star (a new sector, as the seed draws it): once the ship is out of
     // warp, fires start on the floor of its interior below its path nodes (beside the fires of its damaged systems).
-    // The seed is set just before the master gets the jump request the button sends (AttemptBlindJump), so other
-    // objects' draws don't move it.
     [Fact]
     public void BlindJumpTooCloseToAStarStartsFires()
     {
@@ -522,11 +520,7 @@ public class BridgeJobsTests
             InGame.Start(run, 0);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             PLWarpDriveScreen screen = Screen<PLWarpDriveScreen>(ship);
-            InGame.ClickScreen(run, screen, "BlindJump");
-            InGame.Step(run, "the blind jump is unlocked", () => ship.BlindJumpUnlocked, 30);
-            Engine.SeedRandom(4);
-            PLServer.Instance.photonView.RpcSecure("AttemptBlindJump", PhotonTargets.MasterClient, true, ship.ShipID);
-            InGame.Step(run, "the blind jump begins", () => ship.InWarp, 60);
+            BlindJump(run, ship, 4);
             Assert.Equal(ESectorVisualIndication.TOO_CLOSE_TO_STAR, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID].VisualIndication);
             InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
             run.Frames(60 * 8 + 10);
@@ -539,8 +533,8 @@ public class BridgeJobsTests
         }
     }
 
-    // J48's outcome, the alien cave (a blind jump's or, in an internal build's galaxy, a plain sector made one): its
-    // creature's eye turns to the player ship, charges and fires its beam, which hits.
+    // J48's outcome, a blind jump into the alien cave (a new sector, as the seed draws it): its creature's eye turns to
+    // the player ship, charges and fires its beam, which hits.
     [Fact]
     public void TheAlienCaveEyeFiresAtTheShip()
     {
@@ -548,9 +542,12 @@ public class BridgeJobsTests
         {
             InGame.Start(run, 0);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
-            PLSectorInfo cave = QuietNeighbour(PLServer.GetCurrentSector());
-            cave.VisualIndication = ESectorVisualIndication.ALIEN_SPACE_CAVE;
-            WarpTo(run, ship, cave);
+            BlindJump(run, ship, 25);
+            Assert.Equal(ESectorVisualIndication.ALIEN_SPACE_CAVE, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID].VisualIndication);
+            InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
+            run.Frames(60 * 8 + 10);
+            InGame.ClickScreen(run, Screen<PLWarpDriveScreen>(ship), "Jump");
+            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
             PLAlienTentacleMonsterInCave eye = Object.FindObjectOfType<PLAlienTentacleMonsterInCave>();
             float hull = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
             InGame.Step(run, "the eye charges", () => eye.FiringProcessActive, 60 * 30);
@@ -713,6 +710,17 @@ public class BridgeJobsTests
     {
         return hub.Neighbors.Where(n => n.VisualIndication == ESectorVisualIndication.NONE)
             .OrderBy(n => PLServer.Instance.AllPSIs.Count(p => p.MyCurrentSector == n)).First();
+    }
+
+    // A blind jump from the warp drive screen, to the sector the seed draws. The seed is set just before the master
+    // gets the jump request the button sends (AttemptBlindJump), so other objects' draws don't move it.
+    static void BlindJump(GameRun run, PLShipInfo ship, int seed)
+    {
+        InGame.ClickScreen(run, Screen<PLWarpDriveScreen>(ship), "BlindJump");
+        InGame.Step(run, "the blind jump is unlocked", () => ship.BlindJumpUnlocked, 30);
+        Engine.SeedRandom(seed);
+        PLServer.Instance.photonView.RpcSecure("AttemptBlindJump", PhotonTargets.MasterClient, true, ship.ShipID);
+        InGame.Step(run, "the blind jump begins", () => ship.InWarp, 60);
     }
 
     // The pilot turns the ship's nose towards the sector (the stand-ins do not turn it by its torque).
