@@ -519,7 +519,6 @@ public class BridgeJobsTests
         {
             InGame.Start(run, 0);
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
-            PLWarpDriveScreen screen = Screen<PLWarpDriveScreen>(ship);
             BlindJump(run, ship, 4);
             Assert.Equal(ESectorVisualIndication.TOO_CLOSE_TO_STAR, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID].VisualIndication);
             AwayTeamJobsTests.Arrive(run, ship, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID]);
@@ -541,10 +540,7 @@ public class BridgeJobsTests
             PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
             BlindJump(run, ship, 25);
             Assert.Equal(ESectorVisualIndication.ALIEN_SPACE_CAVE, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID].VisualIndication);
-            InGame.Step(run, "the sector loads", () => InGame.LocalPlayer().LoadedHubID == ship.WarpTargetID, 60 * 10);
-            run.Frames(60 * 8 + 10);
-            InGame.ClickScreen(run, Screen<PLWarpDriveScreen>(ship), "Jump");
-            InGame.Step(run, "the ship arrives", () => !ship.InWarp, 60);
+            AwayTeamJobsTests.Arrive(run, ship, PLGlobal.Instance.Galaxy.AllSectorInfos[ship.WarpTargetID]);
             PLAlienTentacleMonsterInCave eye = Object.FindObjectOfType<PLAlienTentacleMonsterInCave>();
             float hull = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
             InGame.Step(run, "the eye charges", () => eye.FiringProcessActive, 60 * 30);
