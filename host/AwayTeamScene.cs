@@ -67,10 +67,11 @@ public static partial class Scenes
         item.transform.localPosition = new Vector3(-5f, 0f, 0f);
         item.ItemType = EPawnItemType.E_HEAVY_PISTOL;
         Child<PLPickupRandomComponent>(surface, "PickupRandomComponent").transform.localPosition = Vector3.forward * 5f;
-        // The encounter spawns a creature at a marker by its tag.
+        // The encounter spawns a creature at a marker by its tag: 50 units from the landing site, beyond the 39 units at
+        // which a spider sees a pawn in view.
         GameObject spawn = Child(surface, "SpiderSpawn");
         spawn.tag = "SpiderSpawn";
-        spawn.transform.localPosition = new Vector3(0f, 0f, 20f);
+        spawn.transform.localPosition = new Vector3(0f, 0f, 50f);
         PLRadiationRadius radiation = Child<PLRadiationRadius>(surface, "Radiation");
         radiation.transform.localPosition = new Vector3(0f, 0f, -40f);
         radiation.RaditationMinRange = 0f;

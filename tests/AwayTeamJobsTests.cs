@@ -615,7 +615,7 @@ public class AwayTeamJobsTests
             Assert.True(player.OnPlanet);
             // Hurt to 1 health, the pawn stands in the surface's radiation zone until the dose kills it in its own update,
             // so the camera sees it dead that frame.
-            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, pawn.Health - 1f, true, -1);
+            pawn.Health = 1f;
             PLRadiationRadius zone = Object.FindObjectOfType<PLRadiationRadius>();
             for (int i = 0; i < 60 * 5 && !pawn.IsDead; i++)
             {
