@@ -105,10 +105,11 @@ public static partial class Prefabs
         return ship;
     }
 
-    // The corrupted drone glows through one of its hull's materials; alerted, it launches a missile from each of its two
-    // missile points ("AncientMissle").
+    // The corrupted drone glows through one of its hull's materials, mounts its 20 laser turrets on as many points and,
+    // alerted, launches a missile from each of its two missile points ("AncientMissle").
     static PLShipInfoBase CorruptedDrone(PLCorruptedDroneShipInfo drone)
     {
+        drone.RegularTurretPoints = Points(drone.Exterior, "SentryTurretPoint", 20);
         drone.Exterior.AddComponent<MeshRenderer>().sharedMaterials = Blank.Materials("CorruptedDrone", drone.CorruptedGreenMaterialIndex + 1);
         drone.MissleFireLocs = Points(drone.Exterior, "MissleFireLoc", 2);
         Missile<PLAncientMissle>("AncientMissle");

@@ -281,6 +281,11 @@ public class AIGalaxyJobsTests
             InGame.Step(run, "the EMP", () => LocalCloud.Rpcs.Count(rpc => rpc.methodName == "EMPBlast") == 2, 60 * 41);
             Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < health - 300f);
             Assert.False(ship.StartupSwitchBoard.GetStatus(0));
+            // Meanwhile each of its 20 laser turrets has fired, from its mount on the sentry's hull.
+            Assert.Equal(20, LocalCloud.Rpcs.Where(rpc => rpc.methodName == "TurretFire" && (int)rpc.parameters[0] == sentry.ShipID)
+                .Select(rpc => (int)rpc.parameters[1]).Distinct().Count());
+            Assert.All(sentry.MyStats.GetComponentsOfType(ESlotType.E_COMP_TURRET).OfType<PLTurret>(), t =>
+                Assert.True(Vector3.Distance(t.TurretInstance.FiringLoc.position, sentry.Exterior.transform.position) < 1f));
             Assert.Empty(run.Errors);
         }
     }
