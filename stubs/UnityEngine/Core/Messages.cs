@@ -8,7 +8,7 @@ namespace UnityEngine.StandIn
 {
     internal sealed class ScriptInfo
     {
-        public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded, OnApplicationQuit;
+        public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnPostRender, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded, OnApplicationQuit;
     }
 
     internal static class Messages
@@ -31,6 +31,7 @@ namespace UnityEngine.StandIn
                     FixedUpdate = Find(t, "FixedUpdate", 0),
                     Update = Find(t, "Update", 0),
                     LateUpdate = Find(t, "LateUpdate", 0),
+                    OnPostRender = Find(t, "OnPostRender", 0),
                     OnGUI = Find(t, "OnGUI", 0),
                     OnDisable = Find(t, "OnDisable", 0),
                     OnDestroy = Find(t, "OnDestroy", 0),

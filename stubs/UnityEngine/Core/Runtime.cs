@@ -298,6 +298,10 @@ namespace UnityEngine.StandIn
             Invokes.Run();
             Coroutines.RunUpdatePhase();
             Broadcast(i => i.LateUpdate);
+            // Cameras draw after LateUpdate: a script on an enabled camera then gets OnPostRender.
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+                if (mb.m_Started && Running(mb) && Messages.Info(mb).OnPostRender != null && mb.GetComponent<Camera>()?.enabled == true)
+                    Messages.Call(mb, Messages.Info(mb).OnPostRender);
             Event.current = new Event { type = EventType.Repaint };
             Broadcast(i => i.OnGUI);
             Event.current = null;

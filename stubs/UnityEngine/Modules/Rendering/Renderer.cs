@@ -8,7 +8,8 @@ namespace UnityEngine
     {
         private Material[] m_Materials = new Material[0];
         // Materials that are this renderer's own copies (Unity copies a shared material on the first
-        // .material(s) read). Not carried over by Instantiate: a clone shares them until it reads them.
+        // .material(s) read), still its own after a sharedMaterials write takes them out and puts them
+        // back. Not carried over by Instantiate: a clone shares them until it reads them.
         private readonly HashSet<Material> m_Own = new HashSet<Material>(ReferenceEqualityComparer.Instance);
 
         public bool enabled { get; set; } = true;
@@ -102,7 +103,6 @@ namespace UnityEngine
         private void SetSlots(Material[] value, bool own)
         {
             m_Materials = (Material[])value.Clone();
-            m_Own.Clear();
             if (own)
             {
                 foreach (Material m in m_Materials)
