@@ -304,13 +304,14 @@ public static partial class Prefabs
     }
 
     // The floor under a pawn, as the scene's colliders hold it up in the game: that of the navigation graph of its
-    // teleport location (none before the graph is loaded, nor under anything but a pawn); under a creature, that of
-    // the level it stands in: the highest floor of the level's graph connections (each a pawn's height over the floor
-    // below its object, as built) at or under its bottom, within a step.
+    // teleport location (none before the graph is loaded, nor under anything but a pawn); under a creature, and under
+    // a client's pawn (only the master loads graphs), that of the level it stands in: the highest floor of the level's
+    // graph connections (each a pawn's height over the floor below its object, as built) at or under its bottom,
+    // within a step.
     public static float Floor(CharacterController controller)
     {
         PLPawnBase pawn = controller.GetComponent<PLPawnBase>();
-        if (pawn is PLCreature)
+        if (pawn is PLCreature || pawn != null && !PhotonNetwork.isMasterClient)
         {
             float bottom = controller.transform.position.y + controller.center.y - controller.height * 0.5f + controller.stepOffset;
             return Object.FindObjectsOfType<PLCustomAStarConnection>().Select(c => c.transform).Concat(Object.FindObjectsOfType<PLShipAStarConnection>().Select(c => c.transform))

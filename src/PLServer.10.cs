@@ -7,6 +7,32 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public partial class PLServer : PLServerBase
 {
+    // The custom events other players raise (each Send...ToOthers method's code) go to their handlers.
+    private void OnPhotonEvent(byte eventCode, object content, int senderId)
+    {
+        Hashtable inData = (Hashtable)content;
+        switch (eventCode)
+        {
+            case 7: HandleNewPawnBasePosition(inData); break;
+            case 8: HandleNewShipPosition(inData); break;
+            case 9: HandleNewTurretInfo(inData); break;
+            case 11: HandleScreenCaptureUpdate(inData); break;
+            case 12: HandleNewAutoTurretInfo(inData); break;
+            case 14: HandleShipHeartbeatUpdatePartOne(inData); break;
+            case 15: HandleShipHeartbeatUpdatePartTwo(inData); break;
+            case 16: HandleNewGroundTurretUpdate(inData); break;
+            case 17: HandleNewGroundTurretFire(inData); break;
+            case 19: HandleNewSpaceTurretUpdate(inData); break;
+            case 20: HandleNewCombatTargetUpdate(inData); break;
+            case 21: HandleNewInvestigatorUpdate(inData); break;
+            case 22: HandleNewSwarmCommanderUpdate(inData); break;
+            case 23: HandleVRHandPositionUpdate(inData); break;
+            case 24: HandleScreenCaptureUpdateAbsolute(inData); break;
+            case 25: HandleNewGrenadeTranformUpdateInfo(inData); break;
+            case 26: HandleNewSensorDishUpdateUpdateInfo(inData); break;
+        }
+    }
+
     public void SendUnreliableScreenUpdateToOthers(int inShipID, int inScreenID, float inScreenCaptureFactor, int teamID)
     {
         Hashtable hashtable = GetEmptyHashtableOfCapacity(4);

@@ -445,6 +445,7 @@ public partial class PLServer : PLServerBase
 	protected override void Start()
 	{
 		base.Start();
+		PhotonNetwork.OnEventCall = this.OnPhotonEvent;
 		this.psPSI = new PLPersistantShipInfo(EShipType.E_NONE, 3, null, 0, false, false, false);
 		for (int i = 0; i < this.CustomCaptainOrders.Length; i++)
 		{

@@ -363,6 +363,24 @@ public class NetworkJobsTests
         }
     }
 
+    // A crew member's client raises its share of a screen's capture as a custom event (code 11, a change); the host
+    // hears it and adds it to that screen of the ship.
+    [Fact]
+    public void HearsACrewMembersScreenCapture()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PhotonPlayer remote = JoinAndLogIn(run, "Crew");
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            PLUIScreen screen = ship.MyScreenBase.AllScreens.First(s => !s.IsClonedScreen);
+            float alpha = screen.PlayerControlAlpha;
+            LocalCloud.RemoteRaiseEvent(remote, 11, new Hashtable { [(byte)0] = ship.ShipID, [(byte)1] = screen.ScreenID, [(byte)2] = 0.25f, [(byte)3] = 0 });
+            Assert.Equal(alpha + 0.25f, screen.PlayerControlAlpha);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // ---- helpers ----
 
     static PLPlayer CrewMemberOf(PhotonPlayer player)

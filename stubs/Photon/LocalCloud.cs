@@ -100,6 +100,10 @@ namespace PhotonStandIn
         public static GameObject RemoteInstantiate(PhotonPlayer player, string prefabName, Vector3 position, Quaternion rotation, object[] data) =>
             PhotonNetwork.networkingPeer.Instantiate(prefabName, position, rotation, data, false, player);
 
+        // Another player's custom event, as it arrives here: PhotonNetwork.OnEventCall hears it from that player.
+        public static void RemoteRaiseEvent(PhotonPlayer sender, byte eventCode, object content) =>
+            PhotonNetwork.OnEventCall?.Invoke(eventCode, content, sender.ID);
+
         // Another player's RPC on a view, as it arrives here: the view's method runs with that player as sender.
         public static void RemoteRpc(PhotonPlayer sender, PhotonView view, string methodName, params object[] parameters) =>
             PhotonNetwork.networkingPeer.ExecuteRpc(view, methodName, parameters, sender);

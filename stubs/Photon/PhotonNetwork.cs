@@ -178,6 +178,13 @@ public static class PhotonNetwork
         SceneManager.LoadScene(levelNumber);
     }
 
+    // ---- custom events ----
+
+    // Receives the custom events other players raise (NetworkingPeer.OpRaiseEvent): code, content and sender's ID.
+    public delegate void EventCallback(byte eventCode, object content, int senderId);
+
+    public static EventCallback OnEventCall;
+
     // ---- networked objects ----
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group) =>
