@@ -36,7 +36,7 @@ public static partial class Scenes
     // A planet encounter's level: the planet game with its teleport location (the surface, its sub-hub set by the game)
     // and its space view; the surface (PlanetRoot, activated and searched once the game is set up at the sector) holds
     // the landing site, its navmesh, one pickup of each kind (a ship component, a pawn item, a random component), a
-    // creature's spawn marker, a radiation zone and the burrow arena.
+    // creature's spawn marker, a radiation zone, the burrow arena and (as a station's) the teleport screen back aboard.
     static PLGamePlanet BuildPlanet(GameObject root)
     {
         PLGamePlanet planet = root.AddComponent<PLGamePlanet>();
@@ -58,6 +58,7 @@ public static partial class Scenes
         site.TeleporterTargetName = "Landing Site";
         tli.AllTTIs = new[] { site };
         Navmesh(surface, tli, "Planet");
+        BuildStationTeleportScreen(surface, tli);
 
         PLPickupComponent component = Child<PLPickupComponent>(surface, "PickupComponent");
         component.transform.localPosition = new Vector3(5f, 0f, 0f);

@@ -360,7 +360,8 @@ public class AwayTeamJobsTests
 
     // J79: the crew warps to a planet and the captain teleports down; the surface's ground pickups register, and E by
     // each takes it: the ship component and the random one go into the ship's cargo, the pawn item into the player's
-    // inventory; each is marked taken in the sector's record, and the component's model hides.
+    // inventory; each is marked taken in the sector's record, and the component's model hides. J77: the surface's teleport
+    // screen takes the captain back aboard.
     [Fact]
     public void PicksUpFromTheGround()
     {
@@ -411,6 +412,7 @@ public class AwayTeamJobsTests
             Assert.Contains(cargo, c => c.GetItemName() == random.GetCompName());
             Assert.Equal(new[] { "AttemptToPickupComponentAtID", "AttemptToPickupObjectAtID", "AttemptToPickupRandomComponentAtID" },
                 LocalCloud.Rpcs.Select(rpc => rpc.methodName).Where(name => name.StartsWith("AttemptToPickup")));
+            TradeMissionJobsTests.ToShip(run);
             Assert.Empty(run.Errors);
         }
     }
