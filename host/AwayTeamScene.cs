@@ -112,8 +112,8 @@ public static partial class Scenes
         Engine.RegisterResource("NavGraphs/" + name, Prefabs.NavGraphData(at.transform.position.y - Prefabs.PawnOverFloor));
     }
 
-    // The burrow arena on the planet's surface: its own teleport location with the arena gate, its navmesh, the sign-up
-    // screen, and one arena of one wave (a creature) with its ammo refill.
+    // The burrow arena on the planet's surface: its own teleport location with the arena gate, its navmesh, the teleport
+    // screen back aboard (as a station's), the sign-up screen, and one arena of one wave (a creature) with its ammo refill.
     static void BuildBurrowArena(GameObject surface)
     {
         GameObject root = Child(surface, "BurrowArena");
@@ -126,6 +126,7 @@ public static partial class Scenes
         gate.TeleporterTargetName = "Arena Gate";
         tli.AllTTIs = new[] { gate };
         Navmesh(root, tli, "BurrowArena");
+        BuildStationTeleportScreen(root, tli);
 
         GameObject arenaObject = Child(root, "Arena");
         arenaObject.transform.localPosition = new Vector3(0f, 0f, 30f);

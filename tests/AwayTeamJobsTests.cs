@@ -627,7 +627,7 @@ public class AwayTeamJobsTests
     // credits): the crew pays, the pawn is taken to the arena's start; the wave's creature comes out; once it is dead
     // the arena is won: 50,000 credits, the pawn is taken out to the exit, and the sector's record keeps it cleared.
     // The arena's screens follow it: the status setting up the wave (1 of the arena's 1), then the enemy spawned, the
-    // player IN, and FIGHT!.
+    // player IN, and FIGHT!. The burrow's teleport screen takes the captain back aboard.
     [Fact]
     public void WinsTheBurrowArena()
     {
@@ -680,6 +680,7 @@ public class AwayTeamJobsTests
             Assert.Equal("0", PLEncounterManager.Instance.GetCPEI().MyPersistantData.MiscPersistantData["BurrowArena_ArenaIDCleared"]);
             Assert.False(pawn.SpawnedInArena);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddCrewWarning" && (string)rpc.parameters[0] == "YOU SURVIVED THE ARENA!");
+            TradeMissionJobsTests.ToShip(run);
             Assert.Empty(run.Errors);
         }
     }
