@@ -288,7 +288,7 @@ public class NetworkingPeer : PhotonPeer
         return true;
     }
 
-    // Custom events go to the other players of the room (PUN's default receivers); none run here.
+    // Custom events go to the other players of the room (PUN's default receivers), never back to the sender.
     public bool OpRaiseEvent(byte eventCode, object customEventContent, bool sendReliable, object raiseEventOptions)
     {
         if (CurrentRoom == null || PhotonNetwork.offlineMode) return false;
