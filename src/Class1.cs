@@ -100,7 +100,11 @@ public class PLUIEditableReactorEditBar
         float value = this.MyGetUsageValueFunction(this.MyID);
         // The width ratio is clamped to 0 to 1 and scaled to at most 300 units. At maxConduitInput
         // = 0 the division gives infinity, or NaN for 0/0.
-        float num = this.MyScreen.MyScreenHubBase.OptionalShipInfo.MyStats.GetMaxUsageOfConduitID(this.MyID) / maxConduitInput;
+        float num = 0f;
+        if (this.MyScreen.MyScreenHubBase.OptionalShipInfo != null)
+        {
+            num = this.MyScreen.MyScreenHubBase.OptionalShipInfo.MyStats.GetMaxUsageOfConduitID(this.MyID) / maxConduitInput;
+        }
         num = Mathf.Clamp01(num);
         float num2 = num * 300f;
         int height = 50;
