@@ -70,7 +70,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 	{
 		uint typeFromHash = PLAIPriorityOverride.GetTypeFromHash(hash);
 		uint subTypeFromHash = PLAIPriorityOverride.GetSubTypeFromHash(hash);
-		return new PLAIPriorityOverride((EPriorityOverrideType)(int)typeFromHash, (int)subTypeFromHash, priorityLevel, false, 50);
+		return new PLAIPriorityOverride((EPriorityOverrideType)(int)typeFromHash, (int)subTypeFromHash, priorityLevel, inverted, data);
 	}
 
 	/// <summary>
@@ -551,7 +551,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 			// Captain's orders count only for team 0. The order ID is compared directly with the
 			// sub ID.
 			flag2 = (PLServer.Instance != null && playerContext != null);
-			flag = (PLServer.Instance.CaptainsOrdersID == this.OverrideSubID && playerContext.TeamID == 0);
+			flag = (flag2 && PLServer.Instance.CaptainsOrdersID == this.OverrideSubID && playerContext.TeamID == 0);
 			break;
 		case EPriorityOverrideType.E_CUSTOM:
 		{
