@@ -154,7 +154,10 @@ public class PLAlchemistShipInfo : PLCarrierInfo
 		// uses it.
 		this.AcidicAtmoBoostAlpha = Mathf.Clamp(this.AcidicAtmoBoostAlpha, 1.75f, float.MaxValue);
 		// The gas cloud is hidden while the ship is in warp.
-		this.SurroundingGas_Emm.enabled = !this.InWarp;
+		if (this.SurroundingGas != null)
+		{
+			this.SurroundingGas_Emm.enabled = !this.InWarp;
+		}
 		base.Update();
 	}
 
