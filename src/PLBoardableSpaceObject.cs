@@ -22,7 +22,7 @@ public class PLBoardableSpaceObject : PLMonoBehaviour
 
 	private PLDisableObject[] MyDSOs;
 
-	private bool IsVisible;
+	private bool IsVisible = true;
 
 	protected override void Start()
 	{
