@@ -7,13 +7,19 @@ public class PLBolt_AreaDamage : PLBolt
 {
 	public float DamageRange;
 	public float AreaDamage;
+	private bool areaDamageDone;
 
 	/// <summary>
-	/// Runs on every call, even after the bolt has exploded, since only the base call is guarded.
+	/// Splash damage is applied only on the first call; later calls only reach the guarded base call.
 	/// </summary>
 	protected override void EndBoltAtPosition(Vector3 inPos, Quaternion hitRot, bool hitPawn = false)
 	{
 		base.EndBoltAtPosition(inPos, hitRot, hitPawn);
+		if (areaDamageDone)
+		{
+			return;
+		}
+		areaDamageDone = true;
 
 		if (PLNetworkManager.Instance.CurrentGame != null)
 		{
