@@ -392,7 +392,7 @@ public class PLBotController : PLController
 						}
 						else
 						{
-							this.successRateSeekingTarget -= num2;
+							this.successRateSeekingTarget -= Mathf.Abs(num2);
 						}
 						this.successRateSeekingTarget_10s += num2;
 						this.timeSeekingTarget += Time.deltaTime;
