@@ -7,6 +7,7 @@ using System;
 public class PLCachedFormatString<T>
 {
 	private T		obj;
+	private bool	hasObj;
 	private string	format = string.Empty;
 	private string	cachedString = string.Empty;
 
@@ -56,9 +57,10 @@ public class PLCachedFormatString<T>
 			// A null stored value always counts as changed, so a null argument reformats on every
 			// call. Equals is used instead of reference comparison, so equal boxed values are not
 			// reformatted.
-			if(this.obj == null || !this.obj.Equals(value))
+			if(!this.hasObj || this.obj == null || !this.obj.Equals(value))
 			{
 				this.obj = value;
+				this.hasObj = true;
 				this.cachedString = string.Format(this.format, this.obj);
 			}
 		}
@@ -84,6 +86,7 @@ public class PLCachedFormatString<T1, T2>
 {
 	private T1		obj1;
 	private T2		obj2;
+	private bool	hasObjs;
 	private string	format = string.Empty;
 	private string	cachedString = string.Empty;
 
@@ -130,7 +133,7 @@ public class PLCachedFormatString<T1, T2>
 	/// </summary>
 	public void SetObjs(T1 Obj1, T2 Obj2)
 	{
-		bool changed = false;
+		bool changed = !this.hasObjs;
 		if(this.obj1 == null || !this.obj1.Equals(Obj1))
 		{
 			this.obj1 = Obj1;
@@ -143,6 +146,7 @@ public class PLCachedFormatString<T1, T2>
 		}
 		if(changed)
 		{
+			this.hasObjs = true;
 			this.cachedString = string.Format(this.format, this.obj1, this.obj2);
 		}
 	}
@@ -164,6 +168,7 @@ public class PLCachedFormatString<T1, T2, T3>
 	private T1		obj1;
 	private T2		obj2;
 	private T3		obj3;
+	private bool	hasObjs;
 	private string	format = string.Empty;
 	private string	cachedString = string.Empty;
 
@@ -206,7 +211,7 @@ public class PLCachedFormatString<T1, T2, T3>
 
 	public void SetObjs(T1 Obj1, T2 Obj2, T3 Obj3)
 	{
-		bool changed = false;
+		bool changed = !this.hasObjs;
 		if(this.obj1 == null || !this.obj1.Equals(Obj1))
 		{
 			this.obj1 = Obj1;
@@ -224,6 +229,7 @@ public class PLCachedFormatString<T1, T2, T3>
 		}
 		if(changed)
 		{
+			this.hasObjs = true;
 			this.cachedString = string.Format(this.format, this.obj1, this.obj2, this.obj3);
 		}
 	}
@@ -246,6 +252,7 @@ public class PLCachedFormatString<T1, T2, T3, T4>
 	private T2		obj2;
 	private T3		obj3;
 	private T4		obj4;
+	private bool	hasObjs;
 	private string	format = string.Empty;
 	private string	cachedString = string.Empty;
 
@@ -289,7 +296,7 @@ public class PLCachedFormatString<T1, T2, T3, T4>
 
 	public void SetObjs(T1 Obj1, T2 Obj2, T3 Obj3, T4 Obj4)
 	{
-		bool changed = false;
+		bool changed = !this.hasObjs;
 		if(this.obj1 == null || !this.obj1.Equals(Obj1))
 		{
 			this.obj1 = Obj1;
@@ -312,6 +319,7 @@ public class PLCachedFormatString<T1, T2, T3, T4>
 		}
 		if(changed)
 		{
+			this.hasObjs = true;
 			this.cachedString = string.Format(this.format, this.obj1, this.obj2, this.obj3, this.obj4);
 		}
 	}
