@@ -82,8 +82,8 @@ public class PLCameraMode
 		{
 			return -2147466240;
 		}
-		// PLEncounterManager.Instance is dereferenced here without a null check.
-		if (PLEncounterManager.Instance.PlayerShip != null && PLEncounterManager.Instance.PlayerShip.WarpObjectAlpha >= 0.99f)
+		// PLEncounterManager.Instance is checked for null before its player ship is read.
+		if (PLEncounterManager.Instance != null && PLEncounterManager.Instance.PlayerShip != null && PLEncounterManager.Instance.PlayerShip.WarpObjectAlpha >= 0.99f)
 		{
 			// During warp (alpha at or above 0.99) the mask differs from the default only in bit
 			// 0.
