@@ -156,9 +156,11 @@ public class PLCameraMode_Pilot : PLCameraMode_Exterior
         Vector3 eulerAngles = inSys.transform.eulerAngles;
         x = eulerAngles.y;
         y = eulerAngles.x;
-        // MyShipInfo is dereferenced here before the null check below, so BeginMode requires a
-        // ship.
-        MyShipInfo.PilotingHUD.enabled = true;
+        // The piloting HUD is enabled only when a ship is assigned.
+        if (MyShipInfo != null)
+        {
+            MyShipInfo.PilotingHUD.enabled = true;
+        }
         // The camera style and manual flight flag are restored from options and saved back in
         // EndMode, so they persist between sessions.
         CameraMode = PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("PilotCameraMode");
