@@ -109,8 +109,8 @@ public class PLCameraMode_Scripted : PLCameraMode_GameBase
     public override void UpdateCameraSystem(PLCameraSystem inSys)
     {
         inSys.CurrentTransformNear = null;
-        // Expects a non-null ViewedPawn, since it is dereferenced below without a check.
-        if (PLNetworkManager.Instance.ViewedPawn != PLNetworkManager.Instance.MyLocalPawn)
+        // ViewedPawn may be null, in which case the camera uses world space.
+        if (PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn != PLNetworkManager.Instance.MyLocalPawn)
         {
             PLPlayer player = PLNetworkManager.Instance.ViewedPawn.GetPlayer();
             if (player != null)
@@ -120,7 +120,7 @@ public class PLCameraMode_Scripted : PLCameraMode_GameBase
         }
         inSys.SetCurrentTransformPositionOffsetBoth(CurrentPos);
         inSys.SetCurrentTransformRotationOffsetBoth(CurrentRot);
-        if (PLNetworkManager.Instance.ViewedPawn.CurrentShip != null)
+        if (PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.CurrentShip != null)
         {
             inSys.CurrentTransformFar = PLNetworkManager.Instance.ViewedPawn.CurrentShip.Exterior.transform;
             // When on a ship, the far camera follows the exterior using the point in
