@@ -62,14 +62,14 @@ public class PLCameraSubSystem : MonoBehaviour
 					}
 					// This runs after the mask choice above and overrides it, blanking the main
 					// cameras once the warp object is fully opaque.
-					if (!PLTabMenu.Instance.Starmap.IsActive && PLEncounterManager.Instance.PlayerShip != null && PLEncounterManager.Instance.PlayerShip.WarpObjectAlpha >= 0.999f)
+					if ((PLTabMenu.Instance.Starmap == null || !PLTabMenu.Instance.Starmap.IsActive) && PLEncounterManager.Instance.PlayerShip != null && PLEncounterManager.Instance.PlayerShip.WarpObjectAlpha >= 0.999f)
 					{
 						camera.cullingMask = 0;
 					}
 					float nearClip = 0f;
 					float farClip = 0f;
 					PLCameraSystem.Instance.CurrentCameraMode.GetMainCameraLayerClipRanges(out nearClip, out farClip);
-					if (PLTabMenu.Instance.Starmap.IsActive)
+					if (PLTabMenu.Instance.Starmap != null && PLTabMenu.Instance.Starmap.IsActive)
 					{
 						camera.nearClipPlane = 0.02f;
 						camera.farClipPlane = 200f;
@@ -261,11 +261,14 @@ public class PLCameraSubSystem : MonoBehaviour
 				}
 			}
 		}
-		// Stored after all the camera work and outside the PLCameraSystem null check, so next
-		// frame's motion vignette compares against this frame's pose. This line reads
-		// PLCameraSystem.Instance without a check, so it needs the instance to exist.
-		this.lastCameraPosition = PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.position;
-		this.lastCameraRotation = PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.rotation;
+		// Stored after all the camera work and outside the earlier PLCameraSystem block, so next
+		// frame's motion vignette compares against this frame's pose. It is skipped while
+		// PLCameraSystem.Instance does not exist.
+		if (PLCameraSystem.Instance != null)
+		{
+			this.lastCameraPosition = PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.position;
+			this.lastCameraRotation = PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.rotation;
+		}
 	}
 
 	public SENaturalBloomAndDirtyLens[] MyBlooms;
