@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -172,9 +173,9 @@ public class PLCampaignIO : MonoBehaviour
 						}
 						else if (xmlAttribute3.Name == "rarity")
 						{
-							// float.Parse uses the current culture, so a decimal comma or point in
-							// the file must match the machine locale.
-							pickupMissionData.Rarity = float.Parse(xmlAttribute3.Value);
+							// float.Parse uses the invariant culture, so the file always uses a
+							// decimal point whatever the machine locale.
+							pickupMissionData.Rarity = float.Parse(xmlAttribute3.Value, CultureInfo.InvariantCulture);
 						}
 						else if (xmlAttribute3.Name == "hidden")
 						{
@@ -565,7 +566,7 @@ public class PLCampaignIO : MonoBehaviour
 			}
 			else if (xmlAttribute.Name == "distance")
 			{
-				pickupSectorData.Distance = float.Parse(xmlAttribute.Value);
+				pickupSectorData.Distance = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 			}
 			else if (xmlAttribute.Name == "factionID")
 			{
@@ -623,7 +624,7 @@ public class PLCampaignIO : MonoBehaviour
 			}
 			else if (xmlAttribute.Name == "dataD")
 			{
-				rewardData.RewardDataD = float.Parse(xmlAttribute.Value);
+				rewardData.RewardDataD = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 			}
 		}
 		inRwdList.Add(rewardData);
@@ -704,11 +705,11 @@ public class PLCampaignIO : MonoBehaviour
 			else if (xmlAttribute.Name == "startinghullpercent")
 			{
 				// The file gives percentages; 75 is stored as 0.75.
-				pickupShipData.StartingHullPercent = float.Parse(xmlAttribute.Value) * 0.01f;
+				pickupShipData.StartingHullPercent = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture) * 0.01f;
 			}
 			else if (xmlAttribute.Name == "startingshieldspercent")
 			{
-				pickupShipData.StartingShldPercent = float.Parse(xmlAttribute.Value) * 0.01f;
+				pickupShipData.StartingShldPercent = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture) * 0.01f;
 			}
 			else if (xmlAttribute.Name == "dialogueactorid")
 			{
