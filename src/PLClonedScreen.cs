@@ -174,17 +174,17 @@ public class PLClonedScreen : PLUIScreen
                     this.transform.localRotation = Quaternion.Euler(eulerAngles);
                 }
             }
-            if (this.MyScreenHubBase.HorizontalMouseLine != null && !this.MyScreenHubBase.HorizontalMouseLine.gameObject.activeSelf)
+            if (this.MyScreenHubBase != null && this.MyScreenHubBase.HorizontalMouseLine != null && !this.MyScreenHubBase.HorizontalMouseLine.gameObject.activeSelf)
             {
                 this.MyScreenHubBase.HorizontalMouseLine.gameObject.SetActive(true);
             }
-            if (this.MyScreenHubBase.VerticalMouseLine != null && !this.MyScreenHubBase.VerticalMouseLine.gameObject.activeSelf)
+            if (this.MyScreenHubBase != null && this.MyScreenHubBase.VerticalMouseLine != null && !this.MyScreenHubBase.VerticalMouseLine.gameObject.activeSelf)
             {
                 this.MyScreenHubBase.VerticalMouseLine.gameObject.SetActive(true);
             }
             // About one frame in 100 re-syncs sprite atlases with the hub theme, so a theme change
             // shows up after a short random delay.
-            if (UnityEngine.Random.Range(0, 100) == 0)
+            if (this.MyScreenHubBase != null && UnityEngine.Random.Range(0, 100) == 0)
             {
                 foreach (UISprite uisprite in this.AllStylizedElements)
                 {
