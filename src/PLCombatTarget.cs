@@ -450,6 +450,10 @@ public class PLCombatTarget : PLMonoBehaviour
 					{
 						CurrentShip = (PLEncounterManager.Instance.GetShipFromID(shipID) as PLShipInfo);
 					}
+					else
+					{
+						CurrentShip = null;
+					}
 
 				}
 
