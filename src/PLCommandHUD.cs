@@ -13,6 +13,7 @@ public class PLCommandHUD : MonoBehaviour
 	private float mouseX;
 	private float mouseY;
 	public int currentSelection;
+	private int lastCommandFrame = -1;
 	/// <summary>
 	/// One animated scale per card slot, so at most four commands can be drawn; a fifth would index
 	/// past the end.
@@ -80,11 +81,19 @@ public class PLCommandHUD : MonoBehaviour
 		{
 			// currentSelection is not checked against the list size, so a controller returning
 			// fewer commands than the selected slot would throw here.
-			MyGame.LookingAtPawn.MyController.AddCommand(MyGame.LookingAtPawn.MyController.GetPrimaryCommands()[currentSelection]);
+			if (lastCommandFrame != Time.frameCount)
+			{
+				lastCommandFrame = Time.frameCount;
+				MyGame.LookingAtPawn.MyController.AddCommand(MyGame.LookingAtPawn.MyController.GetPrimaryCommands()[currentSelection]);
+			}
 		}
 		else if (MyGame.LookingAtPawn != null && Input.GetMouseButtonUp(1))
 		{
-			MyGame.LookingAtPawn.MyController.AddCommand(MyGame.LookingAtPawn.MyController.GetSecondaryCommands()[currentSelection]);
+			if (lastCommandFrame != Time.frameCount)
+			{
+				lastCommandFrame = Time.frameCount;
+				MyGame.LookingAtPawn.MyController.AddCommand(MyGame.LookingAtPawn.MyController.GetSecondaryCommands()[currentSelection]);
+			}
 		}
 		else
 		{
