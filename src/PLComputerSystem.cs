@@ -45,10 +45,11 @@ public class PLComputerSystem : PLMainSystem
 		{
 			// Each pass cuts an active program by 0.5 minus 0.22 times its priority of its current
 			// usage; priority 0 loses half, priority 1 loses 28 percent. If no program is active,
-			// or priorities reach 0.5/0.22 or more, the loop never ends.
+			// or priorities reach 0.5/0.22 or more, the loop stops once a full pass removes nothing.
 			float num2 = num - 1f;
 			this.ComputerTotalUsage = 1f;
 			int num3 = 0;
+			float num6 = num2;
 			while (num2 > 0f)
 			{
 				if (this.RunningPrograms[num3].IsActive())
@@ -62,6 +63,11 @@ public class PLComputerSystem : PLMainSystem
 				if (num3 >= this.RunningPrograms.Count)
 				{
 					num3 = 0;
+					if (num2 >= num6)
+					{
+						break;
+					}
+					num6 = num2;
 				}
 			}
 		}
