@@ -111,7 +111,7 @@ public class PLCreateGameMenu : PLMenu
 		PLUICreateGameMenu.Instance.Activate();
 		float y = 0f;
 		Rect scrollLeftRect = new Rect(BorderRect.xMin + borderMargin, 0f, 150f, 150f);
-		Rect scrollRightRect = new Rect(BorderRect.xMin + borderMargin, 0f, 100f, 150f);
+		Rect scrollRightRect = new Rect(BorderRect.xMax - 100f - borderMargin, 0f, 100f, 150f);
 		GUI.Label(new Rect(BorderRect.xMin + borderMargin, y, 250f, 50f), "Выберите корабль", PLGlobal.Instance.guiStyleMenuSubheader);
 		y += 43f;
 		Rect shipIconRect = new Rect(BorderRect.xMin + borderMargin, y, 150f, 150f);
