@@ -45,6 +45,7 @@ public class PLCustomAStarConnection : MonoBehaviour
 	{
 		NavmeshLoc = SavedLoc;
 		NavmeshScale = SavedScale;
+		NavmeshRot = SavedRot;
 		// Composed as translate * scale * rotate, matching newMat below so RelocateNodes maps old
 		// node positions onto the new transform.
 		oldMat = Matrix4x4.TRS(SavedLoc, Quaternion.identity, Vector3.one) * Matrix4x4.TRS(Vector3.zero, Quaternion.identity, SavedScale) * Matrix4x4.TRS(Vector3.zero, SavedRot, Vector3.one);
@@ -67,9 +68,9 @@ public class PLCustomAStarConnection : MonoBehaviour
 			HasBeenSetup = true;
 			Load();
 		}
-		// Both position and lossy scale must differ from the last applied values; a move with
-		// unchanged scale does not relocate the graph.
-		if (HasBeenSetup && base.transform.position != NavmeshLoc && base.transform.lossyScale != NavmeshScale)
+		// Any change of position, rotation or lossy scale from the last applied values relocates
+		// the graph.
+		if (HasBeenSetup && (base.transform.position != NavmeshLoc || base.transform.rotation != NavmeshRot || base.transform.lossyScale != NavmeshScale))
 		{
 			newMat = Matrix4x4.TRS(base.transform.position, Quaternion.identity, Vector3.one) * Matrix4x4.TRS(Vector3.zero, Quaternion.identity, base.transform.lossyScale) * Matrix4x4.TRS(Vector3.zero, base.transform.rotation, Vector3.one);
 			foreach (uint navGraphID in navGraphIDs)
