@@ -243,7 +243,7 @@ public class PLCustomPawn_ThumbnailRenderer : MonoBehaviour
             {
 				// After 250 frames unseen, the texture goes back to the pool. Otherwise a missing
 				// texture is fetched from the pool.
-				if ((Time.frameCount - info.LastIsVisibleFrame) > 250)
+				if ((Time.frameCount - (long)info.LastIsVisibleFrame) > 250)
 				{
 					if (info.Texture != null)
 					{
@@ -264,7 +264,7 @@ public class PLCustomPawn_ThumbnailRenderer : MonoBehaviour
 						// from overflowing.
 						int framesDelay = info.LastRenderedFrame;
 
-						if ((Time.frameCount - info.LastIsVisibleFrame) < 80 && framesDelay > int.MinValue + 10000)
+						if ((Time.frameCount - (long)info.LastIsVisibleFrame) < 80 && framesDelay > int.MinValue + 10000)
 						{
 							framesDelay -= 10000;
 						}
