@@ -34,7 +34,10 @@ public class PLDeathseekerDrone : PLShipInfoBase
 		{
 			// The light lives on the same object as the particle system, so destroying this object
 			// removes both.
-			UnityEngine.Object.Destroy(pldeathseekerBlade.MyPS.gameObject);
+			if (pldeathseekerBlade.MyPS != null)
+			{
+				UnityEngine.Object.Destroy(pldeathseekerBlade.MyPS.gameObject);
+			}
 		}
 	}
 
