@@ -880,7 +880,7 @@ public class PLDialogueActorInstance : MonoBehaviour
 		}
 		// Records a one-time line by the ID taken at the start, so later requirement checks can
 		// see it was shown.
-		if (inLineData.OneTimeLine && !MyPDA.HasDisplayedLineOfID(lineID))
+		if (inLineData.OneTimeLine && MyPDA != null && !MyPDA.HasDisplayedLineOfID(lineID))
 		{
 			MyPDA.LinesAleradyDisplayed.Add(lineID);
 		}
