@@ -100,11 +100,12 @@ public class PLDialogueMenu : MonoBehaviour
 					// visible.
 					DialogueScrollView.verticalNormalizedPosition = 0.0f;
 
-					if (AllDisplayedDialogueChoiceActors.Count > 0)
+					PLDialogueChoiceActor firstChoice = AllDisplayedDialogueChoiceActors.Find(c => c != null && c.LineData != null && allAvailableChoices.Contains(c.LineData));
+					if (firstChoice != null)
 					{
 						// The first remaining choice is selected, so keyboard or controller
 						// navigation starts on a reply.
-						EventSystem.current.SetSelectedGameObject(AllDisplayedDialogueChoiceActors[0].gameObject);
+						EventSystem.current.SetSelectedGameObject(firstChoice.gameObject);
 					}
 				}
 			}
