@@ -30,6 +30,8 @@ public class PLEditGameSettingsMenu : PLMenu
 		PLUIDynamicBasicMenu.Instance.Enter();
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
 		float num = 0f;
+		this.setupShipNameField = false;
+		this.setupPasswordField = false;
 		// Added first so it sits behind every later command.
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 0f), new Vector2(800f, 540f)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Filled));
 		// The room name row is only shown while in a room; elsewhere the rows below still lay out

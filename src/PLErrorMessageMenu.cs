@@ -31,6 +31,7 @@ public class PLErrorMessageMenu : PLMenu
 		base.OnEnter();
 		PLUIDynamicBasicMenu.Instance.Enter();
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
+		this.setupErrorMsg = false;
 		float num = 0f;
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 0f), new Vector2(800f, 500f)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Filled));
 		// The message is read once when entering, so changing m_ErrorMsg later does not update the

@@ -22,6 +22,7 @@ public class PLInputSelectBindingsFileMenu : PLMenu
 		this.UpdateAllBindingFilenames();
 		PLUIDynamicBasicMenu.Instance.Enter();
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
+		this.setupSaveGameNameInput = false;
 		this.ClearDisplayedSaveFiles();
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 0f), new Vector2(600f, 800f)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 335f), new Vector2(600f, 135f)), Color.grey, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));

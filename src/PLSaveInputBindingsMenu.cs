@@ -32,6 +32,7 @@ public class PLSaveInputBindingsMenu : PLMenu
 		this.UpdateAllBindingFilenames();
 		PLUIDynamicBasicMenu.Instance.Enter();
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
+		this.setupSaveGameNameInput = false;
 		// Old list buttons must be destroyed before the commands are rebuilt, or stale GameObjects
 		// would remain.
 		this.ClearDisplayedSaveFiles();
