@@ -17,7 +17,11 @@ public class PLElevatorControl : MonoBehaviour
 
 	private void Update()
 	{
-		// Reads the camera before the click check, so a missing local pawn fails every frame.
+		// Reads the camera before the click check, returning early while there is no local pawn.
+		if (networkManager.MyLocalPawn == null)
+		{
+			return;
+		}
 		Vector3 forward = networkManager.MyLocalPawn.PawnCamera.transform.forward;
 		Vector3 position = networkManager.MyLocalPawn.PawnCamera.transform.position;
 		if (!PLInput.Instance.GetButtonUp(PLInput.EInputActionName.click))
