@@ -73,7 +73,7 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 		if (this.MyScreenHubBase != null && this.MyScreenHubBase.OptionalShipInfo != null)
 		{
 			this.TotalOutput.text = "+" + this.MyScreenHubBase.OptionalShipInfo.AuxOutputPowerAmount.ToString("0") + " MW";
-			for (int i = 0; i < this.numAuxSys; i++)
+			for (int i = 0; i < this.AllAuxSystemPowerLabel.Count; i++)
 			{
 				int num = 1 << i;
 				int num2 = this.MyScreenHubBase.OptionalShipInfo.AuxConfig & num;
@@ -117,7 +117,7 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 		Vector2 vector = (Vector2)this.screenPointToUI(new Vector3(inMouseLoc.x * 512f, inMouseLoc.y * 512f, 0f));
 		if (this.MyScreenHubBase.OptionalShipInfo != null)
 		{
-			for (int i = 0; i < this.numAuxSys; i++)
+			for (int i = 0; i < this.AllAuxSystemPowerLabel_On.Count; i++)
 			{
 				int num = 1 << i;
 				int num2 = this.MyScreenHubBase.OptionalShipInfo.AuxConfig & num;
