@@ -103,7 +103,7 @@ public class PLEngineerCoolantScreen : PLUIScreen
 			}
 			else if (base.MyScreenHubBase.OptionalShipInfo.MyStats.ReactorTempCurrent / base.MyScreenHubBase.OptionalShipInfo.MyStats.ReactorTempMax > 0.7f && base.MyScreenHubBase.OptionalShipInfo.ReactorCoolantLevelPercent > minCoolantLevel)
 			{
-				inPumpState = Mathf.Min(1 - Mathf.Clamp(inBot.PlayerOwner.GetPriorityLevel(14), 0, 1), base.MyScreenHubBase.OptionalShipInfo.AlertLevel + 1);
+				inPumpState = Mathf.Min(1 + Mathf.Clamp(inBot.PlayerOwner.GetPriorityLevel(14), 0, 1), base.MyScreenHubBase.OptionalShipInfo.AlertLevel + 1);
 			}
 			else
 			{
