@@ -18,6 +18,10 @@ public class PLFixedCamera : MonoBehaviour
 				Vector3 vector = new Vector3(PLInput.GetVirtualAxis(PLInput.EInputActionName.move_right, PLInput.EInputActionName.move_left, PLInput.EInputActionName.blank), PLInput.GetVirtualAxis(PLInput.EInputActionName.flight_roll_right, PLInput.EInputActionName.flight_roll_left, PLInput.EInputActionName.blank), PLInput.GetVirtualAxis(PLInput.EInputActionName.move_forward, PLInput.EInputActionName.move_back, PLInput.EInputActionName.blank));
 				base.transform.position += base.transform.rotation * vector * FreeCameraSpeed * Time.deltaTime;
 			}
+			else
+			{
+				GetComponent<Camera>().enabled = false;
+			}
 		}
 		else
 		{
