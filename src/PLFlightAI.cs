@@ -230,7 +230,7 @@ public class PLFlightAI : PLFlightAI_Assist
 				}
 				fromIndex++;
 				toIndex++;
-				if (toIndex > base.MyShipInfo.CurrentRace.Locations.Count)
+				if (toIndex >= base.MyShipInfo.CurrentRace.Locations.Count)
 				{
 					toIndex = 0;
 				}
