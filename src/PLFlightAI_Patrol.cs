@@ -4,8 +4,7 @@ using Behave.Runtime;
 public class PLFlightAI_Patrol : PLFlightAI_Retreat
 {
 	/// <summary>
-	/// This is compared against the squared sqrMagnitude, so the arrival radius is 80^(1/4), about
-	/// 3 units, not 80.
+	/// This is squared and compared against sqrMagnitude, so the arrival radius is 80 units.
 	/// </summary>
 	private float pathNodeRangeLock = 80.0f;
 
@@ -31,7 +30,7 @@ public class PLFlightAI_Patrol : PLFlightAI_Retreat
 				Vector3 toTarget = (ScriptedPatrolPath[0] - MyShipInfo.Exterior.transform.position).normalized;
 				float distance = (ScriptedPatrolPath[0] - MyShipInfo.Exterior.transform.position).sqrMagnitude;
 
-				if(distance*distance < pathNodeRangeLock){
+				if(distance < pathNodeRangeLock * pathNodeRangeLock){
 					ScriptedPatrolPath.RemoveAt(0);
 					TimeStamp("ArrivedAtPoint");
 				}
