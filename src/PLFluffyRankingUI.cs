@@ -237,7 +237,7 @@ public class PLFluffyRankingUI : PLMonoBehaviour
 				{
 					num6 = num5 * 0.5f;
 				}
-				int num8 = Array.IndexOf<PLPersistantShipInfo_FBRival>(this.cachedRivalOrder, rankingUIElement_Rival4.PSI);
+				int num8 = (this.cachedRivalOrder != null) ? Array.IndexOf<PLPersistantShipInfo_FBRival>(this.cachedRivalOrder, rankingUIElement_Rival4.PSI) : -1;
 				if (rankingUIElement_Rival4.PSI == null || !rankingUIElement_Rival4.PSI.IsShipDestroyed)
 				{
 					if (num8 != -1)
