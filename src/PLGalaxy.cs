@@ -176,7 +176,7 @@ public class PLGalaxy : PLMonoBehaviour {
 						item.Category = NodeCategory.NODE_OPEN;
 						item.SearchParentNode = iter;
 						float gCost = Heuristic(item, inEndSector);
-						item.GCost = iter.GCost + gCost * HWeight;
+						item.GCost = iter.GCost + thisNodeGCost * HWeight;
 						item.HCost = gCost * HWeight;
 
 						item.FCost = item.GCost + item.HCost*HWeight;
