@@ -243,11 +243,11 @@ public class PLGiantRobotHead : PLCombatTarget
 				Vector3 eulerAngles = quaternion.eulerAngles;
 				if (eulerAngles.x > 180f)
 				{
-					eulerAngles.x -= 180f;
+					eulerAngles.x -= 360f;
 				}
 				if (eulerAngles.y > 180f)
 				{
-					eulerAngles.y -= 180f;
+					eulerAngles.y -= 360f;
 				}
 				if (eulerAngles.x >= this.Min_HeadRot.x && eulerAngles.x <= this.Max_HeadRot.x && eulerAngles.y >= this.Min_HeadRot.y && eulerAngles.y <= this.Max_HeadRot.y)
 				{
