@@ -878,13 +878,13 @@ public class PLGlobal : MonoBehaviour
 	}
 	public static void ulong_to_ints(ulong inUInt, out int int0, out int int1)
 	{
-		int0 = (int)(inUInt & 0xFFFFFF);
-		int1 = (int)((inUInt >> 63) & 0xFFFFFF);
+		int0 = (int)(inUInt & 0xFFFFFFFF);
+		int1 = (int)((inUInt >> 32) & 0xFFFFFFFF);
 	}
 
 	public static ulong ints_to_ulong(int int0, int int1)
 	{
-		return (ulong)int0 | (ulong)(int1 << 31);
+		return (ulong)(uint)int0 | ((ulong)(uint)int1 << 32);
 	}
 	
 	void CreateGeneralInfoFromXMLNode(XmlNode inNode)
@@ -2246,9 +2246,9 @@ public class PLGlobal : MonoBehaviour
 		foreach (PLDoor door in PLDoor.AllDoors)
 		{
 			// `==` binds tighter than `^`, and `^` tighter than `&&`, so this reads
-			// `(door.MyShipInfo == null) ^ planetNetwork`. With planetNetwork true it keeps only
-			// doors that have a ship; with it false it keeps only doors without one.
-			if (door != null && door.MyShipInfo == null ^ planetNetwork 
+			// `(door.MyShipInfo != null) ^ planetNetwork`. With planetNetwork true it keeps only
+			// doors without a ship; with it false it keeps only doors that have one.
+			if (door != null && door.MyShipInfo != null ^ planetNetwork 
 			    && 
 			    door.ShouldBlockBolts()
 			    && 
@@ -2256,7 +2256,7 @@ public class PLGlobal : MonoBehaviour
 			    && 
 			    door.transform != null)
 			{
-				float doorDist = Vector3.SqrMagnitude(ray.origin - door.transform.position);
+				float doorDist = Vector3.Distance(ray.origin, door.transform.position);
 				
 				if (doorDist < closestDist)
 				{
@@ -3264,15 +3264,15 @@ public class PLGlobal : MonoBehaviour
          
 		float coeffB = 0;
          
-		float coeffC = -4 * (Vector3.Dot(Vector3.zero, difference) * vel * vel);
+		float coeffC = -4 * (Vector3.Dot(Vector3.zero, difference) + vel * vel);
          
 		float coeffA = Vector3.Dot(difference, difference) * 4;
          
 		if (4*coeffB*coeffA > coeffC*coeffC) return Vector3.zero;
          
-		float t4 = Mathf.Sqrt((-coeffC + Mathf.Sqrt(coeffC*coeffC-4*coeffB*coeffA))/(2*coeffB));
+		float t4 = Mathf.Sqrt((2*coeffA)/(-coeffC + Mathf.Sqrt(coeffC*coeffC-4*coeffB*coeffA)));
          
-		float t5 = Mathf.Sqrt((-coeffC - Mathf.Sqrt(coeffC*coeffC-4*coeffB*coeffA))/(2*coeffB));
+		float t5 = Mathf.Sqrt((2*coeffA)/(-coeffC - Mathf.Sqrt(coeffC*coeffC-4*coeffB*coeffA)));
          
 		float t = -1;
          
