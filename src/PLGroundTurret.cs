@@ -177,8 +177,9 @@ public class PLGroundTurret : PLCombatTarget
         if (Target != null)
         {
             Spotlight.enabled = true;
-            // MyProFlare is not null-checked here, unlike in the tint block above.
-            MyProFlare.enabled = true;
+            // MyProFlare is optional here, as in the tint block above.
+            if (MyProFlare != null)
+                MyProFlare.enabled = true;
             if (!PlayTargetSFX)
             {
                 PLMusic.PostEvent("play_npc_groundturret_targetting", this.gameObject);
@@ -188,7 +189,8 @@ public class PLGroundTurret : PLCombatTarget
         else
         {
             Spotlight.enabled = false;
-            MyProFlare.enabled = false;
+            if (MyProFlare != null)
+                MyProFlare.enabled = false;
             PlayTargetSFX = false;
         }
 
