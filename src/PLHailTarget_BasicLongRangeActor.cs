@@ -111,6 +111,10 @@ public class PLHailTarget_BasicLongRangeActor : PLHailTarget
 		// Runs on the master when a late joiner asks. The reset goes first so the joiner builds
 		// its actor, then the current line ID lets it catch up.
 		base.GetComponent<PhotonView>().RPC("ResetDialogue", pmi.sender, new object[0]);
+		if (this.DialogueActorInstance == null)
+		{
+			return;
+		}
 		int iDOfLine = this.DialogueActorInstance.GetIDOfLine(this.DialogueActorInstance.GetCurrentLine());
 		base.GetComponent<PhotonView>().RPC("ClientGetCurrentLine", pmi.sender, new object[]
 		{
