@@ -131,9 +131,9 @@ public class PLHailTarget_BasicLongRangeActor : PLHailTarget
 
 	private IEnumerator SafeClientGetCurrentLine(int lineID)
 	{
-		// Polls every 0.1 s until the actor is set up; the line ID is only meaningful once the
-		// actor exists.
-		while (!this.dialogueActorIsSetup)
+		// Polls every 0.1 s until the actor is set up and its dialogue has begun; the line ID is
+		// only meaningful once the actor exists, and BeginDialogue would restart from the first line.
+		while (!this.dialogueActorIsSetup || !this.dialogueHasBegun)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}

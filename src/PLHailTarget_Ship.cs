@@ -550,7 +550,7 @@ public class PLHailTarget_Ship : PLHailTarget
 
 	private IEnumerator SafeClientGetCurrentLine(int lineID)
 	{
-		while (!dialogueActorIsSetup)
+		while (!dialogueActorIsSetup || !dialogueHasBegun)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}

@@ -87,7 +87,7 @@ public class PLHailTarget_StartPickupMission : PLHailTarget
 
 	private IEnumerator SafeClientGetCurrentLine(int lineID)
 	{
-		while (!dialogueActorIsSetup)
+		while (!dialogueActorIsSetup || !dialogueHasBegun)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
