@@ -76,7 +76,10 @@ public class PLHailTarget_StartPickupMission : PLHailTarget
 	public void NewClientInitialSync(PhotonMessageInfo pmi)
 	{
 		GetComponent<PhotonView>().RPC("ResetDialogue", pmi.sender);
-		GetComponent<PhotonView>().RPC("ClientGetCurrentLine", pmi.sender, DialogueActorInstance.GetIDOfLine(DialogueActorInstance.GetCurrentLine()));
+		if (DialogueActorInstance != null)
+		{
+			GetComponent<PhotonView>().RPC("ClientGetCurrentLine", pmi.sender, DialogueActorInstance.GetIDOfLine(DialogueActorInstance.GetCurrentLine()));
+		}
 	}
 
 	[PunRPC]
