@@ -2234,9 +2234,8 @@ public class PLInput : MonoBehaviour
     int ShouldDisableButtonInput_lastFrame;
     bool ShouldDisableButtonInput_value;
 	/// <summary>
-	/// Computed once per frame by the first caller. Later calls in the same frame get that cached
-	/// result whatever their action name, so the menu exemptions hold only if menu or prev_menu is
-	/// queried first.
+	/// The text field check is computed once per frame by the first caller and cached. The menu
+	/// and prev_menu exemptions are applied on every call.
 	/// </summary>
 	public bool ShouldDisableButtonInput(string inActionName)
 	{
@@ -2244,14 +2243,12 @@ public class PLInput : MonoBehaviour
         {
             ShouldDisableButtonInput_lastFrame = Time.frameCount;
 
-            ShouldDisableButtonInput_value = inActionName != "prev_menu"
-                                             && inActionName != "menu"
-                                             && PLVirtualKeyboard.Instance.TargetedInputField == null
+            ShouldDisableButtonInput_value = PLVirtualKeyboard.Instance.TargetedInputField == null
                                              && EventSystem.current.currentSelectedGameObject != null
                                              && EventSystem.current.currentSelectedGameObject.activeInHierarchy == true
                                              && EventSystem.current.currentSelectedGameObject.GetComponent<InputField>() != null;
         }
-        return ShouldDisableButtonInput_value;
+        return inActionName != "prev_menu" && inActionName != "menu" && ShouldDisableButtonInput_value;
     }
 
     public bool GetButtonUp( PLInput.EInputActionName inActionName )
