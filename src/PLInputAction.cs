@@ -55,14 +55,20 @@ public class PLInputAction
 
 	public void ClearKeys()
 	{
-		// Throws if no key was ever added, since the list is created lazily.
-		this.m_Keys.Clear();
+		// Nothing to clear if no key was ever added, since the list is created lazily.
+		if (this.m_Keys != null)
+		{
+			this.m_Keys.Clear();
+		}
 	}
 
 	public void ClearAxis()
 	{
-		// Throws if no axis was ever added, since the list is created lazily.
-		this.m_Axis.Clear();
+		// Nothing to clear if no axis was ever added, since the list is created lazily.
+		if (this.m_Axis != null)
+		{
+			this.m_Axis.Clear();
+		}
 	}
 
 	public string Name
