@@ -25,7 +25,7 @@ public class PLInventory
 
 	/// <summary>
 	/// Adds before removes in each slot; both items must already have slots, and their Slot fields
-	/// are not reassigned.
+	/// are exchanged.
 	/// </summary>
 	public void Swap(PLSlotItem a, PLSlotItem b)
 	{
@@ -37,6 +37,8 @@ public class PLInventory
 			slot2.Remove(b);
 			slot.Add(b);
 			slot.Remove(a);
+			a.Slot = slot2;
+			b.Slot = slot;
 		}
 	}
 
