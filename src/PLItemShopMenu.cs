@@ -1165,7 +1165,7 @@ public class PLItemShopMenu : MonoBehaviour
 				cachedWares.AddRange(TraderInfo.MyPDE.Wares.Values);
 				foreach (PLWare aWare in cachedWares)
 				{
-					if ((!aWare.Contraband || GetTraderInfo().ContrabandDealer) && !IsDisplayingWare(aWare))
+					if (GetTraderInfo() != null && (!aWare.Contraband || GetTraderInfo().ContrabandDealer) && !IsDisplayingWare(aWare))
 					{
 						PLShopItemDisplay_Ware wareSID = CreateSIDObject<PLShopItemDisplay_Ware>(MainScrollViewGrid.transform, false, aWare.WareType == EWareType.SHIP_COMP);
 						AddWareHoverEventTrigger(wareSID.IconTexture.gameObject, aWare);
@@ -1196,7 +1196,7 @@ public class PLItemShopMenu : MonoBehaviour
 							if (item != null)
 							{
 								bool cachedDisplaying = IsDisplayingWare(item);
-								if ((!item.Contraband || GetTraderInfo().ContrabandDealer) && !cachedDisplaying)
+								if (GetTraderInfo() != null && (!item.Contraband || GetTraderInfo().ContrabandDealer) && !cachedDisplaying)
 								{
 									PLShopItemDisplay_Ware wareSID = CreateSIDObject<PLShopItemDisplay_Ware>(MainScrollViewGrid.transform, true, false);
 									AddWareHoverEventTrigger(wareSID.IconTexture.gameObject, item);
@@ -1238,7 +1238,7 @@ public class PLItemShopMenu : MonoBehaviour
 						}
 						processedSIDList.Add(CoolantSID);
 						CoolantSID.SetName("Coolant (" + (PLEncounterManager.Instance.PlayerShip.ReactorCoolantLevelPercent * 100f).ToString("0") + "%)");
-						if (PLServer.Instance != null)
+						if (PLServer.Instance != null && GetTraderInfo() != null)
 						{
 							CoolantSID.SetPrice(Mathf.RoundToInt((float)PLServer.Instance.GetCoolantBasePrice() * GetTraderInfo().GetWareBuyPriceScalar()));
 						}
@@ -1265,7 +1265,10 @@ public class PLItemShopMenu : MonoBehaviour
 								// This lookup runs whether or not the row was just created, so the
 								// price and the ammo count are refreshed on every pass.
 								PLShopItemDisplay_Custom cachedMissileSID = GetSIDFromMissile(missile);
-								cachedMissileSID.SetPrice(Mathf.RoundToInt((float)missile.MissileRefillPrice * GetTraderInfo().GetWareBuyPriceScalar()));
+								if (GetTraderInfo() != null)
+								{
+									cachedMissileSID.SetPrice(Mathf.RoundToInt((float)missile.MissileRefillPrice * GetTraderInfo().GetWareBuyPriceScalar()));
+								}
 								processedSIDList.Add(cachedMissileSID);
 								cachedMissileSID.SetName(item.GetItemName() + " Refill" + " (" + missile.SubTypeData + "/" + missile.AmmoCapacity + ")");
 							}
@@ -1280,7 +1283,7 @@ public class PLItemShopMenu : MonoBehaviour
 							if (item != null && item.PawnItemType != 0)
 							{
 								bool cachedDisplaying = IsDisplayingWare(item);
-								if ((!item.Contraband || GetTraderInfo().ContrabandDealer) && !cachedDisplaying)
+								if (GetTraderInfo() != null && (!item.Contraband || GetTraderInfo().ContrabandDealer) && !cachedDisplaying)
 								{
 									PLShopItemDisplay_Ware wareSID = CreateSIDObject<PLShopItemDisplay_Ware>(MainScrollViewGrid.transform, true, false);
 									AddWareHoverEventTrigger(wareSID.IconTexture.gameObject, item);
