@@ -66,12 +66,12 @@ public class PLManualImage : PLManualObject
     public override void Draw(Rect inRect)
     {
         // The image never scales above its native width. Height follows the aspect ratio; for
-        // example, a 400x200 image in a 300-wide rect gives a Height of 150. The rect height,
-        // however, keeps the native 200.
+        // example, a 400x200 image in a 300-wide rect gives a Height of 150. The rect height
+        // uses the same scaled Height.
         inRect.width = Mathf.Min(inRect.width, Image.rect.width);
         float resolutionScale = Image.rect.width / inRect.width;
         Height = Image.rect.height / resolutionScale;
-        inRect.height = Image.rect.height;
+        inRect.height = Height;
 
         if (Command == null)
         {
