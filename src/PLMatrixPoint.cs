@@ -16,6 +16,7 @@ public class PLMatrixPoint : MonoBehaviour
 
 	private void Start()
 	{
+		this.LastHitTime = float.NegativeInfinity;
 		this.Renderers.AddRange(GetComponentsInChildren<Renderer>());
 		this.PSs.AddRange(GetComponentsInChildren<ParticleSystem>());
 		this.Collider = GetComponent<SphereCollider>();
