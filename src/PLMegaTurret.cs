@@ -254,7 +254,7 @@ public class PLMegaTurret : PLTurret
                 // Offset 0.05 gives a penalty of 5²/100 = 0.25, so damage is 150 + 0.75 *
                 // (m_Damage − 150), before level and ship factors; an offset of 0.1 or more leaves
                 // only the 150 base.
-                float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 10000f))) * ((double) this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
+                float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 100f))) * ((double) this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
                 // Each swarm member pierced adds a quarter of the damage, so four hits equal one
                 // full shot.
                 damage *= (float) numHit * 0.25f;
@@ -288,7 +288,7 @@ public class PLMegaTurret : PLTurret
             float chargeOffset = Mathf.Clamp01(Mathf.Abs(visibleChargeLevel - 0.569565f));
             if (PhotonNetwork.isMasterClient && (operatedByBot || this.ShipStats.Ship.IsDrone))
                 chargeOffset = Random.Range(0.01f, 0.1f);
-            float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 10000f))) * ((double) this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
+            float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 100f))) * ((double) this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
             ((Photon.MonoBehaviour) PLServer.Instance).photonView.RPC("MegaTurretDamage", PhotonTargets.Others, (object) hitShip.ShipID, (object) damage, (object) randomValue, (object) hitShip.Exterior.transform.InverseTransformPoint(hitInfo.point), (object) this.ShipStats.Ship.ShipID, (object) this.TurretID, (object) this.m_StoredProjID);
             PLServer.Instance.MegaTurretDamage(hitShip.ShipID, damage, randomValue, hitShip.Exterior.transform.InverseTransformPoint(hitInfo.point), this.ShipStats.Ship.ShipID, this.TurretID, this.m_StoredProjID);
         }
