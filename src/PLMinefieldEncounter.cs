@@ -116,9 +116,9 @@ public class PLMinefieldEncounter : PLPersistantEncounterInstance
 	
 	private void CreateScrap()
 	{
-		// It uses the same seed as CreateMinefield, so scrap directions repeat the extra mine
-		// directions.
-		System.Random lRand = new System.Random(PLServer.Instance.GalaxySeed + PLServer.Instance.GetCurrentHubID());
+		// Its seed is derived from the CreateMinefield seed, so scrap directions differ from the
+		// extra mine directions.
+		System.Random lRand = new System.Random(new System.Random(PLServer.Instance.GalaxySeed + PLServer.Instance.GetCurrentHubID()).Next());
 
 		float lMaxDist = 600;
 		float lMinDist = 300;
