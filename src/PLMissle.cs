@@ -127,7 +127,7 @@ public class PLMissle : PLProjectile
                 // The owner publishes its own rigidbody position; a zero vector means "never
                 // synced" for remote copies.
                 this.m_SyncedWorldPosition = base.GetComponent<Rigidbody>().position;
-                if (this.TrackingEnabled())
+                if (vector2 != Vector3.zero && this.TrackingEnabled())
                 {
                     vector = vector2;
                 }
