@@ -19,8 +19,11 @@ public class PLOverviewOrderGrid : global::UIGrid
 				int num = (int)orderFromTransform2.MyType;
 				return myType.CompareTo(num);
 			}
-			// Returns -1 whenever either transform has no order, so the comparison is not
-			// symmetric and the placement of such entries is undefined.
+			// Transforms without an order are placed after those that have one.
+			if (orderFromTransform == null)
+			{
+				return (orderFromTransform2 == null) ? 0 : 1;
+			}
 			return -1;
 		});
 	}
