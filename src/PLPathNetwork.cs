@@ -252,7 +252,7 @@ public class PLPathNetwork : PLMonoBehaviour
 					neighbor.Category = NodeCategory.NODE_OPEN;
 					neighbor.SearchParentNode = pLPathNode;
 					float num2 = Heuristic(neighbor, GoalNode);
-					neighbor.GCost = pLPathNode.GCost + num2 * HWeight;
+					neighbor.GCost = pLPathNode.GCost + num * HWeight;
 					neighbor.HCost = num2 * HWeight;
 					neighbor.FCost = neighbor.GCost + neighbor.HCost * HWeight;
 					SortOpenList();
