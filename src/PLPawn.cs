@@ -1078,7 +1078,7 @@ public class PLPawn : PLPawnBase
 			{
 				if (PLServer.GetCurrentSector() != null && (this.CurrentShip == null || !this.CurrentShip.InWarp) && PLServer.GetCurrentSector().VisualIndication == ESectorVisualIndication.STRANGE_OBJECT_RAD)
 				{
-					this.Radiation += Time.deltaTime * 0.35f * (1f - Mathf.Clamp(this.CurrentShip.Exterior.transform.position.magnitude * 0.0003f, 0f, 0.8f));
+					this.Radiation += Time.deltaTime * 0.35f * (1f - ((this.CurrentShip != null) ? Mathf.Clamp(this.CurrentShip.Exterior.transform.position.magnitude * 0.0003f, 0f, 0.8f) : 0f));
 				}
 				if (currentAtmoSettings.Radiation > 0f && base.photonView.isMine)
 				{
