@@ -360,7 +360,7 @@ public class PLPawnInventoryBase : PLMonoBehaviour
 	{
 		foreach (PLPawnItem allItem in m_AllItems)
 		{
-			if ((allItem != null) && allItem.GetType().IsAssignableFrom(typeof(T)))
+			if ((allItem != null) && typeof(T).IsAssignableFrom(allItem.GetType()))
 			{
 				return allItem as T;
 			}
@@ -374,7 +374,7 @@ public class PLPawnInventoryBase : PLMonoBehaviour
 		int num = int.MinValue;
 		foreach (PLPawnItem allItem in m_AllItems)
 		{
-			if ((allItem != null) && allItem.GetType().IsAssignableFrom(typeof(T)))
+			if ((allItem != null) && typeof(T).IsAssignableFrom(allItem.GetType()))
 			{
 				int scaledMarketPrice = allItem.GetScaledMarketPrice(false);
 				if (scaledMarketPrice > num)
@@ -392,7 +392,7 @@ public class PLPawnInventoryBase : PLMonoBehaviour
 		List<T> list = new List<T>();
 		foreach (PLPawnItem allItem in m_AllItems)
 		{
-			if ((allItem != null) && allItem.GetType().IsAssignableFrom(typeof(T)))
+			if ((allItem != null) && typeof(T).IsAssignableFrom(allItem.GetType()))
 			{
 				list.Add(allItem as T);
 			}
