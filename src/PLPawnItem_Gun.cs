@@ -153,12 +153,15 @@ public class PLPawnItem_Gun : PLPawnItem
 			// second, so one talent rank gives about 0.264 per second.
 			num = 1f + cachedFriendlyPlayerOfClass.Talents[23] * 0.32f;
 		}
-		// MySetupPawn is dereferenced here, before the null check below.
-		foreach (PawnStatusEffect myStatusEffect in MySetupPawn.MyStatusEffects)
+		// Status effects are read only when a setup pawn is present.
+		if ((bool)MySetupPawn)
 		{
-			if (myStatusEffect != null && myStatusEffect.Type == EPawnStatusEffectType.GUN_COOLING)
+			foreach (PawnStatusEffect myStatusEffect in MySetupPawn.MyStatusEffects)
 			{
-				num += 0.4f * myStatusEffect.Strength;
+				if (myStatusEffect != null && myStatusEffect.Type == EPawnStatusEffectType.GUN_COOLING)
+				{
+					num += 0.4f * myStatusEffect.Strength;
+				}
 			}
 		}
 		Heat -= Time.deltaTime * (0.2f * num);
