@@ -1375,9 +1375,8 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 			this.MyCreatedShipInfos.Add(plshipInfoBase);
 			plshipInfoBase.PersistantShipInfo = inPSI;
 			plshipInfoBase.SetupShipStats(false, false);
-			// inPSI is dereferenced here before the null check below, so LoadNewEnemyShip's null
-			// argument fails at this line.
-			if (inPSI.EnsureNoCrew)
+			// inPSI may be null, as from LoadNewEnemyShip; such a ship is crewed and on team 1.
+			if (inPSI != null && inPSI.EnsureNoCrew)
 			{
 				plshipInfoBase.TeamID = -1;
 			}
@@ -1386,7 +1385,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 				plshipInfoBase.TeamID = 1;
 			}
 			plshipInfoBase.ShipTypeID = inEnemyShipType;
-			plshipInfoBase.EnsureNoCrew = inPSI.EnsureNoCrew;
+			plshipInfoBase.EnsureNoCrew = (inPSI != null && inPSI.EnsureNoCrew);
 			if (inPSI != null)
 			{
 				plshipInfoBase.IsFlagged = inPSI.IsFlagged;
@@ -1437,13 +1436,13 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 			}
 			if (!plshipInfoBase.IsAbandoned())
 			{
-				if (inPSI.SelectedActorID == string.Empty)
+				if (inPSI != null && inPSI.SelectedActorID == string.Empty)
 				{
 					// The chosen actor is written back to the persistent info so the same actor
 					// appears on later visits.
 					inPSI.SelectedActorID = PLCampaignIO.Instance.GetRandomActorIDForShipType(plshipInfoBase.ShipTypeID);
 				}
-				plshipInfoBase.SelectedActorID = inPSI.SelectedActorID;
+				plshipInfoBase.SelectedActorID = (inPSI != null) ? inPSI.SelectedActorID : PLCampaignIO.Instance.GetRandomActorIDForShipType(plshipInfoBase.ShipTypeID);
 			}
 			else
 			{
@@ -1452,7 +1451,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 			PLShipInfo plshipInfo = plshipInfoBase as PLShipInfo;
 			if (plshipInfo != null)
 			{
-				if (inPSI.ShipName != string.Empty)
+				if (inPSI != null && inPSI.ShipName != string.Empty)
 				{
 					plshipInfo.ShipName = inPSI.ShipName;
 				}
@@ -1496,7 +1495,10 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 					}
 					// Saving the generated name keeps it fixed on later visits even if ship IDs
 					// change.
-					inPSI.ShipName = plshipInfo.ShipName;
+					if (inPSI != null)
+					{
+						inPSI.ShipName = plshipInfo.ShipName;
+					}
 				}
 			}
 			return plshipInfoBase;
@@ -1778,7 +1780,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 
 	public void LoadNewEnemyShip(EShipType inShipType)
 	{
-		// Passes a null persistent info, which SpawnEnemyShip dereferences before checking.
+		// Passes a null persistent info, so the ship has no saved overrides, actor or name.
 		this.SpawnEnemyShip(inShipType, null);
 	}
 
