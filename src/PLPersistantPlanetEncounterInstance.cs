@@ -162,7 +162,7 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	}
 
 	public override Vector3 GetFogColorDir(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			// Ordering matters: an explicit override direction beats the day flare, which beats
 			// the night flare; the final return is the fallback when neither flare is active.
 			if(PLNetworkManager.Instance.CurrentGame.Alt_DirFog_OverrideDirection && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
