@@ -36,9 +36,8 @@ public class PLPersistantShipInfo
 		yield return new WaitForEndOfFrame();
 		if (this.m_ShipInstance != null)
 		{
-			// Percent fields start at 100 and are multiplied straight into maximums, so they need
-			// to be set as fractions between 0 and 1 before spawning for this to give sensible
-			// values.
+			// Percent fields are fractions between 0 and 1 that start at 1 and are multiplied
+			// straight into maximums.
 			if (this.m_HullPercent != 1f)
 			{
 				PLHull inComp = this.m_ShipInstance.MyStats.GetShipComponent<PLHull>(ESlotType.E_COMP_HULL, false);
@@ -389,9 +388,9 @@ public class PLPersistantShipInfo
 
 	private int m_FactionID;
 
-	private float m_HullPercent = 100f;
+	private float m_HullPercent = 1f;
 
-	private float m_ShldPercent = 100f;
+	private float m_ShldPercent = 1f;
 
 	private float m_AutoCombatStrength = 0.1f;
 
