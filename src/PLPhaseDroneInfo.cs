@@ -117,7 +117,7 @@ public class PLPhaseDroneInfo : PLShipInfoBase
 			Vector3 position = Exterior.transform.position + Random.onUnitSphere * (80f + Mathf.Pow(Random.Range(0f, 1f), 3f) * 400f);
 			// About a 20% chance per try (10 of 50 values), so with a 1.25 s interval the drone
 			// jumps roughly every 6 seconds on average.
-			if (Random.Range(0, 50) < 10 && !Physics.Linecast(Exterior.transform.position, position, 0))
+			if (Random.Range(0, 50) < 10 && !Physics.Linecast(Exterior.transform.position, position, Physics.DefaultRaycastLayers))
 			{
 				// Sent to all clients including this one, so every client plays the effects and
 				// moves the exterior itself.
