@@ -17,10 +17,10 @@ public class PLPlaySFXOnTrigger : MonoBehaviour
 	{
 		if (collider != null)
 		{
-			// While IsCollide is false the collider stays solid, not a trigger; nothing shown ever
+			// While IsCollide is false the collider stays enabled as a trigger; nothing shown ever
 			// sets IsCollide.
 			collider.enabled = !IsCollide;
-			collider.isTrigger = IsCollide;
+			collider.isTrigger = !IsCollide;
 		}
 	}
 
