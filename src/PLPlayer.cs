@@ -985,7 +985,7 @@ public class PLPlayer : PLMonoBehaviour
 		{
 			this.TalentPointsAvailable = (PLServer.Instance.CurrentCrewLevel - 1) * 2;
 			base.StopCoroutine("SafeAddExtraTalentPoint");
-			base.StartCoroutine(this.SafeAddExtraTalentPoint());
+			base.StartCoroutine("SafeAddExtraTalentPoint");
 		}
 		for (int i = 0; i < this.Talents.Length; i++)
 		{
@@ -1683,7 +1683,10 @@ public class PLPlayer : PLMonoBehaviour
 					PLMusic.PostEvent("play_sx_ship_generic_external_weapon_rocket_locking", plmegaTurret.TurretInstance.gameObject);
 					return;
 				}
-				PLMusic.PostEvent("stop_sx_ship_generic_external_weapon_rocket_locking", plmegaTurret.TurretInstance.gameObject);
+				if (plmegaTurret != null && plmegaTurret.TurretInstance != null)
+				{
+					PLMusic.PostEvent("stop_sx_ship_generic_external_weapon_rocket_locking", plmegaTurret.TurretInstance.gameObject);
+				}
 			}
 		}
 	}
