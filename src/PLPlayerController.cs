@@ -250,7 +250,7 @@ public class PLPlayerController : PLController
 					{
 						num5 = this.DefaultPawnSpeed;
 					}
-					Vector3 a = quaternion * Vector3.Scale(new Vector3(this.DefaultPawnSpeed, 0f, num5), (vector + vector3).normalized);
+					Vector3 a = quaternion * Vector3.Scale(new Vector3(this.DefaultPawnSpeed, 0f, num5), Vector3.ClampMagnitude(vector + vector3, 1f));
 					Vector3 vector4 = (vector + vector3).normalized;
 					vector4.Scale(new Vector3(this.DefaultPawnSpeed, this.DefaultPawnSpeed, this.LerpedPawnSpeed));
 					zero += a * this.PawnSpeedModifier;

@@ -75,6 +75,14 @@ namespace UnityEngine
             this = Normalize(this);
         }
 
+        // Shortens the vector to maxLength when it is longer; shorter vectors are returned as they are.
+        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
+        {
+            if (vector.sqrMagnitude > maxLength * maxLength)
+                return vector.normalized * maxLength;
+            return vector;
+        }
+
         public void Scale(Vector3 scale)
         {
             x *= scale.x;
