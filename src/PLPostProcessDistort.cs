@@ -37,7 +37,10 @@ public class PLPostProcessDistort : PLPostEffectsBase
     {
         base.CheckSupport(false);
         this.postProcessMaterial = base.CreateMaterial(this.postProcessShader, this.postProcessMaterial);
-        this.postProcessMaterial.SetTexture("NoiseTex", this.NoiseTex);
+        if (this.postProcessMaterial != null)
+        {
+            this.postProcessMaterial.SetTexture("NoiseTex", this.NoiseTex);
+        }
         return this.isSupported && this.postProcessMaterial != null;
     }
 }
