@@ -56,9 +56,8 @@ public class PLPoweredStation : PLMonoBehaviour
 		{
 			try
 			{
-				// Assigns through the setter, so a received value is stored only when this client
-				// is master.
-				this.IsPowered = (bool)stream.ReceiveNext();
+				// Stores the received value directly so non-master clients follow the master.
+				this.m_IsPowered = (bool)stream.ReceiveNext();
 			}
 			catch (InvalidCastException)
 			{
