@@ -86,6 +86,7 @@ public class PLRacingTestEncounter: PLPersistantEncounterInstance
 					overrideData.ReplaceExistingComp = true;
 					overrideData.SlotNumberToReplace = 1;
 					overrideData.CompLevel = 3;
+					psi.CompOverrides.Add(overrideData);
 					
 					overrideData = new ComponentOverrideData();
 					overrideData.CompTypeToReplace = (int)EShipComponentType.E_MODULATOR;
