@@ -23,7 +23,7 @@ public class PLRailCamera : MonoBehaviour {
     // Clamped, so after Duration the camera rests on the target position.
     float t = Mathf.Clamp01(this.Lifetime / this.Duration);
 
-    this.transform.position = Vector3.Slerp(this.StartPosition, this.Target.position, t);
+    this.transform.position = Vector3.Lerp(this.StartPosition, this.Target.position, t);
     // LerpAngle takes the shorter way round on each axis. For example, 350 to 10 passes through 0,
     // not 180.
     this.transform.rotation = Quaternion.Euler(new Vector3(Mathf.LerpAngle(this.StartRot.x, this.EndRot.x, t), Mathf.LerpAngle(this.StartRot.y, this.EndRot.y, t), Mathf.LerpAngle(this.StartRot.z, this.EndRot.z, t)));
