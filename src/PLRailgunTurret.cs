@@ -39,8 +39,12 @@ public class PLRailgunTurret : PLTurret
 				animationState.speed = 8f;
 			}
 		}
-		// Unlike the block above, this code runs without a TurretInstance null check, and it
+		// Like the block above, this code needs a TurretInstance, and it
 		// requires at least two OptionalGameObjects.
+		if (this.TurretInstance == null)
+		{
+			return;
+		}
 		ParticleSystem component2 = this.TurretInstance.OptionalGameObjects[0].GetComponent<ParticleSystem>();
 		if (component2 != null)
 		{
