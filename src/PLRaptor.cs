@@ -183,9 +183,8 @@ public class PLRaptor : PLCreature
     }
 
     /// <summary>
-    /// Returns `to` pulled back toward `from` when closer than minDist. Clamp bounds are (minDist,
-    /// magnitude) with magnitude &lt; minDist, so Unity's Clamp yields magnitude: at distance 1.5
-    /// with minDist 2 the result is 1.5 back, landing on `from`.
+    /// Returns `to` pushed out along the line from `from` to minDist when closer than minDist: at
+    /// distance 1.5 with minDist 2 the result is 0.5 further out, 2 units from `from`.
     /// </summary>
     private Vector3 EnsureMinDist(Vector3 from, Vector3 to, float minDist)
     {
@@ -193,7 +192,7 @@ public class PLRaptor : PLCreature
         float magnitude = (to - from).magnitude;
         if (magnitude < minDist)
         {
-            a += (from - to).normalized * Mathf.Clamp(minDist - magnitude, minDist, magnitude);
+            a += (to - from).normalized * Mathf.Clamp(minDist - magnitude, 0f, minDist);
         }
         return a;
     }
