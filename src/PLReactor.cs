@@ -351,7 +351,7 @@ public class PLReactor : PLShipComponent
 			float num7 = 1f;
 			// When demand passes the limit, every active part is scaled by one shared factor.
 			// Example: demand 2000, boosted max 1000, limit 0.8 gives a factor of 0.4.
-			if (num6 > num5 * inShipInfo.ReactorTotalPowerLimitPercent)
+			if (num6 > inShipInfo.MyStats.ReactorBoostedOutputMax * inShipInfo.ReactorTotalPowerLimitPercent)
 			{
 				num7 = Mathf.Clamp01(inShipInfo.MyStats.ReactorBoostedOutputMax * inShipInfo.ReactorTotalPowerLimitPercent / num6);
 			}
