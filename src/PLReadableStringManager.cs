@@ -83,7 +83,7 @@ public class PLReadableStringManager : MonoBehaviour
 	{
 		if (Internal_ProFilterActive)
 		{
-			return BWFManager.ReplaceAll(inputString, ManagerMask.Domain);
+			return BWFManager.ReplaceAll(inputString, ManagerMask.BadWord | ManagerMask.Domain);
 		}
 		return inputString;
 	}

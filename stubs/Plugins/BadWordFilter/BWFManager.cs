@@ -11,17 +11,24 @@ namespace Crosstales.BWF
         // The domain list the project ships: the Resources text asset "BWF/domains", one entry a line
         // (blank lines are skipped). An empty file filters nothing.
         private const string DomainListResource = "BWF/domains";
+        // The bad-word list, in the same form: the Resources text asset "BWF/badwords".
+        private const string BadWordListResource = "BWF/badwords";
 
         private static Regex domainFilter;
+        private static Regex badWordFilter;
 
         // Replaces every whole-word, case-insensitive occurrence of an entry of the lists the mask
         // selects with as many '*' as it has characters.
         public static string ReplaceAll(string text, ManagerMask mask)
         {
+            if ((mask & ManagerMask.BadWord) != 0)
+                text = Filter(BadWordFilter, text);
             if ((mask & ManagerMask.Domain) != 0)
                 text = Filter(DomainFilter, text);
             return text;
         }
+
+        private static Regex BadWordFilter => badWordFilter ?? (badWordFilter = BuildFilter(Resources.Load<TextAsset>(BadWordListResource).text));
 
         private static Regex DomainFilter => domainFilter ?? (domainFilter = BuildFilter(Resources.Load<TextAsset>(DomainListResource).text));
 

@@ -4,6 +4,7 @@ namespace Crosstales.BWF.Model
     [System.Flags]
     public enum ManagerMask
     {
+        BadWord = 1,
         Domain = 4
     }
 }
