@@ -300,7 +300,14 @@ public class PLSaveGameIO : MonoBehaviour
 		binaryWriter.Write(PLServer.Instance.ResearchMaterials[3]);
 		binaryWriter.Write(PLServer.Instance.ResearchMaterials[4]);
 		binaryWriter.Write(PLServer.Instance.ResearchMaterials[5]);
-		int researchItemCount = PLServer.Instance.ResearchLockerInventory.AllItems.Count;
+		int researchItemCount = 0;
+		foreach (PLPawnItem researchItem in PLServer.Instance.ResearchLockerInventory.AllItems)
+		{
+			if (researchItem != null)
+			{
+				researchItemCount++;
+			}
+		}
 		binaryWriter.Write(researchItemCount);
 		foreach (PLPawnItem researchItem in PLServer.Instance.ResearchLockerInventory.AllItems)
 		{
@@ -380,9 +387,9 @@ public class PLSaveGameIO : MonoBehaviour
 				binaryWriter.Write(npcActor.DialogueActorID);
 				try
 				{
-					// A null name throws before anything is written. No string is written in that
-					// case, which leaves the reader one field short.
-					binaryWriter.Write(npcActor.NPCName);
+					// A null name is written as an empty string, so the reader always finds the
+					// name field.
+					binaryWriter.Write(npcActor.NPCName ?? string.Empty);
 				}
 				catch (ArgumentNullException)
 				{
