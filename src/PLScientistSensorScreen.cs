@@ -359,8 +359,11 @@ public class PLScientistSensorScreen : PLUIScreen
 			}
 			// Cached format strings avoid new label text allocations each frame. Scan times are
 			// rounded to whole seconds.
-			PLGlobal.SafeLabelSetText(this.MainScreen_ActiveScanTimeLabels[0], this.cMainScreen_ActiveScanTimeLabels0.ToString(Mathf.RoundToInt(MyScreenHubBase.OptionalShipInfo.GetTotalSecondsForScanID(EActiveScanType.EM_SWEEP))));
-			PLGlobal.SafeLabelSetText(this.MainScreen_ActiveScanTimeLabels[1], this.cMainScreen_ActiveScanTimeLabels1.ToString(Mathf.RoundToInt(MyScreenHubBase.OptionalShipInfo.GetTotalSecondsForScanID(EActiveScanType.QT_SWEEP))));
+			if (MyScreenHubBase.OptionalShipInfo != null)
+			{
+				PLGlobal.SafeLabelSetText(this.MainScreen_ActiveScanTimeLabels[0], this.cMainScreen_ActiveScanTimeLabels0.ToString(Mathf.RoundToInt(MyScreenHubBase.OptionalShipInfo.GetTotalSecondsForScanID(EActiveScanType.EM_SWEEP))));
+				PLGlobal.SafeLabelSetText(this.MainScreen_ActiveScanTimeLabels[1], this.cMainScreen_ActiveScanTimeLabels1.ToString(Mathf.RoundToInt(MyScreenHubBase.OptionalShipInfo.GetTotalSecondsForScanID(EActiveScanType.QT_SWEEP))));
+			}
 			this.MainScreen_ActiveScanBG.alpha = 1f;
 			// xLerp eases toward ActiveTabIndex + 1. At 1 the scroll root sits at x = 0 (main
 			// page); at 2 it sits at -512, showing the ship info page built 512 to the right.
