@@ -157,8 +157,9 @@ public static partial class Scenes
         refill.transform.localPosition = new Vector3(2f, 0f, 0f);
         refill.MyTLI = tli;
 
-        // The sign-up screen at the gate, on a screen hub of its own.
+        // The sign-up screen at the gate, on a screen hub of its own tied to the burrow's teleport location.
         PLScreenHubBase hub = Child<PLScreenHubBase>(root, "Screens");
+        hub.OptionalTLI = tli;
         HubScreen<PLBurrowArenaSignupScreen>(hub, 2f).MyArena = arena;
 
         // The arena's own screens on the same hub: enemies in the arena, wave and timer, participants, status.

@@ -123,11 +123,13 @@ public static partial class Scenes
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = WarpStationCommsViewID;
 
-        // The jump screen at the hub, where the crew can reach it: on a screen hub of its own in the hub station's
-        // interior (BuildStation's, at (0, 500, 0)), beside its teleporter. The warp station sectors have no interior.
+        // The jump screen at the hub, where the crew can reach it: on a screen hub of its own tied to the hub station's
+        // interior (BuildStation's teleport location, at (0, 500, 0)), beside its teleporter. The warp station sectors
+        // have no interior.
         if (encounter is PLColonialHubEncounter)
         {
             PLScreenHubBase hub = Root("WarpStationScreens").AddComponent<PLScreenHubBase>();
+            hub.OptionalTLI = s_StationTLI;
             hub.transform.position = new Vector3(0f, 500f, 0f);
             HubScreen<PLWarpStationScreen>(hub, -2f).MyWarpStation = station;
         }

@@ -33,9 +33,10 @@ public static partial class Scenes
         commsView.ObservedComponents.Add(hail);
         commsView.viewID = RepairDepotCommsViewID;
 
-        // The depot's screen where the crew can reach it: on a screen hub of its own in the hub station's interior
-        // (BuildStation's, at (0, 500, 0)), the other side of its teleporter from the warp station's screen.
+        // The depot's screen where the crew can reach it: on a screen hub of its own tied to the hub station's interior
+        // (BuildStation's teleport location, at (0, 500, 0)), the other side of its teleporter from the warp station's screen.
         PLScreenHubBase hub = Root("RepairDepotScreens").AddComponent<PLScreenHubBase>();
+        hub.OptionalTLI = s_StationTLI;
         hub.transform.position = new Vector3(0f, 500f, 0f);
         HubScreen<PLRepairDepotScreen>(hub, 2f).MyDepot = depot;
     }

@@ -78,6 +78,9 @@ public static partial class Scenes
 
     // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory; a general store's
     // sector holds the trading post alone.
+    // The station's interior (its teleport location), which the screen hubs of the warp station and repair depot stand in.
+    static PLTeleportationLocationInstance s_StationTLI;
+
     static void BuildStation()
     {
         PLPersistantEncounterInstance encounter = PLEncounterManager.Instance.GetCPEI();
@@ -94,7 +97,7 @@ public static partial class Scenes
         GameObject station = Root("Station");
         station.tag = "TLI";
         station.transform.position = new Vector3(0f, 500f, 0f);
-        PLTeleportationLocationInstance tli = station.AddComponent<PLTeleportationLocationInstance>();
+        PLTeleportationLocationInstance tli = s_StationTLI = station.AddComponent<PLTeleportationLocationInstance>();
         tli.SubHubID = 9001;
         tli.TeleporterLocationName = encounter is PLColonialHubEncounter ? "Colonial Hub" : "Biscuit Factory";
         PLTeleportationTargetInstance teleporter = Child<PLTeleportationTargetInstance>(station, "Teleporter");

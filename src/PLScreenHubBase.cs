@@ -83,7 +83,7 @@ public class PLScreenHubBase : MonoBehaviour
 		bool flag = false;
 		if (PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI != null)
 		{
-			if (this.OptionalShipInfo == PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI.MyShipInfo)
+			if (this.OptionalShipInfo != null && this.OptionalShipInfo == PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI.MyShipInfo)
 			{
 				flag = true;
 			}
