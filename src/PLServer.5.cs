@@ -62,8 +62,11 @@ public partial class PLServer : PLServerBase
 				Hashtable hashtable = item as Hashtable;
 				foreach (object key in hashtable.Keys)
 				{
-					size += Marshal.SizeOf(key);
-					size += Marshal.SizeOf(hashtable[key]);
+					size += PLServer.GetSizeOfObjectArray(methodName, new object[]
+					{
+						key,
+						hashtable[key]
+					});
 				}
 			}
 			else
@@ -784,7 +787,7 @@ public partial class PLServer : PLServerBase
 					}
 					PLServer.Instance.photonView.RPC("VirusLateSuccess", pmi.sender, new object[]
 					{
-						virus.Sender.ShipID,
+						(virus.Sender != null) ? virus.Sender.ShipID : -1,
 						ship.ShipID,
 						virus.SubType,
 						virus.NetID,
