@@ -167,7 +167,7 @@ public partial class PLServer : PLServerBase
 	[PunRPC]
 	public void SetGalaxySeed(int inSeed, PhotonMessageInfo pmi)
 	{
-		if ((pmi != null && pmi.sender != null && (pmi.sender.isMasterClient || pmi.sender.isLocal)) || PhotonNetwork.isMasterClient)
+		if ((pmi != null && pmi.sender != null && (pmi.sender.isMasterClient || pmi.sender.isLocal)) || (PhotonNetwork.isMasterClient && (pmi == null || pmi.sender == null)))
 		{
 			GalaxySeed = inSeed;
 			GalaxyRandomGen = new PLRand(GalaxySeed);
@@ -348,7 +348,7 @@ public partial class PLServer : PLServerBase
 		}
 		foreach (PLPlayer allPlayer2 in AllPlayers)
 		{
-			if (allPlayer2 != null && allPlayer2.StartingShip == pLShipInfo)
+			if (allPlayer2 != null && allPlayer2.StartingShip == pLShipInfo && allPlayer2.TeamID != pLShipInfo.TeamID)
 			{
 				allPlayer2.StartingShip = null;
 			}
