@@ -153,6 +153,7 @@ public partial class PLServer : PLServerBase
 		else
 		{
 			base.StopAllCoroutines();
+			this.m_PlayersReceivingComponentUpdates.Clear();
 			base.StartCoroutine(this.ChaosUpdate());
 			base.StartCoroutine(this.GalaxyPathingBuilder());
 			base.StartCoroutine(this.UpdateSectorInfoFromPEI());

@@ -587,6 +587,8 @@ public partial class PLServer : PLServerBase
         }
     }
 
+	private HashSet<PLPlayer> m_PlayersReceivingComponentUpdates = new HashSet<PLPlayer>();
+
 	private IEnumerator KeepSendingClientUpdatedInventory(PLPlayer inPlayer)
 	{
 		yield return new WaitForSeconds(1f);
@@ -645,6 +647,7 @@ public partial class PLServer : PLServerBase
 			}
 			yield return new WaitForSeconds(0.2f);
 		}
+		this.m_PlayersReceivingComponentUpdates.Remove(inPlayer);
 		yield break;
 	}
 
@@ -655,7 +658,10 @@ public partial class PLServer : PLServerBase
         if (playerAtID != null)
         {
             playerAtID.ReadyForShipComponentUpdates[inShipID] = true;
-            base.StartCoroutine(this.KeepSendingClientUpdatedInventory(playerAtID));
+            if (this.m_PlayersReceivingComponentUpdates.Add(playerAtID))
+            {
+                base.StartCoroutine(this.KeepSendingClientUpdatedInventory(playerAtID));
+            }
         }
     }
 
