@@ -61,12 +61,14 @@ public class PLServerBase : PLMonoBehaviour
         {
             int index = m_HashTableSubCapacityIndex[capacity];
             index++;
-            index %= capacity;
+            index %= m_AllHashTables[capacity].Count;
             m_HashTableSubCapacityIndex[capacity] = index;
 
             try
             {
-                return m_AllHashTables[capacity][0];
+                Hashtable table = m_AllHashTables[capacity][index];
+                table.Clear();
+                return table;
             }
             catch (System.Exception e)
             {
