@@ -40,13 +40,21 @@ public class PLShipComponentScreenBase : PLUIScreen
 			List<PLShipComponent> componentsOfType = MyScreenHubBase.OptionalShipInfo.MyStats.GetComponentsOfType(SlotType);
 			if (componentsOfType.Count > 0)
 			{
-				// When the slot empties the previous component is kept, so its name stays on
+				// When the slot empties the component is cleared, so its name leaves the
 				// screen.
 				MyShipComponent = componentsOfType[0];
+			}
+			else
+			{
+				MyShipComponent = null;
 			}
 			if (MyShipComponent != null)
 			{
 				m_ComponentPanelLabel.text = MyShipComponent.Name;
+			}
+			else
+			{
+				m_ComponentPanelLabel.text = "";
 			}
 		}
 	}
