@@ -92,9 +92,9 @@ public partial class PLShipInfo : PLShipInfoBase
 				}
 			}
 		}
-		if (controllerPlayer != null)
+		if (controllerPlayer != null || SensorDishControllerPlayerID == -1)
 		{
-			if (controllerPlayer.IsBot && PhotonNetwork.isMasterClient)
+			if (controllerPlayer != null && controllerPlayer.IsBot && PhotonNetwork.isMasterClient)
 			{
 				if (SensorDishTargetShipID == -1)
 				{
@@ -196,7 +196,7 @@ public partial class PLShipInfo : PLShipInfoBase
 				}
 				SendSensorDishNetUpdateIfNecessary();
 			}
-			else if (SensorDishControllerPlayerID == PLNetworkManager.Instance.LocalPlayerID)
+			else if (controllerPlayer != null && SensorDishControllerPlayerID == PLNetworkManager.Instance.LocalPlayerID)
 			{
 				if (PLInput.Instance.GetButton(PLInput.EInputActionName.right_click))
 				{

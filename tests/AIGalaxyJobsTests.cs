@@ -199,6 +199,8 @@ public class AIGalaxyJobsTests
             run.Frames(2);
             Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < health);
 
+            // (Where and when it phases is chance: the run's random source is seeded again for a drone that phases after it is placed.)
+            Engine.SeedRandom(2);
             PLShipInfoBase phaseDrone = BridgeJobsTests.SpawnShip(run, ship, type: EShipType.E_PHASE_DRONE);
             phaseDrone.TakeDamage(10f, false, EDamageType.E_ENERGY, 0.5f, -1, ship, -1);
             Vector3 start = phaseDrone.Exterior.transform.position;

@@ -270,7 +270,7 @@ public class EngineeringJobsTests
             Assert.Equal(new[] { hull, 99f }, new[] { ship.MyStats.HullCurrent, PLServer.Instance.CurrentCrewCredits });
             PLServer.Instance.CurrentCrewCredits = 1000;
             InGame.ClickScreen(run, screen, "Repair_Fixed");
-            run.Frames(2);
+            run.Frames(13); // the ship's stats (its hull among them) are summed from its components every 0.2 s
             Assert.Equal(new[] { Mathf.Ceil(hull) + 50f, 900f }, new[] { ship.MyStats.HullCurrent, PLServer.Instance.CurrentCrewCredits });
             string[] labels = { "Цель: " + ship.ShipName, "[00ff00]ЩИТ: НЕ АКТИВЕН[-]", "КОРПУС: " + ship.MyStats.HullCurrent + " / " + ship.MyStats.HullMax };
             InGame.Step(run, "the screen shows the mended hull", () => Widgets(screen, "Label").Skip(1).Take(3).Select(l => ((UILabel)l).text).SequenceEqual(labels), 60);

@@ -192,6 +192,8 @@ public class TradeMissionJobsTests
         {
             InGame.Start(run, 0);
             PLServer.Instance.CurrentCrewCredits = 100000;
+            // (A hail may bring a random offer first: the run's random source is seeded again for shops that open at once.)
+            Engine.SeedRandom(2);
             var kinds = new[] { (ESectorVisualIndication.EXOTIC1, typeof(PLShop_Exotic1)), (ESectorVisualIndication.EXOTIC2, typeof(PLShop_Exotic2)), (ESectorVisualIndication.EXOTIC3, typeof(PLShop_Exotic3)), (ESectorVisualIndication.GENERAL_STORE, typeof(PLShop_General)) };
             foreach (var (kind, type) in kinds)
             {

@@ -470,8 +470,8 @@ public class WeaponsScienceJobsTests
             // Run, it joins the ship's send queue; the enemy in sensor range gets an infection attempt at once and every
             // 3 s while it is queued (30 s), which its cyber defence (a random roll) stops (broadcast as an attempt) or
             // lets through ("VirusSuccess").
-            // (The roll is chance: the run's random source is seeded again, as GameRun seeds it, for one that gets through.)
-            Engine.SeedRandom(1);
+            // (The roll is chance: the run's random source is seeded again for one that gets through.)
+            Engine.SeedRandom(2);
             RunProgram(run, Screen<PLScientistComputerScreen>(ship), virus);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "AddToSendQueue");
             Assert.True(run.RunUntil(() => LocalCloud.Rpcs.Any(rpc => rpc.methodName == "VirusSuccess" && (int)rpc.parameters[1] == enemy.ShipID), 60 * 30),
