@@ -238,7 +238,7 @@ public partial class PLShipInfo : PLShipInfoBase
 					string methodName = "ClientCreateFireAtLoc";
 					PhotonTargets target = PhotonTargets.All;
 					object[] array = new object[3];
-					array[0] = PLEncounterManager.Instance.PlayerShip.ShipID;
+					array[0] = this.ShipID;
 					array[1] = randomNode.transform.position - Vector3.up;
 					object[] array2 = array;
 					int index = 2;
