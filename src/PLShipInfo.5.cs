@@ -147,8 +147,9 @@ public partial class PLShipInfo : PLShipInfoBase
 	{
 		bool deleted = false;
 		int loops = 0;
-		if (loops < 20 && !deleted)
+		while (loops < 20 && !deleted)
 		{
+			loops++;
 			for (int i = 0; i < this.AllPlayerDroppedItems.Count; i++)
 			{
 				if (this.AllPlayerDroppedItems[i].DroppedItemID == droppedItemID)
