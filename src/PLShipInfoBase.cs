@@ -1916,6 +1916,7 @@ public class PLShipInfoBase : PLSpaceTarget
 						if (isReputable)
 						{
 							PLServer.Instance.AddToShipLog("INFO", PLReadableStringManager.Instance.GetFormattedResultFromInputString(this.ShipName) + " appears to have been important!", Color.white, false, null, null, -1, 0);
+							PLServer.Instance.RepLevels[this.FactionID] -= 2;
 							PLServer.Instance.AddToShipLog("REP", "Additional -2 Rep for " + PLGlobal.GetFactionTextForFactionID(this.FactionID) + " (due to destroying ship)", Color.white, false, null, null, -1, 0);
 						}
 					}
@@ -1984,6 +1985,7 @@ public class PLShipInfoBase : PLSpaceTarget
 						if (isReputable)
 						{
 							PLServer.Instance.AddToShipLog("INFO", PLReadableStringManager.Instance.GetFormattedResultFromInputString(this.ShipName) + " appears to have been important!", Color.white, false, null, null, -1, 0);
+							PLServer.Instance.RepLevels[this.FactionID]--;
 							PLServer.Instance.AddToShipLog("REP", "Additional -1 Rep for " + PLGlobal.GetFactionTextForFactionID(this.FactionID) + " (due to attacking ship)", Color.white, false, null, null, -1, 0);
 						}
 					}
@@ -2041,11 +2043,11 @@ public class PLShipInfoBase : PLSpaceTarget
 		{
 			return 0f;
 		}
-		float result = dmg;
 		if (dmgType == EDamageType.E_COLLISION && PLServer.GetCurrentSector() != null && PLServer.GetCurrentSector().VisualIndication == ESectorVisualIndication.ALIEN_SPACE_CAVE)
 		{
 			dmg *= 0.1f;
 		}
+		float result = dmg;
 		bool isPhysical = PLShipInfoBase.IsDamageTypePhysical(dmgType);
 		if (isPhysical)
 		{
