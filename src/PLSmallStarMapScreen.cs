@@ -8,7 +8,7 @@ public class PLSmallStarMapScreen : PLUIScreen
 {
 	private Vector2 cameraPosition;
 
-	private float cameraScale;
+	private float cameraScale = 1f;
 
 	private List<PLStarMapLocationDrawInfo> AllDrawInfos = new List<PLStarMapLocationDrawInfo>();
 
