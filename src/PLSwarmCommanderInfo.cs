@@ -339,9 +339,9 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
 			}
 			// The ID array is resized to match the keeper count. Serialization reads indices 0 and
 			// 1, so the array needs at least two entries.
-			if (Client_KeeperSectorIDs.Length != masterClient_KeeperSectors.Count)
+			if (Client_KeeperSectorIDs.Length != Mathf.Max(2, masterClient_KeeperSectors.Count))
 			{
-				Client_KeeperSectorIDs = new int[masterClient_KeeperSectors.Count];
+				Client_KeeperSectorIDs = new int[Mathf.Max(2, masterClient_KeeperSectors.Count)];
 			}
 		}
 		// Beams only deal damage while caged, the player ship exists and is out of warp, and this
@@ -349,12 +349,12 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
 		if (!IsFree && PLEncounterManager.Instance.PlayerShip != null && !PLEncounterManager.Instance.PlayerShip.InWarp && !HasBeenDestroyed && PLServer.Instance != null)
 		{
 			int num = 0;
-			// num counts only active beams, so BeamInfos pairs with the n-th active beam rather
-			// than the n-th beam transform.
+			// num counts every beam, so BeamInfos pairs with the n-th beam transform.
 			foreach (Transform transform in Beams)
 			{
 				if (!transform.gameObject.activeSelf)
 				{
+					num++;
 					continue;
 				}
 				BeamInfo beamInfo = null;
