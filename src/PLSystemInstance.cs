@@ -46,9 +46,9 @@ public class PLSystemInstance : PLMonoBehaviour
 				}
 				else
 				{
-					// Black stands in when the shader has no _SpecColor, keeping the three lists
-					// the same length.
-					this.MyOrigSpecColors.Add(Color.black);
+					// The main colour, or black if there is none, stands in when the shader has no
+					// _SpecColor, keeping the three lists the same length.
+					this.MyOrigSpecColors.Add(material2.HasProperty("_MainColor") ? material2.GetColor("_MainColor") : Color.black);
 				}
 			}
 			num++;
