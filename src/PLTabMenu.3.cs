@@ -632,10 +632,9 @@ public partial class PLTabMenu : MonoBehaviour
 			if (priorityWithPriID != null)
 			{
 				int index = priorityWithPriID.Overrides.IndexOf(pod.Override);
-				// Swaps with the next entry; the last entry is ignored. An override that is not
-				// found (index -1) passes this check, and the code then swaps the overrides at
-				// index 0 and -1.
-				if (index < priorityWithPriID.Overrides.Count - 1)
+				// Swaps with the next entry; the last entry is ignored, as is an override that is
+				// not found (index -1).
+				if (index >= 0 && index < priorityWithPriID.Overrides.Count - 1)
 				{
 					PLAIPriorityOverride neighbourOverride = priorityWithPriID.Overrides[index + 1];
 					priorityWithPriID.Overrides[index + 1] = pod.Override;
