@@ -206,7 +206,7 @@ public class PLTeleportationScreen : PLUIScreen
         // The visible dots are centred around x = 0 at 60-unit spacing. With 3 pages they sit at
         // -60, 0 and 60; with 2 pages at -60 and 0. Integer division leaves an even count
         // off-centre.
-        for (int j = 0; j < num; j++)
+        for (int j = 0; j < num && j < this.CircleFill.Length; j++)
         {
             float num3 = 60f * (float)(-(float)(num / 2) + j);
             this.CircleFill[j].transform.localPosition = new Vector3(num3, 210f);
