@@ -302,10 +302,11 @@ public class PLTraderInfo : PLMonoBehaviour
 		PLPlayer playerFromPlayerID = PLServer.Instance.GetPlayerFromPlayerID(inPlayerID);
 		if ((bool)playerFromPlayerID && playerFromPlayerID.GetClassID() == 0 && PLServer.Instance != null && (bool)shipFromID && shipFromID.MyStats != null)
 		{
-			if (MyPDE != null && MyPDE.Wares.ContainsKey(wareID) && MyPDE.Wares[wareID] != null)
+			if (MyPDE == null || !MyPDE.Wares.ContainsKey(wareID) || MyPDE.Wares[wareID] == null || (int)MyPDE.Wares[wareID].getHash() != Hash)
 			{
-				inPrice = Mathf.Max(inPrice, GetWarePrice(isSellPrice: false, MyPDE.Wares[wareID]));
+				return null;
 			}
+			inPrice = Mathf.Max(inPrice, GetWarePrice(isSellPrice: false, MyPDE.Wares[wareID]));
 			PLSlot slot = shipFromID.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
 			if ((!toCargo || (slot != null && slot.Count < slot.MaxItems)) && AttemptAndDoBuyTransaction(inPrice, playerFromPlayerID.GetClassID(), requireCaptain: true))
 			{
