@@ -537,6 +537,26 @@ public class PLVoiceChatManager : MonoBehaviour
 		}
 	}
 
+	private uint SetPreProcessorConfigString(string ident, string value)
+	{
+		IntPtr identPtr = Marshal.StringToHGlobalAnsi(ident);
+		IntPtr valuePtr = Marshal.StringToHGlobalAnsi(value);
+		uint result = PLVoiceChatManager.ts3client_setPreProcessorConfigValue(this.connectionHandlerID, identPtr, valuePtr);
+		Marshal.FreeHGlobal(identPtr);
+		Marshal.FreeHGlobal(valuePtr);
+		return result;
+	}
+
+	private uint SetPlaybackConfigString(string ident, string value)
+	{
+		IntPtr identPtr = Marshal.StringToHGlobalAnsi(ident);
+		IntPtr valuePtr = Marshal.StringToHGlobalAnsi(value);
+		uint result = PLVoiceChatManager.ts3client_setPlaybackConfigValue(this.connectionHandlerID, identPtr, valuePtr);
+		Marshal.FreeHGlobal(identPtr);
+		Marshal.FreeHGlobal(valuePtr);
+		return result;
+	}
+
 	private string GetVoiceChatChannelName()
 	{
 		// The name joins region, version and room name so players only meet in a channel when all
@@ -560,11 +580,11 @@ public class PLVoiceChatManager : MonoBehaviour
 		// Self variable 10 is set to 1 to mute input when not talking and to 0 to unmute it.
 		this.error = PLVoiceChatManager.ts3client_setClientSelfVariableAsInt(this.connectionHandlerID, 10u, (!this.shouldTalk) ? 1 : 0);
 		PLVoiceChatManager.ts3client_flushClientSelfUpdates(this.connectionHandlerID, IntPtr.Zero);
-		PLVoiceChatManager.ts3client_setPreProcessorConfigValue(this.connectionHandlerID, Marshal.StringToHGlobalAnsi("vad"), Marshal.StringToHGlobalAnsi((!voiceActivation) ? "false" : "true"));
+		this.SetPreProcessorConfigString("vad", (!voiceActivation) ? "false" : "true");
 		// The stored level is centred on 0.5 and scaled by 100; for example 0.7 gives "20" and 0.3
 		// gives "-20".
 		string vadLevel = Mathf.RoundToInt((PLXMLOptionsIO.Instance.CurrentOptions.GetFloatValue("VADLevel") - 0.5f) * 100f).ToString();
-		PLVoiceChatManager.ts3client_setPreProcessorConfigValue(this.connectionHandlerID, Marshal.StringToHGlobalAnsi("voiceactivation_level"), Marshal.StringToHGlobalAnsi(vadLevel));
+		this.SetPreProcessorConfigString("voiceactivation_level", vadLevel);
 		// Playback volume maps the setting onto -40 to +10; for example 0.5 gives -15.0 and 1.0
 		// gives 10.0. It falls to -40 when there is no channel.
 		float playbackVolume = -40f + PLXMLOptionsIO.Instance.CurrentOptions.GetFloatValue("VolumeVoice") * 50f;
@@ -572,7 +592,7 @@ public class PLVoiceChatManager : MonoBehaviour
 		{
 			playbackVolume = -40f;
 		}
-		uint result = PLVoiceChatManager.ts3client_setPlaybackConfigValue(this.connectionHandlerID, Marshal.StringToHGlobalAnsi("volume_modifier"), Marshal.StringToHGlobalAnsi(playbackVolume.ToString("0.0")));
+		uint result = this.SetPlaybackConfigString("volume_modifier", playbackVolume.ToString("0.0"));
 		// The client ID is fetched again whenever hasSetupClientID has been cleared, after a
 		// connect, a channel creation or a move.
 		if (!this.hasSetupClientID && this.GetIsFullyStarted())
