@@ -235,6 +235,7 @@ public class PLWarpStation : PLMonoBehaviour
 		{
 			PLServer.Instance.CurrentCrewCredits += this.GetPriceForSectorID(this.TargetedWarpSectorID);
 			this.TargetedWarpSectorID = -1;
+			this.RefundAvailable = false;
 		}
 	}
 
