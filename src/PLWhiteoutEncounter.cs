@@ -72,7 +72,10 @@ public class PLWhiteoutEncounter : PLPersistantEncounterInstance
 		foreach (PLPlayer player in PLServer.Instance.AllPlayers)
 		{
 			// Sends every player to sub-hub 9001 with ID 0.
-			player.SetSubHubAndTTIID(9001, 0);
+			if (player != null)
+			{
+				player.SetSubHubAndTTIID(9001, 0);
+			}
 		}
 		yield return new WaitForEndOfFrame();
 		// Set only after the move, so the fog and culling overrides come in once players are in
