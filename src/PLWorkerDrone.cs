@@ -101,7 +101,7 @@ public class PLWorkerDrone : MonoBehaviour
 				Gizmos.color = Color.white;
 			}
 			Gizmos.DrawWireSphere(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), 1f);
-			Gizmos.matrix = Matrix4x4.TRS(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), workerDrone_KeyFrame.Rot * base.transform.rotation, Vector3.one);
+			Gizmos.matrix = Matrix4x4.TRS(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), base.transform.rotation * workerDrone_KeyFrame.Rot, Vector3.one);
 			Gizmos.DrawFrustum(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), 70f, 4f, 1f, 1f);
 			Gizmos.matrix = Matrix4x4.identity;
 			Gizmos.color = Color.white;
@@ -193,11 +193,11 @@ public class PLWorkerDrone : MonoBehaviour
 				// Vector3.Slerp swings through an arc around the world origin, not a straight
 				// path.
 				this.VisualTransform.position = Vector3.Slerp(base.transform.TransformPoint(currentKeyFrame.Pos), base.transform.TransformPoint(workerDrone_KeyFrame.Pos), num2);
-				this.VisualTransform.rotation = Quaternion.Slerp(currentKeyFrame.Rot * base.transform.rotation, workerDrone_KeyFrame.Rot * base.transform.rotation, num2);
+				this.VisualTransform.rotation = Quaternion.Slerp(base.transform.rotation * currentKeyFrame.Rot, base.transform.rotation * workerDrone_KeyFrame.Rot, num2);
 				return;
 			}
 			this.VisualTransform.position = Vector3.Lerp(base.transform.TransformPoint(currentKeyFrame.Pos), base.transform.TransformPoint(workerDrone_KeyFrame.Pos), num2);
-			this.VisualTransform.rotation = Quaternion.Lerp(currentKeyFrame.Rot * base.transform.rotation, workerDrone_KeyFrame.Rot * base.transform.rotation, num2);
+			this.VisualTransform.rotation = Quaternion.Lerp(base.transform.rotation * currentKeyFrame.Rot, base.transform.rotation * workerDrone_KeyFrame.Rot, num2);
 		}
 	}
 
