@@ -190,7 +190,14 @@ public class PLGalaxy : PLMonoBehaviour {
 							item.GCost = iter.GCost + thisNodeGCost * HWeight;
 							item.FCost = item.GCost + item.HCost * HWeight;
 							item.SearchParentNode = iter;
-							SortOpenList(ref OpenList);
+							int pos = OpenList.IndexOf(item);
+							while (pos > 1 && OpenList[pos].FCost <= OpenList[pos/2].FCost)
+							{
+								PLSectorInfo _temp = OpenList[pos];
+								OpenList[pos] = OpenList[pos/2];
+								OpenList[pos/2] = _temp;
+								pos /= 2;
+							}
 						}
 					}
 				}

@@ -262,7 +262,14 @@ public class PLPathNetwork : PLMonoBehaviour
 					neighbor.GCost = pLPathNode.GCost + num * HWeight;
 					neighbor.FCost = neighbor.GCost + neighbor.HCost * HWeight;
 					neighbor.SearchParentNode = pLPathNode;
-					SortOpenList();
+					int num3 = OpenList.IndexOf(neighbor);
+					while (num3 > 1 && OpenList[num3].FCost <= OpenList[num3 / 2].FCost)
+					{
+						PLPathNode value = OpenList[num3];
+						OpenList[num3] = OpenList[num3 / 2];
+						OpenList[num3 / 2] = value;
+						num3 /= 2;
+					}
 				}
 			}
 		}

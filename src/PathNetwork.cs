@@ -109,7 +109,7 @@ public class PathNetwork
 							neighbor.Category = NodeCategory.NODE_OPEN;
 							neighbor.SearchParentNode = currentNode;
 							float goalDistance = this.Heuristic(neighbor, GoalNode);
-							neighbor.GCost = currentNode.GCost + goalDistance * this.HWeight;
+							neighbor.GCost = currentNode.GCost + neighborDistance * this.HWeight;
 							neighbor.HCost = goalDistance * this.HWeight;
 							neighbor.FCost = neighbor.GCost + neighbor.HCost * this.HWeight;
 							this.SortOpenList();
@@ -119,7 +119,14 @@ public class PathNetwork
 							neighbor.GCost = currentNode.GCost + neighborDistance * this.HWeight;
 							neighbor.FCost = neighbor.GCost + neighbor.HCost * this.HWeight;
 							neighbor.SearchParentNode = currentNode;
-							this.SortOpenList();
+							int heapIndex = this.OpenList.IndexOf(neighbor);
+							while (heapIndex > 1 && this.OpenList[heapIndex].FCost <= this.OpenList[heapIndex / 2].FCost)
+							{
+								PathNode temp = this.OpenList[heapIndex];
+								this.OpenList[heapIndex] = this.OpenList[heapIndex / 2];
+								this.OpenList[heapIndex / 2] = temp;
+								heapIndex /= 2;
+							}
 						}
 					}
 				}
