@@ -41,6 +41,25 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // A hot reactor (75% of its max) with coolant to spare: the engineer bot at its station turns the coolant pump on.
+    [Fact]
+    public void EngineerBotCoolsAHotReactor()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            AddBot(run, Engineer);
+            Assert.Equal(0, ship.ReactorCoolingPumpState);
+            InGame.Step(run, "the engineer bot turns the coolant pump on", () =>
+            {
+                ship.MyStats.ReactorTempCurrent = ship.MyStats.ReactorTempMax * 0.75f;
+                return ship.ReactorCoolingPumpState != 0;
+            }, 60 * 60);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // A class already in the crew gets no second bot; a duty set to level 0 on the AI page is no longer chosen.
     [Fact]
     public void CrewBotRules()
