@@ -687,6 +687,23 @@ public class TradeMissionJobsTests
         }
     }
 
+    // The captain closes the trading post's shop while its rows are still being listed (one a frame): the listing
+    // goes on, without an error.
+    [Fact]
+    public void ShopClosedWhileListing()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            Hail(run, UnityEngine.Object.FindObjectOfType<PLShop_General>().Name);
+            ClickHailChoice(run, "Browse Goods");
+            InGame.Step(run, "a missile refill row is listed", () => Shop.AllSIDs.OfType<PLShopItemDisplay_Custom>().Any(s => s.GetItemName().EndsWith(" Refill")), 600);
+            Shop.SetTraderInfo(null);
+            run.Frames(5);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // ---- helpers ----
 
     static PLShipInfo Ship => PLEncounterManager.Instance.PlayerShip;
