@@ -40,6 +40,25 @@ public class AwayTeamJobsTests
         }
     }
 
+    // J77 with more ships about than the teleport screen has page dots (three): each two locations fill a page, and the
+    // screen keeps drawing its pages.
+    [Fact]
+    public void TeleportScreenListsMorePagesThanItsDots()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLShipInfo ship = PLEncounterManager.Instance.PlayerShip;
+            for (int i = 0; i < 6; i++)
+            {
+                BridgeJobsTests.SpawnShip(run, ship, crewless: true);
+            }
+            run.Frames(60);
+            Assert.True(ship.GetAllTeleporterLocationInstances().Count > 6);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // J78: W walks the pawn the way its camera faces, sprinting (shift) goes faster and spends stamina, F switches the
     // flashlight and tells the others, Space lifts the pawn on its jetpack (spending fuel) and it lands back on the
     // floor, X beside the ship's suit puts the exosuit on.
