@@ -449,8 +449,9 @@ public class TabMenuJobsTests
             PLServer.Instance.CurrentCrewCredits = 20000;
             PLTurret old = ship.MyStats.GetRegularTurretAtIndex(0);
             var defender = new PLDefenderTurret();
+            int wareID = post.MyPDE.ServerAddWare(defender);
             post.photonView.RPC("SellComponent", PhotonTargets.MasterClient, ship.ShipID, old.NetID, 0, me);
-            post.photonView.RPC("BuyAndEquipComponent", PhotonTargets.MasterClient, ship.ShipID, (int)defender.getHash(), 0, -1, me);
+            post.photonView.RPC("BuyAndEquipComponent", PhotonTargets.MasterClient, ship.ShipID, (int)defender.getHash(), post.GetWarePrice(false, defender), wareID, me);
             run.Frames(30);
             PLTurret fitted = Assert.IsType<PLDefenderTurret>(ship.MyStats.GetRegularTurretAtIndex(0));
             Assert.True(fitted.IsEquipped);
