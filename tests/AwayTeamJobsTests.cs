@@ -33,6 +33,13 @@ public class AwayTeamJobsTests
             Assert.Same(teleporter.GetComponentInParent<PLTeleportationLocationInstance>(), player.MyCurrentTLI);
             Assert.True(Vector3.Distance(teleporter.transform.position, pawn.transform.position) < 1f);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "NetworkTeleportToSubHub" && (int)rpc.parameters[0] == 9001);
+            // Off the ship in a sector with a strange radiating object, the pawn takes in radiation.
+            PLSectorInfo sector = PLServer.GetCurrentSector();
+            ESectorVisualIndication visual = sector.VisualIndication;
+            sector.VisualIndication = ESectorVisualIndication.STRANGE_OBJECT_RAD;
+            run.Frames(10);
+            Assert.True(pawn.Radiation > 0f);
+            sector.VisualIndication = visual;
 
             TradeMissionJobsTests.ToShip(run);
             Assert.Same(ship.MyTLI, player.MyCurrentTLI);
