@@ -26,15 +26,14 @@ public class PLSlider : PLHUDItem
             // No reason to handle this input if we're not active:
             if (m_Menu.mouseDownHoldThisFrame && inRect.Contains(m_Menu.MousePosition) && inputEnabled)
             {
-                // This is the horizontal distance into the slider despite the Y in the name.
-                float MouseY = m_Menu.MousePosition.x - inRect.x;
-                float MouseYPercent = MouseY / inRect.width;
+                float MouseX = m_Menu.MousePosition.x - inRect.x;
+                float MouseXPercent = MouseX / inRect.width;
 
                 // Snaps to twentieths, for example 0.437 becomes 9 / 20 = 0.45.
-                MouseYPercent = Mathf.RoundToInt(MouseYPercent * 20) / 20.0f;
-                if (MouseYPercent >= 0.0f || MouseYPercent <= 1.0f)
+                MouseXPercent = Mathf.RoundToInt(MouseXPercent * 20) / 20.0f;
+                if (MouseXPercent >= 0.0f || MouseXPercent <= 1.0f)
                 {
-                    m_CurrentValue = MouseYPercent;
+                    m_CurrentValue = MouseXPercent;
                 }
                 // Clears the hold flag so that no other widget handles the same press in this
                 // frame.
