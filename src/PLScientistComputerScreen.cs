@@ -45,7 +45,7 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	public int ActiveTabIndex;
 
-	private float xTopBarLerped;
+	private float xTopBar;
 
 	private float TopBarMargin;
 
@@ -81,7 +81,7 @@ public class PLScientistComputerScreen : PLUIScreen
 
 	private UISprite SearchBarSprite;
 
-	private float searchYLerped;
+	private float searchY;
 
 	private PLWarpDriveProgram CurrentSelectedProgram;
 
@@ -862,12 +862,11 @@ public class PLScientistComputerScreen : PLUIScreen
 			PLGlobal.SafeGameObjectSetActive(BottomClippingPanel.gameObject, false);
 			PLGlobal.SafeGameObjectSetActive(EnableCrewControlPanel.gameObject, true);
 		}
-		// Despite the names, these are set straight to their targets each frame, not interpolated,
-		// so tab and search changes snap.
-		xTopBarLerped = ActiveTabIndex + 1;
-		searchYLerped = (int)CurrentSearchStatus;
-		TopLinksMaskPanel.clipOffset = new Vector2(xTopBarLerped * TopBarMargin, 0f);
-		BottomRootPanel.transform.localPosition = new Vector3((xTopBarLerped - 1f) * -512f, 0f, 0f);
+		// Set straight to their targets each frame, not interpolated, so tab and search changes snap.
+		xTopBar = ActiveTabIndex + 1;
+		searchY = (int)CurrentSearchStatus;
+		TopLinksMaskPanel.clipOffset = new Vector2(xTopBar * TopBarMargin, 0f);
+		BottomRootPanel.transform.localPosition = new Vector3((xTopBar - 1f) * -512f, 0f, 0f);
 		SearchClippingPanel.transform.localPosition = new Vector3(271f, -281f, 0f);
 		UILabel uILabel = (UILabel)UIElements["SearchResult_Desc"];
 		if (uILabel != null)
