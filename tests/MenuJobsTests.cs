@@ -16,7 +16,7 @@ public class MenuJobsTests
 
     // J2: the region picker's button saves the region and connects to Photon (the default lobby).
     [Fact]
-    public void J2_PickingARegionConnectsAndIsSaved()
+    public void PickingARegionConnectsAndIsSaved()
     {
         using (var run = new GameRun())
         {
@@ -33,7 +33,7 @@ public class MenuJobsTests
     // J2 rules: a saved region connects at start without the picker; a region change from the game settings while
     // connected reconnects.
     [Fact]
-    public void J2_SavedRegionAndRegionChange()
+    public void SavedRegionAndRegionChange()
     {
         using (var run = new GameRun())
         {
@@ -56,7 +56,7 @@ public class MenuJobsTests
 
     // J3: Play asks for the player name; Continue saves it and opens the game browser.
     [Fact]
-    public void J3_PlayAsksForTheNameAndSavesIt()
+    public void PlayAsksForTheNameAndSavesIt()
     {
         using (var run = new GameRun())
         {
@@ -76,7 +76,7 @@ public class MenuJobsTests
     // J3 rules: Continue with no name keeps the dialog; Play with a saved name goes straight to the game browser;
     // Play does nothing while a dialog that cannot be closed is up.
     [Fact]
-    public void J3_NameDialogBranches()
+    public void NameDialogBranches()
     {
         using (var run = new GameRun())
         {
@@ -103,7 +103,7 @@ public class MenuJobsTests
 
     // J4: a first start writes settings.xml with the defaults (the display's last resolution, quality 1), and applies them.
     [Fact]
-    public void J4_FirstStartWritesTheDefaults()
+    public void FirstStartWritesTheDefaults()
     {
         using (var run = new GameRun())
         {
@@ -121,7 +121,7 @@ public class MenuJobsTests
     // J4 rules: a saved file's values are kept at the next start (a "false" autosave among them), a saved resolution
     // the display doesn't offer becomes the nearest one.
     [Fact]
-    public void J4_SavedAndOddValues()
+    public void SavedAndOddSettingsValues()
     {
         using (var run = new GameRun())
         {
@@ -144,7 +144,7 @@ public class MenuJobsTests
 
     // J5: Options opens the video page; a quality preset, a resolution and windowed mode, then Apply.
     [Fact]
-    public void J5_VideoSettingsApply()
+    public void VideoSettingsApply()
     {
         using (var run = new GameRun())
         {
@@ -174,7 +174,7 @@ public class MenuJobsTests
     // J5 rule: a detail the player changed is kept when the page opens after a restart (the page's quality preset is
     // only applied when the player picks one, not when the page loads the saved one).
     [Fact]
-    public void J5_ChangedDetailsSurviveTheNextOpening()
+    public void ChangedDetailsSurviveTheNextOpening()
     {
         using (var run = new GameRun())
         {
@@ -197,7 +197,7 @@ public class MenuJobsTests
 
     // J6: the audio page's sliders set the volumes as they move.
     [Fact]
-    public void J6_AudioSettings()
+    public void AudioSettings()
     {
         using (var run = new GameRun())
         {
@@ -221,7 +221,7 @@ public class MenuJobsTests
 
     // J7: the game page's widgets, the name field and the temperature units (metric and kelvin exclude each other).
     [Fact]
-    public void J7_GameSettings()
+    public void GameSettings()
     {
         using (var run = new GameRun())
         {
@@ -249,7 +249,7 @@ public class MenuJobsTests
 
     // J8: the VR page: render scale and UI depth, then the controller offsets (apply, then reset).
     [Fact]
-    public void J8_VRSettings()
+    public void VRSettings()
     {
         using (var run = new GameRun())
         {
@@ -279,7 +279,7 @@ public class MenuJobsTests
 
     // J16: the first-start voice-chat question; the answer is saved and the question isn't asked again.
     [Fact]
-    public void J16_VoiceChatConsent()
+    public void VoiceChatConsent()
     {
         using (var run = new GameRun())
         {
@@ -299,7 +299,7 @@ public class MenuJobsTests
 
     // J27: Quit ends the program: the frame loop stops and the Photon connection is closed.
     [Fact]
-    public void J27_QuitEndsTheProgram()
+    public void QuitEndsTheProgram()
     {
         using (var run = new GameRun())
         {
@@ -317,7 +317,7 @@ public class MenuJobsTests
 
     // J27 in a game: Escape opens the pause menu, whose Quit ends the program (the host, as master, keeps its room).
     [Fact]
-    public void J27_QuitFromThePauseMenu()
+    public void QuitFromThePauseMenu()
     {
         using (var run = new GameRun())
         {

@@ -12,7 +12,7 @@ using Xunit;
 public class SaveJobsTests
 {
     [Fact]
-    public void J21_SavesTheGameToAFile()
+    public void SavesTheGameToAFile()
     {
         using (var run = new GameRun())
         {
@@ -31,7 +31,7 @@ public class SaveJobsTests
     // J20: the program started again in the same folder; the main menu's Load Game lists the save; its row shows the
     // game's details; Engage hosts it again and the game resumes where it was saved.
     [Fact]
-    public void J20_LoadsASavedGameFromTheMainMenu()
+    public void LoadsASavedGameFromTheMainMenu()
     {
         using (var run = new GameRun())
         {
@@ -73,7 +73,7 @@ public class SaveJobsTests
     // J23: the host's pause menu Load lists the saves; one chosen and loaded resets the galaxy in the same room and
     // rebuilds it from the file.
     [Fact]
-    public void J23_LoadsASaveWhileInGame()
+    public void LoadsASaveWhileInGame()
     {
         using (var run = new GameRun())
         {
@@ -102,7 +102,7 @@ public class SaveJobsTests
 
     // J25: the pause menu's Disconnect leaves the room and the game: back at the main menu, the ships gone.
     [Fact]
-    public void J25_LeavesTheGame()
+    public void LeavesTheGame()
     {
         using (var run = new GameRun())
         {
@@ -129,7 +129,7 @@ public class SaveJobsTests
     // J84: the player ship destroyed through the game's damage path; the game-over screen; the host's Retry starts a
     // new galaxy in the same room.
     [Fact]
-    public void J84_GameOverAndRetry()
+    public void GameOverAndRetry()
     {
         using (var run = new GameRun())
         {
@@ -154,7 +154,7 @@ public class SaveJobsTests
     // autosave is written at once, the next one 2 minutes later; the ten slots rotate, so the next autosave after the
     // last free slot replaces the oldest one, not the one just written.
     [Fact]
-    public void J22_Autosaves()
+    public void Autosaves()
     {
         using (var run = new GameRun())
         {
