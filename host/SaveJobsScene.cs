@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The scene parts of the save-game and session-end jobs (J20-J25, J84): the main menu's load page and the effects of a
+// The scene parts of the save-game and session-end jobs: the main menu's load page and the effects of a
 // ship's end.
 public static partial class Scenes
 {

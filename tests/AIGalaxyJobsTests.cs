@@ -6,9 +6,9 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// The AI and galaxy jobs from the program's start, in game as the captain of the Intrepid: J73 crew bots (added by the
-// RPC the crew page's "Add ...Bot" buttons send), J74 the tab menu's AI page (priorities, save and load of AI
-// data, the autosave), J75 enemy ships spawned by the encounter of the sector the ship jumps to, J76 the galaxy
+// The AI and galaxy jobs from the program's start, in game as the captain of the Intrepid: crew bots (added by the
+// RPC the crew page's "Add ...Bot" buttons send), the tab menu's AI page (priorities, save and load of AI
+// data, the autosave), enemy ships spawned by the encounter of the sector the ship jumps to, the galaxy
 // simulation (neighbours, chaos, faction strength, rivals); then the rules they rest on. Nothing collides headless,
 // so a hit on a ship is the game's own damage handler called with the shooting ship.
 public class AIGalaxyJobsTests
@@ -197,7 +197,7 @@ public class AIGalaxyJobsTests
         }
     }
 
-    // J75: an enemy matrix drone's projectile flies at the player ship at its speed; bursting on it, it hurts it. An
+    // An enemy matrix drone's projectile flies at the player ship at its speed; bursting on it, it hurts it. An
     // enemy phase drone, hit by the player ship, phases to a new place.
     [Fact]
     public void MatrixDroneFiresAndPhaseDronePhases()
@@ -306,7 +306,7 @@ public class AIGalaxyJobsTests
         }
     }
 
-    // J75: a hurt crew bot of an enemy ship built with an interior (the Alchemist) makes for its own ship's atrium.
+    // A hurt crew bot of an enemy ship built with an interior (the Alchemist) makes for its own ship's atrium.
     [Fact]
     public void HurtEnemyCrewBotMakesForItsAtrium()
     {
@@ -324,7 +324,7 @@ public class AIGalaxyJobsTests
         }
     }
 
-    // J75: an abandoned ship lies crewless; hit by the player ship, it stays at alert 0 and fights not.
+    // An abandoned ship lies crewless; hit by the player ship, it stays at alert 0 and fights not.
     [Fact]
     public void AbandonedShipStaysAtAlertZero()
     {
@@ -341,7 +341,7 @@ public class AIGalaxyJobsTests
         }
     }
 
-    // J75: an enemy infected carrier's spore turns to the player ship, its shields down (the startup board's shields
+    // An enemy infected carrier's spore turns to the player ship, its shields down (the startup board's shields
     // lever), and its contact handler explodes it there: it sticks to the hull and eats at it. The stand-in's rays find
     // no ceiling for the spore to hatch from, so the crawler hatches as the spore hatches it once its ray finds one,
     // over the captain: it drops and bites.
@@ -377,7 +377,7 @@ public class AIGalaxyJobsTests
         }
     }
 
-    // J75: the sectors of an internal build's galaxy (plain sectors made them, as its warp commands find them). At a
+    // The sectors of an internal build's galaxy (plain sectors made them, as its warp commands find them). At a
     // contraband station its investigator comes aboard at the teleporter, searches and leaves; in the infected
     // flagship's sector fighters launch at its spawners and fly to its target, and one hit by the player ship targets
     // it; on the desert hub the worm comes up under the surface, hidden while it hunts no one.

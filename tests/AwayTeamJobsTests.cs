@@ -6,13 +6,13 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// The away team's jobs from the program's start, in game as the captain: J77 teleport (the ship's teleport screen),
-// J78 moving on foot (keys), J79 pickups (the research ship's; from a planet's ground), J80 the hand weapons and
-// grenades, J81 health, death and respawn, J82 a planet's creature and hazard, J83 the burrow arena (on the planet);
+// The away team's jobs from the program's start, in game as the captain: teleport (the ship's teleport screen),
+// moving on foot (keys), pickups (the research ship's; from a planet's ground), the hand weapons and
+// grenades, health, death and respawn, a planet's creature and hazard, the burrow arena (on the planet);
 // then the rules they rest on.
 public class AwayTeamJobsTests
 {
-    // J77: the captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's
+    // The captain picks the hub station's teleporter on the ship's teleport screen: the player is in the station's
     // sub-hub, off the ship, standing on the teleporter; the station's teleport screen takes him back aboard.
     [Fact]
     public void TeleportsToTheStation()
@@ -47,8 +47,8 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J77 with more ships about than the teleport screen has page dots (three): each two locations fill a page, and the
-    // screen keeps drawing its pages.
+    // Teleporting with more ships about than the teleport screen has page dots (three): each two locations fill a
+    // page, and the screen keeps drawing its pages.
     [Fact]
     public void TeleportScreenListsMorePagesThanItsDots()
     {
@@ -66,7 +66,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J78: W walks the pawn the way its camera faces, sprinting (shift) goes faster and spends stamina, F switches the
+    // W walks the pawn the way its camera faces, sprinting (shift) goes faster and spends stamina, F switches the
     // flashlight and tells the others, Space lifts the pawn on its jetpack (spending fuel) and it lands back on the
     // floor, X beside the ship's suit puts the exosuit on.
     [Fact]
@@ -122,7 +122,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J79: on the research ship warps leave research materials on its pickup spots (the master's roll, listed with the
+    // On the research ship warps leave research materials on its pickup spots (the master's roll, listed with the
     // pickups a moment later); the captain stands before each, looks at it and presses E: each is in the captain's
     // inventory, neither the chair nor the helm taken.
     [Fact]
@@ -161,7 +161,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J80: the phase pistol (item key 2) fires a bolt on a click: the shot goes to the others and the gun heats up.
+    // The phase pistol (item key 2) fires a bolt on a click: the shot goes to the others and the gun heats up.
     [Fact]
     public void FiresThePhasePistol()
     {
@@ -206,7 +206,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J80: a pulse grenade (as a shop hands one over, in item slot 6) is thrown on a click: the throw goes to the
+    // A pulse grenade (as a shop hands one over, in item slot 6) is thrown on a click: the throw goes to the
     // others and one grenade is spent; it lies live until a right-click sets it off: the ship's system console beside
     // the pawn takes damage; emptied, the launcher fills again at the ship's ammo refill. A mini grenade (slot 5) left
     // alone goes off by itself when its fuse runs out; an anti-fire grenade puts a fire out.
@@ -285,7 +285,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J80: the scientist takes the scanner from the locker (item key 5); held on the planet, its radar shows the
+    // The scientist takes the scanner from the locker (item key 5); held on the planet, its radar shows the
     // creature's blip in red and the crew's (the pawn's own) in green, and a click steps the zoom.
     [Fact]
     public void ScansWithTheScanner()
@@ -314,7 +314,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J81: damage lowers the pawn's health; killed beside the scientist bot, the pawn lies dead and the died screen shows
+    // Damage lowers the pawn's health; killed beside the scientist bot, the pawn lies dead and the died screen shows
     // until the bot revives it (once a warp: the crew has warped once); then a fire by a damaged system burns it to death,
     // the died screen tells the cause, and the ship's atrium respawns the player with a new pawn and the screen closes; a
     // team-heal biscuit eaten shows its ring under the pawn.
@@ -384,9 +384,9 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J79: the crew warps to a planet and the captain teleports down; the surface's ground pickups register, and E by
+    // The crew warps to a planet and the captain teleports down; the surface's ground pickups register, and E by
     // each takes it: the ship component and the random one go into the ship's cargo, the pawn item into the player's
-    // inventory; each is marked taken in the sector's record, and the component's model hides. J77: the surface's teleport
+    // inventory; each is marked taken in the sector's record, and the component's model hides. The surface's teleport
     // screen takes the captain back aboard.
     [Fact]
     public void PicksUpFromTheGround()
@@ -443,7 +443,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J82 (with J80's damage): in a planet's sector the encounter spawns a creature at the surface's "SpiderSpawn"
+    // In a planet's sector the encounter spawns a creature at the surface's "SpiderSpawn"
     // marker and it stands on the planet's ground; the captain teleports down and the phase pistol's bolt hits it: it
     // loses health, and bites the pawn beside it. The surface's radiation zone hurts the pawn standing in it.
     [Fact]
@@ -481,7 +481,7 @@ public class AwayTeamJobsTests
             InGame.Step(run, "the creature bites the pawn", () => pawn.Health < health, 60 * 3);
             Assert.Contains(LocalCloud.Rpcs, rpc => rpc.methodName == "MeleeAttack");
 
-            // J80: the beam pistol (as a shop hands one over, in item slot 5) hurts every hostile on its line: a second
+            // The beam pistol (as a shop hands one over, in item slot 5) hurts every hostile on its line: a second
             // creature (as the encounter spawns one) behind the first loses health to the same shot.
             inventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)EPawnItemType.E_PIERCING_BEAM_PISTOL, 0, 0, 4);
             Press(run, KeyCode.Alpha5);
@@ -507,7 +507,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J82: each creature and ground turret a planet encounter's markers spawn, by its prefab name, as the encounter
+    // Each creature and ground turret a planet encounter's markers spawn, by its prefab name, as the encounter
     // spawns it (at the marker, under its parent), the captain 4 ahead: it is counted, stands at the marker's height,
     // loses health to a bolt and attacks (a bite, an acid spit or missiles that hit the pawn, a walker's start-up; not
     // the twisters or a lone turret); the land drone carries its two turrets. Then each bandit robot: it stands at the
@@ -610,7 +610,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J82 on the snow train planet: the crew warps there (the master's NetworkBeginWarp, as its /warpto sends it) and the
+    // On the snow train planet: the crew warps there (the master's NetworkBeginWarp, as its /warpto sends it) and the
     // captain teleports down: the pawn stays on the train, the far view rides from "TrainStart" along the track, 5 units a
     // second; killed there, the pawn's view turns to its appearance camera.
     [Fact]
@@ -649,7 +649,7 @@ public class AwayTeamJobsTests
         }
     }
 
-    // J83: at the burrow's gate on the planet the captain signs up on the arena's screen (enter, then confirm the 100
+    // At the burrow's gate on the planet the captain signs up on the arena's screen (enter, then confirm the 100
     // credits): the crew pays, the pawn is taken to the arena's start; the wave's creature comes out; once it is dead
     // the arena is won: 50,000 credits, the pawn is taken out to the exit, and the sector's record keeps it cleared.
     // The arena's screens follow it: the status setting up the wave (1 of the arena's 1), then the enemy spawned, the

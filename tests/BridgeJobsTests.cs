@@ -5,15 +5,15 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// The bridge jobs from the program's start, the way the crew does them on the player ship: J41 the startup checklist
-// (levers and the startup screen), J44 the captain's chair, J45 the helm and flight keys, J46 aiming at a sector,
-// J47 charging the warp drive and jumping to it, J48 the blind jump; then the rules they rest on.
+// The bridge jobs from the program's start, the way the crew does them on the player ship: the startup checklist
+// (levers and the startup screen), the captain's chair, the helm and flight keys, aiming at a sector,
+// charging the warp drive and jumping to it, the blind jump; then the rules they rest on.
 // Station screens are clicked through their own DoInput: the test sets where the pawn looks on the screen (what the
 // look-at ray sets) and presses the mouse button. A lever pull is the RPC the lever sends when its collider is
 // clicked (the stand-ins cast no rays).
 public class BridgeJobsTests
 {
-    // J41: after a power-down the crew runs the checklist: ship power lever, boot the OS, warp-core lever, prime the
+    // After a power-down the crew runs the checklist: ship power lever, boot the OS, warp-core lever, prime the
     // warp core, shields lever; the startup screen's step goes from 0 to 5.
     [Fact]
     public void RunsTheStartupChecklist()
@@ -80,7 +80,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J42: the captain sets the alert level on the captain's screen (red, yellow, green, abandon ship) and from the
+    // The captain sets the alert level on the captain's screen (red, yellow, green, abandon ship) and from the
     // order menu's alert buttons; then boards a crewless W.D. cruiser through its teleporter, takes its 14 screens and
     // claims it on its captain's screen: it becomes the player ship, the old one a crewless ship of the sector.
     [Fact]
@@ -131,7 +131,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J43: the captain gives an order from the order menu, writes a custom order on the crew page, and picks the
+    // The captain gives an order from the order menu, writes a custom order on the crew page, and picks the
     // ship's target with the crew page's target arrows (a ship in the sector, then back to automatic targeting).
     [Fact]
     public void GivesOrdersAndPicksTargets()
@@ -211,7 +211,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J44: the captain walks to the chair and sits (the pawn is held on the seat, the piloting HUD comes on), then
+    // The captain walks to the chair and sits (the pawn is held on the seat, the piloting HUD comes on), then
     // gets up.
     [Fact]
     public void SitsInTheCaptainsChair()
@@ -238,7 +238,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J45: the pilot takes the helm (the pilot camera, the ship's flight control on), gives full throttle (a force
+    // The pilot takes the helm (the pilot camera, the ship's flight control on), gives full throttle (a force
     // along the ship's nose), turns (a torque about its up axis), and leaves the helm.
     [Fact]
     public void FliesTheShip()
@@ -320,7 +320,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J46: the ship's nose picks the warp target: a neighbour sector straight ahead becomes the target, a few degrees
+    // The ship's nose picks the warp target: a neighbour sector straight ahead becomes the target, a few degrees
     // off it does not; the sectors in warp range are discovered.
     [Fact]
     public void AimsAtAWarpTarget()
@@ -346,7 +346,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J47: aimed at a neighbour, the warp drive charges (Jump), jumps (Jump once ready) and, once the jump has run
+    // Aimed at a neighbour, the warp drive charges (Jump), jumps (Jump once ready) and, once the jump has run
     // long enough, skips the rest of it (Jump): the ship arrives in the new sector, its scene loaded, one fuel capsule
     // spent, the jump counted; the new sector, unvisited, gives the crew one XP (the starting sector gave none).
     [Fact]
@@ -444,7 +444,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J48: the captain unlocks the blind jump, then jumps blind: the jump is logged, the ship takes heavy damage and
+    // The captain unlocks the blind jump, then jumps blind: the jump is logged, the ship takes heavy damage and
     // warps to another sector. (The damage is drawn at random around the ship's whole hull and shields and may destroy
     // it: the run's random source is seeded again before the jump, as GameRun seeds it, for a jump the ship survives.)
     [Fact]
@@ -474,7 +474,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J47: the master warps the ship (NetworkBeginWarp, as its warp command sends it) to a mine field, then to a
+    // The master warps the ship (NetworkBeginWarp, as its warp command sends it) to a mine field, then to a
     // graveyard: each arrives with its mines and scrap (the graveyard's at its wreck's four tagged points each); the
     // ship flown up to a mine sets it off and takes the blast. An infected sector of the mine kind arrives with its mines.
     [Fact]
@@ -510,7 +510,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J48: a blind jump that ends too close to a star (a new sector, as the seed draws it): once the ship is out of
+    // A blind jump that ends too close to a star (a new sector, as the seed draws it): once the ship is out of
     // warp, fires start on the floor of its interior below its path nodes (beside the fires of its damaged systems).
     [Fact]
     public void BlindJumpTooCloseToAStarStartsFires()
@@ -529,7 +529,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J48's outcome, a blind jump into the alien cave (a new sector, as the seed draws it): its creature's eye turns to
+    // A blind jump that ends in the alien cave (a new sector, as the seed draws it): its creature's eye turns to
     // the player ship, charges and fires its beam, which hits.
     [Fact]
     public void TheAlienCaveEyeFiresAtTheShip()
@@ -550,7 +550,7 @@ public class BridgeJobsTests
         }
     }
 
-    // J49: at the colonial hub (a sector on the long-range warp network) the captain hails the warp station and pays
+    // At the colonial hub (a sector on the long-range warp network) the captain hails the warp station and pays
     // for an alignment to a warp station sector; the station turns to it, the ship flies into the station and is
     // sent through the network to that sector, without spending fuel. First, at the hub station, the station's own jump
     // screen targets a network station.

@@ -4,14 +4,14 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The engineer's jobs from the program's start, the way a player does them: J60 reactor power (the reactor screen's
-// bars), J61 coolant pump, fuel capsule, distress signal (the coolant screen), reactor safety and core eject (their
-// levers), J62 aux systems (the aux reactor screen), J63 cloaking (the cloaking panel's switches), J64 salvage (the
-// salvage panel's buttons) and J65 hull repair; then the rules they rest on. The engineer works a screen by looking
+// The engineer's jobs from the program's start, the way a player does them: reactor power (the reactor screen's
+// bars), coolant pump, fuel capsule, distress signal (the coolant screen), reactor safety and core eject (their
+// levers), aux systems (the aux reactor screen), cloaking (the cloaking panel's switches), salvage (the
+// salvage panel's buttons) and hull repair; then the rules they rest on. The engineer works a screen by looking
 // at it (what the pawn's look-at ray does: the screen captures the mouse at a point) and clicking.
 public class EngineeringJobsTests
 {
-    // J60: dragging the weapons bar and the total bar sets the weapons' share and the reactor's limit, and the
+    // Dragging the weapons bar and the total bar sets the weapons' share and the reactor's limit, and the
     // reactor's output follows.
     [Fact]
     public void SetsReactorPower()
@@ -42,7 +42,7 @@ public class EngineeringJobsTests
         }
     }
 
-    // J61: the coolant screen's pump, fuel capsule and distress signal.
+    // The coolant screen's pump, fuel capsule and distress signal.
     [Fact]
     public void WorksTheCoolantScreen()
     {
@@ -71,7 +71,7 @@ public class EngineeringJobsTests
         }
     }
 
-    // J62: switching an aux system off frees its power for the reactor.
+    // Switching an aux system off frees its power for the reactor.
     [Fact]
     public void SwitchesAnAuxSystemOff()
     {
@@ -97,7 +97,7 @@ public class EngineeringJobsTests
         }
     }
 
-    // J61: the reactor safety lever and the core eject lever. Their clicks come from a look-at ray against the lever's
+    // The reactor safety lever and the core eject lever. Their clicks come from a look-at ray against the lever's
     // collider, which never hits headless, so the test sends what each lever sends on a click. The eject lever sends
     // only in a meltdown: with the safety off, a reactor loaded past the heat it sheds (the Stargazer cloaked, at full
     // throttle) runs critical until its core turns unstable. The ejected core leaves the ship at once and blows up when
@@ -151,7 +151,7 @@ public class EngineeringJobsTests
         }
     }
 
-    // J63: on the Stargazer, switch one primes the cloak (it charges on reactor power), switch two engages it. A switch
+    // On the Stargazer, switch one primes the cloak (it charges on reactor power), switch two engages it. A switch
     // is clicked through a look-at ray against its collider, which never hits headless; the test pulls it with the
     // panel's own pull method, which the click (and a bot) calls.
     [Fact]
@@ -185,7 +185,7 @@ public class EngineeringJobsTests
         }
     }
 
-    // J64: a derelict in the sector (an uncrewed ship of the sector's encounter, spawned the way the encounter spawns
+    // A derelict in the sector (an uncrewed ship of the sector's encounter, spawned the way the encounter spawns
     // its ships) is tagged by the sensors; the salvage panel offers its components; EXTRACT brings the one on offer
     // into the cargo hold. (The attempt succeeds by a random roll against the component's rate, and a failed one
     // breaks the derelict apart: the run's random source is seeded again before it, as GameRun seeds it, for a roll
@@ -228,7 +228,7 @@ public class EngineeringJobsTests
         }
     }
 
-    // J65: the captain hails the hub's repair depot and buys the automatic repair: the hull is whole again and the
+    // The captain hails the hub's repair depot and buys the automatic repair: the hull is whole again and the
     // crew pays 2 credits a hull point. Then the depot's own screen, at the hub station: its fixed repair.
     [Fact]
     public void RepairsTheHullAtTheDepot()
@@ -278,7 +278,7 @@ public class EngineeringJobsTests
         }
     }
 
-    // J65: a hit damages the engineering system; the engineer takes the repair tool (the third item slot), stands by
+    // A hit damages the engineering system; the engineer takes the repair tool (the third item slot), stands by
     // the system's console facing it and holds the click: the tool goes to work, the crew is told, and the system's
     // health rises; a heavier hit then sets the system on fire. (The pawn is held by the console, as a teleport holds it.)
     [Fact]

@@ -31,7 +31,7 @@ public static class InGame
         ChooseClassAndStart(run, classID);
     }
 
-    // J17: from the start to the hosted game's hub sector, the player ship spawned and the local player on the crew.
+    // From the start to the hosted game's hub sector, the player ship spawned and the local player on the crew.
     public static void HostGame(GameRun run, EShipType ship = EShipType.E_INTREPID)
     {
         ToMainMenu(run);
@@ -60,7 +60,7 @@ public static class InGame
             () => TopMenu() is PLCreateGameMenu && PLUICreateGameMenu.Instance.Visuals.activeSelf, 10);
     }
 
-    // J29: on the class-selection menu, picks the class and clicks Ready; returns once the pawn has spawned. Only the
+    // On the class-selection menu, picks the class and clicks Ready; returns once the pawn has spawned. Only the
     // captain's Ready starts the game, so a lone host of another class starts as captain and, while the menu still
     // shows (the same frame), picks that class.
     public static void ChooseClassAndStart(GameRun run, int classID)

@@ -2,8 +2,8 @@ using System.Linq;
 using PhotonStandIn;
 using Xunit;
 
-// The lobby jobs from the program's start, the way a player does them: J17 host a new game (Play, Start Crew, the
-// create-game menu's Engage, then the hub sector with the player ship) and J29 choose a class and start (the
+// The lobby jobs from the program's start, the way a player does them: host a new game (Play, Start Crew, the
+// create-game menu's Engage, then the hub sector with the player ship) and choose a class and start (the
 // class-selection menu, then the pawn on the ship); then the rules they rest on.
 public class LobbyJobsTests
 {

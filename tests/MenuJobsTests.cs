@@ -14,7 +14,7 @@ public class MenuJobsTests
     const string VoiceChatOff = "DISABLE\nIn-Game Voice Chat";
     const string VoiceChatOn = "ENABLE\nIn-Game Voice Chat";
 
-    // J2: the region picker's button saves the region and connects to Photon (the default lobby).
+    // The region picker's button saves the region and connects to Photon (the default lobby).
     [Fact]
     public void PickingARegionConnectsAndIsSaved()
     {
@@ -30,7 +30,7 @@ public class MenuJobsTests
         }
     }
 
-    // J2 rules: a saved region connects at start without the picker; a region change from the game settings while
+    // Region rules: a saved region connects at start without the picker; a region change from the game settings while
     // connected reconnects.
     [Fact]
     public void SavedRegionAndRegionChange()
@@ -54,7 +54,7 @@ public class MenuJobsTests
         }
     }
 
-    // J3: Play asks for the player name; Continue saves it and opens the game browser.
+    // Play asks for the player name; Continue saves it and opens the game browser.
     [Fact]
     public void PlayAsksForTheNameAndSavesIt()
     {
@@ -73,8 +73,8 @@ public class MenuJobsTests
         }
     }
 
-    // J3 rules: Continue with no name keeps the dialog; Play with a saved name goes straight to the game browser;
-    // Play does nothing while a dialog that cannot be closed is up.
+    // Name dialog rules: Continue with no name keeps the dialog; Play with a saved name goes straight to the game
+    // browser; Play does nothing while a dialog that cannot be closed is up.
     [Fact]
     public void NameDialogBranches()
     {
@@ -101,7 +101,7 @@ public class MenuJobsTests
         }
     }
 
-    // J4: a first start writes settings.xml with the defaults (the display's last resolution, quality 1), and applies them.
+    // A first start writes settings.xml with the defaults (the display's last resolution, quality 1), and applies them.
     [Fact]
     public void FirstStartWritesTheDefaults()
     {
@@ -118,8 +118,8 @@ public class MenuJobsTests
         }
     }
 
-    // J4 rules: a saved file's values are kept at the next start (a "false" autosave among them), a saved resolution
-    // the display doesn't offer becomes the nearest one.
+    // Settings file rules: a saved file's values are kept at the next start (a "false" autosave among them), a saved
+    // resolution the display doesn't offer becomes the nearest one.
     [Fact]
     public void SavedAndOddSettingsValues()
     {
@@ -142,7 +142,7 @@ public class MenuJobsTests
         }
     }
 
-    // J5: Options opens the video page; a quality preset, a resolution and windowed mode, then Apply.
+    // Options opens the video page; a quality preset, a resolution and windowed mode, then Apply.
     [Fact]
     public void VideoSettingsApply()
     {
@@ -171,8 +171,8 @@ public class MenuJobsTests
         }
     }
 
-    // J5 rule: a detail the player changed is kept when the page opens after a restart (the page's quality preset is
-    // only applied when the player picks one, not when the page loads the saved one).
+    // Video page rule: a detail the player changed is kept when the page opens after a restart (the page's quality
+    // preset is only applied when the player picks one, not when the page loads the saved one).
     [Fact]
     public void ChangedDetailsSurviveTheNextOpening()
     {
@@ -195,7 +195,7 @@ public class MenuJobsTests
         }
     }
 
-    // J6: the audio page's sliders set the volumes as they move.
+    // The audio page's sliders set the volumes as they move.
     [Fact]
     public void AudioSettings()
     {
@@ -219,7 +219,7 @@ public class MenuJobsTests
         }
     }
 
-    // J7: the game page's widgets, the name field and the temperature units (metric and kelvin exclude each other).
+    // The game page's widgets, the name field and the temperature units (metric and kelvin exclude each other).
     [Fact]
     public void GameSettings()
     {
@@ -247,7 +247,7 @@ public class MenuJobsTests
         }
     }
 
-    // J8: the VR page: render scale and UI depth, then the controller offsets (apply, then reset).
+    // The VR page: render scale and UI depth, then the controller offsets (apply, then reset).
     [Fact]
     public void VRSettings()
     {
@@ -277,7 +277,7 @@ public class MenuJobsTests
         }
     }
 
-    // J16: the first-start voice-chat question; the answer is saved and the question isn't asked again.
+    // The first-start voice-chat question; the answer is saved and the question isn't asked again.
     [Fact]
     public void VoiceChatConsent()
     {
@@ -297,7 +297,7 @@ public class MenuJobsTests
         }
     }
 
-    // J27: Quit ends the program: the frame loop stops and the Photon connection is closed.
+    // Quit ends the program: the frame loop stops and the Photon connection is closed.
     [Fact]
     public void QuitEndsTheProgram()
     {
@@ -315,7 +315,7 @@ public class MenuJobsTests
         }
     }
 
-    // J27 in a game: Escape opens the pause menu, whose Quit ends the program (the host, as master, keeps its room).
+    // Quit in a game: Escape opens the pause menu, whose Quit ends the program (the host, as master, keeps its room).
     [Fact]
     public void QuitFromThePauseMenu()
     {

@@ -7,14 +7,14 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// The network jobs from the program's start, the way a player does them: J18 browse and join a public game, J19 join
-// a private game, J24 edit the room settings in game (captain), J26 reconnect after losing Photon, J28 kick a crew
+// The network jobs from the program's start, the way a player does them: browse and join a public game, join
+// a private game, edit the room settings in game (captain), reconnect after losing Photon, kick a crew
 // member (captain); then the rules they rest on. The other players run no game code in this process: a room another
 // player opened (LocalCloud.OpenRemoteRoom) has a master that never answers, and what another player's client sends
 // is delivered here as the network delivers it (LocalCloud.RemoteInstantiate, LocalCloud.RemoteRpc).
 public class NetworkJobsTests
 {
-    // J18: the game browser lists the room; a click on its row joins it as a client, and once the host's server
+    // The game browser lists the room; a click on its row joins it as a client, and once the host's server
     // object has arrived the client asks the host for the current sector and to be verified (no password).
     [Fact]
     public void JoinsAPublicGame()
@@ -97,7 +97,7 @@ public class NetworkJobsTests
         }
     }
 
-    // J19: a private game's row opens the password window instead of joining; the password joins, and the client
+    // A private game's row opens the password window instead of joining; the password joins, and the client
     // sends the host the hash of the lower-cased password to be verified.
     [Fact]
     public void JoinsAPrivateGame()
@@ -164,7 +164,7 @@ public class NetworkJobsTests
         }
     }
 
-    // J24: the captain's pause menu opens the game settings; the game turns private with a password and the ship is
+    // The captain's pause menu opens the game settings; the game turns private with a password and the ship is
     // renamed: the room's listing, the password hash and the ship's name change.
     [Fact]
     public void EditsRoomSettings()
@@ -234,7 +234,7 @@ public class NetworkJobsTests
         }
     }
 
-    // J26: the connection drops at the main menu; the reconnect dialog shows; Try To Reconnect connects again and
+    // The connection drops at the main menu; the reconnect dialog shows; Try To Reconnect connects again and
     // the dialog closes itself.
     [Fact]
     public void ReconnectsAfterLosingPhoton()
@@ -303,7 +303,7 @@ public class NetworkJobsTests
         }
     }
 
-    // J28: the captain's tab menu shows the crew; the Kick button of a crew member asks to confirm; Yes tells that
+    // The captain's tab menu shows the crew; the Kick button of a crew member asks to confirm; Yes tells that
     // player's client to leave (KickSelf), and the host closes its connection when it hasn't left four seconds later.
     [Fact]
     public void KicksACrewMember()

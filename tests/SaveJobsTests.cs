@@ -6,8 +6,8 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// The save-game jobs from the program's start, the way a player does them: J21 save through the pause menu, J20 load
-// that file from the main menu after a restart, J22 autosave, J23 load while in game, J25 leave the game, J84 game
+// The save-game jobs from the program's start, the way a player does them: save through the pause menu, load
+// that file from the main menu after a restart, autosave, load while in game, leave the game, game
 // over and retry; then the rules they rest on.
 public class SaveJobsTests
 {
@@ -28,7 +28,7 @@ public class SaveJobsTests
         }
     }
 
-    // J20: the program started again in the same folder; the main menu's Load Game lists the save; its row shows the
+    // The program started again in the same folder; the main menu's Load Game lists the save; its row shows the
     // game's details; Engage hosts it again and the game resumes where it was saved.
     [Fact]
     public void LoadsASavedGameFromTheMainMenu()
@@ -70,7 +70,7 @@ public class SaveJobsTests
         }
     }
 
-    // J23: the host's pause menu Load lists the saves; one chosen and loaded resets the galaxy in the same room and
+    // The host's pause menu Load lists the saves; one chosen and loaded resets the galaxy in the same room and
     // rebuilds it from the file.
     [Fact]
     public void LoadsASaveWhileInGame()
@@ -100,7 +100,7 @@ public class SaveJobsTests
         }
     }
 
-    // J25: the pause menu's Disconnect leaves the room and the game: back at the main menu, the ships gone.
+    // The pause menu's Disconnect leaves the room and the game: back at the main menu, the ships gone.
     [Fact]
     public void LeavesTheGame()
     {
@@ -126,7 +126,7 @@ public class SaveJobsTests
         }
     }
 
-    // J84: the player ship destroyed through the game's damage path; the game-over screen; the host's Retry starts a
+    // The player ship destroyed through the game's damage path; the game-over screen; the host's Retry starts a
     // new galaxy in the same room.
     [Fact]
     public void GameOverAndRetry()
@@ -150,7 +150,7 @@ public class SaveJobsTests
         }
     }
 
-    // J22: with autosave off nothing is written; switched on (every 2 minutes) in the game settings, the overdue
+    // With autosave off nothing is written; switched on (every 2 minutes) in the game settings, the overdue
     // autosave is written at once, the next one 2 minutes later; the ten slots rotate, so the next autosave after the
     // last free slot replaces the oldest one, not the one just written.
     [Fact]

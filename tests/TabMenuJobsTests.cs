@@ -5,8 +5,8 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// The tab-menu jobs from the program's start, in game as the captain of the Intrepid: J33 open the tab menu and the
-// starmap, J39 team chat and the ship log, J40 the developer chat commands; then the rules they rest on.
+// The tab-menu jobs from the program's start, in game as the captain of the Intrepid: open the tab menu and the
+// starmap, team chat and the ship log, the developer chat commands; then the rules they rest on.
 public class TabMenuJobsTests
 {
     // A key pressed and released, with a frame for each (the tab menu toggles on the release).
@@ -433,7 +433,7 @@ public class TabMenuJobsTests
         }
     }
 
-    // J36 (with J68's fitting): a component a shop's trade fits, used at once. The defender turret, fitted in place of
+    // A component a shop's trade fits, used at once. The defender turret, fitted in place of
     // the first regular turret (the shop sells the old one and fits the new), fired from its seat at an enemy ahead:
     // it launches its swarm of four small tracking missiles.
     [Fact]

@@ -6,10 +6,10 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// Hailing, dialogue, trade and missions from the program's start, the way a player does them: J66 hail the hub's
-// trading post from the comms screen, then a hostile and a neutral ship, J67 teleport to the station and talk to its
-// clerk, J68 buy and sell ship components and fuel at the trading post, J69 buy and sell pawn items at the clerk and
-// sell him biscuits, J70 take, finish (J72, its objective) and get paid for the clerk's parcel job, J71 sign up for
+// Hailing, dialogue, trade and missions from the program's start, the way a player does them: hail the hub's
+// trading post from the comms screen, then a hostile and a neutral ship, teleport to the station and talk to its
+// clerk, buy and sell ship components and fuel at the trading post, buy and sell pawn items at the clerk and
+// sell him biscuits, take, finish (its objective) and get paid for the clerk's parcel job, sign up for
 // the supply run (a pickup mission); then the rules they rest on. The clerk's and the ships' lines and the missions
 // come from host/Resources/default_campaign.xml.
 //
@@ -183,7 +183,7 @@ public class TradeMissionJobsTests
         }
     }
 
-    // J68 at the exotic shops and a general store: in each such sector the hail browses the shop's goods, which are
+    // Buying at the exotic shops and a general store: in each such sector the hail browses the shop's goods, which are
     // listed and can be bought into the cargo hold.
     [Fact]
     public void BuysAtTheExoticShops()
@@ -470,7 +470,7 @@ public class TradeMissionJobsTests
             Assert.Equal("Parcel", parcel.MyMissionData.Name);
             Assert.False(parcel.IsPickupMission);
             Assert.Contains(LocalCloud.Rpcs, r => r.methodName == "AddCrewWarning" && (string)r.parameters[0] == "NEW MISSION ACCEPTED");
-            // J72: its one objective, a custom one, is open; there is no pay yet.
+            // Its one objective, a custom one, is open; there is no pay yet.
             PLMissionObjective checkIn = Assert.Single(parcel.Objectives);
             Assert.IsType<PLMissionObjective_Custom>(checkIn);
             Assert.Equal("check_in", checkIn.ScriptName);

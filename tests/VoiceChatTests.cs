@@ -7,11 +7,11 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J15 and J85 from the start, against the update server's stand-in (stubs/UpdateServer/serve, copied beside the tests,
-// on a free port): the "UpdatesURL" option points the game's update request at it; its list fills the main menu's
-// updates and the voice servers. Then the first-start question answered "enable", a region chosen, and the voice-chat
-// manager runs its client-library path against the region's listed server (the library's stand-in: every call
-// succeeds, no device is opened).
+// The update list and voice chat from the start, against the update server's stand-in (stubs/UpdateServer/serve,
+// copied beside the tests, on a free port): the "UpdatesURL" option points the game's update request at it; its list
+// fills the main menu's updates and the voice servers. Then the first-start question answered "enable", a region
+// chosen, and the voice-chat manager runs its client-library path against the region's listed server (the library's
+// stand-in: every call succeeds, no device is opened).
 public class VoiceChatTests
 {
     [Fact]

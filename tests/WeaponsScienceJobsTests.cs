@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The weapons and science jobs from the program's start, the way a crew member does them: J50 man a turret and fire,
-// J51 the main turret, J52 missiles, J53 the nuclear device, J54 active and weakness scans, J55 the science computer,
-// J56 warp-drive programs, J57 viruses, J58 research and the atomizer, J59 the sensor dish; then the rules they rest
+// The weapons and science jobs from the program's start, the way a crew member does them: man a turret and fire,
+// the main turret, missiles, the nuclear device, active and weakness scans, the science computer,
+// warp-drive programs, viruses, research and the atomizer, the sensor dish; then the rules they rest
 // on. Nothing collides headless, so a hit is the game's own contact handler call (the projectile's Explode with the
 // ship it touched), and the target is an enemy ship spawned the way the game's encounters spawn theirs.
 public class WeaponsScienceJobsTests
