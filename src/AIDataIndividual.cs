@@ -26,7 +26,7 @@ public class AIDataIndividual
             if (this.Priorities[index] != null && (this.Priorities[index].Type == AIPriorityType.E_MAIN || this.Priorities[index].Type == AIPriorityType.E_CLASS_MAIN || this.Priorities[index].Type == AIPriorityType.E_TWEAK) && this.Priorities[index].TypeData == (int)inPriType)
                 return this.Priorities[index];
         }
-        return (AIPriority)null;
+        return null;
     }
 
     /// <summary>
@@ -46,6 +46,6 @@ public class AIDataIndividual
                     return subpriority;
             }
         }
-        return (AIPriority)null;
+        return null;
     }
 }

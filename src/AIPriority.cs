@@ -219,7 +219,7 @@ public class AIPriority
         for (int index = 0; index < num2; ++index)
         {
             PLAIPriorityOverride priorityOverride = new PLAIPriorityOverride();
-            ((PLBinarySerializable)priorityOverride).Read(reader);
+            priorityOverride.Read(reader);
             aiPriority.Overrides.Add(priorityOverride);
         }
         int num3 = reader.ReadInt32();

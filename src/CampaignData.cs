@@ -475,10 +475,10 @@ public class LineRequirementData
 						{
 							// Rank 0 is the top of the sorted list, so with 10 rivals index 0
 							// gives 10/10 = 1.0 and index 9 gives 1/10 = 0.1.
-							float rankFraction = (float)(rivals.Count - rankIndex) / (float)rivals.Count;
+							float rankFraction = (rivals.Count - rankIndex) / (float)rivals.Count;
 							// The parameter is a whole percentage, so 25 becomes a threshold of
 							// 0.25.
-							float threshold = (float)paramValue * 0.01f;
+							float threshold = paramValue * 0.01f;
 							return rankFraction >= threshold;
 						}
 					}
@@ -494,8 +494,8 @@ public class LineRequirementData
 						int rankIndex = rivals.IndexOf(rival);
 						if(rankIndex != -1)
 						{
-							float rankFraction = (float)(rivals.Count - rankIndex) / (float)rivals.Count;
-							float threshold = (float)paramValue * 0.01f;
+							float rankFraction = (rivals.Count - rankIndex) / (float)rivals.Count;
+							float threshold = paramValue * 0.01f;
 							// This is the exact complement of type 33 for the same parameter,
 							// since 33 tests >= and this tests <.
 							return rankFraction < threshold;

@@ -13,9 +13,9 @@ public class PLAABB : PLMonoBehaviour
         Vector3 vector3_1 = this.transform.position + this.Dimensions * 0.5f;
         Vector3 vector3_2 = this.transform.position - this.Dimensions * 0.5f;
         // The bounds are strict, so points lying exactly on a face count as outside.
-        return (double)point.x > (double)vector3_2.x && (double)point.x < (double)vector3_1.x &&
-               ((double)point.y > (double)vector3_2.y && (double)point.y < (double)vector3_1.y) &&
-               ((double)point.z > (double)vector3_2.z && (double)point.z < (double)vector3_1.z);
+        return point.x > (double)vector3_2.x && point.x < (double)vector3_1.x &&
+               (point.y > (double)vector3_2.y && point.y < (double)vector3_1.y) &&
+               (point.z > (double)vector3_2.z && point.z < (double)vector3_1.z);
     }
 
     private void OnDrawGizmosSelected()

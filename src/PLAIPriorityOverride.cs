@@ -561,27 +561,27 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
 				// Data is a percent of the maximum. For example, Data 40 with HullMax 1000 is true
 				// below 400 hull.
-				flag = (flag2 && playerContext.StartingShip.MyStats.HullCurrent < playerContext.StartingShip.MyStats.HullMax * ((float)this.Data / 100f));
+				flag = (flag2 && playerContext.StartingShip.MyStats.HullCurrent < playerContext.StartingShip.MyStats.HullMax * (this.Data / 100f));
 				break;
 			case 1:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
-				flag = (flag2 && playerContext.StartingShip.MyStats.ShieldsCurrent < playerContext.StartingShip.MyStats.ShieldsMax * ((float)this.Data / 100f));
+				flag = (flag2 && playerContext.StartingShip.MyStats.ShieldsCurrent < playerContext.StartingShip.MyStats.ShieldsMax * (this.Data / 100f));
 				break;
 			case 2:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
-				flag = (flag2 && playerContext.StartingShip.MyStats.ReactorTempCurrent > playerContext.StartingShip.MyStats.ReactorTempMax * ((float)this.Data / 100f));
+				flag = (flag2 && playerContext.StartingShip.MyStats.ReactorTempCurrent > playerContext.StartingShip.MyStats.ReactorTempMax * (this.Data / 100f));
 				break;
 			case 3:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
 				// ReactorTotalUsagePercent is compared as a fraction. For example, Data 75 becomes
 				// 0.75.
-				flag = (flag2 && playerContext.StartingShip.MyStats.ReactorTotalUsagePercent > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.MyStats.ReactorTotalUsagePercent > this.Data / 100f);
 				break;
 			case 4:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
 				// A ship with no life support system counts as having an oxygen rate below the
 				// threshold.
-				flag = (flag2 && (playerContext.StartingShip.LifeSupportSystem == null || (float)playerContext.StartingShip.LifeSupportSystem.OxygenLevelDeltaSmooth < (float)this.Data));
+				flag = (flag2 && (playerContext.StartingShip.LifeSupportSystem == null || playerContext.StartingShip.LifeSupportSystem.OxygenLevelDeltaSmooth < this.Data));
 				break;
 			case 5:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
@@ -594,15 +594,15 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 			case 7:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
 				// Data is a window in seconds, measured against Time.time.
-				flag = (flag2 && Time.time - playerContext.StartingShip.LastHullDamageRecievedTime < (float)this.Data);
+				flag = (flag2 && Time.time - playerContext.StartingShip.LastHullDamageRecievedTime < this.Data);
 				break;
 			case 8:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
-				flag = (flag2 && Time.time - playerContext.StartingShip.LastShldDamageRecievedTime < (float)this.Data);
+				flag = (flag2 && Time.time - playerContext.StartingShip.LastShldDamageRecievedTime < this.Data);
 				break;
 			case 9:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.TargetShip != null);
-				flag = (flag2 && (float)playerContext.StartingShip.TargetShip.MyStats.HullCurrent < (float)playerContext.StartingShip.TargetShip.MyStats.HullMax * ((float)this.Data / 100f));
+				flag = (flag2 && (float)playerContext.StartingShip.TargetShip.MyStats.HullCurrent < (float)playerContext.StartingShip.TargetShip.MyStats.HullMax * (this.Data / 100f));
 				break;
 			case 10:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
@@ -612,28 +612,28 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 				flag2 = (playerContext != null && playerContext.TeamID == 0);
 				// An order set either over the network or locally within the last Data seconds is
 				// enough.
-				flag = (flag2 && (Time.time - PLServer.Instance.LastCaptainOrderNetworkSetTime < (float)this.Data || Time.time - PLServer.Instance.LastCaptainOrderLocalSetTime < (float)this.Data));
+				flag = (flag2 && (Time.time - PLServer.Instance.LastCaptainOrderNetworkSetTime < this.Data || Time.time - PLServer.Instance.LastCaptainOrderLocalSetTime < this.Data));
 				break;
 			case 12:
 				flag2 = (playerContext != null && playerContext.GetPawn() != null);
-				flag = (playerContext != null && playerContext.GetPawn() != null && Time.time - playerContext.GetPawn().LastCombatDamageTakenTime < (float)this.Data);
+				flag = (playerContext != null && playerContext.GetPawn() != null && Time.time - playerContext.GetPawn().LastCombatDamageTakenTime < this.Data);
 				break;
 			case 13:
 				flag2 = (playerContext != null && playerContext.GetPawn() != null);
-				flag = (playerContext != null && playerContext.GetPawn() != null && (float)playerContext.GetPawn().Health > (float)playerContext.GetPawn().MaxHealth * ((float)this.Data / 100f));
+				flag = (playerContext != null && playerContext.GetPawn() != null && playerContext.GetPawn().Health > playerContext.GetPawn().MaxHealth * (this.Data / 100f));
 				break;
 			case 14:
 				flag2 = (playerContext != null && playerContext.GetPawn() != null);
 				// Lifetime is compared with Data as a plain number of seconds.
-				flag = (flag2 && playerContext.GetPawn().Lifetime > (float)this.Data);
+				flag = (flag2 && playerContext.GetPawn().Lifetime > this.Data);
 				break;
 			case 15:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.TargetShip != null);
-				flag = (flag2 && playerContext.StartingShip.TargetShip.MyStats.ShieldsCurrent < playerContext.StartingShip.TargetShip.MyStats.ShieldsMax * ((float)this.Data / 100f));
+				flag = (flag2 && playerContext.StartingShip.TargetShip.MyStats.ShieldsCurrent < playerContext.StartingShip.TargetShip.MyStats.ShieldsMax * (this.Data / 100f));
 				break;
 			case 16:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
-				flag = (flag2 && playerContext.StartingShip.ReactorCoolantLevelPercent < (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.ReactorCoolantLevelPercent < this.Data / 100f);
 				break;
 			case 17:
 				// Switches 17, 18 and 19 read switchboard indices 0, 1 and 2.
@@ -688,11 +688,11 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
 				// The repair importance is compared against Data as a fraction. For example, Data
 				// 50 becomes 0.5.
-				flag = (flag2 && (float)playerContext.GetRepairSystemImportance() > (float)this.Data / 100f);
+				flag = (flag2 && (float)playerContext.GetRepairSystemImportance() > this.Data / 100f);
 				break;
 			case 25:
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
-				flag = (flag2 && (float)playerContext.StartingShip.InvadersOnboard > (float)this.Data);
+				flag = (flag2 && playerContext.StartingShip.InvadersOnboard > (float)this.Data);
 				break;
 			case 26:
 				flag2 = (playerContext != null);
@@ -813,35 +813,35 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 				// The targeted ship's system IDs 0, 3, 2 and 1 back cases 40 to 43. The same IDs
 				// back the own-ship cases 44 to 47. The health ratio is compared with Data divided
 				// by 100.
-				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(0).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(0).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 41:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.TargetShip != null && playerContext.StartingShip.TargetShip.GetSystemFromID(3) != null);
-				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(3).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(3).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 42:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.TargetShip != null && playerContext.StartingShip.TargetShip.GetSystemFromID(2) != null);
-				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(2).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(2).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 43:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.TargetShip != null && playerContext.StartingShip.TargetShip.GetSystemFromID(1) != null);
-				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(1).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.TargetShip.GetSystemFromID(1).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 44:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.GetSystemFromID(0) != null);
-				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(0).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(0).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 45:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.GetSystemFromID(3) != null);
-				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(3).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(3).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 46:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.GetSystemFromID(2) != null);
-				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(2).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(2).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 47:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.GetSystemFromID(1) != null);
-				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(1).GetHealthRatio() > (float)this.Data / 100f);
+				flag = (flag2 && playerContext.StartingShip.GetSystemFromID(1).GetHealthRatio() > this.Data / 100f);
 				break;
 			case 48:
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.TargetShip != null);
@@ -855,7 +855,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 				flag2 = (playerContext != null && playerContext.StartingShip != null && playerContext.StartingShip.TargetShip != null);
 				// Data is in kilometres and becomes world units as Data / 0.001 / 5, which is Data
 				// × 200. For example, Data 3 gives 600 units.
-				flag = (flag2 && Vector3.Distance(playerContext.StartingShip.Exterior.transform.position, playerContext.StartingShip.TargetShip.GetCurrentSensorPosition()) < (float)this.Data / 0.001f / 5f);
+				flag = (flag2 && Vector3.Distance(playerContext.StartingShip.Exterior.transform.position, playerContext.StartingShip.TargetShip.GetCurrentSensorPosition()) < this.Data / 0.001f / 5f);
 				break;
 			case 51:
 			{
@@ -882,7 +882,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 				flag2 = (playerContext != null && playerContext.StartingShip != null);
 				// This is true only when the energy average is strictly higher. Equal averages
 				// count as physical.
-				flag = (flag2 && (double)playerContext.StartingShip.AvgEnergyDamageTakenInLast10Seconds > (double)playerContext.StartingShip.AvgPhysicalDamageTakenInLast10Seconds);
+				flag = (flag2 && playerContext.StartingShip.AvgEnergyDamageTakenInLast10Seconds > (double)playerContext.StartingShip.AvgPhysicalDamageTakenInLast10Seconds);
 				break;
 			case 54:
 				flag2 = (playerContext != null && playerContext.GetPawn() != null && playerContext.GetPawn().CurrentShip != null);
@@ -907,7 +907,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 					// With no fire on the ship the condition stays false.
 					if (plfire != null)
 					{
-						flag = (num4 < (float)(this.Data * this.Data));
+						flag = (num4 < this.Data * this.Data);
 					}
 				}
 				break;
@@ -934,7 +934,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 					if (plsystemInstance != null)
 					{
 						// Data is a percent of health. For example, Data 30 becomes 0.3.
-						flag = (plsystemInstance.MySystem.GetHealthRatio() < (float)this.Data * 0.01f);
+						flag = (plsystemInstance.MySystem.GetHealthRatio() < this.Data * 0.01f);
 					}
 				}
 				break;
@@ -943,7 +943,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 				if (flag2)
 				{
 					// The average ammo supply is compared as a fraction of Data percent.
-					flag = (playerContext.GetAverageAmmoSupply() < (float)this.Data * 0.01f);
+					flag = (playerContext.GetAverageAmmoSupply() < this.Data * 0.01f);
 				}
 				break;
 			case 57:

@@ -40,7 +40,7 @@ public class PLAOGhubEncounter : PLPersistantPlanetEncounterInstance
 			}
 			else
 			{
-				plshipInfoBase = ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).CurrentShip;
+				plshipInfoBase = PLNetworkManager.Instance.ViewedPawn.CurrentShip;
 			}
 			if (plshipInfoBase != null && plshipInfoBase.Exterior != null)
 			{

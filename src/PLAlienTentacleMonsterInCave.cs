@@ -166,7 +166,7 @@ public class PLAlienTentacleMonsterInCave : PLMonoBehaviour
 				float num2 = 0.12f;
 				// The idle clip time is taken from estimated server time, so every client shows
 				// the same pose. For example, 100000 ms × 0.001 × 0.12 gives 12 s into the clip.
-				float num3 = (float)PLServer.Instance.GetEstimatedServerMs() * 0.001f * num2;
+				float num3 = PLServer.Instance.GetEstimatedServerMs() * 0.001f * num2;
 				MyAnim["Idle"].time = num3;
 				MyAnim["Idle"].speed = num2;
 			}
@@ -178,7 +178,7 @@ public class PLAlienTentacleMonsterInCave : PLMonoBehaviour
 					// Charge progress runs from 0 to 1 as server time nears FireTimeMs.
 					// TotalChargeTimeMs is never set here, so it stays 0 and the division gives
 					// infinity or NaN, which Clamp01 handles.
-					float num4 = 1f - Mathf.Clamp01((float)(FireTimeMs - PLServer.Instance.GetEstimatedServerMs()) / (float)TotalChargeTimeMs);
+					float num4 = 1f - Mathf.Clamp01((FireTimeMs - PLServer.Instance.GetEstimatedServerMs()) / (float)TotalChargeTimeMs);
 					ChargingLight.intensity = num4 * Mathf.Abs(Mathf.Sin(Time.time * 3f)) * 7f;
 					ChargingPS1_Emm.rateOverTimeMultiplier = (1f - num4) * 16f;
 				}
@@ -216,7 +216,7 @@ public class PLAlienTentacleMonsterInCave : PLMonoBehaviour
 			Light[] tentacleLights = TentacleLights;
 			foreach (Light light in tentacleLights)
 			{
-				light.intensity = Mathf.Lerp(light.intensity, 4f + Mathf.Sin(Time.time * 2f + (float)num5) * 2f, Mathf.Clamp01(Time.deltaTime * 0.2f));
+				light.intensity = Mathf.Lerp(light.intensity, 4f + Mathf.Sin(Time.time * 2f + num5) * 2f, Mathf.Clamp01(Time.deltaTime * 0.2f));
 				num5++;
 			}
 			// The eye collider is on only while the creature is dead or absent.

@@ -49,7 +49,7 @@ public class PLAmmoRefill : MonoBehaviour
 				}
 				// Each check adds 20% of max ammo, rounded up and at least 1. For example, with
 				// AmmoMax 12 that is ceil(2.4) = 3.
-				int num2 = Mathf.CeilToInt((float)allItem.AmmoMax * 0.2f);
+				int num2 = Mathf.CeilToInt(allItem.AmmoMax * 0.2f);
 				if (num2 == 0)
 				{
 					num2 = 1;
@@ -64,7 +64,7 @@ public class PLAmmoRefill : MonoBehaviour
 				allItem.AmmoCurrent = Mathf.Min(allItem.AmmoCurrent, allItem.AmmoMax);
 				// Supply used is 0.1 per full magazine restored, in proportion. For example, 3 of
 				// 12 ammo uses 0.025.
-				float num3 = (float)Mathf.Abs(allItem.AmmoCurrent - ammoCurrent) * (0.1f / (float)allItem.AmmoMax);
+				float num3 = Mathf.Abs(allItem.AmmoCurrent - ammoCurrent) * (0.1f / allItem.AmmoMax);
 				// The master does not lower its local value here; non-master clients lower theirs
 				// at once, and every client sends the RPC below.
 				if (!PhotonNetwork.isMasterClient)

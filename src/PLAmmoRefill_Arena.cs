@@ -50,7 +50,7 @@ public override void Update()
                         {
                             // Each pass adds 20% of max ammo, rounded up, with a minimum of 1.
                             // Example: AmmoMax 12 gives ceil(2.4) = 3.
-                            int num2 = Mathf.CeilToInt((float)plpawnItem.AmmoMax * 0.2f);
+                            int num2 = Mathf.CeilToInt(plpawnItem.AmmoMax * 0.2f);
                             if (num2==0)
                             {
                                 num2 = 1;
@@ -63,7 +63,7 @@ public override void Update()
                                 plpawnItem.AmmoCurrent = Mathf.Min(plpawnItem.AmmoCurrent, plpawnItem.AmmoMax);
                                 // Costs 0.1 supply per full magazine actually added, after
                                 // clamping. Example: 3 of 12 added costs 0.025.
-                                float num3 = (float)Mathf.Abs(plpawnItem.AmmoCurrent - ammoCurrent) * (0.1f / (float)plpawnItem.AmmoMax);
+                                float num3 = Mathf.Abs(plpawnItem.AmmoCurrent - ammoCurrent) * (0.1f / plpawnItem.AmmoMax);
                                 // Non-master clients subtract locally; the master is sent the
                                 // amount through the RPC below.
                                 if (!PhotonNetwork.isMasterClient)

@@ -132,7 +132,7 @@ public class PLAtrium : MonoBehaviour
 									plplayer.BAC = Mathf.Clamp01(plplayer.BAC);
 									// With Talents[31] at 2, one tick heals 8 * (1 + 0.8) = 14.4,
 									// then it is clamped to MaxHealth.
-									plplayer.GetPawn().Health += 8f * (1f + (float)plplayer.Talents[31] * 0.4f);
+									plplayer.GetPawn().Health += 8f * (1f + plplayer.Talents[31] * 0.4f);
 									plplayer.GetPawn().Health = Mathf.Clamp(plplayer.GetPawn().Health, 0f, plplayer.GetPawn().MaxHealth);
 									this.LastHealPawnFrame = Time.time;
 								}
@@ -209,7 +209,7 @@ public class PLAtrium : MonoBehaviour
 						// Each point of Talents[3] cuts the wait by 12%, so at 3 points it is 30 *
 						// 0.64 = 19.2 s. At 9 or more points the factor is zero or less, and the
 						// respawn fires on the next frame.
-						num3 -= (float)respawningPlayerInfo2.player.Talents[3] * 0.12f;
+						num3 -= respawningPlayerInfo2.player.Talents[3] * 0.12f;
 					}
 					if (respawningPlayerInfo2.TimeProcessed > PLAtrium.PlayerProcessingTimeLimit * num3)
 					{

@@ -264,7 +264,7 @@ public class PLBanditLandDrone : PLCreature
 				int curveResolution = 10;
 				for (int i = 0; i <= curveResolution; i++)
 				{
-					float t = (float)i / (float)curveResolution;
+					float t = i / (float)curveResolution;
 					prevPos = PLBot.CalculatePositionOnQuadraticCurve(start, end, mid, t);
 					float mag = (prevPos - pos).magnitude;
 					totalLen += mag;

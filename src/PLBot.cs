@@ -302,14 +302,14 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 					{
 						// Team 0 raises screen control by 0.025 per pass, plus 5% per rank of
 						// talent 48. For example, 2 ranks give 0.025 × 1.1 = 0.0275 per pass.
-						allScreen.PlayerControlAlpha += 0.025f * (1f + (float)PlayerOwner.Talents[48] * 0.05f);
-						allScreen.LocalPlayerControlAlphaDelta += 0.025f * (1f + (float)PlayerOwner.Talents[48] * 0.05f);
+						allScreen.PlayerControlAlpha += 0.025f * (1f + PlayerOwner.Talents[48] * 0.05f);
+						allScreen.LocalPlayerControlAlphaDelta += 0.025f * (1f + PlayerOwner.Talents[48] * 0.05f);
 					}
 					else if (pLPlayer != null)
 					{
 						// Other teams lower control, and the team 0 captain's talent 47 softens
 						// the drain by 5% per rank. With no captain nothing changes.
-						allScreen.PlayerControlAlpha -= 0.025f * (1f - (float)pLPlayer.Talents[47] * 0.05f);
+						allScreen.PlayerControlAlpha -= 0.025f * (1f - pLPlayer.Talents[47] * 0.05f);
 						allScreen.LocalPlayerControlAlphaDelta -= 0.025f;
 					}
 					allScreen.PlayerControlAlpha = Mathf.Clamp01(allScreen.PlayerControlAlpha);
@@ -347,7 +347,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 					// The roll is scaled by buyer desire: 0.05 per desired unit, full range from
 					// 20 units. With desire 10 the roll tops out at 0.5, so only the small 1 to 7
 					// sale or a spent attempt can happen.
-					float value = UnityEngine.Random.value * Mathf.Clamp01((float)allDialogueActorInstance.BiscuitBuyerData.GetScaledBiscuitDesireCount(PlayerOwner) * 0.05f);
+					float value = UnityEngine.Random.value * Mathf.Clamp01(allDialogueActorInstance.BiscuitBuyerData.GetScaledBiscuitDesireCount(PlayerOwner) * 0.05f);
 					// Above 0.975, and only while crates remain, sells a crate plus 100 biscuits.
 					// Above 0.8 sells 25. Above 0.2 sells 1 to 7 and only sometimes marks the
 					// buyer as done. Otherwise it spends one sell attempt.
@@ -419,7 +419,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		{
 			// Importance is scaled down 0.2 for each other bot already on this priority. The value
 			// goes negative once five or more share it.
-			return PriorityResultImportances[priorityID] * (1f - (float)restOfCrewPriorities[priorityID] * 0.2f);
+			return PriorityResultImportances[priorityID] * (1f - restOfCrewPriorities[priorityID] * 0.2f);
 		}
 		return 0f;
 	}
@@ -833,7 +833,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 						}
 						// Divides by zero when no screen qualifies. num5 then becomes NaN and so
 						// does this priority's request percent.
-						num5 /= (float)num6;
+						num5 /= num6;
 						if (PlayerOwner.TeamID != 0)
 						{
 							num5 = 1f - num5;
@@ -884,7 +884,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 						}
 						// Each fire adds a flat 0.2, so five fires alone fill the clamped range of
 						// 1.
-						num8 += (float)PlayerOwner.GetPawn().CurrentShip.AllFires.Count * 0.2f;
+						num8 += PlayerOwner.GetPawn().CurrentShip.AllFires.Count * 0.2f;
 						PriorityRequestPercents[i] = Mathf.Clamp01(num8) * num;
 						if (PlayerOwner != null)
 						{
@@ -998,7 +998,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 					{
 						// When no visible target exists, 0.2 per invader aboard the bot's own
 						// ship.
-						PriorityRequestPercents[i] = (float)MyBotController.MyPawn.CurrentShip.InvadersOnboard * 0.2f;
+						PriorityRequestPercents[i] = MyBotController.MyPawn.CurrentShip.InvadersOnboard * 0.2f;
 					}
 					else
 					{
@@ -1291,7 +1291,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 				Vector3 b = jetpackStart;
 				for (int i = 0; i <= curveResolution; i++)
 				{
-					float t = (float)i / (float)curveResolution;
+					float t = i / (float)curveResolution;
 					b = CalculatePositionOnQuadraticCurve(jetpackStart, jetpackEnd, jetpackMidpoint, t);
 					float dist2 = (b - a).magnitude;
 					totalLen += dist2;
@@ -2145,7 +2145,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 			}
 			// Gives NaN when every screen is cloned or auto-capture, because num3 is then 0. A NaN
 			// average fails both threshold tests below, so no claim is sent.
-			num2 /= (float)num3;
+			num2 /= num3;
 			if (PlayerOwner.TeamID != PlayerOwner.GetPawn().CurrentShip.TeamID && PlayerOwner.TeamID == 1 && num2 < 0.4f && (PlayerOwner.GetClassID() == 0 || num2 < 0.15f) && UnityEngine.Random.Range(0, 100) < 25)
 			{
 				// Asks the master client to hand this ship to the bot's side. It fires only for

@@ -71,7 +71,7 @@ public class PLBotController : PLController
 			}
 			if (num2 > 0)
 			{
-				num /= (float)num2;
+				num /= num2;
 			}
 			else
 			{

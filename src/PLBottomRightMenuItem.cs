@@ -11,7 +11,7 @@ public class PLBottomRightMenuItem
 	public virtual void Start()
 	{
 		// Starts off-screen to the right, so the item slides in.
-		this.CurrentX = (float)(Screen.width + 50);
+		this.CurrentX = Screen.width + 50;
 		this.TargetHeight = 40f;
 	}
 
@@ -39,17 +39,17 @@ public class PLBottomRightMenuItem
 		GUI.color = Color.white;
 		float num = 0f;
 		// A hidden item keeps drawing until it has slid out past the screen edge.
-		if (!this.Visible && this.CurrentX > (float)(Screen.width + 25))
+		if (!this.Visible && this.CurrentX > Screen.width + 25)
 		{
 			return 0f;
 		}
 		if (this.Visible)
 		{
-			this.TargetX = (float)Screen.width - PLBottomRightMenu.MenuWidth - 5f;
+			this.TargetX = Screen.width - PLBottomRightMenu.MenuWidth - 5f;
 		}
 		else
 		{
-			this.TargetX = (float)(Screen.width + 50);
+			this.TargetX = Screen.width + 50;
 		}
 		// The first real draw snaps into place, so the item doesn't grow from zero.
 		if (this.FirstDraw && !heightOnly)

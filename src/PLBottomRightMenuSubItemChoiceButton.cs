@@ -19,10 +19,10 @@ public class PLBottomRightMenuSubItemChoiceButton : PLBottomRightMenuSubItemBase
 		base.Update();
 		UnityEngine.Vector3 mousePosition = UnityEngine.Input.mousePosition;
 		// Input gives a bottom-left origin and GUI uses top-left, so y is flipped.
-		mousePosition.y = (float)UnityEngine.Screen.height - mousePosition.y;
+		mousePosition.y = UnityEngine.Screen.height - mousePosition.y;
 		// LastDrawPos comes from the previous Draw, so hover tracks where the button was last
 		// drawn.
-		UnityEngine.Rect rect = new UnityEngine.Rect(this.LastDrawPos.x, this.LastDrawPos.y, PLBottomRightMenu.MenuWidth, (float)this.Height);
+		UnityEngine.Rect rect = new UnityEngine.Rect(this.LastDrawPos.x, this.LastDrawPos.y, PLBottomRightMenu.MenuWidth, this.Height);
 		// Captain-only buttons show no hover for anyone whose class ID is not 0.
 		if (rect.Contains(mousePosition) && (!this.CaptainOnly || (PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)))
 		{
@@ -54,11 +54,11 @@ public class PLBottomRightMenuSubItemChoiceButton : PLBottomRightMenuSubItemBase
 			}
 			// The click is checked again here, so a button that only looks enabled still does
 			// nothing.
-			if (UnityEngine.GUI.Button(new UnityEngine.Rect(startLeft + num + 10f, startTop, PLBottomRightMenu.MenuWidth - num * 2f, (float)this.Height), this.Text, PLGlobal.Instance.guiStyleBottomRightSubMenuChoiceButton) && ((!this.CaptainOnly || (PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)) && this.IsEnabled))
+			if (UnityEngine.GUI.Button(new UnityEngine.Rect(startLeft + num + 10f, startTop, PLBottomRightMenu.MenuWidth - num * 2f, this.Height), this.Text, PLGlobal.Instance.guiStyleBottomRightSubMenuChoiceButton) && ((!this.CaptainOnly || (PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)) && this.IsEnabled))
 			{
 				this.Delegate(this);
 			}
-			return (float)this.Height;
+			return this.Height;
 		}
 		return 0f;
 	}

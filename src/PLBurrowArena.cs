@@ -109,7 +109,7 @@ public class PLBurrowArena : PLMonoBehaviour
 			Vector3 onUnitSphere = UnityEngine.Random.onUnitSphere;
 			onUnitSphere.Scale(new Vector3(1f, 0.2f, 1f));
 			onUnitSphere.Normalize();
-			vector = playerSpawnLoc.position + onUnitSphere * (0.8f + UnityEngine.Random.Range(0f, (float)i * 0.035f));
+			vector = playerSpawnLoc.position + onUnitSphere * (0.8f + UnityEngine.Random.Range(0f, i * 0.035f));
 			this.myPGEConstraint.constrainDistance = true;
 			vector = pgeforTLIAndTransform.Graph.GetNearest(vector, PLBot.GetContraintForPGE(ref this.myPGEConstraint, pgeforTLIAndTransform)).clampedPosition;
 			vector += Vector3.up;
@@ -555,7 +555,7 @@ public class PLBurrowArena : PLMonoBehaviour
 			Vector3 onUnitSphere = UnityEngine.Random.onUnitSphere;
 			onUnitSphere.Scale(new Vector3(1f, 0.2f, 1f));
 			onUnitSphere.Normalize();
-			vector = transform.position + onUnitSphere * (1f + UnityEngine.Random.Range(0f, (float)i * 0.035f));
+			vector = transform.position + onUnitSphere * (1f + UnityEngine.Random.Range(0f, i * 0.035f));
 			this.myPGEConstraint.constrainDistance = true;
 			vector = pgeforTLIAndTransform.Graph.GetNearest(vector, PLBot.GetContraintForPGE(ref this.myPGEConstraint, pgeforTLIAndTransform)).clampedPosition;
 			vector += Vector3.up;

@@ -67,7 +67,7 @@ public class PLBurrowArenaStatusScreen : PLUIScreen
 			if (Time.time - this.textChangedTime < 1f)
 			{
 				float num = Mathf.Clamp01(Time.time - this.textChangedTime);
-				PLGlobal.SafeLabelSetText(this.MainLabel, this.currentStatusText.Substring(0, Mathf.RoundToInt((float)this.currentStatusText.Length * num)));
+				PLGlobal.SafeLabelSetText(this.MainLabel, this.currentStatusText.Substring(0, Mathf.RoundToInt(this.currentStatusText.Length * num)));
 			}
 			else
 			{

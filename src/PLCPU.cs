@@ -177,7 +177,7 @@ public partial class PLCPU : PLPoweredShipComponent
 
 	private float GetPercentOfMaxShieldsToRecharge()
 	{
-		return 0.05f + (float)base.Level * 0.01f;
+		return 0.05f + base.Level * 0.01f;
 	}
 
 	public void WhenProgramIsRun(PLWarpDriveProgram inProgram)
@@ -288,7 +288,7 @@ public partial class PLCPU : PLPoweredShipComponent
 	{
 		PLRand rand = new PLRand(inSeed);
 		// Any of the first 13 classes may come out of this; the level is always 0.
-		int inSubType = (int)(rand.Next() % 13);
+		int inSubType = rand.Next() % 13;
 		int level = 0;
 		return new PLCPU((ECPUClass)inSubType, level);
 	}
@@ -315,7 +315,7 @@ public partial class PLCPU : PLPoweredShipComponent
 		base.Tick();
 		// Class index 0 is the jump processor. It draws power only while a warp charge is prepping
 		// and refreshes its wattage cap every tick.
-		if ((int)CPUClass == 0 && base.ShipStats.Ship != null)
+		if (CPUClass == 0 && base.ShipStats.Ship != null)
 		{
 			UpdateMaxPowerWattsForJP();
 			if (base.ShipStats.Ship.WarpChargeStage == EWarpChargeStage.E_WCS_PREPPING)

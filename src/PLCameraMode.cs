@@ -108,7 +108,7 @@ public class PLCameraMode
 	public virtual float GetFOV(bool isMainCamera)
 	{
 		// Reads the FieldOfView option as an integer, so the FOV has no fractional degrees.
-		return (float)PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("FieldOfView");
+		return PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("FieldOfView");
 	}
 
 	public virtual bool GetLayerCullSpherical(bool isMainCamera)

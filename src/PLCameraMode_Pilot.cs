@@ -223,15 +223,15 @@ public class PLCameraMode_Pilot : PLCameraMode_Exterior
             smoothDistance = Mathf.Lerp(smoothDistance, distance, Time.deltaTime * 3f);
             int num = 16;
             // These power-level values are calculated but never read in this method.
-            int num2 = Mathf.RoundToInt(PLReactor.GetPowerLevelOfType(MyShipInfo.MyStats, 0) * (float)num);
-            int num3 = Mathf.RoundToInt(MyShipInfo.SystemPowerLevels[0] * (float)num);
+            int num2 = Mathf.RoundToInt(PLReactor.GetPowerLevelOfType(MyShipInfo.MyStats, 0) * num);
+            int num3 = Mathf.RoundToInt(MyShipInfo.SystemPowerLevels[0] * num);
             // Sensitivity option 0..1 maps to 0.05..0.5; for example 0.5 gives 0.275.
             float p = Mathf.Lerp(0.05f, 0.5f, PLXMLOptionsIO.Instance.CurrentOptions.GetFloatValue("MouseSensitivity_Piloting"));
             float num4 = PLInput.Instance.GetAxis(PLInput.EInputActionName.pilot_view_x) + PLInput.Instance.GetAxis(PLInput.EInputActionName.pilot_joystick_view_x) * PLInput.Instance.JoystickSensitivity();
             float num5 = PLInput.Instance.GetAxis(PLInput.EInputActionName.pilot_view_y) + PLInput.Instance.GetAxis(PLInput.EInputActionName.pilot_joystick_view_y) * PLInput.Instance.JoystickSensitivity();
             // Look input is zeroed while the mouse is unlocked, help tips are held, a menu is
             // open, or the tab menu is active.
-            if (PLInput.Instance.GetButton(PLInput.EInputActionName.unlock_mouse) || PLInput.Instance.GetButton(PLInput.EInputActionName.show_help_tips) || (float)PLNetworkManager.Instance.MainMenu.GetActiveMenuCount() > 0f || PLTabMenu.Instance.TabMenuActive)
+            if (PLInput.Instance.GetButton(PLInput.EInputActionName.unlock_mouse) || PLInput.Instance.GetButton(PLInput.EInputActionName.show_help_tips) || PLNetworkManager.Instance.MainMenu.GetActiveMenuCount() > 0f || PLTabMenu.Instance.TabMenuActive)
             {
                 num4 = 0f;
                 num5 = 0f;

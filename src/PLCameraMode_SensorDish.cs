@@ -29,7 +29,7 @@ public class PLCameraMode_SensorDish : PLCameraMode_Exterior
         float p = Mathf.Lerp(0.025f, 0.8f, PLXMLOptionsIO.Instance.CurrentOptions.GetFloatValue("MouseSensitivity_Turret"));
         float num = PLInput.Instance.GetAxis(PLInput.EInputActionName.view_x) + PLInput.Instance.GetAxis(PLInput.EInputActionName.joystick_view_x) * PLInput.Instance.JoystickSensitivity();
         float num2 = PLInput.Instance.GetAxis(PLInput.EInputActionName.view_y) + PLInput.Instance.GetAxis(PLInput.EInputActionName.joystick_view_y) * PLInput.Instance.JoystickSensitivity();
-        if (PLInput.Instance.GetButton(PLInput.EInputActionName.unlock_mouse) || PLInput.Instance.GetButton(PLInput.EInputActionName.show_help_tips) || (float)PLNetworkManager.Instance.MainMenu.GetActiveMenuCount() > 0f || PLTabMenu.Instance.TabMenuActive)
+        if (PLInput.Instance.GetButton(PLInput.EInputActionName.unlock_mouse) || PLInput.Instance.GetButton(PLInput.EInputActionName.show_help_tips) || PLNetworkManager.Instance.MainMenu.GetActiveMenuCount() > 0f || PLTabMenu.Instance.TabMenuActive)
         {
             num = 0f;
             num2 = 0f;

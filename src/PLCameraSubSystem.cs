@@ -24,7 +24,7 @@ public class PLCameraSubSystem : MonoBehaviour
 		{
 			flag2 = true;
 		}
-		float num = (float)PLTabMenu.Instance.CurrentFramerate();
+		float num = PLTabMenu.Instance.CurrentFramerate();
 		float num2 = 90f;
 		int num3 = (int)(num2 - num);
 		// Estimated render scale needed to reach 90 fps. At 60 fps with scale 1 it gives 1 / 1.5 =
@@ -201,8 +201,8 @@ public class PLCameraSubSystem : MonoBehaviour
 					{
 						// Both times are cast to long before subtracting so the difference of two
 						// large millisecond counts stays exact.
-						long num9 = (long)PLServer.Instance.GetEstimatedServerMs() - (long)PLEncounterManager.Instance.PlayerShip.LastBeginBlindWarpServerTime;
-						float x = (float)num9 * 0.001f;
+						long num9 = PLServer.Instance.GetEstimatedServerMs() - (long)PLEncounterManager.Instance.PlayerShip.LastBeginBlindWarpServerTime;
+						float x = num9 * 0.001f;
 						// Exposure dips sharply at a blind warp start and recovers over about 0.83
 						// s. At x = 0 the boost drops by 5; at x = 0.5 it drops by 5 * (1 - 0.6)^2
 						// = 0.8; from x >= 1/1.2 on it adds nothing.

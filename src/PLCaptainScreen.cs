@@ -141,7 +141,7 @@ public class PLCaptainScreen : PLUIScreen
 			if (inCapturingMouse && PLUIScreen.PointWithinUIRect(vector, uIRectOfWidget))
 			{
 				EnemyShipArrow[i].color = UI_White;
-				if (LastHoverButton != (UIWidget)EnemyShipArrow[i])
+				if (LastHoverButton != EnemyShipArrow[i])
 				{
 					LastHoverButton = EnemyShipArrow[i];
 					PlaySoundEventOnAllClonedScreens("play_ship_generic_internal_computer_ui_hover");

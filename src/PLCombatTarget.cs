@@ -151,9 +151,9 @@ public class PLCombatTarget : PLMonoBehaviour
 
 				if(component != null)
                 {
-					if (((PLCombatTarget)component).GetPlayer() != null)
+					if (component.GetPlayer() != null)
 					{
-						LastHit_PlayerID = ((PLCombatTarget)component).GetPlayer().GetPlayerID();
+						LastHit_PlayerID = component.GetPlayer().GetPlayerID();
 					}
 
 				}

@@ -109,7 +109,7 @@ public class PLCommandHUD : MonoBehaviour
 	private void DrawCommands(List<PLCommand> Commands)
 	{
 		MyGame.IsCommandHUDActive = true;
-		Vector2 screenCenter = new Vector2((float)Screen.width * 0.5f, (float)Screen.height * 0.5f);
+		Vector2 screenCenter = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 		// Rad-to-deg conversion; Atan2(x, y) measures the angle from the up axis, so the ring
 		// texture points at the stick direction.
 		float angle = Mathf.Atan2(mouseX, mouseY) * 57.29578f;
@@ -126,7 +126,7 @@ public class PLCommandHUD : MonoBehaviour
 		{
 			// Cards are spread evenly round the circle, counter-clockwise from the right; with
 			// four commands i = 1 sits at 90°, which is up on screen because Y is negated.
-			float cardAngle = (float)Math.PI * 2f * ((float)i / (float)count);
+			float cardAngle = (float)Math.PI * 2f * (i / (float)count);
 			Vector2 direction = new Vector2(Mathf.Cos(cardAngle), 0f - Mathf.Sin(cardAngle));
 			Vector2 cardPos = screenCenter + direction * 80f;
 			float targetScale = 1f;
@@ -144,21 +144,21 @@ public class PLCommandHUD : MonoBehaviour
 			switch (i)
 			{
 			case 0:
-				cardPos.y -= (float)Commands[i].CommandCardTex.height * CardScales[i] * 0.5f;
+				cardPos.y -= Commands[i].CommandCardTex.height * CardScales[i] * 0.5f;
 				break;
 			case 2:
-				cardPos.x -= (float)Commands[i].CommandCardTex.width * CardScales[i];
-				cardPos.y -= (float)Commands[i].CommandCardTex.height * CardScales[i] * 0.5f;
+				cardPos.x -= Commands[i].CommandCardTex.width * CardScales[i];
+				cardPos.y -= Commands[i].CommandCardTex.height * CardScales[i] * 0.5f;
 				break;
 			case 1:
-				cardPos.x -= (float)Commands[i].CommandCardTex.width * CardScales[i] * 0.5f;
-				cardPos.y -= (float)Commands[i].CommandCardTex.height * CardScales[i];
+				cardPos.x -= Commands[i].CommandCardTex.width * CardScales[i] * 0.5f;
+				cardPos.y -= Commands[i].CommandCardTex.height * CardScales[i];
 				break;
 			case 3:
-				cardPos.x -= (float)Commands[i].CommandCardTex.width * CardScales[i] * 0.5f;
+				cardPos.x -= Commands[i].CommandCardTex.width * CardScales[i] * 0.5f;
 				break;
 			}
-			GUI.DrawTexture(new Rect(cardPos.x, cardPos.y, (float)Commands[i].CommandCardTex.width * CardScales[i], (float)Commands[i].CommandCardTex.height * CardScales[i]), Commands[i].CommandCardTex);
+			GUI.DrawTexture(new Rect(cardPos.x, cardPos.y, Commands[i].CommandCardTex.width * CardScales[i], Commands[i].CommandCardTex.height * CardScales[i]), Commands[i].CommandCardTex);
 			GUI.color = Color.white;
 		}
 	}

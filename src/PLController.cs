@@ -194,7 +194,7 @@ public class PLController : Photon.MonoBehaviour
 	public void AddCommand(PLCommand command)
 	{
 		// A clone is queued, so later changes to the caller's command do not alter the queued one.
-		CommandQueue.Add((PLCommand)command.Clone());
+		CommandQueue.Add(command.Clone());
 	}
 
 	public List<PLCommand> GetPrimaryCommands()
@@ -220,7 +220,7 @@ public class PLController : Photon.MonoBehaviour
 		bool result = false;
 		// Encumbered only when current weight is strictly greater than capacity; a missing player
 		// or inventory counts as not encumbered.
-		if ((UnityEngine.Object)MyPawn.GetPlayer() != null && (UnityEngine.Object)MyPawn.GetPlayer().MyInventory != null && MyPawn.GetPlayer().MyInventory.GetCurrentWeight() > MyPawn.GetPlayer().MyInventory.WeightCapacity)
+		if (MyPawn.GetPlayer() != null && MyPawn.GetPlayer().MyInventory != null && MyPawn.GetPlayer().MyInventory.GetCurrentWeight() > MyPawn.GetPlayer().MyInventory.WeightCapacity)
 		{
 			result = true;
 		}
@@ -231,7 +231,7 @@ public class PLController : Photon.MonoBehaviour
 	{
 		// Only the owning client measures landing and applies fall damage, so damage is not
 		// applied once per peer.
-		if ((UnityEngine.Object)MyPawn != null && MyPawn.photonView.isMine)
+		if (MyPawn != null && MyPawn.photonView.isMine)
 		{
 			PawnPositionDelta = MyPawn.transform.position - LastFramePawnPosition;
 			LastFramePawnPosition = MyPawn.transform.position;
@@ -242,7 +242,7 @@ public class PLController : Photon.MonoBehaviour
 			{
 				// Damage needs a landing after a fall faster than 32 units per second, away from
 				// recent teleports, no-movement requests, spawning and bot jetpack use.
-				if (flag && IsPlayer && (double)MyPawn.TimeSinceLastTeleport() > 0.5 && (double)(Time.time - LastNoMovementRequestTime) > 2.0 && (double)MyPawn.Lifetime > 0.5 && (double)yVel_LateUpdate < -32.0 && ((UnityEngine.Object)MyPawn.GetPlayer() == null || (UnityEngine.Object)MyPawn.MyPlayer.MyBot == null || (double)(Time.time - MyPawn.MyPlayer.MyBot.JetpackAction_LastActiveTime) > 0.5))
+				if (flag && IsPlayer && (double)MyPawn.TimeSinceLastTeleport() > 0.5 && (double)(Time.time - LastNoMovementRequestTime) > 2.0 && MyPawn.Lifetime > 0.5 && yVel_LateUpdate < -32.0 && (MyPawn.GetPlayer() == null || MyPawn.MyPlayer.MyBot == null || (double)(Time.time - MyPawn.MyPlayer.MyBot.JetpackAction_LastActiveTime) > 0.5))
 				{
 					// Damage is twice the impact speed, e.g. landing at -40 deals 80.
 					MyPawn.TakeDamage(Mathf.Abs(yVel_LateUpdate * 2f), false, -1);
@@ -259,12 +259,12 @@ public class PLController : Photon.MonoBehaviour
 
 	protected virtual void Update()
 	{
-		if ((UnityEngine.Object)MyPawn != null)
+		if (MyPawn != null)
 		{
 			// Within half a second of a teleport vertical speed is held at zero.
 			if ((double)MyPawn.TimeSinceLastTeleport() > 0.5)
 			{
-				if (IsPlayer || (double)MyPawn.LastHeight < 3.0 || (double)MyPawn.Lifetime > 2.0)
+				if (IsPlayer || MyPawn.LastHeight < 3.0 || MyPawn.Lifetime > 2.0)
 				{
 					// Gravity is 24 per second squared, with the frame time capped at 0.05 and
 					// ramped in over two seconds after a teleport or spawn. Example: one second
@@ -281,26 +281,26 @@ public class PLController : Photon.MonoBehaviour
 		{
 			LastSprintTime = Time.time;
 		}
-		IsLocalController = ((UnityEngine.Object)MyPawn != null && (UnityEngine.Object)MyPawn == (UnityEngine.Object)PLNetworkManager.Instance.MyLocalPawn);
-		if ((UnityEngine.Object)MyPawn != null)
+		IsLocalController = (MyPawn != null && MyPawn == PLNetworkManager.Instance.MyLocalPawn);
+		if (MyPawn != null)
 		{
 			// Root motion drives remote pawns only; the local pawn is moved by its own input.
 			MyPawn.MyAnim.applyRootMotion = !IsLocalController;
-			if ((UnityEngine.Object)MyPawn.MyCharacterController != (UnityEngine.Object)null && MyPawn.MyCharacterController.isGrounded)
+			if (MyPawn.MyCharacterController != null && MyPawn.MyCharacterController.isGrounded)
 			{
 				// A small downward speed keeps the character controller pressed to the ground so
 				// isGrounded stays true.
 				yVel = -0.1f;
 			}
 			MyPawn.IsSprinting = IsSprinting();
-			if ((UnityEngine.Object)PLServer.Instance != (UnityEngine.Object)null)
+			if (PLServer.Instance != null)
 			{
 				PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(0);
-				if ((UnityEngine.Object)MyPawn.GetPlayer() != (UnityEngine.Object)null && MyPawn.GetPlayer().TeamID == 0 && (UnityEngine.Object)cachedFriendlyPlayerOfClass != (UnityEngine.Object)null)
+				if (MyPawn.GetPlayer() != null && MyPawn.GetPlayer().TeamID == 0 && cachedFriendlyPlayerOfClass != null)
 				{
 					// Crew speed gets 0.1 per rank of talent 5 held by the class 0 crew member,
 					// e.g. rank 2 gives 1.1.
-					PawnSpeedModifier = 0.9f + (float)cachedFriendlyPlayerOfClass.Talents[5] * 0.1f;
+					PawnSpeedModifier = 0.9f + cachedFriendlyPlayerOfClass.Talents[5] * 0.1f;
 				}
 				else
 				{
@@ -338,7 +338,7 @@ public class PLController : Photon.MonoBehaviour
 			}
 			HandleFlashlight();
 			HandleMovement();
-			if ((UnityEngine.Object)MyPawn != (UnityEngine.Object)PLNetworkManager.Instance.MyLocalPawn)
+			if (MyPawn != PLNetworkManager.Instance.MyLocalPawn)
 			{
 				if (!IsPlayer)
 				{
@@ -363,7 +363,7 @@ public class PLController : Photon.MonoBehaviour
 
 	public virtual bool SpacebarShouldActivateJetpack()
 	{
-		if ((UnityEngine.Object)MyPawn != (UnityEngine.Object)null && (UnityEngine.Object)MyPawn.GetPlayer() != (UnityEngine.Object)null && MyPawn.GetPlayer().GetPlayerID() == PLNetworkManager.Instance.LocalPlayerID)
+		if (MyPawn != null && MyPawn.GetPlayer() != null && MyPawn.GetPlayer().GetPlayerID() == PLNetworkManager.Instance.LocalPlayerID)
 		{
 			return true;
 		}
@@ -376,7 +376,7 @@ public class PLController : Photon.MonoBehaviour
 
 	protected virtual bool IsSprinting()
 	{
-		if ((UnityEngine.Object)MyPawn != (UnityEngine.Object)null)
+		if (MyPawn != null)
 		{
 			return MyPawn.IsSprinting && !IsEncumbered();
 		}
@@ -412,7 +412,7 @@ public class PLController : Photon.MonoBehaviour
 
 	protected virtual void HandleMovement()
 	{
-		if ((UnityEngine.Object)MyPawn != (UnityEngine.Object)null && (UnityEngine.Object)MyPawn.MyPlayer != (UnityEngine.Object)null && (UnityEngine.Object)MyPawn.MyPlayer.MyCurrentTLI != (UnityEngine.Object)null)
+		if (MyPawn != null && MyPawn.MyPlayer != null && MyPawn.MyPlayer.MyCurrentTLI != null)
 		{
 			WalkToTargetPos();
 		}
@@ -421,7 +421,7 @@ public class PLController : Photon.MonoBehaviour
 	protected void WalkToTargetPos(bool autoRotation = true)
 	{
 		// This path applies only to non-player pawns in a game started with a hub ID.
-		if ((UnityEngine.Object)PLEncounterManager.Instance != (UnityEngine.Object)null && PLEncounterManager.Instance.GetCPEI() != null && PLEncounterManager.Instance.GetCPEI().IsGameInitWithHubID() && !IsPlayer)
+		if (PLEncounterManager.Instance != null && PLEncounterManager.Instance.GetCPEI() != null && PLEncounterManager.Instance.GetCPEI().IsGameInitWithHubID() && !IsPlayer)
 		{
 			Vector3 relDirToPos = Vector3.zero;
 			float relCenterDist = 0f;
@@ -448,7 +448,7 @@ public class PLController : Photon.MonoBehaviour
 				{
 					TimeOutOfGoodRange += Time.deltaTime * 0.5f;
 				}
-				if ((double)TimeOutOfGoodRange > 1.0)
+				if (TimeOutOfGoodRange > 1.0)
 				{
 					if (IsPlayer || !PhotonNetwork.isMasterClient)
 					{
@@ -491,7 +491,7 @@ public class PLController : Photon.MonoBehaviour
 			}
 			// Movement is frozen for a second after a no-movement request, and during the first 15
 			// seconds of life when spawned above height 5.
-			if (Time.time - LastNoMovementRequestTime < 1f || ((double)MyPawn.Lifetime < 15.0 && (double)MyPawn.LastHeight > 5.0))
+			if (Time.time - LastNoMovementRequestTime < 1f || (MyPawn.Lifetime < 15.0 && MyPawn.LastHeight > 5.0))
 			{
 				RootMotionTargetData.AnimDir = 0f;
 				RootMotionTargetData.AnimSpeed = 0f;
@@ -535,7 +535,7 @@ public class PLController : Photon.MonoBehaviour
 	public void GetRelativeLocationAndRotationFromLoc(Vector3 inPos, out float relDist, out float relInitAngle, out float ourRelRotX, out float ourRelRotY, float inSpeed)
 	{
 		float num = 0.15f;
-		if ((UnityEngine.Object)MyPawn != (UnityEngine.Object)null)
+		if (MyPawn != null)
 		{
 			// The reference point is projected ahead along the facing by 0.15 times inSpeed.
 			Vector3 vector = MyPawn._transform.position + MyPawn._transform.forward * num * inSpeed;
@@ -559,10 +559,10 @@ public class PLController : Photon.MonoBehaviour
 
 	public void GetRelativeLocationAndRotationToTargetLoc(Vector3 inPos, Vector3 inTargetLoc, out float relDist, out float relInitAngle, out float ourRelRotX, out float ourRelRotY)
 	{
-		if ((UnityEngine.Object)MyPawn != (UnityEngine.Object)null)
+		if (MyPawn != null)
 		{
 			Vector3 up = Vector3.up;
-			if ((UnityEngine.Object)base.transform.parent != (UnityEngine.Object)null)
+			if (base.transform.parent != null)
 			{
 				// On a parent such as a ship, the parent's up is used so angles follow its tilt.
 				up = base.transform.parent.up;

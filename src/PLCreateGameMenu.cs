@@ -119,7 +119,7 @@ public class PLCreateGameMenu : PLMenu
 		// Fits a 16:9 area to the screen. Screen.width / Screen.height is integer division, so
 		// e.g. 1920/1080 gives 1 and the width-based branch is always chosen unless the width is
 		// at least twice the height.
-		Vector2 screenSize = ((!((float)(Screen.width / Screen.height) >= 1.7777778f)) ? new Vector2((float)Screen.width, (float)Screen.width * 0.5625f) : new Vector2((float)Screen.height * 1.7777778f, (float)Screen.height));
+		Vector2 screenSize = ((!(Screen.width / Screen.height >= 1.7777778f)) ? new Vector2(Screen.width, Screen.width * 0.5625f) : new Vector2(Screen.height * 1.7777778f, Screen.height));
 		Rect pImageRect;
 		// The texture is drawn only when the call returns false, so its return value is treated as
 		// "not ready" rather than success.
@@ -152,7 +152,7 @@ public class PLCreateGameMenu : PLMenu
 			ShipSelectionUpdated();
 		}
 		y += 163f;
-		GUI.Label(new Rect(y, y, (float)Screen.width * 0.4f, (float)Screen.height * 0.5f), shipInfo.GetShipShortDesc(), PLGlobal.Instance.guiStyleMenuShipTextLeft);
+		GUI.Label(new Rect(y, y, Screen.width * 0.4f, Screen.height * 0.5f), shipInfo.GetShipShortDesc(), PLGlobal.Instance.guiStyleMenuShipTextLeft);
 		if (GUI.Button(new Rect(BorderRect.xMin + borderMargin, BorderRect.yMax - 100f, 150f, 50f), "Back", PLGlobal.Instance.guiStyleMenuButton) && inputEnabled)
 		{
 			PLUILookupTable.Find("SSM_BackMenuButton").Click();

@@ -339,7 +339,7 @@ public class PLCreditsMenu : PLMenu
 			// Long names are shrunk in proportion to their length, down to a limit. For example, a
 			// 60-character name gets 30/60 = 0.5 of its size, and anything over 100 characters
 			// stays at 0.3. An empty name divides by zero, and the clamp gives 1.
-			Size *= Mathf.Clamp(30f / (float)Text.Length, 0.3f, 1f);
+			Size *= Mathf.Clamp(30f / Text.Length, 0.3f, 1f);
 		}
 	}
 

@@ -13,7 +13,7 @@ public class PLCursor : MonoBehaviour
 	{
 		// Input.mousePosition starts at the bottom-left corner while the local position is taken
 		// from the screen center; on 1920x1080 the mouse at (960,540) maps to (0,0).
-		this.rectTransform.localPosition = Input.mousePosition - new Vector3((float)Screen.width * 0.5f, (float)Screen.height * 0.5f, 0f);
+		this.rectTransform.localPosition = Input.mousePosition - new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
 	}
 
 	// Token: 0x04000DA2 RID: 3490

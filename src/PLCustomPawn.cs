@@ -215,9 +215,9 @@ public class PLCustomPawn : MonoBehaviour
             BakedFaceID = MyCustomPawnData.GetData(26);
             // Colour channels are stored as 0..255 ints; dividing by 255 and clamping keeps
             // out-of-range data in 0..1. For example 128 gives about 0.502.
-            TattooColor = new Color(Mathf.Clamp01((float)MyCustomPawnData.GetData(20) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(21) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(22) / 255f));
-            TechColor = new Color(Mathf.Clamp01((float)MyCustomPawnData.GetData(23) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(24) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(25) / 255f));
-            HairColor = new Color(Mathf.Clamp01((float)MyCustomPawnData.GetData(9) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(10) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(11) / 255f));
+            TattooColor = new Color(Mathf.Clamp01(MyCustomPawnData.GetData(20) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(21) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(22) / 255f));
+            TechColor = new Color(Mathf.Clamp01(MyCustomPawnData.GetData(23) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(24) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(25) / 255f));
+            HairColor = new Color(Mathf.Clamp01(MyCustomPawnData.GetData(9) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(10) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(11) / 255f));
             // Cosmetics flagged DisableInExosuit are dropped by setting their ID to -1 while the
             // suit is active. Categories passed: 2 for hair, 3 for tech accessory, and 1 for
             // facial hair in the male pawn.
@@ -242,7 +242,7 @@ public class PLCustomPawn : MonoBehaviour
             }
             // Each skin channel is mapped into 0.15..1 so skin is never fully black. For example 0
             // gives 0.15 and 255 gives 1.0.
-            Vector3 vector = new Vector3(Mathf.Clamp01((float)MyCustomPawnData.GetData(6) / 255f) * 0.85f + 0.15f, Mathf.Clamp01((float)MyCustomPawnData.GetData(7) / 255f) * 0.85f + 0.15f, Mathf.Clamp01((float)MyCustomPawnData.GetData(8) / 255f) * 0.85f + 0.15f);
+            Vector3 vector = new Vector3(Mathf.Clamp01(MyCustomPawnData.GetData(6) / 255f) * 0.85f + 0.15f, Mathf.Clamp01(MyCustomPawnData.GetData(7) / 255f) * 0.85f + 0.15f, Mathf.Clamp01(MyCustomPawnData.GetData(8) / 255f) * 0.85f + 0.15f);
             float num = (vector.x + vector.y + vector.z) * 0.333f;
             // Blends 85% toward the channel average, so stored hue only slightly tints the skin.
             // For example (1, 0.15, 0.15) has an average of about 0.433, giving roughly (0.518,
@@ -290,12 +290,12 @@ public class PLCustomPawn : MonoBehaviour
             if (MyPawn.GetPlayer() != null && MyPawn.GetPlayer().RaceID == 2)
             {
                 // Glow is 60 with bloom option 1 and 1 otherwise, for race 2 only.
-                HeadRenderer.material.SetFloat("_GlowAmt", (float)((PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("PostProcessBloom") != 1) ? 1 : 60));
+                HeadRenderer.material.SetFloat("_GlowAmt", (PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("PostProcessBloom") != 1) ? 1 : 60);
             }
             HeadRenderer.material.SetColor("_EyeColor", value);
             int data = MyCustomPawnData.GetData(27);
-            HeadRenderer.material.SetFloat("_SkinID", (float)data);
-            MyPawn.MySkinnedMeshRenderer.material.SetFloat("_SkinID", (float)data);
+            HeadRenderer.material.SetFloat("_SkinID", data);
+            MyPawn.MySkinnedMeshRenderer.material.SetFloat("_SkinID", data);
             if (EyebrowRenderer != null)
             {
                 EyebrowRenderer.receiveShadows = false;

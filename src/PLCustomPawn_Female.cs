@@ -15,7 +15,7 @@ public class PLCustomPawn_Female : PLCustomPawn
         base.BeforeUpdate();
         if (MyCustomPawnData != null)
         {
-            LipColor = new Color(Mathf.Clamp01((float)MyCustomPawnData.GetData(17) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(18) / 255f), Mathf.Clamp01((float)MyCustomPawnData.GetData(19) / 255f));
+            LipColor = new Color(Mathf.Clamp01(MyCustomPawnData.GetData(17) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(18) / 255f), Mathf.Clamp01(MyCustomPawnData.GetData(19) / 255f));
             if (HeadRenderer != null)
             {
                 HeadRenderer.material.SetColor("_LipColor", LipColor);

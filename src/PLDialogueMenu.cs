@@ -58,7 +58,7 @@ public class PLDialogueMenu : MonoBehaviour
 				// One choice object per LineData, matched by reference; null choices are skipped.
 				if (inChoice != null && !IsDisplayingChoice(inChoice))
 				{
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(ChoicePrefabActor);
+					GameObject gameObject = UnityEngine.Object.Instantiate(ChoicePrefabActor);
 					PLDialogueChoiceActor component = gameObject.GetComponent<PLDialogueChoiceActor>();
 					if (component != null)
 					{

@@ -63,7 +63,7 @@ public class PLDraggedShipCompUI : MonoBehaviour
 				}
 				if (flag2)
 				{
-					((Photon.MonoBehaviour)PLServer.Instance).photonView.RPC("CaptainRearrangeShipComponent", PhotonTargets.MasterClient, PLEncounterManager.Instance.PlayerShip.ShipID, DraggedComponent.NetID, (component != null) ? component.NetID : (-1), (int)PLTabMenu.Instance.HoverSCD.Slot.Type, (int)DraggedComponent.VisualSlotType, PLTabMenu.Instance.HoverSCD.SlotIndex);
+					PLServer.Instance.photonView.RPC("CaptainRearrangeShipComponent", PhotonTargets.MasterClient, PLEncounterManager.Instance.PlayerShip.ShipID, DraggedComponent.NetID, (component != null) ? component.NetID : (-1), (int)PLTabMenu.Instance.HoverSCD.Slot.Type, (int)DraggedComponent.VisualSlotType, PLTabMenu.Instance.HoverSCD.SlotIndex);
 				}
 				else if (!flag)
 				{
@@ -88,7 +88,7 @@ public class PLDraggedShipCompUI : MonoBehaviour
 			{
 				// On a 1920x1080 screen with the mouse at (1160, 540) and a menu scale of 2, the
 				// position is (60 + 100, 0).
-				base.transform.localPosition = new Vector3(60f, 0f, 0f) + (Input.mousePosition - new Vector3((float)Screen.width * 0.5f, (float)Screen.height * 0.5f, 0f)) / PLTabMenu.Instance.transform.localScale.x;
+				base.transform.localPosition = new Vector3(60f, 0f, 0f) + (Input.mousePosition - new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f)) / PLTabMenu.Instance.transform.localScale.x;
 			}
 			if (m_RawImage.texture != DraggedComponent.IconTexture())
 			{

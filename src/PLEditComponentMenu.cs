@@ -372,14 +372,14 @@ public class PLEditComponentMenu : PLMenu
 		}
 		// Group height in icons is the number of rows plus one title row. For example, MaxItems 12
 		// with 5 per row gives (11/5)+2 = 4 rows, times iconSizeScaled.
-		float num2 = (float)((slot.MaxItems - 1) / num + 2) * iconSizeScaled;
+		float num2 = ((slot.MaxItems - 1) / num + 2) * iconSizeScaled;
 		// When the group would overflow the bottom edge, layout moves to a new column six icons
 		// further right. Groups taller than 85% of the area never wrap, which stops them from
 		// wrapping forever.
 		if (this.y - this.BorderRect.y + num2 > this.BorderRect.height - this.borderMargin * 3f && num2 < this.BorderRect.height * 0.85f)
 		{
 			this.y = this.BorderRect.y + this.borderMargin + 40f;
-			this.x += iconSizeScaled * (float)num + iconSizeScaled;
+			this.x += iconSizeScaled * num + iconSizeScaled;
 		}
 		float num3 = PLGlobal.Instance.guiStyleComponentMenuSlotTitle.CalcHeight(new GUIContent(inTitle), 200f);
 		GUI.Label(new Rect(this.x, this.y + iconSizeScaled - num3, 200f, 40f), inTitle, PLGlobal.Instance.guiStyleComponentMenuSlotTitle);
@@ -408,7 +408,7 @@ public class PLEditComponentMenu : PLMenu
 				Color color = Color.white;
 				int num4 = i / num;
 				int num5 = i % num;
-				Rect rect = new Rect(this.x + (float)num5 * iconSizeScaled, this.y + (float)(num4 + 1) * iconSizeScaled, iconSizeScaled, iconSizeScaled);
+				Rect rect = new Rect(this.x + num5 * iconSizeScaled, this.y + (num4 + 1) * iconSizeScaled, iconSizeScaled, iconSizeScaled);
 				// Cells with an index below the slot's item count get the lighter tint. The tint
 				// is computed by index, not by whether the cell is occupied.
 				if (i < slot.Count)

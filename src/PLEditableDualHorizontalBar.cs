@@ -16,7 +16,7 @@ public class PLEditableDualHorizontalBar
     /// </summary>
     private float ApplyStepping(float inFloat)
     {
-        return Mathf.Clamp((float)Mathf.CeilToInt(inFloat * 10f) / 10f, 0.1f, 0.9f);
+        return Mathf.Clamp(Mathf.CeilToInt(inFloat * 10f) / 10f, 0.1f, 0.9f);
     }
     
     public void OnInput(Vector2 mousePos)

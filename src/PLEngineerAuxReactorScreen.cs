@@ -82,7 +82,7 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 				float num3 = 4f;
 				// Shown draw is the base amount times the ship's power factor, rounded. For
 				// example, 12 × 1.5 gives 18.
-				this.AllAuxSystemPowerLabel[i].text = Mathf.RoundToInt((float)this.MyScreenHubBase.OptionalShipInfo.AuxSystemPowerAmounts[i] * this.MyScreenHubBase.OptionalShipInfo.GetAuxPowerFactor()).ToString();
+				this.AllAuxSystemPowerLabel[i].text = Mathf.RoundToInt(this.MyScreenHubBase.OptionalShipInfo.AuxSystemPowerAmounts[i] * this.MyScreenHubBase.OptionalShipInfo.GetAuxPowerFactor()).ToString();
 				if (num2 != 0)
 				{
 					// Bit i of AuxConfig holds system i's state; a set bit means on. The box
@@ -188,7 +188,7 @@ public class PLEngineerAuxReactorScreen : PLUIScreen
 						this.mouseUpFrame = false;
 						// ~(1 << i) clears only bit i and leaves the other systems' states
 						// unchanged.
-						this.MyScreenHubBase.OptionalShipInfo.AuxConfig = (byte)((int)this.MyScreenHubBase.OptionalShipInfo.AuxConfig & ~(1 << i));
+						this.MyScreenHubBase.OptionalShipInfo.AuxConfig = (byte)(this.MyScreenHubBase.OptionalShipInfo.AuxConfig & ~(1 << i));
 						PLServer.Instance.photonView.RPC("SetAuxReactorConfigOff", PhotonTargets.All, new object[]
 						{
 							this.MyScreenHubBase.OptionalShipInfo.ShipID,

@@ -93,7 +93,7 @@ public class PLEngineerCoolantScreen : PLUIScreen
 		{
 			// Reserve the bot tries to keep, in coolant fraction. For example, priority 2 gives
 			// 0.5, so it will not pump below half.
-			float minCoolantLevel = (float)inBot.PlayerOwner.GetPriorityLevel(14) * 0.25f;
+			float minCoolantLevel = inBot.PlayerOwner.GetPriorityLevel(14) * 0.25f;
 			int inPumpState = base.MyScreenHubBase.OptionalShipInfo.ReactorCoolingPumpState;
 			if (base.MyScreenHubBase.OptionalShipInfo.AlertLevel == 2 && base.MyScreenHubBase.OptionalShipInfo.MyStats.ReactorTempCurrent / base.MyScreenHubBase.OptionalShipInfo.MyStats.ReactorTempMax > 0.8f)
 			{

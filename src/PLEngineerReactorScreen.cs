@@ -121,7 +121,7 @@ public class PLEngineerReactorScreen : PLUIScreen
 					// Below the 95% threshold, cooling grows steeply with heat: priority level 3
 					// at 60% temperature gives 0.6 * 0.6^3.5 ≈ 0.10, while at 90% it gives about
 					// 0.41.
-					coolingFactor = (float)inBot.PlayerOwner.GetPriorityLevel(13) * 0.2f;
+					coolingFactor = inBot.PlayerOwner.GetPriorityLevel(13) * 0.2f;
 					coolingFactor *= Mathf.Pow(this.MyScreenHubBase.OptionalShipInfo.MyStats.ReactorTempCurrent / this.MyScreenHubBase.OptionalShipInfo.MyStats.ReactorTempMax, 3.5f);
 				}
 			}
@@ -133,7 +133,7 @@ public class PLEngineerReactorScreen : PLUIScreen
 			}
 			// Higher safety priority lowers the overall cap: level 0 gives 1.1 (clamped to 1),
 			// level 1 gives 0.9, level 5 gives 0.1.
-			safetyFactor = 1.1f - (float)inBot.PlayerOwner.GetPriorityLevel(17) * 0.2f;
+			safetyFactor = 1.1f - inBot.PlayerOwner.GetPriorityLevel(17) * 0.2f;
 		}
 		// The overall limit is the product of the safety and cooling terms, each clamped to 0..1
 		// and stepped separately. For example safety 0.9 and cooling 0.25 give about 0.9 * 0.75
@@ -142,10 +142,10 @@ public class PLEngineerReactorScreen : PLUIScreen
 		// Each system's power target is its priority level times 0.2, so levels 0 to 5 map to 0.0
 		// to 1.0. These lines use inBot without the null check above, so this part requires a bot
 		// with an owner.
-		float weaponsLimit = (float)inBot.PlayerOwner.GetPriorityLevel(45) * 0.2f;
-		float engineeringLimit = (float)inBot.PlayerOwner.GetPriorityLevel(46) * 0.2f;
-		float scienceLimit = (float)inBot.PlayerOwner.GetPriorityLevel(48) * 0.2f;
-		float shieldsLimit = (float)inBot.PlayerOwner.GetPriorityLevel(47) * 0.2f;
+		float weaponsLimit = inBot.PlayerOwner.GetPriorityLevel(45) * 0.2f;
+		float engineeringLimit = inBot.PlayerOwner.GetPriorityLevel(46) * 0.2f;
+		float scienceLimit = inBot.PlayerOwner.GetPriorityLevel(48) * 0.2f;
+		float shieldsLimit = inBot.PlayerOwner.GetPriorityLevel(47) * 0.2f;
 		// Edit-time slots are indexed by system ID (0 engineering, 1 science, 2 shields, 3
 		// weapons), which is why these indices differ from the priority IDs above.
 		float weaponsEditTime = this.MyScreenHubBase.OptionalShipInfo.SystemPowerLevelEditTime[3];
@@ -243,15 +243,15 @@ public class PLEngineerReactorScreen : PLUIScreen
 			{
 				// Bars 0 to 3 are ship systems and bar 4 is the overall limit; the rows are spaced
 				// 70 units apart starting at -120.
-				this.m_EditableBar[i] = this.CreateReactorEditableHorizontalBar(i, new Vector3(165f, (float)(-120 - 70 * i), 0f), new PLEngineerReactorScreen.GetPowerLevel(this.GetPowerRequest), new PLEngineerReactorScreen.GetPowerUsageLevel(this.GetPowerUsage), out this.m_EngineerLabels[i], Color.white, this.m_MainComponentPanel.cachedTransform);
+				this.m_EditableBar[i] = this.CreateReactorEditableHorizontalBar(i, new Vector3(165f, -120 - 70 * i, 0f), new PLEngineerReactorScreen.GetPowerLevel(this.GetPowerRequest), new PLEngineerReactorScreen.GetPowerUsageLevel(this.GetPowerUsage), out this.m_EngineerLabels[i], Color.white, this.m_MainComponentPanel.cachedTransform);
 			}
 			this.MeltdownPanel = this.CreateBlankPanel("MeltdownPanel", Vector3.zero, new Vector2(512f, 512f), null, UIWidget.Pivot.TopLeft);
 			UITexture meltdownBackground = this.CreateTexture(PLGlobal.Instance.WhitePixel, new Vector3(-231f, 100f), new Vector2(462f, 250f), base.UI_White, this.MeltdownPanel.transform, UIWidget.Pivot.TopLeft);
-			this.CreateLabel("ИЗВЛЕКИТЕ ЯДРО!", new Vector3((float)meltdownBackground.width * 0.5f, -50f), 18, Color.black, meltdownBackground.transform, UIWidget.Pivot.Center);
+			this.CreateLabel("ИЗВЛЕКИТЕ ЯДРО!", new Vector3(meltdownBackground.width * 0.5f, -50f), 18, Color.black, meltdownBackground.transform, UIWidget.Pivot.Center);
 			// The initial text is only a placeholder; Update rewrites it every frame during a
 			// meltdown.
-			this.MeltdownLabel = this.CreateLabel("30.0 sec", new Vector3((float)meltdownBackground.width * 0.5f, -150f), 38, Color.red, meltdownBackground.transform, UIWidget.Pivot.Center);
-			this.CreateLabel("ВЗРЫВ ВНУТРИ КОРАБЛЯ", new Vector3((float)meltdownBackground.width * 0.5f, -200f), 20, Color.red, meltdownBackground.transform, UIWidget.Pivot.Center);
+			this.MeltdownLabel = this.CreateLabel("30.0 sec", new Vector3(meltdownBackground.width * 0.5f, -150f), 38, Color.red, meltdownBackground.transform, UIWidget.Pivot.Center);
+			this.CreateLabel("ВЗРЫВ ВНУТРИ КОРАБЛЯ", new Vector3(meltdownBackground.width * 0.5f, -200f), 20, Color.red, meltdownBackground.transform, UIWidget.Pivot.Center);
 		}
 	}
 

@@ -82,6 +82,6 @@ public partial class PLExtractor : PLShipComponent
 	/// </summary>
 	public static PLShipComponent CreateExtractorFromHash(int inSubType, int inLevel, short inSubTypeData)
 	{
-		return new PLExtractor((EExtractorType)inSubType, inLevel, (int)inSubTypeData);
+		return new PLExtractor((EExtractorType)inSubType, inLevel, inSubTypeData);
 	}
 }

@@ -186,6 +186,6 @@ public partial class PLFBRecipeModule : PLShipComponent
 	/// </summary>
 	public static PLShipComponent CreateRecipeFromHash(int inSubType, int inLevel, short inSubTypeData)
 	{
-		return new PLFBRecipeModule((FBRecipe)inSubType, inLevel, (int)inSubTypeData);
+		return new PLFBRecipeModule((FBRecipe)inSubType, inLevel, inSubTypeData);
 	}
 }

@@ -44,7 +44,7 @@ public class PLFactionInfo
             if ((randomSectorInfo != null) && (randomSectorInfo.MySPI.Faction == -1) && (randomSectorInfo.VisualIndication == ESectorVisualIndication.NONE))
                 return randomSectorInfo;
         }
-        return (PLSectorInfo)null;
+        return null;
     }
 
     public virtual void CreateStartingPoints()
@@ -57,7 +57,7 @@ public class PLFactionInfo
     /// </summary>
     public virtual void LateSetFactionStartingPoint()
     {
-        PLSectorInfo inSectorInfo = (PLSectorInfo)null;
+        PLSectorInfo inSectorInfo = null;
         int num1 = 0;
         foreach (PLSectorInfo plSectorInfo1 in PLGlobal.Instance.Galaxy.AllSectorInfos.Values)
         {

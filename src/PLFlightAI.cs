@@ -149,7 +149,7 @@ public class PLFlightAI : PLFlightAI_Assist
 	/// </summary>
 	private float AIPriorityMultiplier(int inPriorityAmt)
 	{
-		return (float)inPriorityAmt * 0.2f;
+		return inPriorityAmt * 0.2f;
 	}
 
 	public override BehaveResult TickAvoidDetectionAction(Tree sender)

@@ -254,7 +254,7 @@ public class PLFluffyNavigationUI : PLMonoBehaviour
 		// 10, then 105.67 after mod 360, and 254.33 after subtracting from 360. The line turns at
 		// 10 degrees per second, counterclockwise as the angle falls.
 		uint realTimeSinceStartUpInit = (uint)PLServer.Instance.GetEstimatedServerMs();
-		double num = (double)realTimeSinceStartUpInit;
+		double num = realTimeSinceStartUpInit;
 		num *= 0.001;
 		num %= 360.0;
 		float num2 = (float)num;

@@ -71,7 +71,7 @@ public class PLFluffyOven : PLMonoBehaviour
                 this.CurrentProducingBiscuit_Owner = null;
                 this.LastLocalTakeBiscuitTime = Time.time;
             }
-            this.LastCookTimeInSeconds = this.cookAlpha * (float)this.CurrentProducingModule.GetCookDurationMs() * 0.001f;
+            this.LastCookTimeInSeconds = this.cookAlpha * this.CurrentProducingModule.GetCookDurationMs() * 0.001f;
             base.photonView.RPC("ServerTakeBiscuit", PhotonTargets.MasterClient, new object[]
             {
                 PLNetworkManager.Instance.LocalPlayerID,
@@ -470,7 +470,7 @@ public class PLFluffyOven : PLMonoBehaviour
             this.MyShipUIRootTransform.GetComponent<RectTransform>().anchoredPosition3D = this.MyShipUIRootTransform.transform.localPosition;
             this.SetupOvenUI();
         }
-        if (!PLStarmap.Instance.IsActive && PLCameraSystem.Instance.CurrentCameraMode.GetModeString() == "LocalPawn" && this.MyShipInfo.GetIsPlayerShip() && PLNetworkManager.Instance.MyLocalPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.MyLocalPawn).CurrentShip == this.MyShipInfo && !PLNetworkManager.Instance.MyLocalPawn.ExteriorViewActive())
+        if (!PLStarmap.Instance.IsActive && PLCameraSystem.Instance.CurrentCameraMode.GetModeString() == "LocalPawn" && this.MyShipInfo.GetIsPlayerShip() && PLNetworkManager.Instance.MyLocalPawn != null && PLNetworkManager.Instance.MyLocalPawn.CurrentShip == this.MyShipInfo && !PLNetworkManager.Instance.MyLocalPawn.ExteriorViewActive())
         {
             PLGlobal.SafeGameObjectSetActive(this.MyShipUIRootTransform, true);
         }
@@ -478,7 +478,7 @@ public class PLFluffyOven : PLMonoBehaviour
         {
             PLGlobal.SafeGameObjectSetActive(this.MyShipUIRootTransform, false);
         }
-        foreach (PLSlotItem slotItem in (List<PLSlotItem>)((PLInventory)this.MyShipInfo.MyStats).GetSlot(ESlotType.E_COMP_FB_RECIPE))
+        foreach (PLSlotItem slotItem in (List<PLSlotItem>)this.MyShipInfo.MyStats.GetSlot(ESlotType.E_COMP_FB_RECIPE))
         {
             PLFBRecipeModule recipeModule = slotItem as PLFBRecipeModule;
             if (recipeModule != null && recipeModule.NetID != -1)
@@ -548,7 +548,7 @@ public class PLFluffyOven : PLMonoBehaviour
             }
             int remainingMs = this.CurrentProducingBiscuit_EndTime - PLServer.Instance.GetEstimatedServerMs();
             int cookWindowMs = this.CurrentProducingBiscuit_EndTime - this.CurrentProducingBiscuit_StartCookTime;
-            this.cookAlpha = Mathf.Clamp01(((float)cookWindowMs - (float)remainingMs) / (float)cookWindowMs);
+            this.cookAlpha = Mathf.Clamp01((cookWindowMs - (float)remainingMs) / cookWindowMs);
             this.BiscuitVisual.transform.Rotate(this.RandDir * Time.deltaTime * 110f);
         }
         else
@@ -588,7 +588,7 @@ public class PLFluffyOven : PLMonoBehaviour
                     PLMusic.PostEvent("play_sx_ui_biscuit_enter", base.gameObject);
                     this.hasCooked = true;
                 }
-                float targetSeconds = (float)this.CurrentProducingModule.GetCookDurationMs() * this.CurrentProducingModule.GetCookedTimingOffsetMidpoint() * 0.001f;
+                float targetSeconds = this.CurrentProducingModule.GetCookDurationMs() * this.CurrentProducingModule.GetCookedTimingOffsetMidpoint() * 0.001f;
                 this.ProgressFill_TimeTargetText.text = targetSeconds.ToString("0.0") + " sec";
                 this.ProgressFill_TimeTargetText.color = Color.red;
                 showTimeTarget = true;
@@ -596,7 +596,7 @@ public class PLFluffyOven : PLMonoBehaviour
                 if (msUntilCook < 3000)
                 {
                     showCountdown = true;
-                    float secondsUntilCook = (float)msUntilCook * 0.001f;
+                    float secondsUntilCook = msUntilCook * 0.001f;
                     float countdownFraction = secondsUntilCook % 1f;
                     this.CountdownText.text = Mathf.Ceil(secondsUntilCook).ToString("0");
                     this.CountdownText.transform.localScale = Vector3.one * countdownFraction;
@@ -630,7 +630,7 @@ public class PLFluffyOven : PLMonoBehaviour
         }
         else if (PLServer.Instance.GetEstimatedServerMs() < this.CurrentProducingBiscuit_EndTime && this.CurrentProducingBiscuit_Owner == null && this.CurrentProducingModule != null)
         {
-            float cookDurationSeconds = (float)this.CurrentProducingModule.GetCookDurationMs() * 0.001f;
+            float cookDurationSeconds = this.CurrentProducingModule.GetCookDurationMs() * 0.001f;
             float lastCookAlpha = this.LastCookTimeInSeconds / cookDurationSeconds;
             string text = PLFluffyOven.GetBiscuitCookedLevel_String(this.GetBiscuitCookedLevel(Mathf.Abs(lastCookAlpha - this.CurrentProducingModule.GetCookedTimingOffsetMidpoint())));
             this.ProgressFillBGText.text = text;
@@ -652,11 +652,11 @@ public class PLFluffyOven : PLMonoBehaviour
         {
             cookingLights[j].enabled = cookingEffectsOn;
         }
-        float supplyFraction = Mathf.Clamp01((float)this.FoodBaseMatterSupply / (float)this.FoodBaseMatterSupplyMax);
+        float supplyFraction = Mathf.Clamp01(this.FoodBaseMatterSupply / (float)this.FoodBaseMatterSupplyMax);
         this.SupplyFillUIImage.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 400f * supplyFraction);
         if (this.HoverBtnElement != null)
         {
-            float nextSupplyFraction = Mathf.Clamp01((float)(this.FoodBaseMatterSupply - this.HoverBtnElement.MyModule.GetFoodSupplyCost()) / (float)this.FoodBaseMatterSupplyMax);
+            float nextSupplyFraction = Mathf.Clamp01((this.FoodBaseMatterSupply - this.HoverBtnElement.MyModule.GetFoodSupplyCost()) / (float)this.FoodBaseMatterSupplyMax);
             this.NextSupplyFillUIImage.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 400f * nextSupplyFraction);
         }
         else
@@ -697,11 +697,11 @@ public class PLFluffyOven : PLMonoBehaviour
     }
     private bool ReadyToStartCook()
     {
-        return PLServer.Instance != null && (long)PLServer.Instance.GetEstimatedServerMs() - (long)this.CurrentProducingBiscuit_EndTime > 1000L;
+        return PLServer.Instance != null && PLServer.Instance.GetEstimatedServerMs() - (long)this.CurrentProducingBiscuit_EndTime > 1000L;
     }
     public bool CookIsActive()
     {
-        return PLServer.Instance != null && this.CurrentProducingBiscuit_Owner != null && this.CurrentProducingModule != null && (long)PLServer.Instance.GetEstimatedServerMs() < (long)this.CurrentProducingBiscuit_EndTime && (long)PLServer.Instance.GetEstimatedServerMs() > (long)this.CurrentProducingBiscuit_StartTime;
+        return PLServer.Instance != null && this.CurrentProducingBiscuit_Owner != null && this.CurrentProducingModule != null && PLServer.Instance.GetEstimatedServerMs() < (long)this.CurrentProducingBiscuit_EndTime && PLServer.Instance.GetEstimatedServerMs() > (long)this.CurrentProducingBiscuit_StartTime;
     }
     public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {

@@ -164,7 +164,7 @@ public class PLFluffyRankingUI : PLMonoBehaviour
 		// column height (487.5).
 		int num3 = 15;
 		float num4 = 65f;
-		float num5 = (float)num3 * num4;
+		float num5 = num3 * num4;
 		float num6 = num5 * 0.5f;
 		foreach (PLFluffyRankingUI.RankingUIElement_Rival rankingUIElement_Rival2 in this.DisplayedRankingUIElements_Rivals)
 		{
@@ -424,7 +424,7 @@ public class PLFluffyRankingUI : PLMonoBehaviour
 			// The progress bar is scaled against a fixed goal of 5000 sold and is not clamped, so
 			// a count above 5000 draws a bar wider than its 1200-wide background. For example,
 			// 2500 sold gives 0.5 * 1200 = 600 units.
-			float num = (float)this.myActivePSI.BiscuitsSold / 5000f;
+			float num = this.myActivePSI.BiscuitsSold / 5000f;
 			this.CurrentProgressFill.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num * 1200f);
 			this.CurrentProgressValue.text = this.myActivePSI.BiscuitsSold.ToString("N0") + " / " + 5000.ToString("N0");
 			this.CurrentProgressFill.enabled = true;

@@ -292,7 +292,7 @@ public class PLGamePlanet : PLGameShip
 			{
 				// Scale ranges from 1200 to 1580 in steps of 20 depending on sector id mod 20;
 				// e.g. sector 27 gives 1340.
-				planetScale += 20f * (float)(PLEncounterManager.Instance.GetCPEI().GetSectorID() % 20);
+				planetScale += 20f * (PLEncounterManager.Instance.GetCPEI().GetSectorID() % 20);
 			}
 			this.ExteriorPlanet.transform.localScale = Vector3.one * planetScale;
 			if (PLEncounterManager.Instance.GetCPEI() != null && this.ExteriorPlanetRenderer != null)

@@ -738,7 +738,7 @@ public class PLGameProgressManager : MonoBehaviour
       }
       else
       {
-        this.PercentSectorTypeVisted = (float)num / (float)this.TotalSectorVistedCount;
+        this.PercentSectorTypeVisted = num / (float)this.TotalSectorVistedCount;
       }
     }
   }

@@ -316,11 +316,11 @@ public class PLGameShip : PLGame
             {
                 // The nearest ship gets the 180-pixel-high panel at the top right. Each further
                 // ship stacks below it in a 90-pixel panel.
-                this.DrawEnemyShipStatus(new Rect((float)(Screen.width - 512), num, 512f, 180f), list[0]);
+                this.DrawEnemyShipStatus(new Rect(Screen.width - 512, num, 512f, 180f), list[0]);
                 num += 180f;
                 for (int i = 1; i < list.Count; i++)
                 {
-                    this.DrawSmallEnemyShipStatus(new Rect((float)(Screen.width - 300), num, 300f, 90f), list[i]);
+                    this.DrawSmallEnemyShipStatus(new Rect(Screen.width - 300, num, 300f, 90f), list[i]);
                     num += 90f;
                 }
             }
@@ -386,7 +386,7 @@ public class PLGameShip : PLGame
             {
                 white = Color.Lerp(new Color(1f, 0f, 0f, 0.25f), new Color(1f, 0f, 0f, 0.75f), Mathf.Pow(Time.time * 2f % 1f, 3f));
             }
-            Graphics.DrawTexture(PLGlobal.Instance.Offset(inRect, new Rect(inX + num * (float)offset, 120f, num, num)), PLGlobal.Instance.SystemIcon[systemIndex], new Rect(0f, 0f, 1f, 1f), 0, 0, 0, 0, white);
+            Graphics.DrawTexture(PLGlobal.Instance.Offset(inRect, new Rect(inX + num * offset, 120f, num, num)), PLGlobal.Instance.SystemIcon[systemIndex], new Rect(0f, 0f, 1f, 1f), 0, 0, 0, 0, white);
         }
     }
 
@@ -440,7 +440,7 @@ public class PLGameShip : PLGame
     {
         // Insets every edge by inPixels, so the width and height each shrink by twice that amount.
         // A 300x26 rect with 4 pixels becomes 292x18.
-        return new Rect(inRect.x + (float)inPixels, inRect.y + (float)inPixels, inRect.width - (float)inPixels * 2f, inRect.height - (float)inPixels * 2f);
+        return new Rect(inRect.x + inPixels, inRect.y + inPixels, inRect.width - inPixels * 2f, inRect.height - inPixels * 2f);
     }
 
     private void DrawLargeBar(Rect inRect, Color inColor, Texture2D inGradientTexture, float inCurrent, float inMax, string inName, bool isShields = false)

@@ -362,7 +362,7 @@ public class PLGameStatic : MonoBehaviour
 						// (2 + shadow quality). The radius doubles on a planet. Example: a light
 						// with range 5 at shadow quality 1 gives a radius of 25, or 50 on a
 						// planet.
-						float num2 = 10f + qualityLightInfo.light.range * (float)(2 + intValue2);
+						float num2 = 10f + qualityLightInfo.light.range * (2 + intValue2);
 						if (PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet)
 						{
 							num2 *= 2f;
@@ -431,7 +431,7 @@ public class PLGameStatic : MonoBehaviour
 								// The light cull radius is 11 + range × (3 + quality level),
 								// doubled for lights that are not on a ship. Example: a ship light
 								// with range 4 at quality 1 gives a radius of 27.
-								float num3 = 11f + disableLightInfo.light.range * (float)(3 + intValue);
+								float num3 = 11f + disableLightInfo.light.range * (3 + intValue);
 								if (!disableLightInfo.isOnShip)
 								{
 									num3 *= 2f;
@@ -844,7 +844,7 @@ public class PLGameStatic : MonoBehaviour
 						float num33 = Mathf.Clamp01(PLInput.Instance.GetHeldDownTime(PLInput.EInputActionName.activate_station) / num31);
 						for (int num34 = 0; num34 < num32; num34++)
 						{
-							float num35 = (float)num34 / (float)num32;
+							float num35 = num34 / (float)num32;
 							if (num33 >= num35)
 							{
 								stringBuilder.Append("|");
@@ -1091,7 +1091,7 @@ public class PLGameStatic : MonoBehaviour
 					{
 						// The prompt names the friendly player of the locker's class when there is
 						// one. Otherwise it names the class itself.
-						PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass((int)plLocker2.ClassID);
+						PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(plLocker2.ClassID);
 						if (cachedFriendlyPlayerOfClass != null)
 						{
 							PLGlobal.Instance.SetBottomInfo(string.Empty, string.Concat(new string[]
@@ -1110,13 +1110,13 @@ public class PLGameStatic : MonoBehaviour
 								"[",
 								PLInput.Instance.GetPrimaryKeyStringForAction(PLInput.EInputActionName.activate_station),
 								"] Access ",
-								PLGlobal.Instance.ClassNames[(int)plLocker2.ClassID],
+								PLGlobal.Instance.ClassNames[plLocker2.ClassID],
 								" Locker"
 							}));
 						}
 						if (PLInput.Instance.GetButtonDown(PLInput.EInputActionName.activate_station))
 						{
-							PLTabMenu.Instance.TargetContainer = PLServer.Instance.ClassInfos[(int)plLocker2.ClassID].ClassLockerInventory;
+							PLTabMenu.Instance.TargetContainer = PLServer.Instance.ClassInfos[plLocker2.ClassID].ClassLockerInventory;
 							PLTabMenu.Instance.OnToggleTabMenu();
 							PLMusic.PostEvent("play_sx_ship_generic_internal_locker_open", PLNetworkManager.Instance.MyLocalPawn.gameObject);
 						}
@@ -1204,7 +1204,7 @@ public class PLGameStatic : MonoBehaviour
 						float num37 = Mathf.Clamp01(PLInput.Instance.GetHeldDownTime(PLInput.EInputActionName.pickup_item) / num36);
 						for (int num38 = 0; num38 < 26; num38++)
 						{
-							float num39 = (float)num38 / 26f;
+							float num39 = num38 / 26f;
 							if (num37 >= num39)
 							{
 								stringBuilder2.Append("|");
@@ -1280,7 +1280,7 @@ public class PLGameStatic : MonoBehaviour
 						float num42 = Mathf.Clamp01(PLInput.Instance.GetHeldDownTime(PLInput.EInputActionName.activate_station) / num40);
 						for (int num43 = 0; num43 < num41; num43++)
 						{
-							float num44 = (float)num43 / (float)num41;
+							float num44 = num43 / (float)num41;
 							if (num42 >= num44)
 							{
 								stringBuilder3.Append("|");
@@ -1637,7 +1637,7 @@ public class PLGameStatic : MonoBehaviour
 				}
 				else
 				{
-					ray = PLCameraSystem.GetACamera().ScreenPointToRay(new Vector3(0.5f * (float)Screen.width, 0.5f * (float)Screen.height));
+					ray = PLCameraSystem.GetACamera().ScreenPointToRay(new Vector3(0.5f * Screen.width, 0.5f * Screen.height));
 				}
 				RaycastHit raycastHit = default(RaycastHit);
 				// The ray is limited to 4 units and to layer mask 256.

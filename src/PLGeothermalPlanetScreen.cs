@@ -31,19 +31,19 @@ public class PLGeothermalPlanetScreen : PLUIScreen
 		PumpLabels = new UILabel[8];
 		for (int i = 0; i < 2; i++)
 		{
-			PumpLabels[i] = CreateLabel(string.Empty, new Vector3(-250f, -180f + (float)i * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
+			PumpLabels[i] = CreateLabel(string.Empty, new Vector3(-250f, -180f + i * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
 		}
 		for (int j = 2; j < 4; j++)
 		{
-			PumpLabels[j] = CreateLabel(string.Empty, new Vector3(-110f, -180f + (float)(j % 2) * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
+			PumpLabels[j] = CreateLabel(string.Empty, new Vector3(-110f, -180f + (j % 2) * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
 		}
 		for (int k = 4; k < 6; k++)
 		{
-			PumpLabels[k] = CreateLabel(string.Empty, new Vector3(30f, -180f + (float)(k % 2) * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
+			PumpLabels[k] = CreateLabel(string.Empty, new Vector3(30f, -180f + (k % 2) * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
 		}
 		for (int l = 6; l < 8; l++)
 		{
-			PumpLabels[l] = CreateLabel(string.Empty, new Vector3(170f, -180f + (float)(l % 2) * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
+			PumpLabels[l] = CreateLabel(string.Empty, new Vector3(170f, -180f + (l % 2) * -20f), 13, UI_White, MyRootPanel.transform, UIWidget.Pivot.TopLeft);
 		}
 	}
 

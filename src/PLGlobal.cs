@@ -685,7 +685,7 @@ public class PLGlobal : MonoBehaviour
 		DontDestroyOnLoad(ShipNameRenderCamera.transform.parent);
 		ShipNameRenderCamera.enabled = false;
 
-		GameObject freeCamObj = (GameObject)Instantiate(FreeCameraPrefab, Vector3.zero, Quaternion.identity);
+		GameObject freeCamObj = Instantiate(FreeCameraPrefab, Vector3.zero, Quaternion.identity);
 		DontDestroyOnLoad(freeCamObj);
 		FreeCamera = freeCamObj.GetComponent<PLFixedCamera>();
 
@@ -884,7 +884,7 @@ public class PLGlobal : MonoBehaviour
 
 	public static ulong ints_to_ulong(int int0, int int1)
 	{
-		return (ulong)(uint)int0 | ((ulong)(uint)int1 << 32);
+		return (uint)int0 | ((ulong)(uint)int1 << 32);
 	}
 	
 	void CreateGeneralInfoFromXMLNode(XmlNode inNode)
@@ -2492,7 +2492,7 @@ public class PLGlobal : MonoBehaviour
 		// light orange.
 		if(inShip != null && inShip.ShieldIsActive)
 		{
-			GameObject lightGO = (GameObject)Instantiate(ShieldEffectLightPrefab, worldPos, Quaternion.identity);
+			GameObject lightGO = Instantiate(ShieldEffectLightPrefab, worldPos, Quaternion.identity);
 			PLShieldEffectLight light = lightGO.GetComponent<PLShieldEffectLight>();
 			
 			light.transform.parent = parent;
@@ -2520,13 +2520,13 @@ public class PLGlobal : MonoBehaviour
 		// A segment shorter than 1e-6 is treated as a point, so lineStart is returned.
 		if (magnitude > 1E-06f)
 		{
-			lhs = (Vector3) (lhs / magnitude);
+			lhs = lhs / magnitude;
 		}
          
 		// Clamped to [0, length], so the result always lies on the segment and never on its
 		// extension.
 		float num2 = Mathf.Clamp (Vector3.Dot (lhs, rhs), 0f, magnitude);
-		return (lineStart + ((Vector3) (lhs * num2)));
+		return (lineStart + lhs * num2);
 	}
 
 	public static float ClosestSqDistBetweenSegmentAndPoint(Vector3 line1Start, Vector3 line1End, Vector3 point)
@@ -3195,7 +3195,7 @@ public class PLGlobal : MonoBehaviour
 				}
 				
 				//Express the materials we have as a percentage of the cost
-				float percent = (float)numResearchMatsInCurrency / (float)numToUnlockTalent;
+				float percent = numResearchMatsInCurrency / (float)numToUnlockTalent;
 
 				//Only draw if we can afford more than half of the talent
 				return percent > 0.5f;

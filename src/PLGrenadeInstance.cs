@@ -17,7 +17,7 @@ public class PLGrenadeInstance : PLMonoBehaviour
         // With no prefab set the grenade is still destroyed, just without any explosion effect.
         if (ExplosionPrefab != null)
         {
-            GameObject newExplosion = (GameObject)GameObject.Instantiate(ExplosionPrefab, transform.position, transform.rotation);
+            GameObject newExplosion = GameObject.Instantiate(ExplosionPrefab, transform.position, transform.rotation);
 
             // Keep the pawn layer
             newExplosion.layer = this.gameObject.layer;

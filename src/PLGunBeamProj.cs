@@ -19,7 +19,7 @@ public class PLGunBeamProj : MonoBehaviour
 	{
 		// Sparks are spawned unparented, so they are positioned in world space independently of
 		// the beam's own scale.
-		this.Sparks = (UnityEngine.Object.Instantiate(this.SparksPrefab) as GameObject);
+		this.Sparks = UnityEngine.Object.Instantiate(this.SparksPrefab);
 		this.Sparks.SetActive(false);
 	}
 

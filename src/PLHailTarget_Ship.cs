@@ -301,7 +301,7 @@ public class PLHailTarget_Ship : PLHailTarget
 				}
 				// inParam is a whole percentage. For example, "40" with a 0.15 bonus gives 0.55.
 				// The result is clamped to 0..1. A non-numeric inParam throws.
-				DialogueActorInstance.StartCoroutine(DialogueActorInstance.LateProcessRandomChanceOnLine(Mathf.Clamp01((float)int.Parse(inParam) * 0.01f + GetIntimidationBonus()), inLine));
+				DialogueActorInstance.StartCoroutine(DialogueActorInstance.LateProcessRandomChanceOnLine(Mathf.Clamp01(int.Parse(inParam) * 0.01f + GetIntimidationBonus()), inLine));
 			}
 			break;
 		}
@@ -318,7 +318,7 @@ public class PLHailTarget_Ship : PLHailTarget
 						pLPersistantDialogueActorShip.SpecialActionCompleted = true;
 					}
 				}
-				DialogueActorInstance.StartCoroutine(DialogueActorInstance.LateProcessRandomChanceOnLine(Mathf.Clamp01((float)int.Parse(inParam) * 0.01f + GetDiplomaticBonus()), inLine));
+				DialogueActorInstance.StartCoroutine(DialogueActorInstance.LateProcessRandomChanceOnLine(Mathf.Clamp01(int.Parse(inParam) * 0.01f + GetDiplomaticBonus()), inLine));
 			}
 			break;
 		}

@@ -342,16 +342,16 @@ public class PLInGameUI : MonoBehaviour
 		{
 			if (this.m_ChatText != string.Empty)
 			{
-				GUI.Label(new Rect(20f, (float)Screen.height - 320f, 600f, 300f), this.m_ChatText, PLGlobal.Instance.guiStyleMenuSmallLabel);
+				GUI.Label(new Rect(20f, Screen.height - 320f, 600f, 300f), this.m_ChatText, PLGlobal.Instance.guiStyleMenuSmallLabel);
 			}
 			if (this.CrewWarning_TimingInfos.Count > 0 && this.CrewWarning_TimingInfos[0].TimeStartDisplay != float.MinValue)
 			{
 				GUI.color = this.CrewWarning_TimingInfos[0].Color;
-				GUI.Label(new Rect(0f, 80f, (float)Screen.width, 40f), this.CrewWarning_TimingInfos[0].Text, PLGlobal.Instance.guiStyleMenuHeader);
+				GUI.Label(new Rect(0f, 80f, Screen.width, 40f), this.CrewWarning_TimingInfos[0].Text, PLGlobal.Instance.guiStyleMenuHeader);
 				GUI.color = Color.white;
 			}
 		}
-		Vector2 mouse = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+		Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (s_TooltipLargeFrame >= Time.frameCount - 1)
 		{
 			string body = s_TooltipLargeText;

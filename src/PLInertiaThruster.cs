@@ -123,7 +123,7 @@ public partial class PLInertiaThruster : PLPoweredShipComponent
 			{
 				// Each point in talent 8 of the class-1 friendly player adds 10% thrust, e.g. 3
 				// points give x1.3.
-				return this.m_CurrentOutput * (1f + (float)player.Talents[8] * 0.1f);
+				return this.m_CurrentOutput * (1f + player.Talents[8] * 0.1f);
 			}
 		}
 		return this.m_CurrentOutput;

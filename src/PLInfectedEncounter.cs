@@ -59,7 +59,7 @@ public class PLInfectedEncounter : PLPersistantEncounterInstance
 			// values.
 			PLRand lRand = new PLRand(PLServer.Instance.GalaxySeed + inHubID);
 			PLFactionInfo lFactionInfo = PLGlobal.Instance.Galaxy.AllFactions[lWarpSctorInfo.MySPI.Faction];
-			float clampedShipStrengthPerSector = (float)lWarpSctorInfo.LastCalculatedSectorStength / lFactionInfo.AvgSectorFactionStrength;
+			float clampedShipStrengthPerSector = lWarpSctorInfo.LastCalculatedSectorStength / lFactionInfo.AvgSectorFactionStrength;
 
 			// Sectors whose ID mod 15 is 0 to 4 are mine encounters, one third of IDs; for example
 			// hub 32 gives 2 and is one, hub 40 gives 10 and is not.

@@ -90,7 +90,7 @@ public class PLInfectedSporeProj : PLProjectile
 
 	public override void EmitExplostionParticleSystem(Vector3 pos, PLShipInfoBase ship = null)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.ExplosionPrefab, pos, this._transform.rotation);
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.ExplosionPrefab, pos, this._transform.rotation);
 		PLMusic.PostEvent("play_sx_ship_enemy_infectedcarrier_weapon_impact", gameObject);
 	}
 

@@ -740,7 +740,7 @@ public class PLInput : MonoBehaviour
         XmlNode versionNode = xmlDoc.DocumentElement.Attributes.GetNamedItem("version");
         // A missing or unparsable version counts as 0, so such files always prompt the old-version
         // menu. Loading still goes ahead.
-        int min_version = (int)0;
+        int min_version = 0;
         if (versionNode != null)
         {
             string sMinVersion = versionNode.InnerText;
@@ -1893,7 +1893,7 @@ public class PLInput : MonoBehaviour
 				}
 				break;
 			case PLInputAxis.cType_OculusVR:
-                if ((int)OVRInput.GetConnectedControllers() != 0) 
+                if (OVRInput.GetConnectedControllers() != 0) 
 				{
                     switch (subAxis.ID)
 					{
@@ -2047,7 +2047,7 @@ public class PLInput : MonoBehaviour
 								}
 								break;
 							case PLInputKey.cType_OculusVR:
-									if (!ovrPluginNotFound && (int)OVRInput.GetConnectedControllers() != 0)
+									if (!ovrPluginNotFound && OVRInput.GetConnectedControllers() != 0)
 									{
                                     if (OVRInput.GetDown(key.ID_OculusVR, key.DEVICE_OculusVR))
                                             return true;
@@ -2190,7 +2190,7 @@ public class PLInput : MonoBehaviour
 							
 								if(!ovrPluginNotFound)
 								{
-									if((int)OVRInput.GetConnectedControllers() != 0)
+									if(OVRInput.GetConnectedControllers() != 0)
 									{
 										if (OVRInput.Get(key.ID_OculusVR, key.DEVICE_OculusVR))
 										{
@@ -2317,7 +2317,7 @@ public class PLInput : MonoBehaviour
 							
 								if(!ovrPluginNotFound)
 								{
-									if((int)OVRInput.GetConnectedControllers() != 0)
+									if(OVRInput.GetConnectedControllers() != 0)
 									{
 										if(OVRInput.GetUp(key.ID_OculusVR, key.DEVICE_OculusVR))
 											return true;

@@ -16,7 +16,7 @@ public class PLIntro : MonoBehaviour
     private void Update()
     {
         this.LifeTime += Time.deltaTime;
-        if ((double)this.LifeTime > 10.0 || PLInput.Instance != null && PLInput.Instance.GetButton(PLInput.EInputActionName.click))
+        if (this.LifeTime > 10.0 || PLInput.Instance != null && PLInput.Instance.GetButton(PLInput.EInputActionName.click))
         {
             // The flag stops repeated load requests while the click is held or after the time is
             // up.

@@ -799,7 +799,7 @@ public class PLItemShopMenu : MonoBehaviour
 			});
 			// The grid is made tall enough for the visible rows plus a 20-unit margin. For
 			// example, 10 rows give a height of 870.
-			MainScrollViewGrid.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)cachedNumDisplayed * 85f + 20f);
+			MainScrollViewGrid.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, cachedNumDisplayed * 85f + 20f);
 			// Backing out or opening the tab menu closes the shop. SetTraderInfo(null) then leaves
 			// the rows to be removed by UpdateMainItems.
 			if (PLInput.Instance.GetButtonDown(PLInput.EInputActionName.prev_menu) || PLTabMenu.Instance.TabMenuActive)
@@ -812,7 +812,7 @@ public class PLItemShopMenu : MonoBehaviour
 		{
 			// The y position is flipped, because Input.mousePosition measures from the bottom of
 			// the screen.
-			PLTooltip.AddRequest(new PLTooltipRequest(HoverWare, new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y), -1));
+			PLTooltip.AddRequest(new PLTooltipRequest(HoverWare, new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y), -1));
 		}
 		int cachedButtonIndex = 0;
 		Button[] sortingLabels = SortingLabels;
@@ -1226,7 +1226,7 @@ public class PLItemShopMenu : MonoBehaviour
 							// The displayed price is the server's base price times the reputation
 							// scalar. For example, a base of 125 and a scalar of 1.1 gives 137.5,
 							// which rounds to 138.
-							FuelSID.SetPrice(Mathf.RoundToInt((float)PLServer.Instance.GetFuelBasePrice() * GetTraderInfo().GetWareBuyPriceScalar()));
+							FuelSID.SetPrice(Mathf.RoundToInt(PLServer.Instance.GetFuelBasePrice() * GetTraderInfo().GetWareBuyPriceScalar()));
 						}
 						if (!AllSIDs.Contains(CoolantSID))
 						{
@@ -1240,7 +1240,7 @@ public class PLItemShopMenu : MonoBehaviour
 						CoolantSID.SetName("Coolant (" + (PLEncounterManager.Instance.PlayerShip.ReactorCoolantLevelPercent * 100f).ToString("0") + "%)");
 						if (PLServer.Instance != null && GetTraderInfo() != null)
 						{
-							CoolantSID.SetPrice(Mathf.RoundToInt((float)PLServer.Instance.GetCoolantBasePrice() * GetTraderInfo().GetWareBuyPriceScalar()));
+							CoolantSID.SetPrice(Mathf.RoundToInt(PLServer.Instance.GetCoolantBasePrice() * GetTraderInfo().GetWareBuyPriceScalar()));
 						}
 						List<PLShipComponent> cachedMissiles = new List<PLShipComponent>();
 						cachedMissiles.AddRange(PLEncounterManager.Instance.PlayerShip.MyStats.GetComponentsOfType(ESlotType.E_COMP_TRACKERMISSILE, false));
@@ -1267,7 +1267,7 @@ public class PLItemShopMenu : MonoBehaviour
 								PLShopItemDisplay_Custom cachedMissileSID = GetSIDFromMissile(missile);
 								if (GetTraderInfo() != null)
 								{
-									cachedMissileSID.SetPrice(Mathf.RoundToInt((float)missile.MissileRefillPrice * GetTraderInfo().GetWareBuyPriceScalar()));
+									cachedMissileSID.SetPrice(Mathf.RoundToInt(missile.MissileRefillPrice * GetTraderInfo().GetWareBuyPriceScalar()));
 								}
 								processedSIDList.Add(cachedMissileSID);
 								cachedMissileSID.SetName(item.GetItemName() + " Refill" + " (" + missile.SubTypeData + "/" + missile.AmmoCapacity + ")");

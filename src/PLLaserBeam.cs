@@ -17,7 +17,7 @@ public class PLLaserBeam : MonoBehaviour
 
 	private void Start()
 	{
-		this.Sparks = (UnityEngine.Object.Instantiate(this.SparksPrefab) as GameObject);
+		this.Sparks = UnityEngine.Object.Instantiate(this.SparksPrefab);
 		this.Sparks.SetActive(false);
 		this.BeamMeshObject.SetActive(false);
 	}

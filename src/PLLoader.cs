@@ -99,11 +99,11 @@ public class PLLoader : MonoBehaviour
 		}
 		GUI.depth = -10;
 		GUI.color = new Color(0f, 0f, 0f, this.FadeAmt);
-		GUI.Box(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), string.Empty, PLGlobal.Instance.guiStyleMenuBG);
+		GUI.Box(new Rect(0f, 0f, Screen.width, Screen.height), string.Empty, PLGlobal.Instance.guiStyleMenuBG);
 		if (this.FadeAmt >= 1f)
 		{
 			GUI.color = Color.white;
-			GUI.Label(new Rect(0f, (float)Screen.height * 0.5f - 25f, (float)Screen.width, 50f), "Loading...", PLGlobal.Instance.guiStyleMenuHeader);
+			GUI.Label(new Rect(0f, Screen.height * 0.5f - 25f, Screen.width, 50f), "Loading...", PLGlobal.Instance.guiStyleMenuHeader);
 		}
 		GUI.color = Color.white;
 	}

@@ -295,9 +295,9 @@ public class PLMainMenu : MonoBehaviour
                 // wider than the row sticks out to the left. For example, height 64 and row height
                 // 32 give scale 0.5, and width 400 then becomes 200; with a row width of 150, posX
                 // is -50.
-                float scale = this.MenuItemHeight[0] / (float)this.BigMenuItemCapsule.height;
-                float posX = Mathf.Min(0f, this.MenuItemWidth[0] - ((float)this.BigMenuItemCapsule.width * scale));
-                Rect position = new Rect(posX, this.LC_CurrentY, (float)this.BigMenuItemCapsule.width * scale, (float)this.BigMenuItemCapsule.height * scale);
+                float scale = this.MenuItemHeight[0] / this.BigMenuItemCapsule.height;
+                float posX = Mathf.Min(0f, this.MenuItemWidth[0] - (this.BigMenuItemCapsule.width * scale));
+                Rect position = new Rect(posX, this.LC_CurrentY, this.BigMenuItemCapsule.width * scale, this.BigMenuItemCapsule.height * scale);
                 Graphics.DrawTexture(position, this.BigMenuItemCapsule);
             }
         }
@@ -309,11 +309,11 @@ public class PLMainMenu : MonoBehaviour
         plmenuChoice = this.CurrentChoiceSelection;
         if (plmenuChoice != null && Event.current.type == EventType.Repaint)
         {
-            float scale = this.MenuItemHeight[1] / (float)this.SmallMenuItemCapsule.height;
+            float scale = this.MenuItemHeight[1] / this.SmallMenuItemCapsule.height;
             // The right edge is aligned to the row width; unlike the big capsule, it is not
             // clamped.
-            float posX = this.MenuItemWidth[1] - ((float)this.SmallMenuItemCapsule.width * scale);
-            Rect position = new Rect(posX, this.SC_CurrentY, (float)this.SmallMenuItemCapsule.width * scale, (float)this.SmallMenuItemCapsule.height * scale);
+            float posX = this.MenuItemWidth[1] - (this.SmallMenuItemCapsule.width * scale);
+            Rect position = new Rect(posX, this.SC_CurrentY, this.SmallMenuItemCapsule.width * scale, this.SmallMenuItemCapsule.height * scale);
             Graphics.DrawTexture(position, this.SmallMenuItemCapsule, new Rect(0f, 0f, 1f, 1f), 0, 0, 0, 0, Color.black);
         }
     }
@@ -330,7 +330,7 @@ public class PLMainMenu : MonoBehaviour
             return;
         }
         float num = 15f;
-        float num2 = (float)(Screen.width - 300);
+        float num2 = Screen.width - 300;
         if (this.NextUpdateDateTime != DateTime.MinValue && this.NextUpdateName != string.Empty && this.NextUpdateName != "next update")
         {
             // The span is negative while the update still lies in the future. For example, 30
@@ -376,11 +376,11 @@ public class PLMainMenu : MonoBehaviour
         {
             // Alpha goes from 0 to 1 across the 0.2 to 1.2 second window after Open.
             Color color = new Color(1f, 1f, 1f, Mathf.Clamp01(this.MenuOpenTime - 0.2f));
-            float num = (float)Screen.width * 0.3f;
+            float num = Screen.width * 0.3f;
             Vector2 vector = new Vector2(num, num * 0.5f);
             // The logo is 30% of the screen width wide with a 2:1 aspect ratio and is centred
             // vertically at a quarter of the screen height.
-            Rect position = new Rect(((float)Screen.width - 50f) * 0.05f, (float)Screen.height * 0.25f - vector.y * 0.5f, vector.x, vector.y);
+            Rect position = new Rect((Screen.width - 50f) * 0.05f, Screen.height * 0.25f - vector.y * 0.5f, vector.x, vector.y);
             Graphics.DrawTexture(position, PLGlobal.Instance.Texture_PULSARLogo, new Rect(0f, 0f, 1f, 1f), 0, 0, 0, 0, color);
         }
     }

@@ -86,7 +86,7 @@ public class PLMainSystem : PLMonoBehaviour
 		{
 			// The broken terminal sound plays only below 20 percent health and only for a local
 			// pawn aboard this ship; it is posted on change only, so start and stop stay paired.
-			bool flag = this.GetHealthRatio() < 0.2f && PLNetworkManager.Instance.MyLocalPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.MyLocalPawn).CurrentShip == this.MyShipInfo;
+			bool flag = this.GetHealthRatio() < 0.2f && PLNetworkManager.Instance.MyLocalPawn != null && PLNetworkManager.Instance.MyLocalPawn.CurrentShip == this.MyShipInfo;
 			if (this.IsPlayingBrokenTerminalSFX != flag)
 			{
 				this.IsPlayingBrokenTerminalSFX = flag;

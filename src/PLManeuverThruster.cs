@@ -88,7 +88,7 @@ public partial class PLManeuverThruster : PLPoweredShipComponent
 			{
 				// Each point in talent slot 8 of the class-1 friendly player adds 10%, so 3 points
 				// give 1.3x output. Only player ships get this bonus.
-				return this.m_CurrentOutput * (1f + (float)cachedFriendlyPlayerOfClass.Talents[8] * 0.1f);
+				return this.m_CurrentOutput * (1f + cachedFriendlyPlayerOfClass.Talents[8] * 0.1f);
 			}
 		}
 		return this.m_CurrentOutput;

@@ -81,18 +81,18 @@ public class PLMatrixDroneInfo : PLShipInfoBase
         int numInCircle = 32;
         MatrixPoints = new PLMatrixPoint[numInCircle];
         // num is the height step: 2 / 32 = 0.0625.
-        float num = 2f / (float)numInCircle;
+        float num = 2f / numInCircle;
         // num2 is the golden angle in radians, π·(3 − √5) ≈ 2.39996.
         float num2 = 3.1415927f * (3f - Mathf.Sqrt(5f));
         for (int i = 0; i < numInCircle; i++)
         {
             // Heights are spaced evenly and centered in each step. They run from −1 + 0.03125 to 1
             // − 0.03125, so no point sits exactly on a pole.
-            float num3 = (float)i * num - 1f + num / 2f;
+            float num3 = i * num - 1f + num / 2f;
             // This is the ring radius at that height, so (num6, num3, num7) lies on the unit
             // sphere.
             float num4 = Mathf.Sqrt(1f - Mathf.Pow(num3, 2f));
-            float num5 = (float)((i + 1) % numInCircle) * num2;
+            float num5 = ((i + 1) % numInCircle) * num2;
             float num6 = Mathf.Cos(num5) * num4;
             float num7 = Mathf.Sin(num5) * num4;
             Vector3 point = new Vector3(num6, num3, num7);
@@ -100,7 +100,7 @@ public class PLMatrixDroneInfo : PLShipInfoBase
             // transform is set.
             GameObject gameObject = Object.Instantiate<GameObject>(this.MatrixPointPrefab, ExteriorTransformCached);
             // The resting radius is 32 * 0.5 = 16 local units. Update uses the same base radius.
-            gameObject.transform.localPosition = point.normalized * (float)numInCircle * 0.5f;
+            gameObject.transform.localPosition = point.normalized * numInCircle * 0.5f;
             gameObject.transform.localRotation = Quaternion.identity;
             gameObject.transform.localScale = Vector3.one;
             gameObject.SetActive(true);
@@ -118,7 +118,7 @@ public class PLMatrixDroneInfo : PLShipInfoBase
         base.Update();
         for (int i = 0; i < MatrixPoints.Length; i++)
         {
-            MatrixPoints[i].transform.localPosition = MatrixPoints[i].transform.localPosition.normalized * ((float)MatrixPoints.Length * 0.5f + Mathf.Sin(Time.time - (float)i));
+            MatrixPoints[i].transform.localPosition = MatrixPoints[i].transform.localPosition.normalized * (MatrixPoints.Length * 0.5f + Mathf.Sin(Time.time - i));
         }
         // Random.Range with integer arguments never returns the upper bound, so this fires on
         // about 1 frame in 1000. That means the attack rate depends on the master client's frame

@@ -81,12 +81,12 @@ public class PLMegaTurret : PLTurret
         this.m_StoredProjID = inProjID;
         PLPlayer controllingPlayer = PLServer.Instance.GetPlayerFromPlayerID(this.ShipStats.Ship.GetCurrentTurretControllerPlayerID(this.TurretID));
         bool operatedByBot = false;
-        if ((Object) controllingPlayer != (Object) null)
+        if (controllingPlayer != null)
             operatedByBot = controllingPlayer.IsBot;
         // A local player ID of -1 never starts a charge, even on the master client.
         if ((!PhotonNetwork.isMasterClient || !operatedByBot && !this.ShipStats.Ship.IsDrone) && PLNetworkManager.Instance.LocalPlayerID != this.ShipStats.Ship.GetCurrentTurretControllerPlayerID(this.TurretID) || PLNetworkManager.Instance.LocalPlayerID == -1)
             return;
-        ((Photon.MonoBehaviour) PLServer.Instance).photonView.RPC("ClientMainTurretChargeBegin", PhotonTargets.Others, (object) this.ShipStats.Ship.ShipID, (object) (PLServer.Instance.GetEstimatedServerMs() + 3000));
+        PLServer.Instance.photonView.RPC("ClientMainTurretChargeBegin", PhotonTargets.Others, this.ShipStats.Ship.ShipID, PLServer.Instance.GetEstimatedServerMs() + 3000);
         // Applied locally as well, because PhotonTargets.Others skips the sender.
         PLServer.Instance.ClientMainTurretChargeBegin(this.ShipStats.Ship.ShipID, PLServer.Instance.GetEstimatedServerMs() + 3000);
     }
@@ -98,7 +98,7 @@ public class PLMegaTurret : PLTurret
     {
         PLPlayer controllingPlayer = PLServer.Instance.GetPlayerFromPlayerID(this.ShipStats.Ship.GetCurrentTurretControllerPlayerID(this.TurretID));
         bool operatedByBot = false;
-        if ((Object) controllingPlayer != (Object) null && controllingPlayer.IsBot)
+        if (controllingPlayer != null && controllingPlayer.IsBot)
             operatedByBot = true;
         if (!operatedByBot)
             return this.ShipStats.Ship.IsDrone;
@@ -110,7 +110,7 @@ public class PLMegaTurret : PLTurret
         base.AddStats(inStats);
         // For one second after firing, the EM signature gets a bonus that decays linearly from 1
         // to 0.
-        if ((double) Time.time - (double) this.LastFireTime >= 1.0)
+        if ((double) Time.time - this.LastFireTime >= 1.0)
             return;
         inStats.EMSignature += 1f - Mathf.Clamp01(Time.time - this.LastFireTime);
     }
@@ -126,23 +126,23 @@ public class PLMegaTurret : PLTurret
     /// </summary>
     private PLSwarmCollider GetHitSwarmCollider(float laserDist, out Vector3 hitLoc, out int numHit)
     {
-        PLSwarmCollider closestCollider = (PLSwarmCollider) null;
+        PLSwarmCollider closestCollider = null;
         Vector3 closestHitLoc = Vector3.zero;
         float closestSqrDist = float.MaxValue;
         int hitCount = 0;
         foreach (PLShipInfoBase ship in PLEncounterManager.Instance.AllShips.Values)
         {
-            if ((Object) ship != (Object) null)
+            if (ship != null)
             {
                 foreach (PLSwarmCollider swarmCollider in ship.OptionalSwarmColliders)
                 {
                     bool wasHit = false;
                     // The segment starts 5 units ahead of the muzzle so colliders right at the
                     // firing point are ignored.
-                    foreach (Vector3 intersection in PLSwarmCollider.FindLineSphereIntersections(((Component)this.TurretInstance.FiringLoc).transform.position + ((Component)this.TurretInstance.FiringLoc).transform.forward * 5f, ((Component)this.TurretInstance.FiringLoc).transform.position + ((Component)this.TurretInstance.FiringLoc).transform.forward * laserDist, ((Component)swarmCollider).transform.position, swarmCollider.ColliderRadius))
+                    foreach (Vector3 intersection in PLSwarmCollider.FindLineSphereIntersections(this.TurretInstance.FiringLoc.transform.position + this.TurretInstance.FiringLoc.transform.forward * 5f, this.TurretInstance.FiringLoc.transform.position + this.TurretInstance.FiringLoc.transform.forward * laserDist, swarmCollider.transform.position, swarmCollider.ColliderRadius))
                     {
                         wasHit = true;
-                        float sqrDist = (((Component)this.TurretInstance.FiringLoc).transform.position - intersection).sqrMagnitude;
+                        float sqrDist = (this.TurretInstance.FiringLoc.transform.position - intersection).sqrMagnitude;
                         if ((double) sqrDist < (double) closestSqrDist)
                         {
                             closestCollider = swarmCollider;
@@ -155,7 +155,7 @@ public class PLMegaTurret : PLTurret
                 }
             }
         }
-        if ((Object) closestCollider != (Object) null)
+        if (closestCollider != null)
         {
             hitLoc = closestHitLoc;
             numHit = hitCount;
@@ -163,7 +163,7 @@ public class PLMegaTurret : PLTurret
         }
         hitLoc = Vector3.zero;
         numHit = 0;
-        return (PLSwarmCollider) null;
+        return null;
     }
 
     /// <summary>
@@ -185,52 +185,52 @@ public class PLMegaTurret : PLTurret
     {
         this.LastFireTime = Time.time;
         // Recoil impulse opposite the fire direction, applied at the turret.
-        this.ShipStats.Ship.Exterior.GetComponent<Rigidbody>().AddForceAtPosition(-1200f * dir, ((Component)this.TurretInstance).transform.position, ForceMode.Impulse);
+        this.ShipStats.Ship.Exterior.GetComponent<Rigidbody>().AddForceAtPosition(-1200f * dir, this.TurretInstance.transform.position, ForceMode.Impulse);
         this.CurrentCameraShake += 2f;
-        PLMusic.PostEvent("play_ship_generic_external_weapon_maingun_shoot", ((Component)this.TurretInstance).gameObject);
+        PLMusic.PostEvent("play_ship_generic_external_weapon_maingun_shoot", this.TurretInstance.gameObject);
         PLPlayer controllingPlayer = PLServer.Instance.GetPlayerFromPlayerID(this.ShipStats.Ship.GetCurrentTurretControllerPlayerID(this.TurretID));
         bool operatedByBot = false;
-        if ((Object) controllingPlayer != (Object) null)
+        if (controllingPlayer != null)
             operatedByBot = controllingPlayer.IsBot;
         Ray ray = new Ray(this.TurretInstance.FiringLoc.position, this.TurretInstance.FiringLoc.forward);
         RaycastHit hitInfo = new RaycastHit();
         int layerMask = 524289;
         // The own hull moves to layer 31 during the cast so the beam cannot hit its own ship; the
         // layer is restored after the try block whatever happens.
-        int originalLayer = ((Component)this.ShipStats.Ship.Exterior.GetComponent<Collider>()).gameObject.layer;
-        ((Component)this.ShipStats.Ship.Exterior.GetComponent<Collider>()).gameObject.layer = 31;
+        int originalLayer = this.ShipStats.Ship.Exterior.GetComponent<Collider>().gameObject.layer;
+        this.ShipStats.Ship.Exterior.GetComponent<Collider>().gameObject.layer = 31;
         try
         {
             // A 4-unit radius cast reaching 10600 units; a miss draws the beam at 20000.
             if (Physics.SphereCast(ray, 4f, out hitInfo, 10600f, layerMask))
             {
-                PLShipInfoBase hitShip = (PLShipInfoBase) null;
-                if ((Object) hitInfo.collider != (Object) null)
-                    hitShip = ((Component)hitInfo.collider).GetComponentInParent<PLShipInfoBase>();
-                PLProximityMine hitMine = (PLProximityMine) null;
-                if ((Object) hitShip == (Object) null)
-                    hitMine = ((Component)hitInfo.collider).GetComponentInParent<PLProximityMine>();
+                PLShipInfoBase hitShip = null;
+                if (hitInfo.collider != null)
+                    hitShip = hitInfo.collider.GetComponentInParent<PLShipInfoBase>();
+                PLProximityMine hitMine = null;
+                if (hitShip == null)
+                    hitMine = hitInfo.collider.GetComponentInParent<PLProximityMine>();
                 // Mines are checked only when no ship was hit, and they explode without an
                 // explosion effect.
-                if ((Object) hitMine != (Object) null)
+                if (hitMine != null)
                 {
-                    ((Photon.MonoBehaviour) PLServer.Instance).photonView.RPC("ProximityMineExplode", PhotonTargets.All, (object) hitMine.EncounterNetID);
+                    PLServer.Instance.photonView.RPC("ProximityMineExplode", PhotonTargets.All, hitMine.EncounterNetID);
                 }
-                else if ((Object) hitShip != (Object) null)
+                else if (hitShip != null)
                 {
                     // Hitting the firing ship does nothing.
-                    if ((Object) hitShip != (Object) this.ShipStats.Ship)
+                    if (hitShip != this.ShipStats.Ship)
                     {
                         // Charge level is passed by value because it is reset at the end of this
                         // method, before the delayed damage runs.
                         this.ShipStats.Ship.StartCoroutine(this.DelayedMegaTurretDamage(hitShip, operatedByBot, hitInfo, this.m_VisibleChargeLevel));
-                        ((Photon.MonoBehaviour) PLServer.Instance).photonView.RPC("MegaTurretExplosion", PhotonTargets.Others, (object) hitInfo.point, (object) -1, (object) this.MegaTurretExplosionID);
+                        PLServer.Instance.photonView.RPC("MegaTurretExplosion", PhotonTargets.Others, hitInfo.point, -1, this.MegaTurretExplosionID);
                         PLServer.Instance.MegaTurretExplosion(hitInfo.point, -1, this.MegaTurretExplosionID);
                     }
                 }
                 else
                 {
-                    ((Photon.MonoBehaviour) PLServer.Instance).photonView.RPC("MegaTurretExplosion", PhotonTargets.Others, (object) hitInfo.point, (object) -1, (object) this.MegaTurretExplosionID);
+                    PLServer.Instance.photonView.RPC("MegaTurretExplosion", PhotonTargets.Others, hitInfo.point, -1, this.MegaTurretExplosionID);
                     PLServer.Instance.MegaTurretExplosion(hitInfo.point, -1, this.MegaTurretExplosionID);
                 }
                 this.LaserDist = (hitInfo.point - this.TurretInstance.FiringLoc.position).magnitude;
@@ -242,7 +242,7 @@ public class PLMegaTurret : PLTurret
             // Swarms are tested against the beam length decided above, so a nearer ship blocks
             // swarms behind it.
             PLSwarmCollider hitSwarmCollider = this.GetHitSwarmCollider(this.LaserDist, out hitLoc, out numHit);
-            if ((Object) hitSwarmCollider != (Object) null)
+            if (hitSwarmCollider != null)
             {
                 float randomValue = Random.Range(0.0f, 1f);
                 hitSwarmCollider.MyShipInfo.HandleSwarmColliderHitVisuals(hitSwarmCollider, hitLoc);
@@ -254,20 +254,20 @@ public class PLMegaTurret : PLTurret
                 // Offset 0.05 gives a penalty of 5²/100 = 0.25, so damage is 150 + 0.75 *
                 // (m_Damage − 150), before level and ship factors; an offset of 0.1 or more leaves
                 // only the 150 base.
-                float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 100f))) * ((double) this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
+                float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 100f))) * (this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
                 // Each swarm member pierced adds a quarter of the damage, so four hits equal one
                 // full shot.
-                damage *= (float) numHit * 0.25f;
-                ((Photon.MonoBehaviour) PLServer.Instance).photonView.RPC("MegaTurretDamage", PhotonTargets.Others, (object) hitSwarmCollider.MyShipInfo.ShipID, (object) damage, (object) randomValue, (object) hitSwarmCollider.MyShipInfo.Exterior.transform.InverseTransformPoint(hitLoc), (object) this.ShipStats.Ship.ShipID, (object) this.TurretID, (object) this.m_StoredProjID);
+                damage *= numHit * 0.25f;
+                PLServer.Instance.photonView.RPC("MegaTurretDamage", PhotonTargets.Others, hitSwarmCollider.MyShipInfo.ShipID, damage, randomValue, hitSwarmCollider.MyShipInfo.Exterior.transform.InverseTransformPoint(hitLoc), this.ShipStats.Ship.ShipID, this.TurretID, this.m_StoredProjID);
                 PLServer.Instance.MegaTurretDamage(hitSwarmCollider.MyShipInfo.ShipID, damage, randomValue, hitSwarmCollider.MyShipInfo.Exterior.transform.InverseTransformPoint(hitLoc), this.ShipStats.Ship.ShipID, this.TurretID, this.m_StoredProjID);
             }
         }
         catch
         {
         }
-        ((Component)this.ShipStats.Ship.Exterior.GetComponent<Collider>()).gameObject.layer = originalLayer;
+        this.ShipStats.Ship.Exterior.GetComponent<Collider>().gameObject.layer = originalLayer;
         // Firing drops cloaking unless the cloak was switched on within the last two seconds.
-        if ((double) Time.time - (double) this.ShipStats.Ship.LastCloakingSystemActivatedTime > 2.0)
+        if ((double) Time.time - this.ShipStats.Ship.LastCloakingSystemActivatedTime > 2.0)
             this.ShipStats.Ship.SetIsCloakingSystemActive(false);
         this.m_IsCharging = false;
         this.m_IsVisiblyCharging = false;
@@ -281,15 +281,15 @@ public class PLMegaTurret : PLTurret
     /// </summary>
     private IEnumerator DelayedMegaTurretDamage(PLShipInfoBase hitShip, bool operatedByBot, RaycastHit hitInfo, float visibleChargeLevel)
     {
-        yield return (object) new WaitForSeconds(0.33f);
-        if ((Object) hitShip != (Object) null)
+        yield return new WaitForSeconds(0.33f);
+        if (hitShip != null)
         {
             float randomValue = Random.Range(0.0f, 1f);
             float chargeOffset = Mathf.Clamp01(Mathf.Abs(visibleChargeLevel - 0.569565f));
             if (PhotonNetwork.isMasterClient && (operatedByBot || this.ShipStats.Ship.IsDrone))
                 chargeOffset = Random.Range(0.01f, 0.1f);
-            float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 100f))) * ((double) this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
-            ((Photon.MonoBehaviour) PLServer.Instance).photonView.RPC("MegaTurretDamage", PhotonTargets.Others, (object) hitShip.ShipID, (object) damage, (object) randomValue, (object) hitShip.Exterior.transform.InverseTransformPoint(hitInfo.point), (object) this.ShipStats.Ship.ShipID, (object) this.TurretID, (object) this.m_StoredProjID);
+            float damage = (float) (150.0 + (1.0 - (double) Mathf.Clamp01(Mathf.Abs(Mathf.Pow(chargeOffset * 100f, 2f) / 100f))) * (this.m_Damage - 150.0)) * this.LevelMultiplier(0.15f, 1f) * this.ShipStats.TurretDamageFactor;
+            PLServer.Instance.photonView.RPC("MegaTurretDamage", PhotonTargets.Others, hitShip.ShipID, damage, randomValue, hitShip.Exterior.transform.InverseTransformPoint(hitInfo.point), this.ShipStats.Ship.ShipID, this.TurretID, this.m_StoredProjID);
             PLServer.Instance.MegaTurretDamage(hitShip.ShipID, damage, randomValue, hitShip.Exterior.transform.InverseTransformPoint(hitInfo.point), this.ShipStats.Ship.ShipID, this.TurretID, this.m_StoredProjID);
         }
     }
@@ -305,11 +305,11 @@ public class PLMegaTurret : PLTurret
         if (this.ShipStats.isPreview)
             return;
         base.Tick();
-        PLPlayer controllingPlayer = (PLPlayer) null;
-        if (this.SlotType != ESlotType.E_COMP_AUTO_TURRET && (Object) this.ShipStats.Ship != (Object) null && (Object) PLServer.Instance != (Object) null)
+        PLPlayer controllingPlayer = null;
+        if (this.SlotType != ESlotType.E_COMP_AUTO_TURRET && this.ShipStats.Ship != null && PLServer.Instance != null)
             controllingPlayer = PLServer.Instance.GetPlayerFromPlayerID(this.ShipStats.Ship.GetCurrentTurretControllerPlayerID(this.TurretID));
         bool operatedByBot = false;
-        if (this.SlotType != ESlotType.E_COMP_AUTO_TURRET && (Object) controllingPlayer != (Object) null)
+        if (this.SlotType != ESlotType.E_COMP_AUTO_TURRET && controllingPlayer != null)
             operatedByBot = controllingPlayer.IsBot;
         // Charge timers advance only on the machine that controls the turret.
         if (PhotonNetwork.isMasterClient && (operatedByBot || this.ShipStats.Ship.IsDrone) || this.ShipStats.Ship.GetCurrentTurretControllerPlayerID(this.TurretID) == PLNetworkManager.Instance.LocalPlayerID)
@@ -326,9 +326,9 @@ public class PLMegaTurret : PLTurret
                     this.m_IsVisiblyCharging = false;
             }
         }
-        if ((Object) this.TurretInstance != (Object) null && (Object) this.TurretInstance.BeamObject != (Object) null)
+        if (this.TurretInstance != null && this.TurretInstance.BeamObject != null)
         {
-            if ((Object) this.TurretInstance.BeamObjectRenderer == (Object) null)
+            if (this.TurretInstance.BeamObjectRenderer == null)
                 this.TurretInstance.BeamObjectRenderer = this.TurretInstance.BeamObject.GetComponent<Renderer>();
             Transform beamTransform = this.TurretInstance.BeamObject.transform;
             // Divides out the turret's world scale so the beam length is in world units.
@@ -350,7 +350,7 @@ public class PLMegaTurret : PLTurret
                 beamMaterial.SetColor("_EmissionColor", this.BeamColor);
                 this.TurretInstance.BeamObjectRenderer.enabled = true;
             }
-            else if ((double) Time.time - (double) this.LastFireTime > 0.0 && (double) Time.time - (double) this.LastFireTime < 0.66)
+            else if ((double) Time.time - this.LastFireTime > 0.0 && (double) Time.time - this.LastFireTime < 0.66)
             {
                 this.LaserBaseRadius = 0.4f;
                 beamTransform.localPosition = new Vector3(0.0f, 0.0f, this.LaserDist * 0.5f) * inverseScale;
@@ -374,7 +374,7 @@ public class PLMegaTurret : PLTurret
             }
         }
         // The charge ends once estimated server time passes the shared activation time.
-        if (this.m_IsCharging && (Object) PLServer.Instance != (Object) null && this.ShipStats.Ship.MainTurretActivationTimeServerMilliseconds - PLServer.Instance.GetEstimatedServerMs() < 0)
+        if (this.m_IsCharging && PLServer.Instance != null && this.ShipStats.Ship.MainTurretActivationTimeServerMilliseconds - PLServer.Instance.GetEstimatedServerMs() < 0)
         {
             this.m_IsCharging = false;
             this.m_IsVisiblyCharging = false;
@@ -385,7 +385,7 @@ public class PLMegaTurret : PLTurret
     private void SetOptionalObjectActive(int index, bool active)
     {
         GameObject[] optionalObjects = this.TurretInstance.OptionalGameObjects;
-        if (optionalObjects.Length > index && (Object) optionalObjects[index] != (Object) null && optionalObjects[index].activeSelf != active)
+        if (optionalObjects.Length > index && optionalObjects[index] != null && optionalObjects[index].activeSelf != active)
             optionalObjects[index].SetActive(active);
     }
 

@@ -15,7 +15,7 @@ public class PLMegaTurretHUD : PLTurretHUD
 		// Shrinks as alpha rises: alpha 0 gives 805 px, alpha 1 gives 5 px, centred on screen.
 		float size = (1f - alpha) * 800f + 5f;
 		Color color = new Color(1f, 1f, 1f, opacity);
-		Rect rect = new Rect((float)Screen.width * 0.5f - size * 0.5f, (float)Screen.height * 0.5f - size * 0.5f, size, size);
+		Rect rect = new Rect(Screen.width * 0.5f - size * 0.5f, Screen.height * 0.5f - size * 0.5f, size, size);
 		Graphics.DrawTexture(rect, PLGlobal.Instance.MainTurret_LargeCircleTexture, new Rect(0f, 0f, 1f, 1f), 0, 0, 0, 0, color);
 	}
 
@@ -24,7 +24,7 @@ public class PLMegaTurretHUD : PLTurretHUD
 		// Grows with alpha: 150 px at alpha 0 up to 500 px at alpha 1.
 		float size = alpha * 350f + 150f;
 		Color color = new Color(1f, 1f, 1f, opacity);
-		Rect rect = new Rect((float)Screen.width * 0.5f - size * 0.5f, (float)Screen.height * 0.5f - size * 0.5f, size, size);
+		Rect rect = new Rect(Screen.width * 0.5f - size * 0.5f, Screen.height * 0.5f - size * 0.5f, size, size);
 		Graphics.DrawTexture(rect, PLGlobal.Instance.MainTurret_SmallCircleTexture, new Rect(0f, 0f, 1f, 1f), 0, 0, 0, 0, color);
 	}
 }

@@ -37,7 +37,7 @@ public class PLMegaTurret_KeeperBeam : PLLaserTurret
     {
         PLPlayer controllingPlayer = PLServer.Instance.GetPlayerFromPlayerID(this.ShipStats.Ship.GetCurrentTurretControllerPlayerID(this.TurretID));
         bool operatedByBot = false;
-        if ((Object) controllingPlayer != (Object) null && controllingPlayer.IsBot)
+        if (controllingPlayer != null && controllingPlayer.IsBot)
             operatedByBot = true;
         if (!operatedByBot)
             return this.ShipStats.Ship.IsDrone;

@@ -36,7 +36,7 @@ public class PLMenu
 		this.mouseDownHoldThisFrame = PLInput.Instance.GetButton(PLInput.EInputActionName.click);
 		this.lifetime += Time.deltaTime;
 		// Flipped to GUI space, where y grows downward, unlike Input.mousePosition.
-		this.MousePosition = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+		this.MousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 	}
 
 	public virtual void Draw(bool inputEnabled = true)
@@ -45,14 +45,14 @@ public class PLMenu
 		if (this.fullScreenDark)
 		{
 			GUI.color = new Color(0f, 0f, 0f, 0.75f);
-			GUI.Box(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), string.Empty, PLGlobal.Instance.guiStyleMenuBG);
+			GUI.Box(new Rect(0f, 0f, Screen.width, Screen.height), string.Empty, PLGlobal.Instance.guiStyleMenuBG);
 			GUI.color = new Color(1f, 1f, 1f, 1f);
 		}
 		// Border is a fraction of the screen kept within min and max: at 1920 wide, 0.9 gives
 		// 1728, clamped to 1500.
-		this.width = Mathf.Clamp((float)Screen.width * this.borderWidth, this.borderMinWidth, this.borderMaxWidth);
-		this.height = Mathf.Clamp((float)Screen.height * this.borderHeight, this.borderMinHeight, this.borderMaxHeight);
-		this.BorderRect = new Rect((float)Screen.width * 0.5f - this.width * 0.5f + this.PosOffset.x, (float)Screen.height * 0.5f - this.height * 0.5f + this.PosOffset.y, this.width, this.height);
+		this.width = Mathf.Clamp(Screen.width * this.borderWidth, this.borderMinWidth, this.borderMaxWidth);
+		this.height = Mathf.Clamp(Screen.height * this.borderHeight, this.borderMinHeight, this.borderMaxHeight);
+		this.BorderRect = new Rect(Screen.width * 0.5f - this.width * 0.5f + this.PosOffset.x, Screen.height * 0.5f - this.height * 0.5f + this.PosOffset.y, this.width, this.height);
 		float borderThickness = 2f;
 		GUI.color = Color.white;
 		// Drawn first as a white box 2 px larger on every side, then covered by the black box,

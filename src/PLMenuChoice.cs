@@ -111,11 +111,11 @@ public class PLMenuChoice
 		{
 			// MenuItemWidth and MenuItemHeight must have an entry for every depth drawn, or this
 			// indexes out of range.
-			this.DrawRect = new Rect((float)Screen.width * 0.05f + 50f * (float)depth + this.MyCurrentXOffset, this.MyCurrentY, menu.MenuItemWidth[depth], menu.MenuItemHeight[depth]);
+			this.DrawRect = new Rect(Screen.width * 0.05f + 50f * depth + this.MyCurrentXOffset, this.MyCurrentY, menu.MenuItemWidth[depth], menu.MenuItemHeight[depth]);
 		}
 		else
 		{
-			this.DrawRect = new Rect((float)Screen.width * 0.05f + 50f * (float)depth + this.MyCurrentXOffset, this.MyCurrentY, menu.MenuItemWidth[depth], menu.MenuItemHeight[depth]);
+			this.DrawRect = new Rect(Screen.width * 0.05f + 50f * depth + this.MyCurrentXOffset, this.MyCurrentY, menu.MenuItemWidth[depth], menu.MenuItemHeight[depth]);
 		}
 		if (!this.IsHidden)
 		{
@@ -147,7 +147,7 @@ public class PLMenuChoice
 		this.MyTextColor = Color.Lerp(this.MyTextColor, this.TargetColor, Time.deltaTime * 14f);
 		this.MyCurrentY = Mathf.Lerp(this.MyCurrentY, this.TargetCurrentY, Time.deltaTime * 14f);
 		this.MyCurrentXOffset = Mathf.Lerp(this.MyCurrentXOffset, this.TargetCurrentXOffset, Time.deltaTime * 14f);
-		Vector2 mousePosition = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+		Vector2 mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		// Hover selects only entries at the menu's current depth under the current parent, so
 		// other levels ignore the mouse.
 		if (this.ExtendedDrawRect.Contains(mousePosition) && menu.CurrentDepth == this.Depth && menu.CurrentMenuChoice == this.ParentChoice && !this.IsHidden)

@@ -62,7 +62,7 @@ public class PLMinefieldEncounter : PLPersistantEncounterInstance
 					// Points within 300 of the origin are skipped to keep the center clear.
 					if (lPos.magnitude > 300.0f)
 					{
-						GameObject lNewMine = (GameObject)GameObject.Instantiate(PLGlobal.Instance.ProximityMinePrefab, lPos, Quaternion.identity);
+						GameObject lNewMine = GameObject.Instantiate(PLGlobal.Instance.ProximityMinePrefab, lPos, Quaternion.identity);
 						PLProximityMine lMineInfo = lNewMine.GetComponent<PLProximityMine>();
 						lNewMine.transform.localScale *= 0.20f;
 
@@ -101,7 +101,7 @@ public class PLMinefieldEncounter : PLPersistantEncounterInstance
 			}
 			if (lNoNearbyMines)
 			{
-				GameObject lNewMine = (GameObject)GameObject.Instantiate(PLGlobal.Instance.ProximityMinePrefab, lStartPos, Quaternion.identity);
+				GameObject lNewMine = GameObject.Instantiate(PLGlobal.Instance.ProximityMinePrefab, lStartPos, Quaternion.identity);
 				PLProximityMine lMineInfo = lNewMine.GetComponent<PLProximityMine>();
 				lNewMine.transform.localScale *= 0.20f;
 						
@@ -142,7 +142,7 @@ public class PLMinefieldEncounter : PLPersistantEncounterInstance
 			}
 			if(lNoNearbyMines)
 			{
-				GameObject lNewScrap = (GameObject)GameObject.Instantiate(PLGlobal.Instance.ScrapPrefab, lStartPos, Quaternion.identity);
+				GameObject lNewScrap = GameObject.Instantiate(PLGlobal.Instance.ScrapPrefab, lStartPos, Quaternion.identity);
 				PLSpaceScrap lScrapInfo = lNewScrap.GetComponent<PLSpaceScrap>();
 				if(lScrapInfo != null)
 				{

@@ -31,23 +31,23 @@ public class PLMiniGrenadeInstance : PLGrenadeInstance
         if (PhotonNetwork.isMasterClient)
         {
             PLPlayer playerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(this.photonView.owner);
-            if ((Object) playerForPhotonPlayer != (Object) null)
+            if (playerForPhotonPlayer != null)
             {
                 foreach (PLCombatTarget target in PLGameStatic.Instance.AllCombatTargets)
                 {
                     // Enemy when friendliness differs from whether the thrower is on team 0, and
                     // only inside the grenade's own interior.
-                    if (!((Object) target == (Object) null) && !target.IsDead && (target.GetIsFriendly() != (playerForPhotonPlayer.TeamID == 0) && (Object) target.MyCurrentTLI == (Object) this.MyTLI))
+                    if (!(target == null) && !target.IsDead && (target.GetIsFriendly() != (playerForPhotonPlayer.TeamID == 0) && target.MyCurrentTLI == this.MyTLI))
                     {
                         float sqrMagnitude = (target.transform.position - this.transform.position).sqrMagnitude;
-                        if ((double) sqrMagnitude < (double) this.DamageRadius * (double) this.DamageRadius)
+                        if ((double) sqrMagnitude < this.DamageRadius * (double) this.DamageRadius)
                         {
                             float distance = Mathf.Sqrt(sqrMagnitude);
                             // At radius 7, targets within 1.75 take the full 40, those between
                             // 1.75 and 5.25 take proximity × 40, and beyond that nothing.
                             float proximity = 1f - Mathf.Clamp01(distance / this.DamageRadius);
                             int invokingCombatTargetId = -1;
-                            if ((Object) playerForPhotonPlayer.GetPawn() != (Object) null)
+                            if (playerForPhotonPlayer.GetPawn() != null)
                                 invokingCombatTargetId = playerForPhotonPlayer.GetPawn().CombatTargetID;
                             if ((double) proximity > 0.75)
                                 target.TakeDamage(this.DamageMax, true, invokingCombatTargetId);
@@ -56,14 +56,14 @@ public class PLMiniGrenadeInstance : PLGrenadeInstance
                         }
                     }
                 }
-                if ((Object) this.MyTLI != (Object) null && (Object) this.MyTLI.MyShipInfo != (Object) null)
+                if (this.MyTLI != null && this.MyTLI.MyShipInfo != null)
                 {
                     foreach (PLSystemInstance systemInstance in this.MyTLI.MyShipInfo.RepairableSystemInstances)
                     {
-                        if (!((Object) systemInstance == (Object) null) && !((Object) systemInstance.MySystem == (Object) null))
+                        if (!(systemInstance == null) && !(systemInstance.MySystem == null))
                         {
                             float sqrMagnitude = (systemInstance.transform.position - this.transform.position).sqrMagnitude;
-                            if ((double) sqrMagnitude < (double) this.DamageRadius * (double) this.DamageRadius)
+                            if ((double) sqrMagnitude < this.DamageRadius * (double) this.DamageRadius)
                             {
                                 float distance = Mathf.Sqrt(sqrMagnitude);
                                 float proximity = 1f - Mathf.Clamp01(distance / this.DamageRadius);
@@ -90,9 +90,9 @@ public class PLMiniGrenadeInstance : PLGrenadeInstance
         base.Update();
         // The pulse speeds up with age, so the light blinks faster as the fuse runs out.
         float lifeFraction = Mathf.Clamp01(this.Lifetime / this.MaxLifetime);
-        if ((double) this.LightAlpha >= 1.0)
+        if (this.LightAlpha >= 1.0)
             this.LightGoingUp = false;
-        else if ((double) this.LightAlpha <= 0.0)
+        else if (this.LightAlpha <= 0.0)
             this.LightGoingUp = true;
         if (this.LightGoingUp)
             this.LightAlpha += Time.deltaTime * 12f * Mathf.Clamp01(lifeFraction);

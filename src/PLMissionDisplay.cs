@@ -95,9 +95,9 @@ public class PLMissionDisplay : MonoBehaviour
 		SetupLowerInfo();
 		// Expanded body height grows 20 per objective from a base of 160, or fits the description
 		// plus 40. Example: 5 objectives and a 100-high description give max(260, 140) = 260.
-		float num = Mathf.Max(160f + (float)MyDisplayedMission.MyMissionData.Objectives.Count * 20f, (float)Desc.height + 40f);
-		((UIWidget)ExpansionBG).height = Mathf.RoundToInt(Mathf.Lerp(0f, 120f, ExpansionPercent));
-		((UIWidget)RootSprite).height = Mathf.RoundToInt(Mathf.Lerp(40f, num + 40f, ExpansionPercent));
+		float num = Mathf.Max(160f + MyDisplayedMission.MyMissionData.Objectives.Count * 20f, Desc.height + 40f);
+		ExpansionBG.height = Mathf.RoundToInt(Mathf.Lerp(0f, 120f, ExpansionPercent));
+		RootSprite.height = Mathf.RoundToInt(Mathf.Lerp(40f, num + 40f, ExpansionPercent));
 		if (IsExpanded)
 		{
 			// Frame-rate scaled lerp, so ExpansionPercent approaches 0 or 1 but never quite
@@ -111,13 +111,13 @@ public class PLMissionDisplay : MonoBehaviour
 		// Fourth power keeps the lower text nearly invisible until the panel is mostly open: at
 		// 0.5 open the alpha is 0.0625.
 		float num2 = ExpansionPercent * ExpansionPercent * ExpansionPercent * ExpansionPercent;
-		((UIRect)ExpansionBG).alpha = num2;
-		((UIRect)RewardsTitle).alpha = num2;
-		((UIRect)Rewards).alpha = num2;
-		((UIRect)EffectsLeft).alpha = num2;
-		((UIRect)EffectsRight).alpha = num2;
-		((UIRect)EffectsTitle).alpha = num2;
-		((UIRect)Desc).alpha = num2;
+		ExpansionBG.alpha = num2;
+		RewardsTitle.alpha = num2;
+		Rewards.alpha = num2;
+		EffectsLeft.alpha = num2;
+		EffectsRight.alpha = num2;
+		EffectsTitle.alpha = num2;
+		Desc.alpha = num2;
 	}
 
 	private void SetupLowerInfo()
@@ -238,7 +238,7 @@ public class PLMissionDisplay : MonoBehaviour
 		{
 			if (objective != null && !IsDisplayingMission(objective))
 			{
-				GameObject val = (GameObject)Object.Instantiate(ObjectivePrefab);
+				GameObject val = Object.Instantiate(ObjectivePrefab);
 				PLMissionObjectiveDisplay component = val.GetComponent<PLMissionObjectiveDisplay>();
 				// If the prefab lacks the component, the instantiated object is left unparented
 				// and untracked, and is created again next frame.
@@ -246,7 +246,7 @@ public class PLMissionDisplay : MonoBehaviour
 				{
 					component.MyDisplayedObjective = objective;
 					component.MyMissionDisplay = this;
-					((Component)val.transform).transform.parent = ((Component)ObjectiveGrid).transform;
+					val.transform.transform.parent = ObjectiveGrid.transform;
 					val.transform.localPosition = Vector3.zero;
 					val.transform.localScale = Vector3.one;
 					DisplayedObjectives.Add(component);

@@ -25,7 +25,7 @@ public class PLMissionObjectiveDisplay : MonoBehaviour
 		// Fades with the parent's description so rows appear and vanish with the expansion.
 		if (MyMissionDisplay != null)
 		{
-			((UIRect)Text).alpha = ((UIRect)MyMissionDisplay.Desc).alpha;
+			Text.alpha = MyMissionDisplay.Desc.alpha;
 		}
 		if (MyDisplayedObjective == null)
 		{
@@ -43,14 +43,14 @@ public class PLMissionObjectiveDisplay : MonoBehaviour
 		if (MyDisplayedObjective.IsCompleted)
 		{
 			// Assigns only on change to avoid redundant texture updates.
-			if ((Object)((UIWidget)Texture).mainTexture != (Object)CompletedTexture)
+			if (Texture.mainTexture != CompletedTexture)
 			{
-				((UIWidget)Texture).mainTexture = CompletedTexture;
+				Texture.mainTexture = CompletedTexture;
 			}
 		}
-		else if ((Object)((UIWidget)Texture).mainTexture != (Object)InCompletedTexture)
+		else if (Texture.mainTexture != InCompletedTexture)
 		{
-			((UIWidget)Texture).mainTexture = InCompletedTexture;
+			Texture.mainTexture = InCompletedTexture;
 		}
 	}
 }

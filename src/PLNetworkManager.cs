@@ -371,7 +371,7 @@ public class PLNetworkManager : MonoBehaviour
 			while (keepWaiting)
 			{
 				yield return new WaitForSeconds(1f);
-				if (PLServer.Instance != null && PLServer.Instance.AllPlayersLoaded() && PLEncounterManager.Instance.PlayerShip != null && Mathf.Abs((float)((long)PLServer.Instance.GetEstimatedServerMs() - (long)PLEncounterManager.Instance.PlayerShip.LastBeginWarpServerTime)) > 8000f)
+				if (PLServer.Instance != null && PLServer.Instance.AllPlayersLoaded() && PLEncounterManager.Instance.PlayerShip != null && Mathf.Abs(PLServer.Instance.GetEstimatedServerMs() - (long)PLEncounterManager.Instance.PlayerShip.LastBeginWarpServerTime) > 8000f)
 				{
 					PLEncounterManager.Instance.PlayerShip.photonView.RPC("SkipWarp", PhotonTargets.All, new object[0]);
 					keepWaiting = false;
@@ -708,7 +708,7 @@ public class PLNetworkManager : MonoBehaviour
 					// Fraction of reliable commands that were resent: 5 resent over 100 sent gives
 					// 0.05. It stays 0 offline or when nothing was sent, because it is cleared at
 					// the top of every frame.
-					this.Instability = (float)this.LastResentReliableCommands / (float)this.LastSentReliableCommands;
+					this.Instability = this.LastResentReliableCommands / (float)this.LastSentReliableCommands;
 				}
 			}
 		}

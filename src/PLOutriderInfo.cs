@@ -87,7 +87,7 @@ public class PLOutriderInfo : PLShipInfo
 			{
 				// Ten or more stored materials give full alpha; for example 4 materials give 0.4,
 				// which moves the visual 0.98 units down once the lerp settles.
-				float b = Mathf.Clamp01((float)PLServer.Instance.ResearchMaterials[i] * 0.1f);
+				float b = Mathf.Clamp01(PLServer.Instance.ResearchMaterials[i] * 0.1f);
 				// The lerp factor is deltaTime * 0.33, clamped to 1, so the displayed level eases
 				// toward the stored count over a few seconds instead of jumping.
 				this.ResearchMaterialAlpha[i] = Mathf.Lerp(this.ResearchMaterialAlpha[i], b, Mathf.Clamp01(Time.deltaTime * 0.33f));

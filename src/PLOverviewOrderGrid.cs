@@ -32,7 +32,7 @@ public class PLOverviewOrderGrid : global::UIGrid
 	{
 		foreach (DisplayOrder allDisplayedOrder in global::PLTabMenu.Instance.Overview_AllDisplayedOrders)
 		{
-			if (allDisplayedOrder != null && (Object)allDisplayedOrder.Root != (Object)null && (Object)allDisplayedOrder.Root.transform == (Object)inTransform)
+			if (allDisplayedOrder != null && allDisplayedOrder.Root != null && allDisplayedOrder.Root.transform == inTransform)
 			{
 				return allDisplayedOrder;
 			}

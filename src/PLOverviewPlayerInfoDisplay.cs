@@ -54,7 +54,7 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 		float num2 = ((MyPlayer != null && MyPlayer.GetPawn() != null) ? MyPlayer.GetPawn().Health : 0f);
 		bool flag = ((MyPlayer != null) ? MyPlayer.TS_IsTalking : false);
 		// A newer change in the server's cached players forces a refresh on this frame.
-		if ((UnityEngine.Object)PLServer.Instance != (UnityEngine.Object)null && PLServer.Instance.LocalCachedPlayerByClass_LastChangedTime > cached_LastUpdatedPlayerInfoTime)
+		if (PLServer.Instance != null && PLServer.Instance.LocalCachedPlayerByClass_LastChangedTime > cached_LastUpdatedPlayerInfoTime)
 		{
 			cached_LastUpdatedPlayerInfoTime = 0f;
 		}
@@ -67,7 +67,7 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 			cached_DisplayedPlayerHealth = num2;
 			cached_DisplayedPlayerIsTalking = flag;
 			// A null player means an empty role slot.
-			if ((UnityEngine.Object)MyPlayer == (UnityEngine.Object)null)
+			if (MyPlayer == null)
 			{
 				PLGlobal.SafeLabelSetText(PlayerName, "Доступные роли");
 				if (cached_DisplayedPlayerClass != num)
@@ -77,7 +77,7 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 					// refresh.
 					cached_DisplayedPlayerClass = num;
 				}
-				((Graphic)BG).color = Color.gray * 0.1f;
+				BG.color = Color.gray * 0.1f;
 			}
 			else
 			{
@@ -110,8 +110,8 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 				Color color = Color.white;
 				// A class of -1 uses gray; any other value indexes ClassColors directly.
 				color = ((MyPlayer.GetClassID() == -1) ? Color.gray : PLGlobal.Instance.ClassColors[MyPlayer.GetClassID()]);
-				((Graphic)BG).color = color * 0.5f;
-				((Graphic)ClassName).color = color;
+				BG.color = color * 0.5f;
+				ClassName.color = color;
 			}
 			UpdateButtons();
 		}
@@ -125,7 +125,7 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 			LastButtonPressProcessTime = Time.time;
 			if (!PLNetworkManager.IsActiveMenuOpen() && PLTabMenu.Instance.TabMenuActive)
 			{
-				if ((UnityEngine.Object)MyPlayer == (UnityEngine.Object)null)
+				if (MyPlayer == null)
 				{
 					// Actions are chosen by the button's label text, so these strings must match
 					// GetStringFromButtonType exactly.
@@ -180,24 +180,24 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 	private void UpdateButtons()
 	{
 		ButtonsActiveTypes.Clear();
-		if ((UnityEngine.Object)MyPlayer == (UnityEngine.Object)null)
+		if (MyPlayer == null)
 		{
 			// Add-bot buttons show only to the captain, one per class with no friendly player.
-			if ((UnityEngine.Object)PLNetworkManager.Instance.LocalPlayer != (UnityEngine.Object)null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
+			if (PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
 			{
-				if ((UnityEngine.Object)PLServer.Instance.GetCachedFriendlyPlayerOfClass(1) == (UnityEngine.Object)null)
+				if (PLServer.Instance.GetCachedFriendlyPlayerOfClass(1) == null)
 				{
 					ButtonsActiveTypes.Add(EPlayerButtonType.E_ADD_BOT_PILOT);
 				}
-				if ((UnityEngine.Object)PLServer.Instance.GetCachedFriendlyPlayerOfClass(2) == (UnityEngine.Object)null)
+				if (PLServer.Instance.GetCachedFriendlyPlayerOfClass(2) == null)
 				{
 					ButtonsActiveTypes.Add(EPlayerButtonType.E_ADD_BOT_SCI);
 				}
-				if ((UnityEngine.Object)PLServer.Instance.GetCachedFriendlyPlayerOfClass(3) == (UnityEngine.Object)null)
+				if (PLServer.Instance.GetCachedFriendlyPlayerOfClass(3) == null)
 				{
 					ButtonsActiveTypes.Add(EPlayerButtonType.E_ADD_BOT_WEAP);
 				}
-				if ((UnityEngine.Object)PLServer.Instance.GetCachedFriendlyPlayerOfClass(4) == (UnityEngine.Object)null)
+				if (PLServer.Instance.GetCachedFriendlyPlayerOfClass(4) == null)
 				{
 					ButtonsActiveTypes.Add(EPlayerButtonType.E_ADD_BOT_ENG);
 				}
@@ -205,19 +205,19 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 		}
 		else
 		{
-			if (MyPlayer.IsBot && (UnityEngine.Object)PLNetworkManager.Instance.LocalPlayer != (UnityEngine.Object)null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
+			if (MyPlayer.IsBot && PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
 			{
 				ButtonsActiveTypes.Add(EPlayerButtonType.E_REMOVE_BOT);
 			}
 			ButtonsActiveTypes.Add(EPlayerButtonType.E_SHOW_HP);
 			// Mute needs another player with a valid voice client and voice chat fully started.
-			if ((UnityEngine.Object)PLNetworkManager.Instance.LocalPlayer != (UnityEngine.Object)MyPlayer && MyPlayer.TS_ValidClientID && PLVoiceChatManager.Instance.GetIsFullyStarted())
+			if (PLNetworkManager.Instance.LocalPlayer != MyPlayer && MyPlayer.TS_ValidClientID && PLVoiceChatManager.Instance.GetIsFullyStarted())
 			{
 				ButtonsActiveTypes.Add(EPlayerButtonType.E_MUTE);
 			}
 			// Kick is offered only to the captain, for a human non-captain who is not the master
 			// client.
-			if (!MyPlayer.IsBot && (UnityEngine.Object)PLNetworkManager.Instance.LocalPlayer != (UnityEngine.Object)null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0 && MyPlayer.GetPhotonPlayer() != null && MyPlayer.GetClassID() != 0 && !MyPlayer.GetPhotonPlayer().isMasterClient)
+			if (!MyPlayer.IsBot && PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0 && MyPlayer.GetPhotonPlayer() != null && MyPlayer.GetClassID() != 0 && !MyPlayer.GetPhotonPlayer().isMasterClient)
 			{
 				ButtonsActiveTypes.Add(EPlayerButtonType.E_KICK);
 			}
@@ -233,15 +233,15 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 			Buttons[i].MyPID = this;
 			if (i < ButtonsActiveTypes.Count)
 			{
-				if ((UnityEngine.Object)Buttons[i].m_Label != (UnityEngine.Object)null && !((Component)Buttons[i].m_Label).gameObject.activeSelf)
+				if (Buttons[i].m_Label != null && !Buttons[i].m_Label.gameObject.activeSelf)
 				{
-					((Component)Buttons[i].m_Label).gameObject.SetActive(true);
+					Buttons[i].m_Label.gameObject.SetActive(true);
 				}
 				Buttons[i].m_Label.text = GetStringFromButtonType(ButtonsActiveTypes[i]);
 			}
-			else if ((UnityEngine.Object)Buttons[i].m_Label != (UnityEngine.Object)null && ((Component)Buttons[i].m_Label).gameObject.activeSelf)
+			else if (Buttons[i].m_Label != null && Buttons[i].m_Label.gameObject.activeSelf)
 			{
-				((Component)Buttons[i].m_Label).gameObject.SetActive(false);
+				Buttons[i].m_Label.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -267,13 +267,13 @@ public class PLOverviewPlayerInfoDisplay : MonoBehaviour
 		case EPlayerButtonType.E_KICK:
 			return "Kick";
 		case EPlayerButtonType.E_MUTE:
-			if ((UnityEngine.Object)MyPlayer != (UnityEngine.Object)null && MyPlayer.TS_IsMuted)
+			if (MyPlayer != null && MyPlayer.TS_IsMuted)
 			{
 				return "Unmute";
 			}
 			return "Mute";
 		case EPlayerButtonType.E_SHOW_HP:
-			if ((UnityEngine.Object)MyPlayer != (UnityEngine.Object)null && (UnityEngine.Object)MyPlayer.GetPawn() != (UnityEngine.Object)null)
+			if (MyPlayer != null && MyPlayer.GetPawn() != null)
 			{
 				return MyPlayer.GetPawn().Health.ToString("0") + "/" + MyPlayer.GetPawn().MaxHealth.ToString("0");
 			}

@@ -17,7 +17,7 @@ public class PLOverview_CaptainsOrderButton : MonoBehaviour
 
 	public void OnHoverOver()
 	{
-		if ((Object)MyLabel != (Object)null)
+		if (MyLabel != null)
 		{
 			MyLabel.alpha = 1f;
 		}
@@ -25,7 +25,7 @@ public class PLOverview_CaptainsOrderButton : MonoBehaviour
 
 	public void OnHoverOut()
 	{
-		if ((Object)MyLabel != (Object)null)
+		if (MyLabel != null)
 		{
 			MyLabel.alpha = 0.8f;
 		}
@@ -35,7 +35,7 @@ public class PLOverview_CaptainsOrderButton : MonoBehaviour
 	{
 		// Colour assignment also overwrites alpha, so the hover alpha is saved and restored.
 		float alpha = MyLabel.alpha;
-		if ((Object)PLServer.Instance != (Object)null && CaptainsOrderIDTarget == PLServer.Instance.CaptainsOrdersID)
+		if (PLServer.Instance != null && CaptainsOrderIDTarget == PLServer.Instance.CaptainsOrdersID)
 		{
 			MyTexture.color = Color.white;
 			MyLabel.color = Color.black;
@@ -51,7 +51,7 @@ public class PLOverview_CaptainsOrderButton : MonoBehaviour
 	public void OnRelease()
 	{
 		// Only the captain (class 0), with no menu open, may set orders.
-		if (((Object)PLNetworkManager.Instance != (Object)null && (Object)PLNetworkManager.Instance.LocalPlayer != (Object)null) && (Object)PLServer.Instance != (Object)null && PLNetworkManager.Instance.MainMenu.GetActiveMenuCount() == 0 && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
+		if ((PLNetworkManager.Instance != null && PLNetworkManager.Instance.LocalPlayer != null) && PLServer.Instance != null && PLNetworkManager.Instance.MainMenu.GetActiveMenuCount() == 0 && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0)
 		{
 			PLServer.Instance.LastCaptainOrderLocalSetTime = Time.time;
 			// Applied locally at once for responsiveness, then sent to the master client, which

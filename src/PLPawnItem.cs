@@ -430,7 +430,7 @@ public class PLPawnItem : PLWare
 
 	public override int GetScaledMarketPrice(bool inIsSellPrice)
 	{
-		return Mathf.RoundToInt((float)base.GetScaledMarketPrice(inIsSellPrice) * (1f + (float)Level * 0.5f));
+		return Mathf.RoundToInt(base.GetScaledMarketPrice(inIsSellPrice) * (1f + Level * 0.5f));
 	}
 
 	public static void GetPawnInfoFromHash(int inHash, out uint actualSlotTypePart, out uint subTypePart, out uint levelPart)

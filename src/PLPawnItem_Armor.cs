@@ -9,7 +9,7 @@ public class PLPawnItem_Armor : PLPawnItem
 
 	public float CalcArmor()
 	{
-		return 8f + (float)Level * 3f;
+		return 8f + Level * 3f;
 	}
 
 	public override string GetItemName()

@@ -36,7 +36,7 @@ public class PLPawnItem_BurstPistol : PLPawnItem_PhasePistol
 	/// </summary>
 	protected override float CalcDamageDone()
 	{
-		return 15f + 6f * (float)this.Level;
+		return 15f + 6f * this.Level;
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class PLPawnItem_FBSellTool : PLPawnItem_RepairGun
 	/// </summary>
 	protected override float GetHealAmount()
 	{
-		return 2f + 1f * (float)this.Level;
+		return 2f + 1f * this.Level;
 	}
 
 	protected override GameObject GetGunPrefab()

@@ -25,7 +25,7 @@ public class PLPawnItem_FireGun : PLPawnItem_Gun
 	/// </summary>
 	private float GetFirePutOutSpeed()
 	{
-		return 1f + (float)this.Level * 1f;
+		return 1f + this.Level * 1f;
 	}
 
 	public override void OnUpdate()

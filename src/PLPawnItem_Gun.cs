@@ -52,7 +52,7 @@ public class PLPawnItem_Gun : PLPawnItem
 	{
 		yield return new WaitForSeconds(0.25f);
 		// The delayed refill adds 20% of AmmoMax, rounded up and clamped: AmmoMax 12 gives 3.
-		AmmoCurrent += Mathf.CeilToInt((float)AmmoMax * 0.2f);
+		AmmoCurrent += Mathf.CeilToInt(AmmoMax * 0.2f);
 		AmmoCurrent = Mathf.Clamp(AmmoCurrent, 0, AmmoMax);
 		if ((bool)MyGunInstance)
 		{

@@ -15,7 +15,7 @@ public class PLPawnItem_HandShotgun : PLPawnItem_PhasePistol
 	protected override float CalcDamageDone()
 	{
 		// Damage per pellet is 26 plus 4 per level, so level 3 deals 38.
-		return 26f + 4f * (float)base.Level;
+		return 26f + 4f * base.Level;
 	}
 
 	protected override GameObject CreateBoltGO()

@@ -78,7 +78,7 @@ public class PLPawnItem_HealGrenade : PLPawnItem_Gun
 
 		// Throws are at least 4 seconds apart; with LastFireTime at 10 the next throw is allowed
 		// only once Time.time passes 14.
-		if (canFire && ((float)Time.time - (float)LastFireTime) > 4)
+		if (canFire && ((float)Time.time - LastFireTime) > 4)
 		{
 			LastFireTime = Time.time;
       // Other clients play the throw effects from this RPC; the local client calls FireShot

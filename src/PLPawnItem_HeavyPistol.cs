@@ -15,7 +15,7 @@ public class PLPawnItem_HeavyPistol : PLPawnItem_PhasePistol
   protected override float CalcDamageDone()
   {
     // Level 0 deals 60, each level adds 12, so level 3 deals 96.
-    return 60f + 12f * (float)base.Level;
+    return 60f + 12f * base.Level;
   }
 
   protected override GameObject CreateBoltGO()

@@ -245,7 +245,7 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 	protected virtual float CalcDamageDone()
 	{
 		// Example: level 0 deals 15, level 3 deals 33.
-		return 15f + 6f * (float)Level;
+		return 15f + 6f * Level;
 	}
 
 	protected virtual GameObject CreateBoltGO()
@@ -351,10 +351,10 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 			color = Color.green;
 		}
 		GUI.color = color;
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.5f - num - num3, (float)Screen.height * 0.5f - num2 * 0.5f, num, num2), PLGlobal.Instance.WhitePixel);
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.5f + num3, (float)Screen.height * 0.5f - num2 * 0.5f, num, num2), PLGlobal.Instance.WhitePixel);
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.5f - num2 * 0.5f, (float)Screen.height * 0.5f + num3, num2, num), PLGlobal.Instance.WhitePixel);
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.5f - num2 * 0.5f, (float)Screen.height * 0.5f - num3 - num, num2, num), PLGlobal.Instance.WhitePixel);
+		GUI.DrawTexture(new Rect(Screen.width * 0.5f - num - num3, Screen.height * 0.5f - num2 * 0.5f, num, num2), PLGlobal.Instance.WhitePixel);
+		GUI.DrawTexture(new Rect(Screen.width * 0.5f + num3, Screen.height * 0.5f - num2 * 0.5f, num, num2), PLGlobal.Instance.WhitePixel);
+		GUI.DrawTexture(new Rect(Screen.width * 0.5f - num2 * 0.5f, Screen.height * 0.5f + num3, num2, num), PLGlobal.Instance.WhitePixel);
+		GUI.DrawTexture(new Rect(Screen.width * 0.5f - num2 * 0.5f, Screen.height * 0.5f - num3 - num, num2, num), PLGlobal.Instance.WhitePixel);
 		GUI.color = Color.white;
 	}
 

@@ -84,6 +84,6 @@ public class PLPawnItem_PierceLaserPistol : PLPawnItem_PhasePistol
 	protected override float CalcDamageDone()
 	{
 		// Example: level 0 deals 20, level 3 deals 44.
-		return 20f + 8f * (float)Level;
+		return 20f + 8f * Level;
 	}
 }

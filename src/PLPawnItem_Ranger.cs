@@ -12,7 +12,7 @@ public class PLPawnItem_Ranger : PLPawnItem_PierceLaserPistol
 	protected override float CalcDamageDone()
 	{
 		// Damage grows by 12 per level from 40: level 0 gives 40, level 3 gives 76.
-		return 40f + 12f * (float)base.Level;
+		return 40f + 12f * base.Level;
 	}
 
 	protected override GameObject CreateBoltGO()

@@ -22,7 +22,7 @@ public class PLPawnItem_RepairGun : PLPawnItem_Gun
 	protected virtual float GetHealAmount()
 	{
 		// Heal per second: level 0 gives 1, level 3 gives 4.
-		return 1f + 1f * (float)base.Level;
+		return 1f + 1f * base.Level;
 	}
 
 	public static PLWare CreateRandom(float inRarity, int inSeed)

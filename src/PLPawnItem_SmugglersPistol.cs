@@ -13,7 +13,7 @@ public class PLPawnItem_SmugglersPistol : PLPawnItem_PhasePistol
 	/// </summary>
 	protected override float CalcDamageDone()
 	{
-		return 10f + 5f * (float)Level;
+		return 10f + 5f * Level;
 	}
 
 	protected override GameObject GetGunPrefab()

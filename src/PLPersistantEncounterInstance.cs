@@ -187,7 +187,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 	public void OnAsteroidCreated(GameObject inObj, int inHubID)
 	{
 		PLRand plrand = new PLRand(PLServer.Instance.GalaxySeed + inHubID);
-		inObj.transform.localScale = new Vector3(1f, 1f, 1f) * (float)plrand.Next(20, 180);
+		inObj.transform.localScale = new Vector3(1f, 1f, 1f) * plrand.Next(20, 180);
 		// Mass follows the scale vector's length: scale 100 gives magnitude about 173.2, so a mass
 		// of about 5196.
 		inObj.GetComponent<Rigidbody>().mass = 30f * inObj.transform.localScale.magnitude;
@@ -224,7 +224,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 			normalized = new Vector3((float)(plrand.NextDouble() * 2.0) - 1f, (float)(plrand.NextDouble() * 2.0) - 1f, (float)(plrand.NextDouble() * 2.0) - 1f);
 			// Positions sit on a shell from 6000 to 17999 units from the origin; a zero random
 			// vector would normalise to zero and place the asteroid at the origin.
-			GameObject obj2 = UnityEngine.Object.Instantiate<GameObject>(PLGlobal.Instance.AsteroidPrefabs[plrand.Next(PLGlobal.Instance.AsteroidPrefabs.Length)], normalized.normalized * (float)plrand.Next(6000, 18000), Quaternion.Euler(normalized.normalized * 360f));
+			GameObject obj2 = UnityEngine.Object.Instantiate<GameObject>(PLGlobal.Instance.AsteroidPrefabs[plrand.Next(PLGlobal.Instance.AsteroidPrefabs.Length)], normalized.normalized * plrand.Next(6000, 18000), Quaternion.Euler(normalized.normalized * 360f));
 			this.OnAsteroidCreated(obj2, inHubID);
 		}
 	}
@@ -1200,7 +1200,7 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 		// give unrelated sequences. Example with seed 100 and hub 2: 100 % 5222 = 100, 100 /
 		// (3+2+2) = 14, 3 + 100 % (31+2) = 4, so 100 + 14*4 = 156. The modulo divisor is at least
 		// 31 and the division divisor is at least 3 for non-negative hub IDs.
-		PLRand plrand = new PLRand((int)((long)PLServer.Instance.GalaxySeed % 5222L + (long)((ulong)PLServer.Instance.GalaxySeed / (ulong)((long)(3 + inHubID + inHubID % 14))) * (long)((ulong)(3 + PLServer.Instance.GalaxySeed % (31 + inHubID % 4)))));
+		PLRand plrand = new PLRand((int)(PLServer.Instance.GalaxySeed % 5222L + (long)((ulong)PLServer.Instance.GalaxySeed / (ulong)((long)(3 + inHubID + inHubID % 14))) * (long)((ulong)(3 + PLServer.Instance.GalaxySeed % (31 + inHubID % 4)))));
 		float num = (float)plrand.NextDouble();
 		PLSectorInfo plsectorInfo = null;
 		if (PLGlobal.Instance.Galaxy != null)
@@ -2274,9 +2274,9 @@ public class PLPersistantEncounterInstance : PLEncounterInstance
 			// In space, the fog direction points against the exterior sun when it is enabled; on a
 			// planet or without a sun it uses Alt_DirFog_Direction; with no viewed player or for
 			// late fog it falls back to forward.
-			if (PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null)
+			if (PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null)
 			{
-				if (!((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet)
+				if (!PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet)
 				{
 					if (PLNetworkManager.Instance.CurrentGame.DirectionalLight_Exterior != null && PLNetworkManager.Instance.CurrentGame.DirectionalLight_Exterior.enabled)
 					{

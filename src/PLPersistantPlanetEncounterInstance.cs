@@ -23,11 +23,11 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	public override bool ShouldOverrideMainCameraCullingLayer() {
 		// Each condition is null-checked in order because the viewed pawn or its player can be
 		// missing during loading or respawn.
-		return PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet;
+		return PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet;
 	}
 
 	public override bool ShouldOverrideLocalPawnCameraCullingLayer() {
-		return PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet;
+		return PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet;
 	}
 
 	public override int LocalPawnCameraCullingLayerOverride() {
@@ -56,7 +56,7 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	/// the base ranges apply.
 	/// </summary>
 	public override void GetMainCameraLayerClipRanges(out float outNearPlane, out float outFarPlane) {
-		if(PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet) {
+		if(PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet) {
 			outNearPlane = 0.1f;
 			outFarPlane = 35000f;
 			return;
@@ -67,7 +67,7 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	protected virtual bool ShouldPlayPlanetAmbience() {
 		// Unlike the visual checks, this also requires the local player to be outside any interior
 		// and inside this encounter, so ambience stops when entering a building.
-		return PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && (base.PlayerInEncounter && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.LocalPlayer.CurrentInterior == null);
+		return PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && (base.PlayerInEncounter && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.LocalPlayer.CurrentInterior == null);
 	}
 
 	public override void PlayerEnter(int inID) {
@@ -77,7 +77,7 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	public override Material GetSkyboxMaterial() {
 		// Falls back to the base skybox until the planet game exists and the encounter was
 		// initialised with a hub ID.
-		if(PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet) {
+		if(PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet) {
 			PLGamePlanet plgamePlanet = PLNetworkManager.Instance.CurrentGame as PLGamePlanet;
 			if(plgamePlanet != null && base.GameInitWithHubID) {
 				if(plgamePlanet.IsNighttime) {
@@ -113,13 +113,13 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 
 	public override float GetFogMultiplier(bool isLateFog) {
 		// Late fog always uses the base value; only the early pass is overridden.
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null) {
 			// An interior's fog wins over planet fog, so indoors uses the building's own setting
 			// even on the surface.
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior != null) {
-				return ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior.FogMultiplier;
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior != null) {
+				return PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior.FogMultiplier;
 			}
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 				return PLNetworkManager.Instance.CurrentGame.Alt_FogMultiplier;
 			}
 		}
@@ -127,45 +127,45 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	}
 
 	public override Color GetFogColor2(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			return PLNetworkManager.Instance.CurrentGame.Alt_FogColor2;
 		}
 		return base.GetFogColor2(isLateFog);
 	}
 
 	public override bool GetIsDirFogEnabled(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			return PLNetworkManager.Instance.CurrentGame.Alt_DirFogEnabled;
 		}
 		return base.GetIsDirFogEnabled(isLateFog);
 	}
 
 	public override float GetDirFog1Scale(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			return PLNetworkManager.Instance.CurrentGame.Alt_DirFog1Scale;
 		}
 		return base.GetDirFog1Scale(isLateFog);
 	}
 
 	public override float GetDirFog1Pow(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			return PLNetworkManager.Instance.CurrentGame.Alt_DirFog1Pow;
 		}
 		return base.GetDirFog1Pow(isLateFog);
 	}
 
 	public override float GetDirFog2Scale(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			return PLNetworkManager.Instance.CurrentGame.Alt_DirFog2Scale;
 		}
 		return base.GetDirFog2Scale(isLateFog);
 	}
 
 	public override Vector3 GetFogColorDir(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			// Ordering matters: an explicit override direction beats the day flare, which beats
 			// the night flare; the final return is the fallback when neither flare is active.
-			if(PLNetworkManager.Instance.CurrentGame.Alt_DirFog_OverrideDirection && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+			if(PLNetworkManager.Instance.CurrentGame.Alt_DirFog_OverrideDirection && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 				return PLNetworkManager.Instance.CurrentGame.Alt_DirFog_Direction.normalized;
 			}
 			if(PLNetworkManager.Instance.CurrentGame.SurfaceDayFlare != null && PLNetworkManager.Instance.CurrentGame.SurfaceDayFlare.enabled) {
@@ -182,25 +182,25 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	}
 
 	public override float GetFogColor2DepthMin(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			return PLNetworkManager.Instance.CurrentGame.Alt_FogColor2DepthMin;
 		}
 		return base.GetFogColor2DepthMin(isLateFog);
 	}
 
 	public override float GetFogColorAmbientBrightness(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 			return PLNetworkManager.Instance.CurrentGame.Alt_FogColorAmbientBrightness;
 		}
 		return base.GetFogColorAmbientBrightness(isLateFog);
 	}
 
 	public override Color GetFogColor(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null) {
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior != null) {
-				return ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior.FogColor;
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null) {
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior != null) {
+				return PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior.FogColor;
 			}
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 				return PLNetworkManager.Instance.CurrentGame.Alt_FogColor;
 			}
 		}
@@ -208,11 +208,11 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	}
 
 	public override float GetFogAmt(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null) {
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior != null) {
-				return ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior.FogAmt;
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null) {
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior != null) {
+				return PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior.FogAmt;
 			}
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 				return PLNetworkManager.Instance.CurrentGame.Alt_FogAmt;
 			}
 		}
@@ -220,11 +220,11 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 	}
 
 	public override float GetFogMaxAmt(bool isLateFog) {
-		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null) {
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior != null) {
-				return ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().CurrentInterior.FogMaxAmt;
+		if(!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null) {
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior != null) {
+				return PLNetworkManager.Instance.ViewedPawn.GetPlayer().CurrentInterior.FogMaxAmt;
 			}
-			if(((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
+			if(PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null) {
 				return PLNetworkManager.Instance.CurrentGame.Alt_FogMaxAmt;
 			}
 		}

@@ -62,7 +62,7 @@ public class PLPhaseTurret : PLTurret
 			{
 				// The flare emission rate is the quality level times 200, for example quality 3
 				// gives 600 per second. It emits only for 0.3 seconds after each shot.
-				float num = (float)PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("QualityLevel") * 200f;
+				float num = PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("QualityLevel") * 200f;
 				this.flarePS2_emmModule.rateOverTime = ((Time.time - this.LastFireTime < 0.3f) ? num : 0f);
 			}
 		}

@@ -13,12 +13,12 @@ public class PLPilotingSystem : PLMainSystem {
   /// false, it returns with nothing changed.
   /// </summary>
   public override void Activate(PLPawn inPawn) {
-    PLShipInfo currentShip = ((PLCombatTarget) inPawn).CurrentShip;
-    if ((bool) (Object) currentShip && !currentShip.StartupSwitchBoard.GetLateStatus(0)) return;
+    PLShipInfo currentShip = inPawn.CurrentShip;
+    if ((bool)currentShip && !currentShip.StartupSwitchBoard.GetLateStatus(0)) return;
 
-    if ((bool) (Object) currentShip) {
+    if ((bool)currentShip) {
       inPawn.MyController.IsControllingShip = true;
-      if ((Object) PLCameraSystem.Instance != (Object) null) PLCameraSystem.Instance.ChangeCameraMode((PLCameraMode) new PLCameraMode_Pilot((PLShipInfo) this.MyShipInfo));
+      if (PLCameraSystem.Instance != null) PLCameraSystem.Instance.ChangeCameraMode(new PLCameraMode_Pilot((PLShipInfo)this.MyShipInfo));
       currentShip.Exterior.GetComponent<PLShipControl>().ControlEnabled = true;
       PLMusic.PostEvent("play_player_action_pilot_enter", inPawn.gameObject);
     }
@@ -29,11 +29,11 @@ public class PLPilotingSystem : PLMainSystem {
   /// whatever the switchboard state.
   /// </summary>
   public override void DeActivate(PLPawn inPawn) {
-    PLShipInfo currentShip = ((PLCombatTarget) inPawn).CurrentShip;
+    PLShipInfo currentShip = inPawn.CurrentShip;
 
-    if ((bool) (Object) currentShip) {
+    if ((bool)currentShip) {
       inPawn.MyController.IsControllingShip = false;
-      if ((Object) PLCameraSystem.Instance != (Object) null) PLCameraSystem.Instance.ChangeCameraMode((PLCameraMode) new PLCameraMode_LocalPawn());
+      if (PLCameraSystem.Instance != null) PLCameraSystem.Instance.ChangeCameraMode(new PLCameraMode_LocalPawn());
       currentShip.Exterior.GetComponent<PLShipControl>().ControlEnabled = false;
       PLMusic.PostEvent("play_player_action_pilot_exit", inPawn.gameObject);
     }
@@ -44,12 +44,12 @@ public class PLPilotingSystem : PLMainSystem {
 
     // Runs only while the local pawn is aboard this system's ship, and only if MyShipInfo is a
     // PLShipInfo.
-    if ((Object) PLNetworkManager.Instance.MyLocalPawn != (Object) null && (Object) ((PLCombatTarget) PLNetworkManager.Instance.MyLocalPawn).CurrentShip == (Object) this.MyShipInfo && (Object) this.MyShipInfo != (Object) null && (Object) shipInfo != (Object) null) {
+    if (PLNetworkManager.Instance.MyLocalPawn != null && PLNetworkManager.Instance.MyLocalPawn.CurrentShip == this.MyShipInfo && this.MyShipInfo != null && shipInfo != null) {
       PLPlayer playerFromPlayerId = PLServer.Instance.GetPlayerFromPlayerID(this.MyShipInfo.GetCurrentShipControllerPlayerID());
 
       // The helm counts as free when nobody holds it or a bot does, so a human can take it over
       // from a bot.
-      if ((Object) playerFromPlayerId == (Object) null || playerFromPlayerId.IsBot) {
+      if (playerFromPlayerId == null || playerFromPlayerId.IsBot) {
         // This is a straight-line distance: the prompt appears within 2.2 units of
         // ActivationPoint.
         if ((double) Vector3.Magnitude(PLNetworkManager.Instance.MyLocalPawn._transform.position - this.ActivationPoint.position) < 2.20000004768372) {
@@ -59,16 +59,16 @@ public class PLPilotingSystem : PLMainSystem {
             // Clients send the request to the master client by RPC. The master client applies it
             // directly.
             if (!PhotonNetwork.isMasterClient)
-              ((Photon.MonoBehaviour) this.MyShipInfo).photonView.RPC("RequestShipControl", PhotonTargets.MasterClient, (object) PLNetworkManager.Instance.LocalPlayerID);
+              this.MyShipInfo.photonView.RPC("RequestShipControl", PhotonTargets.MasterClient, PLNetworkManager.Instance.LocalPlayerID);
             else
               this.MyShipInfo.RequestShipControl(PLNetworkManager.Instance.LocalPlayerID);
           }
         }
-      } else if (this.MyShipInfo.GetCurrentShipControllerPlayerID() == PLNetworkManager.Instance.LocalPlayerID && (PLInput.Instance.GetButtonDown(PLInput.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping || (Object) shipInfo != (Object) null && (Object) shipInfo.StartupSwitchBoard != (Object) null && !shipInfo.StartupSwitchBoard.GetLateStatus(0))) {
+      } else if (this.MyShipInfo.GetCurrentShipControllerPlayerID() == PLNetworkManager.Instance.LocalPlayerID && (PLInput.Instance.GetButtonDown(PLInput.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping || shipInfo != null && shipInfo.StartupSwitchBoard != null && !shipInfo.StartupSwitchBoard.GetLateStatus(0))) {
         // Asking for -1 gives up control. The local pilot releases on a key press, or
         // automatically once switchboard late status 0 goes false.
         if (!PhotonNetwork.isMasterClient)
-          ((Photon.MonoBehaviour) this.MyShipInfo).photonView.RPC("RequestShipControl", PhotonTargets.MasterClient, (object) -1);
+          this.MyShipInfo.photonView.RPC("RequestShipControl", PhotonTargets.MasterClient, -1);
         else
           this.MyShipInfo.RequestShipControl(-1);
       }

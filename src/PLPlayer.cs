@@ -787,13 +787,13 @@ public class PLPlayer : PLMonoBehaviour
 						po.Data = inData;
 						po.Inverted = inInverted;
 						po.MasterClient_UniqueID = inUniqueID;
-						po.MasterClient_SortID = (int)overrideIndex;
+						po.MasterClient_SortID = overrideIndex;
 					}
 					else
 					{
 						PLAIPriorityOverride newOverride = PLAIPriorityOverride.FromHash(overrideHash, inPriValue, inData, inInverted);
 						newOverride.MasterClient_UniqueID = inUniqueID;
-						newOverride.MasterClient_SortID = (int)overrideIndex;
+						newOverride.MasterClient_SortID = overrideIndex;
 						pri.Overrides.Add(newOverride);
 					}
 				}
@@ -1370,7 +1370,7 @@ public class PLPlayer : PLMonoBehaviour
 			}
 			if (this.TeamID == 0)
 			{
-				if (this.PlayerLifeTime > 10f && PhotonNetwork.isMasterClient && (long)PLServer.Instance.GetEstimatedServerMs() - (long)this.LastGameOverCondCheckTimeSucceed > 4000L && (flag || (long)PLServer.Instance.GetEstimatedServerMs() - (long)this.LastGameOverCondCheckTimeSucceed > 120000L))
+				if (this.PlayerLifeTime > 10f && PhotonNetwork.isMasterClient && PLServer.Instance.GetEstimatedServerMs() - (long)this.LastGameOverCondCheckTimeSucceed > 4000L && (flag || PLServer.Instance.GetEstimatedServerMs() - (long)this.LastGameOverCondCheckTimeSucceed > 120000L))
 				{
 					PLServer.Instance.PlayerShipIsDestroyed = true;
 					PLNetworkManager.Instance.Stats_GameEndTime = Time.realtimeSinceStartup - PLNetworkManager.Instance.Stats_GameStartTime;
@@ -1958,7 +1958,7 @@ public class PLPlayer : PLMonoBehaviour
 		{
 			weightCapacity = 30f;
 		}
-		this.MyInventory.WeightCapacity = weightCapacity + (float)this.Talents[26] * 10f;
+		this.MyInventory.WeightCapacity = weightCapacity + this.Talents[26] * 10f;
 		if (PLNetworkManager.Instance.LocalPlayer == this)
 		{
 			if (this.internalCaptainIsSittingDown != this.IsSittingInCaptainsChair())
@@ -2416,7 +2416,7 @@ public class PLPlayer : PLMonoBehaviour
 									plpawn2.LerpedVignetteSize = 1f;
 									plpawn2.LerpedVignetteColor = new Color(0f, 0.75f, 0f, 0.75f);
 								}
-								plpawn2.Health += (float)this.Talents[13] * 1f;
+								plpawn2.Health += this.Talents[13] * 1f;
 								plpawn2.Health = Mathf.Clamp(plpawn2.Health, 0f, plpawn2.MaxHealth);
 								this.LastSciHealPawnFrame = Time.time;
 							}
@@ -3110,7 +3110,7 @@ public class PLPlayer : PLMonoBehaviour
 				PLPawnItem_Gun plpawnItem_Gun = plpawnItem as PLPawnItem_Gun;
 				if (plpawnItem_Gun != null && plpawnItem_Gun.UsesAmmo)
 				{
-					float num3 = Mathf.Clamp01((float)plpawnItem_Gun.AmmoCurrent / (float)plpawnItem_Gun.AmmoMax);
+					float num3 = Mathf.Clamp01(plpawnItem_Gun.AmmoCurrent / (float)plpawnItem_Gun.AmmoMax);
 					num2 += num3;
 					num += 1f;
 				}
@@ -3178,7 +3178,7 @@ public class PLPlayer : PLMonoBehaviour
 					{
 						break;
 					}
-					float f = ((float)(i * 113 % 7) + (float)i * 711f + num * 1121f) % 360f;
+					float f = (i * 113 % 7 + i * 711f + num * 1121f) % 360f;
 					vector = this.MyPawn.transform.position + new Vector3(Mathf.Sin(f), 0f, Mathf.Cos(f)).normalized * num;
 				}
 			}

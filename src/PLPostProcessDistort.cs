@@ -26,7 +26,7 @@ public class PLPostProcessDistort : PLPostEffectsBase
             Graphics.Blit(source, destination);
             return;
         }
-        this.postProcessMaterial.SetFloat("screenAspectRatio", (float)Screen.width / (float)Screen.height);
+        this.postProcessMaterial.SetFloat("screenAspectRatio", Screen.width / (float)Screen.height);
         // Clamped to 0..0.3 before upload: an inspector value of 0.5 reaches the shader as 0.3,
         // and a negative value as 0.
         this.postProcessMaterial.SetFloat("_DistortAmt", Mathf.Clamp(this.DistortAmt, 0f, 0.3f));

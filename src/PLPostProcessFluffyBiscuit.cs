@@ -54,13 +54,13 @@ public class PLPostProcessFluffyBiscuit : PLPostEffectsBase
         // hasPlayedSound limits each event to one post per crossing. Play fires once when MaxAmt
         // rises above 0.4 and stop fires once when it drops below. At exactly 0.4 neither fires
         // and the current state holds.
-        if ((double)this.MaxAmt > 0.4 && !this.hasPlayedSound)
+        if (this.MaxAmt > 0.4 && !this.hasPlayedSound)
         {
             PLMusic.PostEvent("play_sx_biscuit_madness", base.gameObject);
             Debug.Log("gethigh");
             this.hasPlayedSound = true;
         }
-        if ((double)this.MaxAmt < 0.4 && this.hasPlayedSound)
+        if (this.MaxAmt < 0.4 && this.hasPlayedSound)
         {
             PLMusic.PostEvent("stop_sx_biscuit_madness", base.gameObject);
             this.hasPlayedSound = false;

@@ -38,7 +38,7 @@ public class PLPostProcessVignette : PLPostEffectsBase
             return;
         }
         // Sent every frame so a resize is picked up; 1920×1080 gives about 1.78.
-        this.postProcessMaterial.SetFloat("screenAspectRatio", (float)Screen.width / (float)Screen.height);
+        this.postProcessMaterial.SetFloat("screenAspectRatio", Screen.width / (float)Screen.height);
         this.postProcessMaterial.SetFloat("vignetteIntensity", this.VignetteAmount);
         this.postProcessMaterial.SetFloat("vignetteSize", this.VignetteSize);
         this.postProcessMaterial.SetFloat("saturation", this.VignetteSaturation);

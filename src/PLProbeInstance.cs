@@ -20,7 +20,7 @@ public class PLProbeInstance : MonoBehaviour
 		// Progress runs from 0 to 1 across the time window on the estimated server clock, so every
 		// client sees the same position. For example, with start 1000, end 3000 and now 2500,
 		// progress is 0.75. If endMs equals startMs, the division is by zero.
-		float num = 1f - Mathf.Clamp01((float)(this.endMs - PLServer.Instance.GetEstimatedServerMs()) / (float)(this.endMs - this.startMs));
+		float num = 1f - Mathf.Clamp01((this.endMs - PLServer.Instance.GetEstimatedServerMs()) / (float)(this.endMs - this.startMs));
 		base.transform.position = Vector3.Lerp(this.startPos, this.endPos, num);
 		bool flag = false;
 		if (PLNetworkManager.Instance.LocalPlayer != null && !PLNetworkManager.Instance.LocalPlayer.OnPlanet && (PLEncounterManager.Instance.PlayerShip == null || !PLEncounterManager.Instance.PlayerShip.InWarp))

@@ -45,7 +45,7 @@ public class PLProceduralPawn : MonoBehaviour
 								if (num != prop.PropertyInt)
 								{
 									flag = true;
-									this.ProceduralMaterial.SetProceduralFloat(prop.Property, Mathf.Round((float)prop.PropertyInt));
+									this.ProceduralMaterial.SetProceduralFloat(prop.Property, Mathf.Round(prop.PropertyInt));
 								}
 							}
 							else if (prop.Type == EPPPType.P_COLOR)

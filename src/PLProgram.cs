@@ -47,7 +47,7 @@ public class PLProgram {
   /// Priority is stored as an int but returned as a float.
   /// </summary>
   public float GetPriority() {
-    return (float) this.Priority;
+    return this.Priority;
   }
 
   /// <summary>

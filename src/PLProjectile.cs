@@ -115,7 +115,7 @@ public class PLProjectile : PLMonoBehaviour
 
 	public virtual void EmitExplostionParticleSystem(Vector3 pos, PLShipInfoBase ship = null)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.ExplosionPrefab, pos, this._transform.rotation);
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.ExplosionPrefab, pos, this._transform.rotation);
 	}
 
 	private void OnDisable()

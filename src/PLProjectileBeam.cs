@@ -23,7 +23,7 @@ public class PLProjectileBeam : PLMonoBehaviour
 	{
 		base.Start();
 		this.Lifetime = 0f;
-		this.Sparks = (UnityEngine.Object.Instantiate(this.SparksPrefab) as GameObject);
+		this.Sparks = UnityEngine.Object.Instantiate(this.SparksPrefab);
 		this.Sparks.SetActive(false);
 	}
 

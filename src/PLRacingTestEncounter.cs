@@ -170,7 +170,7 @@ public class PLRacingTestEncounter: PLPersistantEncounterInstance
 	{
 		Vector3 dir = GetRaceStartingDir ();
 		Vector3 right = Vector3.Cross (dir, Vector3.up);
-		return (race.GetLocation (0) + Vector3.Lerp (-right, right, ((float)num)/((float)numTotal) ) * 15f );
+		return (race.GetLocation (0) + Vector3.Lerp (-right, right, num/((float)numTotal) ) * 15f );
 	}
 
 	public override void PlayerEnter(int inHubID)

@@ -51,7 +51,7 @@ public class PLRand
 	private void Init(int Seed)
 	{
 		m_w = (uint)((Seed + 5111) % 690000);
-		m_z = (uint)((long)(Seed + m_w) % 18000L);
+		m_z = (uint)((Seed + m_w) % 18000L);
 		// A zero half would stay zero forever under the update in NextInternal, so it is replaced.
 		if (m_w == 0 || m_w == 1179647999u)
 		{
@@ -106,7 +106,7 @@ public class PLRand
 	public float NextFloat()
 	{
 		// Next() never reaches int.MaxValue, so the result is in [0, 1).
-		return (float)Next() / 2.14748365E+09f;
+		return Next() / 2.14748365E+09f;
 	}
 
 	public Vector3 OnUnitSphere()
@@ -117,6 +117,6 @@ public class PLRand
 
 	public double NextDouble()
 	{
-		return (double)Next() / 2147483647.0;
+		return Next() / 2147483647.0;
 	}
 }

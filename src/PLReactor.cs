@@ -213,14 +213,14 @@ public class PLReactor : PLShipComponent
 			float num2 = 1f;
 			if (pLPlayer != null)
 			{
-				num2 = 1f - (float)pLPlayer.Talents[20] * 0.15f;
+				num2 = 1f - pLPlayer.Talents[20] * 0.15f;
 			}
 			inShipInfo.ReactorCoolantLevelPercent -= num * 0.0075f * Time.deltaTime * num2;
 		}
 		float num3 = 1f;
 		if (pLPlayer != null)
 		{
-			num3 *= 1f - (float)pLPlayer.Talents[46] * 0.02f;
+			num3 *= 1f - pLPlayer.Talents[46] * 0.02f;
 		}
 		// Heat builds only while the last boosted max is above 250. Below that, temperature falls
 		// by a fixed 15 per second. Example: usage 1, HeatOutput 1, both factors 1, pump 1 gives
@@ -250,7 +250,7 @@ public class PLReactor : PLShipComponent
 		}
 		if (pLPlayer != null)
 		{
-			num5 *= 1f + (float)pLPlayer.Talents[45] * 0.02f;
+			num5 *= 1f + pLPlayer.Talents[45] * 0.02f;
 		}
 		// The 0.01 floor lines up with the "> 0.01" test below, so a ship with no source counts as
 		// having no output.

@@ -80,7 +80,7 @@ public class PLReactorInstance : MonoBehaviour
 				// 3 s while the glow fades.
 				if (MyShipInfo.IsReactorInMeltdown() && PLGlobal.WithinTimeLimit(PLServer.Instance.GetEstimatedServerMs(), MyShipInfo.ReactorLastCoreEjectServerTime, 5000))
 				{
-					float num2 = (float)(PLServer.Instance.GetEstimatedServerMs() - MyShipInfo.ReactorLastCoreEjectServerTime) * 0.001f;
+					float num2 = (PLServer.Instance.GetEstimatedServerMs() - MyShipInfo.ReactorLastCoreEjectServerTime) * 0.001f;
 					MyLight.transform.localPosition = Vector3.Lerp(LightMeltdownStart, LightMeltdownEnd, Mathf.Clamp01(num2 / 3f)) + Random.onUnitSphere * 0.01f * MyShipInfo.CoreInstability;
 					SmoothTotalUsagePercent = Mathf.Lerp(SmoothTotalUsagePercent, 0f, Time.deltaTime * 0.5f);
 				}

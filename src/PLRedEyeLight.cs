@@ -8,7 +8,7 @@ public class PLRedEyeLight : MonoBehaviour {
 
   private void Update() {
     this.Lifetime += Time.deltaTime;
-    if ((double) this.Lifetime <= (double) this.ActivationTime)
+    if (this.Lifetime <= (double) this.ActivationTime)
       return;
     // Once ActivationTime has passed, the colour is set every frame. Reading .material gives this
     // renderer its own material instance.

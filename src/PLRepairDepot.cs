@@ -96,7 +96,7 @@ public class PLRepairDepot : PLMonoBehaviour
 	{
 		// Larger repairs give stronger lasers. For example, 100 hull gives 0.3 along the lerp,
 		// which is 2.75. Anything from about 334 upwards gives the full 8.
-		float num = Mathf.Lerp(0.5f, 8f, Mathf.Clamp01((float)inHullRepairAmt * 0.003f));
+		float num = Mathf.Lerp(0.5f, 8f, Mathf.Clamp01(inHullRepairAmt * 0.003f));
 		foreach (PLRepairLaser allRepairLaser in AllRepairLasers)
 		{
 			if (allRepairLaser != null)

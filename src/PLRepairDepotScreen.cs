@@ -71,7 +71,7 @@ public class PLRepairDepotScreen : PLUIScreen
 				int num4 = 0;
 				PLRepairDepot.GetAutoPurchaseInfo(MyDepot.TargetShip, out num3, out num4, 2);
 				PLServer.Instance.photonView.RPC("ServerRepairHull", PhotonTargets.MasterClient, MyDepot.TargetShip.ShipID, num3, 0);
-				PLServer.Instance.photonView.RPC("ServerChaosIncrease", PhotonTargets.MasterClient, (float)num3 * 0.002f);
+				PLServer.Instance.photonView.RPC("ServerChaosIncrease", PhotonTargets.MasterClient, num3 * 0.002f);
 			}
 			break;
 		}

@@ -16,7 +16,7 @@ public class PLRightShipsUIGrid : global::UIGrid
 			PLShipInfoBase shipFromTransform = GetShipFromTransform(p1);
 			PLShipInfoBase shipFromTransform2 = GetShipFromTransform(p2);
 			// Squared distances give the same order as true distances without a square root.
-			if ((UnityEngine.Object)shipFromTransform != (UnityEngine.Object)null && (UnityEngine.Object)shipFromTransform2 != (UnityEngine.Object)null && (UnityEngine.Object)PLNetworkManager.Instance.MyLocalPawn != (UnityEngine.Object)null && (UnityEngine.Object)PLNetworkManager.Instance.MyLocalPawn.CurrentShip != (UnityEngine.Object)null)
+			if (shipFromTransform != null && shipFromTransform2 != null && PLNetworkManager.Instance.MyLocalPawn != null && PLNetworkManager.Instance.MyLocalPawn.CurrentShip != null)
 			{
 				float sqrMagnitude = (PLNetworkManager.Instance.MyLocalPawn.CurrentShip.Exterior.transform.position - shipFromTransform.GetCurrentSensorPosition()).sqrMagnitude;
 				float sqrMagnitude2 = (PLNetworkManager.Instance.MyLocalPawn.CurrentShip.Exterior.transform.position - shipFromTransform2.GetCurrentSensorPosition()).sqrMagnitude;
@@ -32,7 +32,7 @@ public class PLRightShipsUIGrid : global::UIGrid
 	{
 		foreach (PLInGameUI.DisplayShipRightInfo allDisplayRightShipRightInfo in InGameUI.AllDisplayRightShipRightInfos)
 		{
-			if (allDisplayRightShipRightInfo != null && (UnityEngine.Object)allDisplayRightShipRightInfo.Root.transform == (UnityEngine.Object)inTransform)
+			if (allDisplayRightShipRightInfo != null && allDisplayRightShipRightInfo.Root.transform == inTransform)
 			{
 				return allDisplayRightShipRightInfo.ShipInfo;
 			}

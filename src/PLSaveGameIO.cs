@@ -171,7 +171,7 @@ public class PLSaveGameIO : MonoBehaviour
 			PLShipComponent component = PLEncounterManager.Instance.PlayerShip.MyStats.AllComponents[i];
 			if (component != null)
 			{
-				binaryWriter.Write(((PLWare)component).getHash());
+				binaryWriter.Write(component.getHash());
 				binaryWriter.Write(component.SortID);
 				binaryWriter.Write(component.SubTypeData);
 			}

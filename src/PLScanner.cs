@@ -407,7 +407,7 @@ public class PLScanner : MonoBehaviour
 			// The ring grows from zero to full size over each cycle. It is multiplied by the same
 			// zoom factor as the blip positions, so its edge stays where the falloff below places
 			// the ping.
-			this.PingCircle.transform.localScale = Vector3.one * pingPhase * (float)(this.ActiveScanner.ZoomLevel + 1);
+			this.PingCircle.transform.localScale = Vector3.one * pingPhase * (this.ActiveScanner.ZoomLevel + 1);
 			// Triangle fade: alpha is 0 at phase 0 and 1, and peaks at 0.25 when the phase is 0.5.
 			this.PingCircle.alpha = 0.5f * (0.5f - Mathf.Abs(0.5f - pingPhase));
 			foreach (PLScanner.TargetScannerInfo targetScannerInfo in this.m_AllTargetScannerInfos)
@@ -463,7 +463,7 @@ public class PLScanner : MonoBehaviour
 						targetScannerInfo.TextureBG.alpha = 0.1f * targetScannerInfo.Texture.alpha;
 						// The zoom level is zero-based, so level 0 draws at 1x scale and level 2
 						// spreads the blips out 3x.
-						targetScannerInfo.Texture.transform.localPosition = radarPos * (float)(this.ActiveScanner.ZoomLevel + 1);
+						targetScannerInfo.Texture.transform.localPosition = radarPos * (this.ActiveScanner.ZoomLevel + 1);
 						targetScannerInfo.Texture.transform.localScale = Vector3.one * 1.2f * Mathf.Clamp(pingFalloff, 0.75f, 1f);
 					}
 					else

@@ -4,7 +4,7 @@ public class PLScienceSystem : PLMainSystem {
   protected override void Start() {
     base.Start();
     // With no instance there is no object to carry the ambience component.
-    if (!(bool) (Object) this.MyInstance)
+    if (!(bool)this.MyInstance)
       return;
     NGUITools.AddMissingComponent<PLAmbientSFXControl>(this.MyInstance.gameObject).Event = "ship_generic_internal_ambience_sciencelab_globe";
   }

@@ -270,15 +270,15 @@ public class PLScientistComputerScreen : PLUIScreen
 		TopLinksMaskPanel.transform.localPosition = new Vector3((0f - TopLinksBarSize.x) * 0.5f, TopLinksBarSize.y * 0.5f);
 		// The tabs are spaced evenly. With 3 labels over a 490-wide bar, TopBarMargin = 490 / 4 =
 		// 122.5, so the centres are at 122.5, 245 and 367.5.
-		TopBarMargin = TopLinksBarSize.x / (float)(TopLabelStrings.Length + 1);
+		TopBarMargin = TopLinksBarSize.x / (TopLabelStrings.Length + 1);
 		for (int i = 0; i < TopLabelStrings.Length; i++)
 		{
-			UILabel uILabel = CreateLabel(TopLabelStrings[i], new Vector3(TopBarMargin * (float)(i + 1) + 10f, -64f, 0f), 12, Color.white, ComputerPanel.transform, UIWidget.Pivot.Center);
+			UILabel uILabel = CreateLabel(TopLabelStrings[i], new Vector3(TopBarMargin * (i + 1) + 10f, -64f, 0f), 12, Color.white, ComputerPanel.transform, UIWidget.Pivot.Center);
 			int depth = uILabel.depth;
 			AllTopLabels.Add(uILabel);
 			// A black copy of each label sits inside the clipped fill bar, one depth below the
 			// white label. The text therefore reads dark only where the highlight covers it.
-			UILabel uILabel2 = CreateLabel(TopLabelStrings[i], new Vector3(TopBarMargin * (float)(i + 1), (0f - TopLinksBarSize.y) * 0.5f, 0f), 12, Color.black, TopLinksInteriorBar.cachedTransform, UIWidget.Pivot.Center);
+			UILabel uILabel2 = CreateLabel(TopLabelStrings[i], new Vector3(TopBarMargin * (i + 1), (0f - TopLinksBarSize.y) * 0.5f, 0f), 12, Color.black, TopLinksInteriorBar.cachedTransform, UIWidget.Pivot.Center);
 			uILabel2.depth = depth;
 			uILabel.depth = depth + 1;
 		}
@@ -432,7 +432,7 @@ public class PLScientistComputerScreen : PLUIScreen
 		{
 			int num4 = index % num3;
 			int num5 = index / num3;
-			return new Rect(num + (float)num4 * Programs_SlotSize + Programs_Margin * (float)num4, num2 - (float)num5 * Programs_SlotSize - Programs_Margin * (float)num5, Programs_SlotSize, Programs_SlotSize);
+			return new Rect(num + num4 * Programs_SlotSize + Programs_Margin * num4, num2 - num5 * Programs_SlotSize - Programs_Margin * num5, Programs_SlotSize, Programs_SlotSize);
 		}
 		return default(Rect);
 	}
@@ -1052,7 +1052,7 @@ public class PLScientistComputerScreen : PLUIScreen
 				UIElements[text4] = CreateLabel(string.Empty, Vector3.zero, 12, Color.white, UIElements[text3].transform);
 				for (int m = 0; m < 5; m++)
 				{
-					UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, m]] = CreateTexture(PLGlobal.Instance.WhitePixel, new Vector3(-25f + (float)m * 10f, -28f, 0f), new Vector2(8f, 8f), Color.white, UIElements[text3].transform, UIWidget.Pivot.TopLeft);
+					UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, m]] = CreateTexture(PLGlobal.Instance.WhitePixel, new Vector3(-25f + m * 10f, -28f, 0f), new Vector2(8f, 8f), Color.white, UIElements[text3].transform, UIWidget.Pivot.TopLeft);
 				}
 			}
 			UITexture uITexture2 = (UITexture)UIElements[text3];
@@ -1088,17 +1088,17 @@ public class PLScientistComputerScreen : PLUIScreen
 				{
 					if (n < pLWarpDriveProgram.Level)
 					{
-						((Behaviour)UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]]).enabled = true;
+						UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]].enabled = true;
 						UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]].mainTexture = PLGlobal.Instance.ProgramCharge_Filled;
 					}
 					else if (n < pLWarpDriveProgram.MaxLevelCharges)
 					{
-						((Behaviour)UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]]).enabled = true;
+						UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]].enabled = true;
 						UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]].mainTexture = PLGlobal.Instance.ProgramCharge_Empty;
 					}
 					else
 					{
-						((Behaviour)UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]]).enabled = false;
+						UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]].enabled = false;
 					}
 					UIElements[cached_Programs_ProgramItemFG_stringsChargeSquares[l, n]].color = UI_White;
 				}
@@ -1128,7 +1128,7 @@ public class PLScientistComputerScreen : PLUIScreen
 			float num2 = 32f;
 			// Tab hit boxes are 80x32, centred on each label at TopBarMargin*(i+1), y 64, in the
 			// same spacing SetupTopLinks uses.
-			if (new Rect(TopBarMargin * (float)(i + 1) - num * 0.5f, 64f - num2 * 0.5f, num, num2).Contains(vector) && PLInput.Instance.GetButtonDown(PLInput.EInputActionName.click) && inCapturingMouse)
+			if (new Rect(TopBarMargin * (i + 1) - num * 0.5f, 64f - num2 * 0.5f, num, num2).Contains(vector) && PLInput.Instance.GetButtonDown(PLInput.EInputActionName.click) && inCapturingMouse)
 			{
 				ActiveTabIndex = i;
 				PlaySoundEventOnAllClonedScreens("play_ship_generic_internal_computer_ui_click");
@@ -1356,7 +1356,7 @@ public class PLScientistComputerScreen : PLUIScreen
 			// Each priority level adds 0.2 to the run chance weight; non-zero teams add 0.1; the
 			// total is clamped to 0..1. Higher weight shortens the cooldown, e.g. 0.6 gives
 			// (1-0.6)*3 = 1.2 s and the minimum is 0.6 s.
-			float num4 = 0.2f * (float)inBot.PlayerOwner.GetProgramPriorityLevel(item.SubType);
+			float num4 = 0.2f * inBot.PlayerOwner.GetProgramPriorityLevel(item.SubType);
 			if (inBot.PlayerOwner.TeamID != 0)
 			{
 				num4 += 0.1f;

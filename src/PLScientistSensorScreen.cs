@@ -32,7 +32,7 @@ public class PLScientistSensorScreen : PLUIScreen
 		// ship and target can each be missing for a while.
 		if (inBot != null && inBot.PlayerOwner != null)
 		{
-			if (inBot.PlayerOwner.GetPawn() != null && ((PLCombatTarget)inBot.PlayerOwner.GetPawn()).CurrentShip != null && MyScreenHubBase.OptionalShipInfo != null)
+			if (inBot.PlayerOwner.GetPawn() != null && inBot.PlayerOwner.GetPawn().CurrentShip != null && MyScreenHubBase.OptionalShipInfo != null)
 			{
 				if (MyScreenHubBase.OptionalShipInfo.MySensorDish != null)
 				{
@@ -50,7 +50,7 @@ public class PLScientistSensorScreen : PLUIScreen
 
 					// A ship never marks itself. The comparison is by reference, after the cast to
 					// the base type.
-					if (bot_targeting_signal_strength >= 18f && MyScreenHubBase.OptionalShipInfo.TargetShip != (PLShipInfoBase)MyScreenHubBase.OptionalShipInfo)
+					if (bot_targeting_signal_strength >= 18f && MyScreenHubBase.OptionalShipInfo.TargetShip != MyScreenHubBase.OptionalShipInfo)
 					{
 						// Bots wait 30 seconds after the target last received a weakness; players
 						// on this screen wait 5. The stamp is on the target ship, so one bot or
@@ -184,7 +184,7 @@ public class PLScientistSensorScreen : PLUIScreen
 		{
 			// Scan rows are 55 px apart. Only the EM row stays enabled; the QT row is switched off
 			// below.
-			this.MainScreen_ActiveScanRoots[i] = this.CreateBlankPanel("MainScreen_ActiveScanRoot" + i.ToString(), new Vector3(-200f, -60f - (float)i * 55f), new Vector2(1f, 1f), this.MainScreen_ActiveScanScrollRoot.transform, UIWidget.Pivot.TopLeft);
+			this.MainScreen_ActiveScanRoots[i] = this.CreateBlankPanel("MainScreen_ActiveScanRoot" + i.ToString(), new Vector3(-200f, -60f - i * 55f), new Vector2(1f, 1f), this.MainScreen_ActiveScanScrollRoot.transform, UIWidget.Pivot.TopLeft);
 			this.MainScreen_ActiveScanLeftButtons[i] = this.CreateButtonEditable("MS_ActiveScanButton" + i.ToString(), string.Empty, Vector3.zero, new Vector2(400f, 50f), this.UI_White, out this.MainScreen_ActiveScanNameLabels[i], this.MainScreen_ActiveScanRoots[i].transform, UIWidget.Pivot.TopLeft);
 			this.MainScreen_ActiveScanTimeLabels[i] = this.CreateLabel(string.Empty, new Vector3(360f, -25f), 14, this.UI_White, this.MainScreen_ActiveScanLeftButtons[i].transform, UIWidget.Pivot.Right);
 		}
@@ -348,10 +348,10 @@ public class PLScientistSensorScreen : PLUIScreen
 			// Box height follows the wrapped text: 60 for the title area, a quarter of the text
 			// height, plus 10. Text height 200 gives 60 + 50 + 10 = 120. Title, text and close
 			// button are then placed from half this height so they stay at the top edge.
-			this.InfoBoxBG.height = 60 + Mathf.RoundToInt((float)this.InfoBoxText.height * 0.25f) + 10;
-			this.InfoBoxTitle.transform.localPosition = new Vector3(-180f, (float)this.InfoBoxBG.height * 0.5f - 10f);
-			this.InfoBoxText.transform.localPosition = new Vector3(-160f, (float)this.InfoBoxBG.height * 0.5f - 50f);
-			this.InfoBoxCloseButton.transform.localPosition = new Vector3(140f, (float)this.InfoBoxBG.height * 0.5f - 10f);
+			this.InfoBoxBG.height = 60 + Mathf.RoundToInt(this.InfoBoxText.height * 0.25f) + 10;
+			this.InfoBoxTitle.transform.localPosition = new Vector3(-180f, this.InfoBoxBG.height * 0.5f - 10f);
+			this.InfoBoxText.transform.localPosition = new Vector3(-160f, this.InfoBoxBG.height * 0.5f - 50f);
+			this.InfoBoxCloseButton.transform.localPosition = new Vector3(140f, this.InfoBoxBG.height * 0.5f - 10f);
 			// Toggle only on change so SetActive isn't called every frame.
 			if (this.InfoBoxBG.gameObject.activeSelf != this.IsInfoBoxActive)
 			{
@@ -367,7 +367,7 @@ public class PLScientistSensorScreen : PLUIScreen
 			this.MainScreen_ActiveScanBG.alpha = 1f;
 			// xLerp eases toward ActiveTabIndex + 1. At 1 the scroll root sits at x = 0 (main
 			// page); at 2 it sits at -512, showing the ship info page built 512 to the right.
-			this.xLerp = Mathf.Lerp(this.xLerp, (float)(this.ActiveTabIndex + 1), Time.deltaTime * 5f);
+			this.xLerp = Mathf.Lerp(this.xLerp, this.ActiveTabIndex + 1, Time.deltaTime * 5f);
 			this.ScrollRoot.transform.localPosition = new Vector3((this.xLerp - 1f) * -512f, 0f, 0f);
 			this.MainScreen_ActiveScanExpansionCurrent = Mathf.Lerp(this.MainScreen_ActiveScanExpansionCurrent, this.MainScreen_ActiveScanExpansionTarget, Time.deltaTime * 5f);
 			// The drawer scrolls with the page. Expansion 0 leaves it at y = -200 (collapsed); 1
@@ -457,7 +457,7 @@ public class PLScientistSensorScreen : PLUIScreen
 								}
 								// Same mask trick as the scan bar. Level 0.5 on a 100 px bar gives
 								// (0.5 - 1) * 100 = -50, half hidden.
-								this.ShipInfoScreen_PowerLevelBarMaskPanels[i].clipOffset = new Vector2((num2 - 1f) * (float)this.ShipInfoScreen_PowerLevelBars[i].width, 0f);
+								this.ShipInfoScreen_PowerLevelBarMaskPanels[i].clipOffset = new Vector2((num2 - 1f) * this.ShipInfoScreen_PowerLevelBars[i].width, 0f);
 							}
 						}
 					}
@@ -624,7 +624,7 @@ public class PLScientistSensorScreen : PLUIScreen
 					{
 						// Visible rows stack 50 px apart from y = 60 in list order. Row indices 0,
 						// 1, 2 sit at 60, 10, -40. Pruned rows take no slot.
-						pldetectedDrawObject2.RootPanel.transform.localPosition = new Vector3(0f, 60f - 50f * (float)num);
+						pldetectedDrawObject2.RootPanel.transform.localPosition = new Vector3(0f, 60f - 50f * num);
 						num++;
 						pldetectedDrawObject2.NameLabel.text = pldetectedDrawObject2.SensorObject.GetName();
 						if (pldetectedDrawObject2.SensorObject.HasLocation())

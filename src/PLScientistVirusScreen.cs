@@ -362,9 +362,9 @@ public class PLScientistVirusScreen : PLUIScreen
 						// Infection time left is InfectionTimeLimitMs minus time since infection
 						// began, e.g. 60000 - (90000 - 50000) = 20000 ms shows 20s.
 						int infectionMsLeft = VirusDrawInfo.MyVirus.InfectionTimeLimitMs - (PLServer.Instance.GetEstimatedServerMs() - VirusDrawInfo.MyVirus.InitialInfectionTime);
-						if ((float)infectionMsLeft > 0f)
+						if (infectionMsLeft > 0f)
 						{
-							rightText = rightText + "ЗАРАЖЕН (" + ((float)infectionMsLeft / 1000f).ToString("0") + "s)";
+							rightText = rightText + "ЗАРАЖЕН (" + (infectionMsLeft / 1000f).ToString("0") + "s)";
 						}
 						else
 						{

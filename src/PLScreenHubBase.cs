@@ -107,7 +107,7 @@ public class PLScreenHubBase : MonoBehaviour
 			// Each hub's UI root sits 1024 units above the previous one by list index, so the hub
 			// at index 2 is at y 2048; sweeping nulls in Start can shift these positions.
 			int index = PLScreenHubBase.AllScreenHubs.IndexOf(this);
-			Vector3 vector = new Vector3(0f, (float)index * 1024f, 0f);
+			Vector3 vector = new Vector3(0f, index * 1024f, 0f);
 			if (this.ScreenRoot.transform.position != vector)
 			{
 				this.ScreenRoot.transform.position = vector;

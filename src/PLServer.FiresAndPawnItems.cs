@@ -556,9 +556,9 @@ public partial class PLServer : PLServerBase
                         int missing = maxHull - (int)plhull.Current;
                         int repairAmount = Mathf.Min(missing, remaining);
                         remaining -= repairAmount;
-                        plhull.Current += (float)repairAmount;
+                        plhull.Current += repairAmount;
                         plhull.Current = Mathf.Ceil(plhull.Current);
-                        plhull.Current = Mathf.Clamp(plhull.Current, 0f, (float)maxHull);
+                        plhull.Current = Mathf.Clamp(plhull.Current, 0f, maxHull);
                     }
                 }
             }

@@ -183,7 +183,7 @@ public partial class PLServer : PLServerBase
 	{
 		if (inPlayer != null)
 		{
-			((Photon.MonoBehaviour)this).photonView.RPC("LogoutMessage", PhotonTargets.All, new object[1] { inPlayer.GetPlayerName() });
+			this.photonView.RPC("LogoutMessage", PhotonTargets.All, new object[1] { inPlayer.GetPlayerName() });
 			if (inPlayer.GetClassID() >= 0)
 			{
 				PLPawnInventoryBase classLockerInventory = Instance.ClassInfos[inPlayer.GetClassID()].ClassLockerInventory;
@@ -193,7 +193,7 @@ public partial class PLServer : PLServerBase
 				{
 					if (item.PawnItemType != 0)
 					{
-						((Photon.MonoBehaviour)inPlayer.MyInventory).photonView.RPC("ServerItemSwap", PhotonTargets.All, new object[2] { classLockerInventory.InventoryID, item.NetID });
+						inPlayer.MyInventory.photonView.RPC("ServerItemSwap", PhotonTargets.All, new object[2] { classLockerInventory.InventoryID, item.NetID });
 					}
 				}
 			}
@@ -201,11 +201,11 @@ public partial class PLServer : PLServerBase
 			AllPlayers.Remove(inPlayer);
 			if (inPlayer.GetPawn() != null)
 			{
-				((Component)inPlayer.GetPawn()).transform.parent = null;
-				((Component)inPlayer.GetPawn()).gameObject.SetActive(value: true);
-				PhotonNetwork.Destroy(((Component)inPlayer.GetPawn()).gameObject);
+				inPlayer.GetPawn().transform.parent = null;
+				inPlayer.GetPawn().gameObject.SetActive(value: true);
+				PhotonNetwork.Destroy(inPlayer.GetPawn().gameObject);
 			}
-			PhotonNetwork.Destroy(((Component)inPlayer).gameObject);
+			PhotonNetwork.Destroy(inPlayer.gameObject);
 		}
 	}
 
@@ -279,10 +279,10 @@ public partial class PLServer : PLServerBase
 		if (pLShipInfo.TeamID == 1)
 		{
 			pLShipInfo.TeamID = -1;
-			((Photon.MonoBehaviour)pLShipInfo).photonView.RPC("DoClaimRemovedVisuals", PhotonTargets.All);
+			pLShipInfo.photonView.RPC("DoClaimRemovedVisuals", PhotonTargets.All);
 			if (PhotonNetwork.isMasterClient)
 			{
-				((Photon.MonoBehaviour)Instance).photonView.RPC("AddCrewWarning", PhotonTargets.All, new object[4] { "ENEMY SHIP CLAIM REMOVED!", Color.white, 0, "SHIP" });
+				Instance.photonView.RPC("AddCrewWarning", PhotonTargets.All, new object[4] { "ENEMY SHIP CLAIM REMOVED!", Color.white, 0, "SHIP" });
 			}
 		}
 		else if (pLShipInfo.TeamID != 0)
@@ -300,7 +300,7 @@ public partial class PLServer : PLServerBase
 			}
 			if (PhotonNetwork.isMasterClient)
 			{
-				((Photon.MonoBehaviour)Instance).photonView.RPC("AddCrewWarning", PhotonTargets.All, new object[4] { "SHIP CLAIMED!", Color.blue, 0, "SHIP" });
+				Instance.photonView.RPC("AddCrewWarning", PhotonTargets.All, new object[4] { "SHIP CLAIMED!", Color.blue, 0, "SHIP" });
 			}
 			pLShipInfo.TeamID = 0;
 			pLShipInfo.SelectedActorID = string.Empty;
@@ -343,7 +343,7 @@ public partial class PLServer : PLServerBase
 			}
 			if (PhotonNetwork.isMasterClient)
 			{
-				((Photon.MonoBehaviour)this).photonView.RPC("ClaimShip", PhotonTargets.Others, new object[1] { inShipID });
+				this.photonView.RPC("ClaimShip", PhotonTargets.Others, new object[1] { inShipID });
 			}
 		}
 		foreach (PLPlayer allPlayer2 in AllPlayers)
@@ -373,7 +373,7 @@ public partial class PLServer : PLServerBase
 			{
 				if (PhotonNetwork.isMasterClient)
 				{
-					((Photon.MonoBehaviour)Instance).photonView.RPC("AddCrewWarning", PhotonTargets.All, new object[4] { "YOUR SHIP HAS BEEN STOLEN!", Color.red, 0, "SHIP" });
+					Instance.photonView.RPC("AddCrewWarning", PhotonTargets.All, new object[4] { "YOUR SHIP HAS BEEN STOLEN!", Color.red, 0, "SHIP" });
 				}
 				PLEncounterManager.Instance.PlayerShip = null;
 			}
@@ -400,7 +400,7 @@ public partial class PLServer : PLServerBase
 			}
 			if (PhotonNetwork.isMasterClient)
 			{
-				((Photon.MonoBehaviour)this).photonView.RPC("EnemyClaimShip", PhotonTargets.Others, new object[2] { inShipID, currentShipID });
+				this.photonView.RPC("EnemyClaimShip", PhotonTargets.Others, new object[2] { inShipID, currentShipID });
 			}
 		}
 	}

@@ -283,7 +283,7 @@ public partial class PLServer : PLServerBase
 					}
 				}
 			}
-			pLShipInfo.AuxConfig = (byte)((int)pLShipInfo.AuxConfig & ~(1 << switchID));
+			pLShipInfo.AuxConfig = (byte)(pLShipInfo.AuxConfig & ~(1 << switchID));
 			PLEngineerAuxReactorScreen componentInChildren = pLShipInfo.InteriorDynamic.GetComponentInChildren<PLEngineerAuxReactorScreen>();
 			bool flag5 = componentInChildren != null;
 			if (flag5)
@@ -327,7 +327,7 @@ public partial class PLServer : PLServerBase
 			{
 				minIntegrityToCreateBubble = shipComponent.MinIntegrityToCreateBubble;
 			}
-			PLServer.Instance.SendUnreliableShipHeartbeatPartOneUpdateToOthers(inInfo.ShipID, array[0], array[1], array[2], array[3], inInfo.MyStats.OxygenLevel, inInfo.MyStats.ReactorTempCurrent, inInfo.ReactorCoolantLevelPercent, inInfo.ReactorCoolingPumpState, (int)inInfo.AuxConfig, (inInfo.SelectedMissileLauncher != null) ? inInfo.SelectedMissileLauncher.NetID : -1, minIntegrityToCreateBubble, inInfo.GetIsCloakingSystemActive(), inInfo.GetIsCloakingSystemBeingPrimed());
+			PLServer.Instance.SendUnreliableShipHeartbeatPartOneUpdateToOthers(inInfo.ShipID, array[0], array[1], array[2], array[3], inInfo.MyStats.OxygenLevel, inInfo.MyStats.ReactorTempCurrent, inInfo.ReactorCoolantLevelPercent, inInfo.ReactorCoolingPumpState, inInfo.AuxConfig, (inInfo.SelectedMissileLauncher != null) ? inInfo.SelectedMissileLauncher.NetID : -1, minIntegrityToCreateBubble, inInfo.GetIsCloakingSystemActive(), inInfo.GetIsCloakingSystemBeingPrimed());
 			bool flag4 = inInfo.SystemPowerLevels.Length != 0;
 			if (flag4)
 			{

@@ -532,7 +532,7 @@ public partial class PLServer : PLServerBase
 				}
 				if (sectorsInRange > 0)
 				{
-					float factionRatio = (float)factionSectorsInRange / (float)sectorsInRange;
+					float factionRatio = factionSectorsInRange / (float)sectorsInRange;
 					if (PLEncounterManager.Instance.PlayerShip == null || factionRatio < percent * 0.01f)
 					{
 						result = false;

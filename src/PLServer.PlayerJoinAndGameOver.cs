@@ -83,7 +83,7 @@ public partial class PLServer : PLServerBase
 		if (this.DrawNetworkStats)
 		{
 			y = 100;
-			GUI.Label(new Rect(10f, (float)(y - 25), 300f, 50f), "TRAFFIC");
+			GUI.Label(new Rect(10f, y - 25, 300f, 50f), "TRAFFIC");
 			int totalMessages = 0;
 			IOrderedEnumerable<KeyValuePair<string, int>> sortedCallCounts = from key in this.RPCCallCount_Delta5s
 			orderby key.Value descending
@@ -91,14 +91,14 @@ public partial class PLServer : PLServerBase
 			foreach (KeyValuePair<string, int> callCount in sortedCallCounts)
 			{
 				totalMessages += callCount.Value;
-				GUI.Label(new Rect(10f, (float)y, 300f, 50f), callCount.Key);
-				GUI.Label(new Rect(300f, (float)y, 500f, 50f), callCount.Value.ToString("N0") + " msgs");
+				GUI.Label(new Rect(10f, y, 300f, 50f), callCount.Key);
+				GUI.Label(new Rect(300f, y, 500f, 50f), callCount.Value.ToString("N0") + " msgs");
 				y += 25;
 			}
 			y += 25;
-			GUI.Label(new Rect(300f, (float)y, 500f, 50f), totalMessages.ToString("N0") + " msgs");
+			GUI.Label(new Rect(300f, y, 500f, 50f), totalMessages.ToString("N0") + " msgs");
 			y = 100;
-			GUI.Label(new Rect(600f, (float)(y - 25), 300f, 50f), "BANDWIDTH");
+			GUI.Label(new Rect(600f, y - 25, 300f, 50f), "BANDWIDTH");
 			int totalBytes = 0;
 			IOrderedEnumerable<KeyValuePair<string, int>> sortedCallSizes = from key in this.SerializeCallSize_Delta5s
 			orderby key.Value descending
@@ -106,12 +106,12 @@ public partial class PLServer : PLServerBase
 			foreach (KeyValuePair<string, int> callSize in sortedCallSizes)
 			{
 				totalBytes += callSize.Value;
-				GUI.Label(new Rect(600f, (float)y, 300f, 50f), callSize.Key);
-				GUI.Label(new Rect(900f, (float)y, 500f, 50f), callSize.Value.ToString("N0") + " B");
+				GUI.Label(new Rect(600f, y, 300f, 50f), callSize.Key);
+				GUI.Label(new Rect(900f, y, 500f, 50f), callSize.Value.ToString("N0") + " B");
 				y += 25;
 			}
 			y += 25;
-			GUI.Label(new Rect(900f, (float)y, 500f, 50f), totalBytes.ToString("N0") + " B");
+			GUI.Label(new Rect(900f, y, 500f, 50f), totalBytes.ToString("N0") + " B");
 		}
 		if (!this.ShowDebugInfo)
 		{
@@ -121,10 +121,10 @@ public partial class PLServer : PLServerBase
 		PhotonView[] views = UnityEngine.Object.FindObjectsOfType<PhotonView>();
 		foreach (PhotonView photonView in views)
 		{
-			GUI.Label(new Rect(10f, (float)y, 150f, 20f), photonView.gameObject.name);
-			GUI.Label(new Rect(150f, (float)y, 100f, 20f), "ISV: " + photonView.isSceneView);
-			GUI.Label(new Rect(250f, (float)y, 100f, 20f), "VID: " + photonView.viewID);
-			GUI.Label(new Rect(350f, (float)y, 250f, 20f), "SYNC: " + photonView.synchronization);
+			GUI.Label(new Rect(10f, y, 150f, 20f), photonView.gameObject.name);
+			GUI.Label(new Rect(150f, y, 100f, 20f), "ISV: " + photonView.isSceneView);
+			GUI.Label(new Rect(250f, y, 100f, 20f), "VID: " + photonView.viewID);
+			GUI.Label(new Rect(350f, y, 250f, 20f), "SYNC: " + photonView.synchronization);
 			y += 20;
 		}
 	}

@@ -115,15 +115,15 @@ public partial class PLServer : PLServerBase
 	{
 		PLShipInfo pLShipInfo = null;
 		pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(shipID) as PLShipInfo);
-		if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null && (UnityEngine.Object)pLShipInfo.StartupSwitchBoard != (UnityEngine.Object)null)
+		if (pLShipInfo != null && pLShipInfo.StartupSwitchBoard != null)
 		{
 			if (PhotonNetwork.isMasterClient && status != pLShipInfo.ReactorCoolingEnabled && pLShipInfo.GetIsPlayerShip())
 			{
 				PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
-				if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
+				if (pLPlayerForPhotonPlayer != null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 				{
 					PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
-					if ((UnityEngine.Object)cachedFriendlyPlayerOfClass != (UnityEngine.Object)null && (UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)cachedFriendlyPlayerOfClass)
+					if (cachedFriendlyPlayerOfClass != null && pLPlayerForPhotonPlayer != cachedFriendlyPlayerOfClass)
 					{
 						if (status)
 						{
@@ -159,21 +159,21 @@ public partial class PLServer : PLServerBase
 		{
 			PLShipInfo pLShipInfo = null;
 			pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(shipID) as PLShipInfo);
-			if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null)
+			if (pLShipInfo != null)
 			{
 				if (pLShipInfo.IsDrone && switchID == 0 && !status)
 				{
 					this.ClientShipOverheat(pLShipInfo.ShipID);
 				}
-				else if ((UnityEngine.Object)pLShipInfo.StartupSwitchBoard != (UnityEngine.Object)null)
+				else if (pLShipInfo.StartupSwitchBoard != null)
 				{
 					if (pmi != null && PhotonNetwork.isMasterClient && status != pLShipInfo.StartupSwitchBoard.GetStatus(switchID) && pLShipInfo.GetIsPlayerShip())
 					{
 						PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
-						if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
+						if (pLPlayerForPhotonPlayer != null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 						{
 							PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
-							if ((UnityEngine.Object)cachedFriendlyPlayerOfClass != (UnityEngine.Object)null && (UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)cachedFriendlyPlayerOfClass)
+							if (cachedFriendlyPlayerOfClass != null && pLPlayerForPhotonPlayer != cachedFriendlyPlayerOfClass)
 							{
 								string text = "shut down";
 								if (status)
@@ -231,7 +231,7 @@ public partial class PLServer : PLServerBase
 		{
 			PLShipInfo pLShipInfo = null;
 			pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(shipID) as PLShipInfo);
-			if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null)
+			if (pLShipInfo != null)
 			{
 				pLShipInfo.IsPrimingWarpDrive = true;
 				pLShipInfo.LastStartWarpPrime = startTime;
@@ -250,7 +250,7 @@ public partial class PLServer : PLServerBase
 		{
 			PLShipInfo pLShipInfo = null;
 			pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(shipID) as PLShipInfo);
-			if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null)
+			if (pLShipInfo != null)
 			{
 				pLShipInfo.IsShipOSBootingUp = true;
 				pLShipInfo.LastStartBootTime = startTime;
@@ -269,7 +269,7 @@ public partial class PLServer : PLServerBase
 		{
 			PLShipInfo pLShipInfo = null;
 			pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(shipID) as PLShipInfo);
-			if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null)
+			if (pLShipInfo != null)
 			{
 				pLShipInfo.CrewControlEnabled = status;
 			}
@@ -300,7 +300,7 @@ public partial class PLServer : PLServerBase
 	{
 		PLShipInfo pLShipInfo = null;
 		pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(shipID) as PLShipInfo);
-		if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null && (UnityEngine.Object)pLShipInfo.GetSystemFromID(systemID) != (UnityEngine.Object)null)
+		if (pLShipInfo != null && pLShipInfo.GetSystemFromID(systemID) != null)
 		{
 			pLShipInfo.GetSystemFromID(systemID).TakeBoltDamage(inDmg, gunNetID, inBoltID);
 			if (pLShipInfo.GetIsPlayerShip())
@@ -316,10 +316,10 @@ public partial class PLServer : PLServerBase
 		{
 			return;
 		}
-		if ((UnityEngine.Object)playerSentDamageMsg != (UnityEngine.Object)null && playerSentDamageMsg.TeamID == 0 && !playerSentDamageMsg.IsBot)
+		if (playerSentDamageMsg != null && playerSentDamageMsg.TeamID == 0 && !playerSentDamageMsg.IsBot)
 		{
 			PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
-			if ((UnityEngine.Object)cachedFriendlyPlayerOfClass != (UnityEngine.Object)null && (UnityEngine.Object)playerSentDamageMsg != (UnityEngine.Object)cachedFriendlyPlayerOfClass)
+			if (cachedFriendlyPlayerOfClass != null && playerSentDamageMsg != cachedFriendlyPlayerOfClass)
 			{
 				int systemID2 = ship.GetSystemFromID(systemID).SystemID;
 				switch (systemID2)
@@ -508,7 +508,7 @@ public partial class PLServer : PLServerBase
 	{
 		PLShipInfo pLShipInfo = null;
 		pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(inShipID) as PLShipInfo);
-		if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null && pLShipInfo.NuclearLaunchStage == 2 && pLShipInfo.LoadedNuclearDevice != null && pLShipInfo.ActiveNuke == null)
+		if (pLShipInfo != null && pLShipInfo.NuclearLaunchStage == 2 && pLShipInfo.LoadedNuclearDevice != null && pLShipInfo.ActiveNuke == null)
 		{
 			pLShipInfo.DoNukeLaunch(inTargetShipID, pLShipInfo.LoadedNuclearDevice);
 			if (Time.time - pLShipInfo.LastCloakingSystemActivatedTime > 2f)
@@ -518,10 +518,10 @@ public partial class PLServer : PLServerBase
 			if (PhotonNetwork.isMasterClient && pLShipInfo.GetIsPlayerShip())
 			{
 				PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
-				if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
+				if (pLPlayerForPhotonPlayer != null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 				{
 					PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
-					if ((UnityEngine.Object)cachedFriendlyPlayerOfClass != (UnityEngine.Object)null && (UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)cachedFriendlyPlayerOfClass)
+					if (cachedFriendlyPlayerOfClass != null && pLPlayerForPhotonPlayer != cachedFriendlyPlayerOfClass)
 					{
 						PLServer.Instance.photonView.RPC("AddNotification", cachedFriendlyPlayerOfClass.GetPhotonPlayer(), new object[]
 						{
@@ -577,7 +577,7 @@ public partial class PLServer : PLServerBase
 	{
 		if (PLEncounterManager.Instance.GetCPEI() != null)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(PLGlobal.Instance.ScrapPrefab, inLocation, PLGlobal.SafeLookRotation(UnityEngine.Random.onUnitSphere));
+			GameObject gameObject = UnityEngine.Object.Instantiate(PLGlobal.Instance.ScrapPrefab, inLocation, PLGlobal.SafeLookRotation(UnityEngine.Random.onUnitSphere));
 			PLSpaceScrap component = gameObject.GetComponent<PLSpaceScrap>();
 			if (component != null)
 			{
@@ -599,10 +599,10 @@ public partial class PLServer : PLServerBase
 			if (PhotonNetwork.isMasterClient && shipFromID.GetIsPlayerShip())
 			{
 				PLPlayer pLPlayerForPhotonPlayer = PLServer.GetPlayerForPhotonPlayer(pmi.sender);
-				if ((UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
+				if (pLPlayerForPhotonPlayer != null && pLPlayerForPhotonPlayer.TeamID == 0 && !pLPlayerForPhotonPlayer.IsBot)
 				{
 					PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
-					if ((UnityEngine.Object)cachedFriendlyPlayerOfClass != (UnityEngine.Object)null && (UnityEngine.Object)pLPlayerForPhotonPlayer != (UnityEngine.Object)cachedFriendlyPlayerOfClass)
+					if (cachedFriendlyPlayerOfClass != null && pLPlayerForPhotonPlayer != cachedFriendlyPlayerOfClass)
 					{
 						PLServer.Instance.photonView.RPC("AddNotification", cachedFriendlyPlayerOfClass.GetPhotonPlayer(), new object[]
 						{
@@ -626,7 +626,7 @@ public partial class PLServer : PLServerBase
 	[PunRPC]
 	private void Nuclear_Explosion(Vector3 pos, string explosionSFX)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(PLGlobal.Instance.NukeExplosion, pos, base.transform.rotation);
+		GameObject gameObject = UnityEngine.Object.Instantiate(PLGlobal.Instance.NukeExplosion, pos, base.transform.rotation);
 		PLMusic.PostEvent(explosionSFX, gameObject);
 	}
 
@@ -654,7 +654,7 @@ public partial class PLServer : PLServerBase
 	{
 		PLShipInfo pLShipInfo = null;
 		pLShipInfo = (PLEncounterManager.Instance.GetShipFromID(inShipID) as PLShipInfo);
-		if ((UnityEngine.Object)pLShipInfo != (UnityEngine.Object)null && (UnityEngine.Object)pLShipInfo.NukeActivator != (UnityEngine.Object)null)
+		if (pLShipInfo != null && pLShipInfo.NukeActivator != null)
 		{
 			pLShipInfo.NukeActivator.OpenSwitch(inSwitchIndex);
 		}
@@ -664,7 +664,7 @@ public partial class PLServer : PLServerBase
 	private void PlanetMineExplode(int inSpecialEncounterNetID)
 	{
 		PLPlanetMine pLPlanetMine = PLSpecialEncounterNetObject.GetObjectAtID(inSpecialEncounterNetID) as PLPlanetMine;
-		if ((UnityEngine.Object)pLPlanetMine != (UnityEngine.Object)null)
+		if (pLPlanetMine != null)
 		{
 			pLPlanetMine.Explode();
 		}
@@ -674,7 +674,7 @@ public partial class PLServer : PLServerBase
 	private void ProximityMineExplode(int inSpecialEncounterNetID)
 	{
 		PLProximityMine pLProximityMine = PLSpecialEncounterNetObject.GetObjectAtID(inSpecialEncounterNetID) as PLProximityMine;
-		if ((UnityEngine.Object)pLProximityMine != (UnityEngine.Object)null && !pLProximityMine.Exploded)
+		if (pLProximityMine != null && !pLProximityMine.Exploded)
 		{
 			pLProximityMine.Explode();
 		}
@@ -684,7 +684,7 @@ public partial class PLServer : PLServerBase
 	private void InfectedMineExplode(int inSpecialEncounterNetID)
 	{
 		PLInfectedMine pLInfectedMine = PLSpecialEncounterNetObject.GetObjectAtID(inSpecialEncounterNetID) as PLInfectedMine;
-		if ((UnityEngine.Object)pLInfectedMine != (UnityEngine.Object)null)
+		if (pLInfectedMine != null)
 		{
 			pLInfectedMine.Explode();
 		}

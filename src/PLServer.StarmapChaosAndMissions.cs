@@ -503,7 +503,7 @@ public partial class PLServer : PLServerBase
 						{
 							foreach (PLFactionInfo factionInfoRight in factionInfos)
 							{
-								if ((object)factionInfoLeft != factionInfoRight)
+								if (factionInfoLeft != factionInfoRight)
 								{
 									factionInfoLeft.IterateGalaxy(factionInfoRight, false);
 									yield return new WaitForEndOfFrame();

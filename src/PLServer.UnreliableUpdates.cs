@@ -141,7 +141,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     public void ClientCreateShipExplosion(Vector3 pos, Quaternion rot, int ShipExplosionID, bool isPlayerShip)
     {
-        GameObject gameObject = (GameObject)Instantiate(PLGlobal.Instance.ShipExplosions[ShipExplosionID], pos, rot);
+        GameObject gameObject = Instantiate(PLGlobal.Instance.ShipExplosions[ShipExplosionID], pos, rot);
         gameObject.transform.localScale = Vector3.one * gameObject.transform.localScale.x * 0.2f;
         switch (ShipExplosionID)
         {
@@ -489,7 +489,7 @@ public partial class PLServer : PLServerBase
         }
         else if (explosionID == 1 && pLShipInfoBase != null)
         {
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(PLGlobal.Instance.LightningExplosionPrefab, inWorldLoc, Quaternion.identity);
+            GameObject gameObject = UnityEngine.Object.Instantiate(PLGlobal.Instance.LightningExplosionPrefab, inWorldLoc, Quaternion.identity);
             gameObject.transform.parent = pLShipInfoBase.ExteriorTransformCached;
         }
         if (pLShipInfoBase != null)
@@ -589,7 +589,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     public void AddToSendQueue(int shipID, int sendQueueID, int virusType, int serverTime)
     {
-        Debug.Log((object)("AddToSendQueue: shipID-" + shipID + "   sendQueueID-" + sendQueueID));
+        Debug.Log("AddToSendQueue: shipID-" + shipID + "   sendQueueID-" + sendQueueID);
         StartCoroutine(LateAddToSendQueue(shipID, sendQueueID, virusType, serverTime));
     }
 
@@ -610,7 +610,7 @@ public partial class PLServer : PLServerBase
             pLVirus.InitialTime = serverTime;
             ship.VirusSendQueue.Add(sendQueueID, pLVirus);
             pLVirus.Sender = ship;
-            Debug.Log((object)("adding virus from send queue: id-" + sendQueueID + "   name-" + ((PLWare)pLVirus).Name));
+            Debug.Log("adding virus from send queue: id-" + sendQueueID + "   name-" + pLVirus.Name);
         }
     }
 
@@ -655,7 +655,7 @@ public partial class PLServer : PLServerBase
             virus = ship.MyStats.GetComponentFromNetID<PLVirus>(virusNetID);
             yield return new WaitForEndOfFrame();
         }
-        Debug.Log((object)("LateRecieveVirusSetupInfo: " + virusInitialInfectionTime));
+        Debug.Log("LateRecieveVirusSetupInfo: " + virusInitialInfectionTime);
         virus.InitialInfectionTime = virusInitialInfectionTime;
         virus.InitialTime = virusInitialTime;
     }

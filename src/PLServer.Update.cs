@@ -72,12 +72,12 @@ public partial class PLServer : PLServerBase
 	[PunRPC]
 	public void UpdateCustomCaptainOrder(byte index, string value)
 	{
-		if ((int)index >= this.CustomCaptainOrders.Length || (int)index >= this.CustomCaptainOrders_NetDirty.Length)
+		if (index >= this.CustomCaptainOrders.Length || index >= this.CustomCaptainOrders_NetDirty.Length)
 		{
 			return;
 		}
-		this.CustomCaptainOrders[(int)index] = value;
-		this.CustomCaptainOrders_NetDirty[(int)index] = true;
+		this.CustomCaptainOrders[index] = value;
+		this.CustomCaptainOrders_NetDirty[index] = true;
 	}
 
 	private IEnumerator UpdatePlayerOnCPEI_PlayerDroppedItems(PhotonPlayer player)
@@ -595,8 +595,8 @@ public partial class PLServer : PLServerBase
 							}
 						}
 					}
-					totalStrength /= (float)sectorCount;
-					faction.CurrentPercent = (float)sectorCount / (float)PLGlobal.Instance.Galaxy.AllSectorInfos.Count;
+					totalStrength /= sectorCount;
+					faction.CurrentPercent = sectorCount / (float)PLGlobal.Instance.Galaxy.AllSectorInfos.Count;
 					faction.FactionStrength = this.FactionStrengthLevels[faction.FactionID];
 					faction.AvgSectorFactionStrength = totalStrength;
 				}

@@ -124,7 +124,7 @@ public partial class PLServer : PLServerBase
 			PLGameProgressManager.Instance.OnCreditsEarned(biscuitsSold);
 			if (PLServer.GetCurrentSector() != null)
 			{
-				PLServer.GetCurrentSector().BiscuitsSoldCounter += Mathf.RoundToInt(0.45f * (float)biscuitsSold);
+				PLServer.GetCurrentSector().BiscuitsSoldCounter += Mathf.RoundToInt(0.45f * biscuitsSold);
 			}
 			if (!this.PlayersToBiscuitsSoldSinceWarp.ContainsKey(playerID))
 			{
@@ -506,8 +506,8 @@ public partial class PLServer : PLServerBase
 			PLTrackerMissile componentFromNetID = plshipInfoBase.MyStats.GetComponentFromNetID<PLTrackerMissile>(inTrackerMissileID);
 			if (componentFromNetID != null)
 			{
-				inRefillAmt = Mathf.Clamp(inRefillAmt, 0, (int)componentFromNetID.AmmoCapacity - (int)componentFromNetID.SubTypeData);
-				if (inRefillAmt > 0 && (int)componentFromNetID.SubTypeData + inRefillAmt <= (int)componentFromNetID.AmmoCapacity)
+				inRefillAmt = Mathf.Clamp(inRefillAmt, 0, componentFromNetID.AmmoCapacity - componentFromNetID.SubTypeData);
+				if (inRefillAmt > 0 && componentFromNetID.SubTypeData + inRefillAmt <= componentFromNetID.AmmoCapacity)
 				{
 					this.CurrentCrewCredits -= inTotalPrice;
 					componentFromNetID.SubTypeData += (short)inRefillAmt;
@@ -526,7 +526,7 @@ public partial class PLServer : PLServerBase
 		{
 			this.CurrentCrewCredits -= inTotalPrice;
 			this.CurrentCrewCredits = Mathf.Clamp(this.CurrentCrewCredits, 0, int.MaxValue);
-			plshipInfoBase.ReactorCoolantLevelPercent += (float)num / plshipInfoBase.MyStats.ReactorCoolantCapacity;
+			plshipInfoBase.ReactorCoolantLevelPercent += num / plshipInfoBase.MyStats.ReactorCoolantCapacity;
 			plshipInfoBase.ReactorCoolantLevelPercent = Mathf.Clamp01(plshipInfoBase.ReactorCoolantLevelPercent);
 		}
 	}
@@ -699,7 +699,7 @@ public partial class PLServer : PLServerBase
 
 	public void SpawnPlayerShip()
 	{
-		GameObject gameObject = PhotonNetwork.Instantiate("NetworkPrefabs/" + PLGlobal.Instance.PlayerShipNetworkPrefabNames[PLNetworkManager.Instance.SelectedShipTypeID], new Vector3(0f, 0f, 0f), Quaternion.identity, 0, null) as GameObject;
+		GameObject gameObject = PhotonNetwork.Instantiate("NetworkPrefabs/" + PLGlobal.Instance.PlayerShipNetworkPrefabNames[PLNetworkManager.Instance.SelectedShipTypeID], new Vector3(0f, 0f, 0f), Quaternion.identity, 0, null);
 		PLEncounterManager.Instance.PlayerShip = gameObject.GetComponent<PLShipInfo>();
 		PLEncounterManager.Instance.PlayerShip.SetShipID(PLServer.ServerSpaceTargetIDCounter++);
 		PLEncounterManager.Instance.PlayerShip.TeamID = 0;

@@ -480,28 +480,28 @@ public partial class PLServer : PLServerBase
 
 	public bool IsChaosEventActive(EChaosEvent inChaosEvent)
 	{
-		long num = (long)((int)inChaosEvent);
+		long num = (int)inChaosEvent;
 		long num2 = 1L << (int)num;
 		return (this.ActiveChaosEvents & num2) != 0L;
 	}
 
 	public void SetChaosEventAsActive(int inChaosEvent)
 	{
-		long num = (long)inChaosEvent;
+		long num = inChaosEvent;
 		long num2 = 1L << (int)num;
 		this.ActiveChaosEvents |= num2;
 	}
 
 	public bool IsTalentUnlocked(ETalents inTalent)
 	{
-		long num = (long)((int)inTalent);
+		long num = (int)inTalent;
 		long num2 = 1L << (int)num;
 		return (this.TalentLockedStatus & num2) == 0L;
 	}
 
 	public void SetTalentAsUnlocked(int inTalentID)
 	{
-		long num = (long)inTalentID;
+		long num = inTalentID;
 		long num2 = 1L << (int)num;
 		this.TalentLockedStatus &= ~num2;
 	}

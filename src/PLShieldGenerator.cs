@@ -197,7 +197,7 @@ public class PLShieldGenerator : PLPoweredShipComponent
 		base.Init(inInventory, inNetID);
 		// The shield starts full. Each point of ComputingPower[1] adds 10 capacity, so m_Max 100
 		// with 3 points gives 100 * mult + 30.
-		m_CurrentMax = m_Max * LevelMultiplier(0.5f) + (float)ShipStats.ComputingPower[1] * 10f;
+		m_CurrentMax = m_Max * LevelMultiplier(0.5f) + ShipStats.ComputingPower[1] * 10f;
 		m_Current = m_CurrentMax;
 	}
 
@@ -286,7 +286,7 @@ public class PLShieldGenerator : PLPoweredShipComponent
 		// computing power falls.
 		if (ShipStats.ComputingPower != null && ShipStats.ComputingPower.Length > 1)
 		{
-			m_CurrentMax = m_Max * LevelMultiplier(0.25f) + (float)ShipStats.ComputingPower[1] * 10f;
+			m_CurrentMax = m_Max * LevelMultiplier(0.25f) + ShipStats.ComputingPower[1] * 10f;
 			m_Current = UnityEngine.Mathf.Clamp(m_Current, 0f, m_CurrentMax);
 		}
 	}

@@ -76,7 +76,7 @@ public class PLShipComponent: PLSlotItem, System.IDisposable
 
 		public virtual float GetSalvageSuccessRate(float successRateFromExtractor)
 		{
-			float num = 0.7f - Mathf.Clamp((float)this.Level * 0.06f, 0f, 0.6f);
+			float num = 0.7f - Mathf.Clamp(this.Level * 0.06f, 0f, 0.6f);
 			switch (this.SlotType)
 			{
 			case ESlotType.E_COMP_REACTOR:
@@ -266,7 +266,7 @@ public class PLShipComponent: PLSlotItem, System.IDisposable
 
 		public override int GetScaledMarketPrice(bool inIsSellPrice)
 		{
-			return Mathf.RoundToInt((float)base.GetScaledMarketPrice(inIsSellPrice) * this.LevelMultiplier(1.4f, 1));
+			return Mathf.RoundToInt(base.GetScaledMarketPrice(inIsSellPrice) * this.LevelMultiplier(1.4f, 1));
 		}
 
 		public virtual void Equip()

@@ -86,9 +86,9 @@ public partial class PLShipInfo : PLShipInfoBase
 						typeof(Image)
 					});
 					gameObject3.transform.SetParent(gameObject.transform);
-					gameObject3.transform.localPosition = Vector3.forward * (8f + 8f * (float)i);
+					gameObject3.transform.localPosition = Vector3.forward * (8f + 8f * i);
 					gameObject3.transform.localRotation = Quaternion.identity;
-					gameObject3.transform.localScale = Vector3.one * (0.9f - 0.1f * (float)i);
+					gameObject3.transform.localScale = Vector3.one * (0.9f - 0.1f * i);
 					gameObject3.layer = 5;
 					this.CloakingScreenStatusFillCircle_BGCircles[i] = gameObject3.GetComponent<Image>();
 					this.CloakingScreenStatusFillCircle_BGCircles[i].sprite = PLGlobal.Instance.CloakingStatusFillCircle;
@@ -286,25 +286,25 @@ public partial class PLShipInfo : PLShipInfoBase
 					{
 						// Higher exponents lag the outer rings: at a main fill of 0.5, ring 0 aims
 						// at about 0.44 and ring 4 at about 0.28.
-						this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount = Mathf.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount, Mathf.Pow(this.CloakingScreenStatusFillCircle.fillAmount, 1.2f + 0.3f * (float)j), Mathf.Clamp01(Time.deltaTime * 3f));
-						this.CloakingScreenStatusFillCircle_BGCircles[j].transform.localRotation = Quaternion.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].transform.localRotation, Quaternion.Euler(0f, 0f, this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount * this.CloakingScreenStatusFillCircle.fillAmount * (115f + 25f * (float)j)), Mathf.Clamp01(Time.deltaTime * 2f));
+						this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount = Mathf.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount, Mathf.Pow(this.CloakingScreenStatusFillCircle.fillAmount, 1.2f + 0.3f * j), Mathf.Clamp01(Time.deltaTime * 3f));
+						this.CloakingScreenStatusFillCircle_BGCircles[j].transform.localRotation = Quaternion.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].transform.localRotation, Quaternion.Euler(0f, 0f, this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount * this.CloakingScreenStatusFillCircle.fillAmount * (115f + 25f * j)), Mathf.Clamp01(Time.deltaTime * 2f));
 					}
-					this.CloakingScreenStatusFillCircle_BGCircles[j].color = Color.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].color, this.CloakingScreenStatusFillCircle.color * (0.9f - 0.05f * (float)j), Mathf.Clamp01(Time.deltaTime * 2f));
+					this.CloakingScreenStatusFillCircle_BGCircles[j].color = Color.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].color, this.CloakingScreenStatusFillCircle.color * (0.9f - 0.05f * j), Mathf.Clamp01(Time.deltaTime * 2f));
 				}
 				else
 				{
-					this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount = Mathf.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount, 0.6f + 0.05f * (float)j, Mathf.Clamp01(Time.deltaTime * 2f));
+					this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount = Mathf.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount, 0.6f + 0.05f * j, Mathf.Clamp01(Time.deltaTime * 2f));
 					// Spin runs at 135 degrees per second for ring 0, rising by 45 per ring to 315
 					// for ring 4, clockwise when seen from the front.
-					this.CloakingScreenStatusFillCircle_BGCircles[j].transform.Rotate(Vector3.forward, -Time.deltaTime * (135f + 45f * (float)j), Space.Self);
+					this.CloakingScreenStatusFillCircle_BGCircles[j].transform.Rotate(Vector3.forward, -Time.deltaTime * (135f + 45f * j), Space.Self);
 					// Colour shifts between blue and class colour 4 as each ring's fill moves
 					// against the sine pulse; the brightness factor falls from 2.5 to 0.9 across
 					// the rings.
-					this.CloakingScreenStatusFillCircle_BGCircles[j].color = Color.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].color, Color.Lerp(Color.blue, PLGlobal.Instance.ClassColors[4], Mathf.Clamp01(Mathf.Abs(this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount - num2))) * (2.5f - 0.4f * (float)j), Mathf.Clamp01(Time.deltaTime * 2f));
+					this.CloakingScreenStatusFillCircle_BGCircles[j].color = Color.Lerp(this.CloakingScreenStatusFillCircle_BGCircles[j].color, Color.Lerp(Color.blue, PLGlobal.Instance.ClassColors[4], Mathf.Clamp01(Mathf.Abs(this.CloakingScreenStatusFillCircle_BGCircles[j].fillAmount - num2))) * (2.5f - 0.4f * j), Mathf.Clamp01(Time.deltaTime * 2f));
 				}
 				// Scale is reapplied every frame so the rings keep their sizes after the screen is
 				// moved or rescaled.
-				this.CloakingScreenStatusFillCircle_BGCircles[j].transform.localScale = Vector3.one * (0.9f - 0.1f * (float)j);
+				this.CloakingScreenStatusFillCircle_BGCircles[j].transform.localScale = Vector3.one * (0.9f - 0.1f * j);
 			}
 			// The mount point search runs on about one frame in nine, since it loops over every
 			// root and the camera.

@@ -285,7 +285,7 @@ public partial class PLShipInfo : PLShipInfoBase {
 			{
 				// Progress is the share of warps already done. With 3 still needed of 4 it reads
 				// 25%. The clamp keeps it between 0 and 1.
-				float progress = 1f - Mathf.Clamp01((float)PLServer.Instance.JumpsNeededToResearchTalent / (float)talentInfoForTalentType2.WarpsToResearch);
+				float progress = 1f - Mathf.Clamp01(PLServer.Instance.JumpsNeededToResearchTalent / (float)talentInfoForTalentType2.WarpsToResearch);
 				ResearchInProgressText.text = "Researching " + talentInfoForTalentType2.Name + ": " + (progress * 100f).ToString("0") + "%";
 				ResearchInProgressTextBelow.text = PLServer.Instance.JumpsNeededToResearchTalent.ToString() + " more warp drive activations needed to complete research.";
 				ResearchInProgressTextBelow.color = PLInGameUI.FromAlpha(ResearchInProgressTextBelow.color, Mathf.Clamp(Time.time % 2f, 0.5f, 1f));
@@ -390,7 +390,7 @@ public partial class PLShipInfo : PLShipInfoBase {
 							}
 							// Only nonzero costs get a tile, packed left to right 65 units apart
 							// from -150. The third shown cost sits at x = -20.
-							SelectedTalent_ResearchMaterialTypeBGs[l].transform.localPosition = new Vector3(-150f + (float)shownCostCount * 65f, -75f, 0f);
+							SelectedTalent_ResearchMaterialTypeBGs[l].transform.localPosition = new Vector3(-150f + shownCostCount * 65f, -75f, 0f);
 							shownCostCount++;
 						}
 						else

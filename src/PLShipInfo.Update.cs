@@ -163,8 +163,8 @@ public partial class PLShipInfo : PLShipInfoBase
 			// Server times are widened to long before subtracting so the int difference cannot
 			// overflow. The fade is 1 at the start of a blind warp and reaches 0 after 1.25 s.
 			// Example: 0.5 s gives (1-0.4)^2 = 0.36.
-			long msSinceBlindWarp = (long)PLServer.Instance.GetEstimatedServerMs() - (long)LastBeginBlindWarpServerTime;
-			float secondsSinceBlindWarp = (float)msSinceBlindWarp * 0.001f;
+			long msSinceBlindWarp = PLServer.Instance.GetEstimatedServerMs() - (long)LastBeginBlindWarpServerTime;
+			float secondsSinceBlindWarp = msSinceBlindWarp * 0.001f;
 			float blindWarpFade = Mathf.Pow(1f - Mathf.Clamp01(secondsSinceBlindWarp * 0.8f), 2f);
 			// int.MinValue marks that no blind warp has begun. Every blind-warp effect below
 			// checks for it.
@@ -443,7 +443,7 @@ public partial class PLShipInfo : PLShipInfoBase
 						// The fill rises from 0 to 1 as the line's LineTimer seconds run out.
 						// Reaching 1 ends the hail on the host, as below.
 						int msUntilLineExpires = shipHailTarget.LineExpirationTimeServerMs - PLServer.Instance.GetEstimatedServerMs();
-						lineTimerRatio = 1f - Mathf.Clamp01((float)msUntilLineExpires / (float)(shipHailTarget.GetDAI().GetCurrentLine().LineTimer * 1000));
+						lineTimerRatio = 1f - Mathf.Clamp01(msUntilLineExpires / (float)(shipHailTarget.GetDAI().GetCurrentLine().LineTimer * 1000));
 						DialogueChoiceBG_Timer.fillAmount = lineTimerRatio;
 						if (!DialogueChoiceBG_Timer.gameObject.activeSelf)
 						{
@@ -556,7 +556,7 @@ public partial class PLShipInfo : PLShipInfoBase
 			// On the host, a hail is closed after more than 10 s with no dialogue choices.
 			if (TimeWithoutDialogueChoices > 10f && PhotonNetwork.isMasterClient)
 			{
-				Debug.Log((object)("CLEAR PLShipInfo TimeWithoutDialogueChoices > 10f: " + TargetHailTargetID));
+				Debug.Log("CLEAR PLShipInfo TimeWithoutDialogueChoices > 10f: " + TargetHailTargetID);
 				TargetHailTargetID = -1;
 			}
 		}
@@ -808,7 +808,7 @@ public partial class PLShipInfo : PLShipInfoBase
 				// Abs keeps the value non-negative if the estimated server clock lags the recorded
 				// warp start. A divide fault falls back to zero progress. Example: 4000 ms elapsed
 				// and WarpTravelDist 0.01 gives 0.001*4/0.01 = 0.4.
-				float secondsSinceWarp = Mathf.Abs((float)((long)PLServer.Instance.GetEstimatedServerMs() - (long)LastBeginWarpServerTime)) / 1000f;
+				float secondsSinceWarp = Mathf.Abs(PLServer.Instance.GetEstimatedServerMs() - (long)LastBeginWarpServerTime) / 1000f;
 				WarpTravelPercent = Mathf.Clamp01(0.001f * secondsSinceWarp / WarpTravelDist);
 			}
 			catch

@@ -197,7 +197,7 @@ public class PLShipInfoBase : PLSpaceTarget
 	{
 		if (this.LastBeginWarpServerTime != -2147483648 && PLServer.Instance != null)
 		{
-			float elapsedSeconds = Mathf.Abs((float)((long)PLServer.Instance.GetEstimatedServerMs() - (long)this.LastBeginWarpServerTime)) / 1000f;
+			float elapsedSeconds = Mathf.Abs(PLServer.Instance.GetEstimatedServerMs() - (long)this.LastBeginWarpServerTime) / 1000f;
 			int seconds = Mathf.RoundToInt((this.WarpTravelDist - 0.001f * elapsedSeconds) * 1000f);
 			int minutes = seconds / 60;
 			seconds -= minutes * 60;
@@ -298,7 +298,7 @@ public class PLShipInfoBase : PLSpaceTarget
 		if (PLServer.Instance != null && inPersistantShipInfo != null)
 		{
 			PLRand shipDeterministicRand = PLShipInfoBase.GetShipDeterministicRand(inPersistantShipInfo, 30 + offset);
-			return Mathf.RoundToInt((float)PLServer.Instance.ChaosLevel * shipDeterministicRand.Next(0.5f, 1.2f) * shipDeterministicRand.Next(0.5f, 1.2f));
+			return Mathf.RoundToInt(PLServer.Instance.ChaosLevel * shipDeterministicRand.Next(0.5f, 1.2f) * shipDeterministicRand.Next(0.5f, 1.2f));
 		}
 		return 0;
 	}
@@ -699,7 +699,7 @@ public class PLShipInfoBase : PLSpaceTarget
 			PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(4);
 			if (cachedFriendlyPlayerOfClass != null)
 			{
-				factor = 1f + 0.4f * (float)cachedFriendlyPlayerOfClass.Talents[41];
+				factor = 1f + 0.4f * cachedFriendlyPlayerOfClass.Talents[41];
 			}
 		}
 		return factor;
@@ -882,7 +882,7 @@ public class PLShipInfoBase : PLSpaceTarget
 									PLServer.Instance.AddOneCrewXP();
 									if (playerFromPlayerID != null && playerFromPlayerID.Talents[52] > 0)
 									{
-										if (new PLRand(PLServer.Instance.GalaxySeed + PLServer.Instance.GetCurrentHubID() + plprobePickup.PickupID).NextFloat() < (float)playerFromPlayerID.Talents[52] * 0.1f)
+										if (new PLRand(PLServer.Instance.GalaxySeed + PLServer.Instance.GetCurrentHubID() + plprobePickup.PickupID).NextFloat() < playerFromPlayerID.Talents[52] * 0.1f)
 										{
 											text = "+1 XP (from <Probe Specialty: XP Gain> talent)";
 											if (playerFromPlayerID != null && playerFromPlayerID.GetPhotonPlayer() != null)
@@ -1108,10 +1108,10 @@ public class PLShipInfoBase : PLSpaceTarget
 		}
 		if (PLServer.Instance != null && this.Supershield_ChargeParticleSystem != null)
 		{
-			long msSinceActivate = (long)PLServer.Instance.GetEstimatedServerMs() - (long)this.SuperShieldActivateStartTime;
+			long msSinceActivate = PLServer.Instance.GetEstimatedServerMs() - (long)this.SuperShieldActivateStartTime;
 			if (msSinceActivate > 0L && msSinceActivate < 1500L)
 			{
-				this.Supershield_ChargeParticleSystem.emissionRate = (float)(msSinceActivate * 2L);
+				this.Supershield_ChargeParticleSystem.emissionRate = msSinceActivate * 2L;
 			}
 			else
 			{
@@ -1267,22 +1267,22 @@ public class PLShipInfoBase : PLSpaceTarget
 			{
 				if (this.GetSystemFromID(0) != null)
 				{
-					this.GetSystemFromID(0).Health += 0.03f * Time.deltaTime * (float)cachedFriendlyPlayerOfClass4.Talents[21];
+					this.GetSystemFromID(0).Health += 0.03f * Time.deltaTime * cachedFriendlyPlayerOfClass4.Talents[21];
 					this.GetSystemFromID(0).Health = Mathf.Clamp(this.GetSystemFromID(0).Health, 0f, this.GetSystemFromID(0).MaxHealth);
 				}
 				if (this.GetSystemFromID(1) != null)
 				{
-					this.GetSystemFromID(1).Health += 0.03f * Time.deltaTime * (float)cachedFriendlyPlayerOfClass4.Talents[21];
+					this.GetSystemFromID(1).Health += 0.03f * Time.deltaTime * cachedFriendlyPlayerOfClass4.Talents[21];
 					this.GetSystemFromID(1).Health = Mathf.Clamp(this.GetSystemFromID(1).Health, 0f, this.GetSystemFromID(1).MaxHealth);
 				}
 				if (this.GetSystemFromID(2) != null)
 				{
-					this.GetSystemFromID(2).Health += 0.03f * Time.deltaTime * (float)cachedFriendlyPlayerOfClass4.Talents[21];
+					this.GetSystemFromID(2).Health += 0.03f * Time.deltaTime * cachedFriendlyPlayerOfClass4.Talents[21];
 					this.GetSystemFromID(2).Health = Mathf.Clamp(this.GetSystemFromID(2).Health, 0f, this.GetSystemFromID(2).MaxHealth);
 				}
 				if (this.GetSystemFromID(3) != null)
 				{
-					this.GetSystemFromID(3).Health += 0.03f * Time.deltaTime * (float)cachedFriendlyPlayerOfClass4.Talents[21];
+					this.GetSystemFromID(3).Health += 0.03f * Time.deltaTime * cachedFriendlyPlayerOfClass4.Talents[21];
 					this.GetSystemFromID(3).Health = Mathf.Clamp(this.GetSystemFromID(3).Health, 0f, this.GetSystemFromID(3).MaxHealth);
 				}
 			}
@@ -1565,7 +1565,7 @@ public class PLShipInfoBase : PLSpaceTarget
 			PLPlayer cachedFriendlyPlayerOfClass5 = PLServer.Instance.GetCachedFriendlyPlayerOfClass(1);
 			if (cachedFriendlyPlayerOfClass5 != null)
 			{
-				angularDragFactor -= (float)cachedFriendlyPlayerOfClass5.Talents[9] * 0.05f;
+				angularDragFactor -= cachedFriendlyPlayerOfClass5.Talents[9] * 0.05f;
 			}
 		}
 		if (this.ExteriorRigidbody != null)
@@ -2130,7 +2130,7 @@ public class PLShipInfoBase : PLSpaceTarget
 			}
 			if (playerFromPlayerID != null)
 			{
-				result *= 1f - (float)playerFromPlayerID.Talents[36] * 0.05f;
+				result *= 1f - playerFromPlayerID.Talents[36] * 0.05f;
 			}
 			float previousHullDamageTime = this.LastHullDamageRecievedTime;
 			this.LastHullDamageRecievedTime = Time.time;
@@ -2200,7 +2200,7 @@ public class PLShipInfoBase : PLSpaceTarget
 			float systemDamageMultiplier = 1f;
 			if (playerFromPlayerID != null)
 			{
-				systemDamageMultiplier = 1f - (float)playerFromPlayerID.Talents[35] * 0.05f;
+				systemDamageMultiplier = 1f - playerFromPlayerID.Talents[35] * 0.05f;
 			}
 			if (isPhase)
 			{
@@ -2257,7 +2257,7 @@ public class PLShipInfoBase : PLSpaceTarget
 		int sensorWeaknessTimeInSeconds = PLShipInfoBase.GetSensorWeaknessTimeInSeconds(weakness);
 		int endTime = this.SensorWeaknessActiveStartTime[(int)weakness] + sensorWeaknessTimeInSeconds * 1000;
 		int estimatedServerMs = PLServer.Instance.GetEstimatedServerMs();
-		return 1f - ((float)endTime - (float)estimatedServerMs) / (float)(sensorWeaknessTimeInSeconds * 1000);
+		return 1f - (endTime - (float)estimatedServerMs) / (sensorWeaknessTimeInSeconds * 1000);
 	}
 
 	public bool IsSensorWeaknessActive(ESensorWeakness weakness)
@@ -2370,7 +2370,7 @@ public class PLShipInfoBase : PLSpaceTarget
 					PLServer.Instance.AddToShipLog("XP", "You earned 1 XP (from enemy ship kill)", Color.white, false, null, null, -1, 0);
 				}
 				PLServer.Instance.AddOneCrewXP();
-				float chaosGain = 0.5f * Mathf.Clamp01(0.0003f * (float)this.CreditsLeftBehind);
+				float chaosGain = 0.5f * Mathf.Clamp01(0.0003f * this.CreditsLeftBehind);
 				if (PLServer.Instance.ChaosLevel < 6f)
 				{
 					PLServer.Instance.AddToShipLog("CHAOS", "+" + chaosGain.ToString("0.0") + " Chaos (from enemy ship kill)", Color.white, false, null, null, -1, 0);
@@ -2426,7 +2426,7 @@ public class PLShipInfoBase : PLSpaceTarget
 				PLServer.Instance.AddToShipLog("CR", "+" + this.CreditsLeftBehind.ToString() + " Credits (from enemy ship kill)", Color.white, false, null, null, -1, 0);
 				if (cachedFriendlyPlayerOfClass != null)
 				{
-					int bonusCredits = Mathf.RoundToInt((float)cachedFriendlyPlayerOfClass.Talents[6] * 0.05f * (float)this.CreditsLeftBehind);
+					int bonusCredits = Mathf.RoundToInt(cachedFriendlyPlayerOfClass.Talents[6] * 0.05f * this.CreditsLeftBehind);
 					PLServer.Instance.CurrentCrewCredits += bonusCredits;
 					PLGameProgressManager.Instance.OnCreditsEarned(bonusCredits);
 					if (bonusCredits > 0)
@@ -3484,7 +3484,7 @@ public class PLShipInfoBase : PLSpaceTarget
 	public void AddRandomCPU(int offset)
 	{
 		PLRand shipDeterministicRand = PLShipInfoBase.GetShipDeterministicRand(this.PersistantShipInfo, 1 + offset);
-		float roll = Mathf.Clamp01(shipDeterministicRand.NextFloat() * 0.5f + (float)PLServer.Instance.ChaosLevel * 0.12f);
+		float roll = Mathf.Clamp01(shipDeterministicRand.NextFloat() * 0.5f + PLServer.Instance.ChaosLevel * 0.12f);
 		if (roll < 0.1f)
 		{
 			this.MyStats.AddShipComponent(new PLCPU(ECPUClass.E_CPUTYPE_HEAT_BACKUP, 0), -1, ESlotType.E_COMP_NONE);
@@ -3537,7 +3537,7 @@ public class PLShipInfoBase : PLSpaceTarget
 		PLPlayer playerFromPlayerID = PLServer.Instance.GetPlayerFromPlayerID(inPlayerIDOwner);
 		if (playerFromPlayerID != null)
 		{
-			return 0.25f * (1f - (float)playerFromPlayerID.Talents[53] * 0.1f);
+			return 0.25f * (1f - playerFromPlayerID.Talents[53] * 0.1f);
 		}
 		return 0.25f;
 	}
@@ -3547,7 +3547,7 @@ public class PLShipInfoBase : PLSpaceTarget
 		PLPlayer playerFromPlayerID = PLServer.Instance.GetPlayerFromPlayerID(inPlayerIDOwner);
 		if (playerFromPlayerID != null)
 		{
-			return 3f * (1f - (float)playerFromPlayerID.Talents[53] * 0.1f);
+			return 3f * (1f - playerFromPlayerID.Talents[53] * 0.1f);
 		}
 		return 3f;
 	}

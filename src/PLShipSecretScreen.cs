@@ -21,7 +21,7 @@ public class PLShipSecretScreen : PLUIScreen
 		base.SetupUI();
 		MyPanel = CreatePanel("Диагностика корабля", new Vector3(0f, 0f, 0f), new Vector2(512f, 512f), Color.white);
 		// Adds to MyAwakeButtons, so the list must already exist before SetupUI runs.
-		MyAwakeButtons.Add((UISprite)CreateButton("Toggle_ShipInertiaDampeners", "---", new Vector3(10f, -50f, 0f), new Vector2(450f, 60f), Color.white, MyPanel.cachedTransform));
+		MyAwakeButtons.Add(CreateButton("Toggle_ShipInertiaDampeners", "---", new Vector3(10f, -50f, 0f), new Vector2(450f, 60f), Color.white, MyPanel.cachedTransform));
 	}
 
 	public override void OnButtonClick(UIWidget inButton)

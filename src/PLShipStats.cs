@@ -630,28 +630,28 @@ public class PLShipStats : PLShipInventory
 			{
 				// Each talent rank adds 15% to EM detection and takes 15% off the EM signature. At
 				// rank 7 or more, the signature factor drops to zero or below.
-				this.m_EMDetection *= 1f + (float)sciencePlayer.Talents[11] * 0.15f;
-				this.m_EMSignature *= 1f - (float)sciencePlayer.Talents[12] * 0.15f;
+				this.m_EMDetection *= 1f + sciencePlayer.Talents[11] * 0.15f;
+				this.m_EMSignature *= 1f - sciencePlayer.Talents[12] * 0.15f;
 			}
 			PLPlayer engineerPlayer = PLServer.Instance.GetCachedFriendlyPlayerOfClass(4);
 			if (engineerPlayer != null)
 			{
-				this.m_WarpChargeRate *= 1f + (float)engineerPlayer.Talents[29] * 0.2f;
+				this.m_WarpChargeRate *= 1f + engineerPlayer.Talents[29] * 0.2f;
 			}
 			PLPlayer weaponsPlayer = PLServer.Instance.GetCachedFriendlyPlayerOfClass(3);
 			if (weaponsPlayer != null)
 			{
-				this.m_TurretChargeFactor *= 1f + (float)weaponsPlayer.Talents[38] * 0.04f;
-				this.m_TurretDamageFactor *= 1f + (float)weaponsPlayer.Talents[39] * 0.04f;
+				this.m_TurretChargeFactor *= 1f + weaponsPlayer.Talents[38] * 0.04f;
+				this.m_TurretDamageFactor *= 1f + weaponsPlayer.Talents[39] * 0.04f;
 			}
 		}
 		if (this.Ship.ShieldFreqMode == 0)
 		{
-			this.m_EMDetection *= 1f - (float)PLGlobal.GetShieldFreqNegAmt(this.Ship.GetIsPlayerShip()) * 0.01f;
+			this.m_EMDetection *= 1f - PLGlobal.GetShieldFreqNegAmt(this.Ship.GetIsPlayerShip()) * 0.01f;
 		}
 		if (this.Ship.ShieldFreqMode == 1)
 		{
-			this.m_EMSignature *= 1f + (float)PLGlobal.GetShieldFreqNegAmt(this.Ship.GetIsPlayerShip()) * 0.01f;
+			this.m_EMSignature *= 1f + PLGlobal.GetShieldFreqNegAmt(this.Ship.GetIsPlayerShip()) * 0.01f;
 		}
 		if (PLNetworkManager.Instance.CurrentGame != null)
 		{

@@ -83,14 +83,14 @@ public class PLShopItemDisplay_Custom : global::PLShopItemDisplay
 	{
 		// Labels refresh only while a menu and a player ship exist; the level badge is always
 		// hidden for these rows.
-		if ((Object)MyMenu != (Object)null && (Object)global::PLEncounterManager.Instance.PlayerShip != (Object)null)
+		if (MyMenu != null && global::PLEncounterManager.Instance.PlayerShip != null)
 		{
 			NameLabel.text = GetItemName();
 			InfoLabel.text = GetShortDesc();
 			PriceLabel.text = GetPrice(IsSellView).ToString("N0") + " CR";
-			if (((Component)LevelBG).gameObject.activeSelf)
+			if (LevelBG.gameObject.activeSelf)
 			{
-				((Component)LevelBG).gameObject.SetActive(false);
+				LevelBG.gameObject.SetActive(false);
 			}
 		}
 	}

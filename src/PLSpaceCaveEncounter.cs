@@ -32,7 +32,7 @@ public class PLSpaceCaveEncounter : PLPersistantEncounterInstance
 
 	private void CreateScrapAtTransform(Transform transform)
 	{
-		GameObject instantiatedScrap = (GameObject) GameObject.Instantiate(PLGlobal.Instance.ScrapPrefab, transform.position, transform.rotation);
+		GameObject instantiatedScrap = GameObject.Instantiate(PLGlobal.Instance.ScrapPrefab, transform.position, transform.rotation);
 		PLSpaceScrap scrapInstance = instantiatedScrap.GetComponent<PLSpaceScrap>();
 		// Only instances that carry a PLSpaceScrap are registered with this encounter.
 		if (scrapInstance != null)

@@ -56,7 +56,7 @@ public class PLSpaceTurret : PLSpaceTarget
 	[PunRPC]
 	public virtual void Fire(int inProjID, Vector3 dir)
 	{
-		GameObject newProj = (UnityEngine.GameObject)GameObject.Instantiate(this.ProjectilePrefab, this.FireLoc.position, this.BarrelRoot.transform.rotation);
+		GameObject newProj = GameObject.Instantiate(this.ProjectilePrefab, this.FireLoc.position, this.BarrelRoot.transform.rotation);
 		newProj.GetComponent<Rigidbody>().velocity = dir * this.ProjSpeed;
 		newProj.GetComponent<PLProjectile>().ProjID = inProjID;
 		newProj.GetComponent<PLProjectile>().OwnerShipID = this.SpaceTargetID;
@@ -178,7 +178,7 @@ public class PLSpaceTurret : PLSpaceTarget
 	{
 		if (stream.isWriting)
 		{
-			stream.SendNext((int)this.SpaceTargetID);
+			stream.SendNext(this.SpaceTargetID);
 		}
 		else
 		{

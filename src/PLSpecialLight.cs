@@ -13,11 +13,11 @@ public class PLSpecialLight : MonoBehaviour
 		}
 		if (this.MyLight != null)
 		{
-			if (PLNetworkManager.Instance.ViewedPawn != null && ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer() != null)
+			if (PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null)
 			{
 				// SpaceLight lights are on while off-planet; non-space lights are on while on a
 				// planet.
-				this.MyLight.enabled = (this.SpaceLight != ((PLCombatTarget)PLNetworkManager.Instance.ViewedPawn).GetPlayer().OnPlanet);
+				this.MyLight.enabled = (this.SpaceLight != PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet);
 				return;
 			}
 			// With no viewed player, the light stays off.

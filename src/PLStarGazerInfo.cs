@@ -80,7 +80,7 @@ public class PLStarGazerInfo : PLShipInfo
                 // rand.Next() % 50 gives a value from 0 to 49 as long as Next returns a
                 // non-negative value. The long cast does the modulo in 64-bit arithmetic before
                 // the result is narrowed back to int.
-                this.MyStats.AddShipComponent(new PLSensor_EM(2 + this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                this.MyStats.AddShipComponent(new PLSensor_EM(2 + this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
                 // Each roll is a random half-range plus 0.12 per chaos level, clamped to [0, 1].
                 // For example, a 0.6 draw at chaos level 2 gives 0.3 + 0.24 = 0.54. A higher chaos
                 // level pushes rolls toward the rarer branches below.
@@ -94,59 +94,59 @@ public class PLStarGazerInfo : PLShipInfo
                 // 0.5, so only the two lowest bands are reachable.
                 if (turretRoll < 0.3f)
                 {
-                    this.MyStats.AddShipComponent(new PLLaserTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
-                    this.MyStats.AddShipComponent(new PLLaserTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLLaserTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLLaserTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
                 }
                 else if (turretRoll < 0.5f)
                 {
-                    this.MyStats.AddShipComponent(new PLRailgunTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
-                    this.MyStats.AddShipComponent(new PLRailgunTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLRailgunTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLRailgunTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
                 }
                 else if (turretRoll < 0.7f)
                 {
-                    this.MyStats.AddShipComponent(new PLFocusLaserTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
-                    this.MyStats.AddShipComponent(new PLRailgunTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLFocusLaserTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLRailgunTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
                 }
                 else if (turretRoll < 0.9f)
                 {
-                    this.MyStats.AddShipComponent(new PLFocusLaserTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
-                    this.MyStats.AddShipComponent(new PLLaserTurret(this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLFocusLaserTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLLaserTurret(this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
                 }
                 else
                 {
-                    this.MyStats.AddShipComponent(new PLFocusLaserTurret(1 + this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
-                    this.MyStats.AddShipComponent(new PLPhaseTurret(1 + this.GetChaosBoost((int)((long)rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLFocusLaserTurret(1 + this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLPhaseTurret(1 + this.GetChaosBoost((int)(rand.Next() % 50L)), 0), -1, ESlotType.E_COMP_NONE);
                 }
                 // With chaos at zero a roll never reaches 0.8, so military-grade hull, the Mk3
                 // reactor and the holoscreen appear only when the chaos level is above zero.
                 if (hullRoll < 0.8f)
                 {
-                    this.MyStats.AddShipComponent(new PLHull(EHullType.E_CCG_HULL, this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLHull(EHullType.E_CCG_HULL, this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
                 }
                 else
                 {
-                    this.MyStats.AddShipComponent(new PLHull(EHullType.E_CCG_MILITARYGRADE, this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLHull(EHullType.E_CCG_MILITARYGRADE, this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
                 }
                 if (reactorRoll < 0.8f)
                 {
-                    this.MyStats.AddShipComponent(new PLReactor(EReactorType.E_REAC_GTC_QUIET_CUPCAKE, this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLReactor(EReactorType.E_REAC_GTC_QUIET_CUPCAKE, this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
                 }
                 else
                 {
-                    this.MyStats.AddShipComponent(new PLReactor(EReactorType.E_REAC_CU_FUSION_REACTOR_MK3, this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLReactor(EReactorType.E_REAC_CU_FUSION_REACTOR_MK3, this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
                 }
                 if (shieldRoll < 0.8f)
                 {
-                    this.MyStats.AddShipComponent(new PLShieldGenerator(EShieldGeneratorType.E_SG_GTC_BLUE_GOOSE, this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLShieldGenerator(EShieldGeneratorType.E_SG_GTC_BLUE_GOOSE, this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
                 }
                 else
                 {
                     // The holoscreen starts two levels higher before its chaos boost is added.
-                    this.MyStats.AddShipComponent(new PLShieldGenerator(EShieldGeneratorType.E_SG_HEAVY_TACTICAL_HOLOSCREEN, 2 + this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                    this.MyStats.AddShipComponent(new PLShieldGenerator(EShieldGeneratorType.E_SG_HEAVY_TACTICAL_HOLOSCREEN, 2 + this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
                 }
-                this.MyStats.AddShipComponent(new PLCPU(ECPUClass.E_CPUTYPE_CYBER_DEF, 1 + this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
-                this.MyStats.AddShipComponent(new PLThruster(EThrusterType.E_THRUSTER_NORMAL, 1 + this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
-                this.MyStats.AddShipComponent(new PLThruster(EThrusterType.E_THRUSTER_NORMAL, 1 + this.GetChaosBoost((int)((long)rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                this.MyStats.AddShipComponent(new PLCPU(ECPUClass.E_CPUTYPE_CYBER_DEF, 1 + this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                this.MyStats.AddShipComponent(new PLThruster(EThrusterType.E_THRUSTER_NORMAL, 1 + this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
+                this.MyStats.AddShipComponent(new PLThruster(EThrusterType.E_THRUSTER_NORMAL, 1 + this.GetChaosBoost((int)(rand.Next() % 50L))), -1, ESlotType.E_COMP_NONE);
             }
             // These components are added for both starting and random ships.
             this.MyStats.AddShipComponent(new PLHullPlating(EHullPlatingType.E_HULLPLATING_CCGE, 0), -1, ESlotType.E_COMP_NONE);

@@ -284,7 +284,7 @@ public class PLStarmap : MonoBehaviour
 				mesh.Clear();
 				meshRenderer.material = new Material(this.GalaxyGlowMat);
 				meshRenderer.material.SetColor("_Color", Color.white);
-				float cellSize = 4000f / (float)verts;
+				float cellSize = 4000f / verts;
 				Vector3[] vertices = new Vector3[verts * verts];
 				Vector2[] uvs = new Vector2[verts * verts];
 				List<int> triangles = new List<int>();
@@ -292,7 +292,7 @@ public class PLStarmap : MonoBehaviour
 				{
 					for (int j = 0; j < verts; j++)
 					{
-						vertices[j + i * verts] = new Vector3(((float)i + (float)verts / -2f) * cellSize, ((float)j + (float)verts / -2f) * cellSize, 0f);
+						vertices[j + i * verts] = new Vector3((i + verts / -2f) * cellSize, (j + verts / -2f) * cellSize, 0f);
 						uvs[j + i * verts] = new Vector2(0f, 0f);
 					}
 				}
@@ -745,7 +745,7 @@ public class PLStarmap : MonoBehaviour
 					if (hasArea)
 					{
 						int gridSize = 18;
-						float gridWidth = 4500f / (float)gridSize;
+						float gridWidth = 4500f / gridSize;
 						for (int gridX = 0; gridX < gridSize; gridX++)
 						{
 							bool stopped = !this.IsActive;
@@ -777,7 +777,7 @@ public class PLStarmap : MonoBehaviour
 									factionGO.transform.parent = this.FactionDisplayRoot;
 									// Each faction sits at a different depth (z = -FactionID), so
 									// overlapping shading layers in a fixed order.
-									factionGO.transform.localPosition = new Vector3(((float)gridX + (float)gridSize / -2f) * gridWidth, ((float)gridY + (float)gridSize / -2f) * gridWidth, (float)factionInfo.FactionID * -1f);
+									factionGO.transform.localPosition = new Vector3((gridX + gridSize / -2f) * gridWidth, (gridY + gridSize / -2f) * gridWidth, factionInfo.FactionID * -1f);
 									factionGO.transform.localRotation = Quaternion.identity;
 									factionGO.transform.localScale = Vector3.one;
 									factionGO.layer = 18;
@@ -797,7 +797,7 @@ public class PLStarmap : MonoBehaviour
 									// each mesh is wider than its cell and neighbouring meshes
 									// overlap. Example: 250 / 3 × 1.5 = 125, so the grid spans
 									// about -187 to 62.
-									float vertSpacing = gridWidth / (float)size * 1.5f;
+									float vertSpacing = gridWidth / size * 1.5f;
 									Vector3[] vertices = new Vector3[size * size];
 									Vector2[] uvs = new Vector2[size * size];
 									List<int> triangles = new List<int>();
@@ -805,7 +805,7 @@ public class PLStarmap : MonoBehaviour
 									{
 										for (int j = 0; j < size; j++)
 										{
-											vertices[j + i * size] = new Vector3(((float)i + (float)size / -2f) * vertSpacing, ((float)j + (float)size / -2f) * vertSpacing, 0f);
+											vertices[j + i * size] = new Vector3((i + size / -2f) * vertSpacing, (j + size / -2f) * vertSpacing, 0f);
 											uvs[j + i * size] = new Vector2(0f, 0f);
 										}
 									}
@@ -878,8 +878,8 @@ public class PLStarmap : MonoBehaviour
 	private bool IsSSDOnScreen(PLStarmap.StarmapSectorDisplay ssd)
 	{
 		Rect rect = default(Rect);
-		float width = (float)Screen.width / (float)Screen.height * (this.StarmapCameraOffset.z + 700f + this.WidthOffset) * this.WidthScale;
-		float height = (float)Screen.height / (float)Screen.width * (this.StarmapCameraOffset.z + 700f + this.HeightOffset) * this.HeightScale;
+		float width = Screen.width / (float)Screen.height * (this.StarmapCameraOffset.z + 700f + this.WidthOffset) * this.WidthScale;
+		float height = Screen.height / (float)Screen.width * (this.StarmapCameraOffset.z + 700f + this.HeightOffset) * this.HeightScale;
 		rect.x = -this.StarmapCameraOffset.x - width * 0.5f;
 		rect.y = -this.StarmapCameraOffset.y - height * 0.5f;
 		rect.width = width;
@@ -1646,8 +1646,8 @@ public class PLStarmap : MonoBehaviour
 			int nebulaCount = this.NebulaPS.GetParticles(this.nebulaParticles);
 			for (int i = 0; i < nebulaCount; i++)
 			{
-				this.nebulaParticles[i].rotation = 360f * Mathf.Sin(Time.time * 0.02f + (float)i * 101f);
-				this.nebulaParticles[i].color = PLInGameUI.FromAlpha(Color.Lerp(this.defaultNebulaColors[i], Color.blue, Mathf.Sin(Time.time * 0.02f + (float)i * 101f) * 0.4f) * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.35f + (float)i * 15f)), 0.3f, 0.4f), 0.55f);
+				this.nebulaParticles[i].rotation = 360f * Mathf.Sin(Time.time * 0.02f + i * 101f);
+				this.nebulaParticles[i].color = PLInGameUI.FromAlpha(Color.Lerp(this.defaultNebulaColors[i], Color.blue, Mathf.Sin(Time.time * 0.02f + i * 101f) * 0.4f) * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.35f + i * 15f)), 0.3f, 0.4f), 0.55f);
 				// A brief cyan flash: when the rotation is near a multiple of 292 degrees, there
 				// is an 8 in 30 chance each frame.
 				bool flash = Mathf.Abs(this.nebulaParticles[i].rotation % 292f) < 1f && UnityEngine.Random.Range(0, 30) < 8;
@@ -1655,7 +1655,7 @@ public class PLStarmap : MonoBehaviour
 				{
 					this.nebulaParticles[i].color = Color.Lerp(Color.cyan, this.defaultNebulaColors[i], UnityEngine.Random.Range(0f, 1f)) * 0.6f;
 				}
-				this.nebulaParticles[i].size = this.StarmapPSParticleSize * 1.2f * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.1f + (float)i * 105f)), 0.5f, 1f);
+				this.nebulaParticles[i].size = this.StarmapPSParticleSize * 1.2f * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.1f + i * 105f)), 0.5f, 1f);
 			}
 			this.NebulaPS.SetParticles(this.nebulaParticles, nebulaCount);
 			bool setupInfected = Time.time - this.InfectedPS_LastSetupTime > 5f && PLGlobal.Instance.Galaxy != null;
@@ -1683,9 +1683,9 @@ public class PLStarmap : MonoBehaviour
 			int infectedCount = this.InfectedPS.GetParticles(this.InfectedParticles);
 			for (int j = 0; j < infectedCount; j++)
 			{
-				this.InfectedParticles[j].rotation = 360f * Mathf.Sin(Time.time * 0.02f + (float)j * 101f);
-				this.InfectedParticles[j].color = PLInGameUI.FromAlpha(Color.yellow * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.35f + (float)j * 15f)), 0.3f, 0.4f), 0.4f);
-				this.InfectedParticles[j].size = this.StarmapPSParticleSize * 2f * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.015f + (float)j * 105f)), 0.3f, 1f);
+				this.InfectedParticles[j].rotation = 360f * Mathf.Sin(Time.time * 0.02f + j * 101f);
+				this.InfectedParticles[j].color = PLInGameUI.FromAlpha(Color.yellow * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.35f + j * 15f)), 0.3f, 0.4f), 0.4f);
+				this.InfectedParticles[j].size = this.StarmapPSParticleSize * 2f * Mathf.Clamp(Mathf.Abs(Mathf.Sin(Time.time * 0.015f + j * 105f)), 0.3f, 1f);
 			}
 			this.InfectedPS.SetParticles(this.InfectedParticles, infectedCount);
 		}

@@ -204,7 +204,7 @@ public class PLStartupScreen : PLUIScreen
 			else if (this.MyScreenHubBase.OptionalShipInfo.IsShipOSBootingUp)
 			{
 				// Clamped progress is a fraction from 0 to 1, e.g. 2500 of 5000 ms gives 0.5.
-				num = Mathf.Clamp01((float)(PLServer.Instance.GetEstimatedServerMs() - this.MyScreenHubBase.OptionalShipInfo.LastStartBootTime) / (float)this.MyScreenHubBase.OptionalShipInfo.NormalBootTimeMs);
+				num = Mathf.Clamp01((PLServer.Instance.GetEstimatedServerMs() - this.MyScreenHubBase.OptionalShipInfo.LastStartBootTime) / (float)this.MyScreenHubBase.OptionalShipInfo.NormalBootTimeMs);
 			}
 			if (this.MyScreenHubBase.OptionalShipInfo.WarpDriveIsPrimed)
 			{
@@ -212,13 +212,13 @@ public class PLStartupScreen : PLUIScreen
 			}
 			else if (this.MyScreenHubBase.OptionalShipInfo.IsPrimingWarpDrive)
 			{
-				num2 = Mathf.Clamp01((float)(PLServer.Instance.GetEstimatedServerMs() - this.MyScreenHubBase.OptionalShipInfo.LastStartWarpPrime) / (float)this.MyScreenHubBase.OptionalShipInfo.NormalWarpPrimeTimeMs);
+				num2 = Mathf.Clamp01((PLServer.Instance.GetEstimatedServerMs() - this.MyScreenHubBase.OptionalShipInfo.LastStartWarpPrime) / (float)this.MyScreenHubBase.OptionalShipInfo.NormalWarpPrimeTimeMs);
 			}
 			this.StepCounterLabel.text = "Шаг " + (this.MyScreenHubBase.OptionalShipInfo.StartupStepIndex + 1).ToString() + "/" + this.AllStartupSteps.Count.ToString();
 			// Shifting the clip window left by (1 - progress) × width shows the fill in
 			// proportion. At 0.5 on a 256 wide button the offset is -128.
-			this.BootShipOS_Btn_MaskPanel.clipOffset = new Vector2((num - 1f) * (float)this.BootShipOS_Btn.width, 0f);
-			this.PrimeWarpCore_Btn_MaskPanel.clipOffset = new Vector2((num2 - 1f) * (float)this.PrimeWarpCore_Btn.width, 0f);
+			this.BootShipOS_Btn_MaskPanel.clipOffset = new Vector2((num - 1f) * this.BootShipOS_Btn.width, 0f);
+			this.PrimeWarpCore_Btn_MaskPanel.clipOffset = new Vector2((num2 - 1f) * this.PrimeWarpCore_Btn.width, 0f);
 			int startupStepIndex = this.MyScreenHubBase.OptionalShipInfo.StartupStepIndex;
 			// The step advances by at most one per frame, and only when its own condition holds.
 			if (startupStepIndex != 0)

@@ -171,8 +171,8 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
 		stringValueAsInt = Mathf.Clamp(stringValueAsInt, 0, 5);
 		// Cloud counts grow with quality, which is clamped to 0..5. Quality 0 gives 5 inner and 2
 		// outer clouds; quality 2 gives 3 + 2 + 3 = 8 inner and 1 + 1 + 3 = 5 outer.
-		int num3 = num + 2 + Mathf.RoundToInt((float)stringValueAsInt * 1.5f);
-		int num4 = num2 + 1 + Mathf.RoundToInt((float)stringValueAsInt * 1.5f);
+		int num3 = num + 2 + Mathf.RoundToInt(stringValueAsInt * 1.5f);
+		int num4 = num2 + 1 + Mathf.RoundToInt(stringValueAsInt * 1.5f);
 		// Slots 0..2 hold the inner colliders and slot 3 holds the outer one, so the array size
 		// must stay num + num2.
 		OptionalSwarmColliders = new PLSwarmCollider[num + num2];

@@ -98,6 +98,6 @@ public class PLSwarmKeeperEncounter : PLPersistantEncounterInstance
 		base.InitGameCustomLoadFunction(data0, data1);
 		// The fog object is found only in this load step. If it is missing, Update never moves any
 		// fog.
-		SpecialFog = GameObject.Find("SpecialFog_Keeper") as GameObject;
+		SpecialFog = GameObject.Find("SpecialFog_Keeper");
 	}
 }

@@ -71,7 +71,7 @@ public partial class PLTabMenu : MonoBehaviour
 	{
 		// Reference comparison on object casts, so any Unity or user-defined equality operator is
 		// bypassed; the tile holding the component being dragged never becomes the hover target.
-		if ((object)scd.Component != (object)PLDraggedShipCompUI.Instance.DraggedComponent)
+		if (scd.Component != PLDraggedShipCompUI.Instance.DraggedComponent)
 		{
 			this.HoverSCD = scd;
 			// Records the frame number, not seconds, as the hover time.
@@ -84,7 +84,7 @@ public partial class PLTabMenu : MonoBehaviour
 	{
 		// Clears only when leaving the current hover tile, so a late exit from an earlier tile
 		// cannot wipe a newer hover.
-		if ((object)scd == (object)this.HoverSCD)
+		if (scd == this.HoverSCD)
 		{
 			this.HoverSCD = null;
 		}

@@ -607,8 +607,8 @@ public partial class PLTabMenu : MonoBehaviour
 		}
 		// Grid heights are 42 per row, which matches the per-row step used when positioning below.
 		// The buttons themselves are 50 tall, so neighbouring rows overlap slightly.
-		float num5 = 42f * (float)this.DisplayedPIDS_MyInventory.Count;
-		float num6 = 42f * (float)this.DisplayedPIDS_Container.Count;
+		float num5 = 42f * this.DisplayedPIDS_MyInventory.Count;
+		float num6 = 42f * this.DisplayedPIDS_Container.Count;
 		this.MyInventoryGrid.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num5);
 		this.ContainerGrid.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num6);
 		if (PLNetworkManager.Instance.LocalPlayer != null && PLNetworkManager.Instance.LocalPlayer.MyInventory != null)

@@ -28,7 +28,7 @@ public partial class PLTabMenu : MonoBehaviour
 			SetupOrderButtonBGMiddleCol(prioritiesDisplay.BG);
 			// Top-level rows (Depth 0) are 50 high and sub-priority rows 35; the layout loop in
 			// UpdatePDs steps 45 and 30, so neighbouring rows overlap slightly.
-			prioritiesDisplay.BG.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)((Depth == 0) ? 50 : 35));
+			prioritiesDisplay.BG.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (Depth == 0) ? 50 : 35);
 			// The lambda captures the local prioritiesDisplay, so each button presses its own row
 			// even though rows are made in a loop.
 			button.onClick.AddListener(delegate
@@ -39,7 +39,7 @@ public partial class PLTabMenu : MonoBehaviour
 			prioritiesDisplay.Name.text = GetTextFromOrderType((EAIPriorityListDisplayed)prioritiesDisplay.AIPriority.TypeData);
 			prioritiesDisplay.Name.raycastTarget = false;
 			prioritiesDisplay.Name.GetComponent<RectTransform>().anchoredPosition3D = prioritiesDisplay.Name.transform.localPosition;
-			prioritiesDisplay.Name.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)((Depth == 0) ? 50 : 35));
+			prioritiesDisplay.Name.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (Depth == 0) ? 50 : 35);
 			GameObject gameObject = new GameObject();
 			prioritiesDisplay.Priority = gameObject.AddComponent<Text>();
 			gameObject.transform.SetParent(prioritiesDisplay.BG.transform);
@@ -55,7 +55,7 @@ public partial class PLTabMenu : MonoBehaviour
 			gameObject.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
 			gameObject.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
 			gameObject.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 100f);
-			gameObject.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)((Depth == 0) ? 50 : 35));
+			gameObject.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (Depth == 0) ? 50 : 35);
 			gameObject.transform.localPosition = new Vector3(0f, 0f);
 			allPDs.Add(prioritiesDisplay);
 			processedPDS.Add(prioritiesDisplay);
@@ -87,14 +87,14 @@ public partial class PLTabMenu : MonoBehaviour
 		}
 		// A Unity object that has been destroyed compares equal to null, so a selection whose row
 		// was removed is dropped here.
-		if (selectedPD != null && (UnityEngine.Object)selectedPD.BG == (UnityEngine.Object)null)
+		if (selectedPD != null && selectedPD.BG == null)
 		{
 			selectedPD = null;
 		}
 		if (TabMenuActive && CrewPageIndex == 2)
 		{
 			PLPlayer selectedPlayer = PLServer.Instance.GetPlayerFromPlayerID(OrdersListSelectedPlayerID);
-			if ((UnityEngine.Object)selectedPlayer == (UnityEngine.Object)null)
+			if (selectedPlayer == null)
 			{
 				OrdersListSelectedPlayerID = -1;
 			}
@@ -105,7 +105,7 @@ public partial class PLTabMenu : MonoBehaviour
 				for (int i = 0; i < PLServer.Instance.AllPlayers.Count; i++)
 				{
 					PLPlayer candidate = PLServer.Instance.AllPlayers[i];
-					if ((UnityEngine.Object)candidate != (UnityEngine.Object)null && candidate.IsBot && candidate.TeamID == 0)
+					if (candidate != null && candidate.IsBot && candidate.TeamID == 0)
 					{
 						OrdersListSelectedPlayerID = candidate.GetPlayerID();
 						m_cachedSelectedPriority = -1;
@@ -117,7 +117,7 @@ public partial class PLTabMenu : MonoBehaviour
 		hoverGO = null;
 		if (XRSettings.enabled)
 		{
-			if ((UnityEngine.Object)vrInputModule != (UnityEngine.Object)null && vrInputModule.isActiveAndEnabled)
+			if (vrInputModule != null && vrInputModule.isActiveAndEnabled)
 			{
 				OVRRayPointerEventData data;
 				if (vrInputModule.GetPointerData(0, out data, false))
@@ -129,7 +129,7 @@ public partial class PLTabMenu : MonoBehaviour
 		else
 		{
 			PointerEventData data2;
-			if (TabMenuActive && (UnityEngine.Object)PLStandaloneInputModule.Instance != (UnityEngine.Object)null && PLStandaloneInputModule.Instance.isActiveAndEnabled && PLStandaloneInputModule.Instance.GetPointerData(0, out data2, false))
+			if (TabMenuActive && PLStandaloneInputModule.Instance != null && PLStandaloneInputModule.Instance.isActiveAndEnabled && PLStandaloneInputModule.Instance.GetPointerData(0, out data2, false))
 			{
 				hoverGO = data2.pointerEnter;
 			}
@@ -153,11 +153,11 @@ public partial class PLTabMenu : MonoBehaviour
 			}
 			// Once a match is found, hoverGO is cleared so the override loop cannot also set a
 			// tooltip for the same object.
-			if ((UnityEngine.Object)hoverGO != (UnityEngine.Object)null)
+			if (hoverGO != null)
 			{
 				foreach (PrioritiesDisplay allPD in allPDs)
 				{
-					if ((UnityEngine.Object)hoverGO == (UnityEngine.Object)allPD.BG.gameObject)
+					if (hoverGO == allPD.BG.gameObject)
 					{
 						PLInGameUI.SetTooltipLargeText(allPD.Name.text, allPD.AIPriority.GetTooltipText());
 						hoverGO = null;
@@ -166,7 +166,7 @@ public partial class PLTabMenu : MonoBehaviour
 				}
 				foreach (PriorityOverrideDisplay allPDOverrideDisplay in allPDOverrideDisplays)
 				{
-					if ((UnityEngine.Object)hoverGO == (UnityEngine.Object)allPDOverrideDisplay.OverrideName.gameObject)
+					if (hoverGO == allPDOverrideDisplay.OverrideName.gameObject)
 					{
 						PLInGameUI.SetTooltipLargeText(allPDOverrideDisplay.OverrideName.text, PLAIPriorityOverride.GetTooltipTextForOverride(allPDOverrideDisplay.Override.OverrideType, allPDOverrideDisplay.Override.OverrideSubID, allPDOverrideDisplay.Override));
 						hoverGO = null;
@@ -178,10 +178,10 @@ public partial class PLTabMenu : MonoBehaviour
 			ThirdColumn.enabled = (AIPageIndex < 3);
 			PLGlobal.SafeGameObjectSetActive(AIAppearanceMenu, AIPageIndex == 4);
 			PLGlobal.SafeGameObjectSetActive(CrewSettingsMenu, AIPageIndex == 5);
-			if ((UnityEngine.Object)PLServer.Instance != (UnityEngine.Object)null)
+			if (PLServer.Instance != null)
 			{
 				PLPlayer player = PLServer.Instance.GetPlayerFromPlayerID(OrdersListSelectedPlayerID);
-				if ((UnityEngine.Object)player != (UnityEngine.Object)null && player.GetAIData() != null)
+				if (player != null && player.GetAIData() != null)
 				{
 					// The name field is filled from the bot's data only when the page or bot
 					// changes. Reloading it every frame would overwrite what the player is typing.
@@ -279,7 +279,7 @@ public partial class PLTabMenu : MonoBehaviour
 						}
 					}
 				}
-				if ((UnityEngine.Object)player != (UnityEngine.Object)null)
+				if (player != null)
 				{
 					// Rows are gathered from allPDs rather than from processedPDs, so rows that
 					// will be destroyed this frame are still sorted, coloured and positioned once.
@@ -325,7 +325,7 @@ public partial class PLTabMenu : MonoBehaviour
 						PrioritiesDisplay pd = allPDs[m];
 						// Only rows built by CreatePriorityDisplayIfNecessary have a Priority
 						// label; program rows leave it null.
-						if (pd.Priority != (UnityEngine.Object)null)
+						if (pd.Priority != null)
 						{
 							if (pd.AIPriority.Type == AIPriorityType.E_NORMAL || pd.AIPriority.Type == AIPriorityType.E_CLASS_MAIN)
 							{
@@ -339,7 +339,7 @@ public partial class PLTabMenu : MonoBehaviour
 						}
 						if (pd.AIPriority.Type == AIPriorityType.E_CLASS_MAIN && AIPageIndex == 0)
 						{
-							if ((UnityEngine.Object)pd.ClassSpecific == (UnityEngine.Object)null)
+							if (pd.ClassSpecific == null)
 							{
 								pd.ClassSpecific = new GameObject("ClassSpecific", typeof(Text)).GetComponent<Text>();
 								pd.ClassSpecific.text = "CLASS SPECIFIC";
@@ -356,7 +356,7 @@ public partial class PLTabMenu : MonoBehaviour
 							}
 							PLGlobal.SafeGameObjectSetActive(pd.ClassSpecific.gameObject, true);
 						}
-						else if ((UnityEngine.Object)pd.ClassSpecific != (UnityEngine.Object)null)
+						else if (pd.ClassSpecific != null)
 						{
 							PLGlobal.SafeGameObjectSetActive(pd.ClassSpecific.gameObject, false);
 						}
@@ -373,11 +373,11 @@ public partial class PLTabMenu : MonoBehaviour
 							pdColors.pressedColor = Color.blue;
 							pdColors.colorMultiplier = 1f;
 							pd.Name.color = Color.white;
-							if ((UnityEngine.Object)pd.Priority != (UnityEngine.Object)null)
+							if (pd.Priority != null)
 							{
 								pd.Priority.color = Color.white;
 							}
-							if ((UnityEngine.Object)pd.ClassSpecific != (UnityEngine.Object)null)
+							if (pd.ClassSpecific != null)
 							{
 								pd.ClassSpecific.color = Color.white;
 							}
@@ -397,11 +397,11 @@ public partial class PLTabMenu : MonoBehaviour
 							pdColors.pressedColor = Color.black;
 							pdColors.colorMultiplier = 1f;
 							pd.Name.color = Color.white;
-							if ((UnityEngine.Object)pd.Priority != (UnityEngine.Object)null)
+							if (pd.Priority != null)
 							{
 								pd.Priority.color = Color.white;
 							}
-							if ((UnityEngine.Object)pd.ClassSpecific != (UnityEngine.Object)null)
+							if (pd.ClassSpecific != null)
 							{
 								pd.ClassSpecific.color = Color.white;
 							}
@@ -418,11 +418,11 @@ public partial class PLTabMenu : MonoBehaviour
 							pdColors.pressedColor = Color.white * 0f;
 							pdColors.colorMultiplier = 1f;
 							pd.Name.color = Color.black;
-							if ((UnityEngine.Object)pd.Priority != (UnityEngine.Object)null)
+							if (pd.Priority != null)
 							{
 								pd.Priority.color = Color.black;
 							}
-							if ((UnityEngine.Object)pd.ClassSpecific != (UnityEngine.Object)null)
+							if (pd.ClassSpecific != null)
 							{
 								pd.ClassSpecific.color = Color.black;
 							}
@@ -528,13 +528,13 @@ public partial class PLTabMenu : MonoBehaviour
 		gameObject.transform.localScale = Vector3.one;
 		// Deeper rows shift right by 40 per level to indent sub-priorities, so depth 1 sits at x =
 		// -110.
-		gameObject.transform.localPosition = new Vector3((float)(-150 + Depth * 40), 0f);
+		gameObject.transform.localPosition = new Vector3(-150 + Depth * 40, 0f);
 		gameObject.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1f);
 		gameObject.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
 		gameObject.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
 		gameObject.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 400f);
 		gameObject.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 45f);
-		gameObject.transform.localPosition = new Vector3((float)(-150 + Depth * 40), 0f);
+		gameObject.transform.localPosition = new Vector3(-150 + Depth * 40, 0f);
 		return text;
 	}
 
@@ -557,7 +557,7 @@ public partial class PLTabMenu : MonoBehaviour
 	public void RemovePOD(PriorityOverrideDisplay pod)
 	{
 		PLPlayer player = PLServer.Instance.GetPlayerFromPlayerID(OrdersListSelectedPlayerID);
-		if ((UnityEngine.Object)player != (UnityEngine.Object)null)
+		if (player != null)
 		{
 			// This dereferences the result without a null check, so a PriorityIndex that no longer
 			// resolves to a priority throws here.
@@ -589,7 +589,7 @@ public partial class PLTabMenu : MonoBehaviour
 		if (pod.Override.MasterClient_UniqueID != -1)
 		{
 			PLPlayer player = PLServer.Instance.GetPlayerFromPlayerID(OrdersListSelectedPlayerID);
-			if ((UnityEngine.Object)player != (UnityEngine.Object)null)
+			if (player != null)
 			{
 				player.photonView.RPC("DeletePriorityOverride", PhotonTargets.MasterClient, pod.PriorityIndex, pod.Override.MasterClient_UniqueID);
 				// Marking all of the priority's overrides dirty resends the list, so the remaining
@@ -602,7 +602,7 @@ public partial class PLTabMenu : MonoBehaviour
 	public void RaisePriority(PriorityOverrideDisplay pod)
 	{
 		PLPlayer player = PLServer.Instance.GetPlayerFromPlayerID(OrdersListSelectedPlayerID);
-		if ((UnityEngine.Object)player != (UnityEngine.Object)null)
+		if (player != null)
 		{
 			AIPriority priorityWithPriID = player.GetAIData().GetPriorityWithPriID(pod.PriorityIndex);
 			if (priorityWithPriID != null)
@@ -626,7 +626,7 @@ public partial class PLTabMenu : MonoBehaviour
 	public void LowerPriority(PriorityOverrideDisplay pod)
 	{
 		PLPlayer player = PLServer.Instance.GetPlayerFromPlayerID(OrdersListSelectedPlayerID);
-		if ((UnityEngine.Object)player != (UnityEngine.Object)null)
+		if (player != null)
 		{
 			AIPriority priorityWithPriID = player.GetAIData().GetPriorityWithPriID(pod.PriorityIndex);
 			if (priorityWithPriID != null)

@@ -66,7 +66,7 @@ public partial class PLTabMenu : MonoBehaviour
 		// After more than 2 seconds with no ship component selected on tab 1, focus goes to the
 		// first component whose parent is active. The time check compares Time.time, which is in
 		// seconds, with LastSelectedSCDSetTime, which holds Time.frameCount.
-		if (this.TabMenuActive && this.selectedSCD == null && Time.time - (float)this.LastSelectedSCDSetTime > 2f + Time.deltaTime && this.CurrentTabIndex == 1)
+		if (this.TabMenuActive && this.selectedSCD == null && Time.time - this.LastSelectedSCDSetTime > 2f + Time.deltaTime && this.CurrentTabIndex == 1)
 		{
 			for (int j = 0; j < this.allSCDs.Count; j++)
 			{
@@ -685,7 +685,7 @@ public partial class PLTabMenu : MonoBehaviour
 					num5 = 0;
 					num4++;
 				}
-				programMetadataDisplay.Root.transform.localPosition = new Vector3((float)((num5 == 0) ? -230 : 230), (float)(270 - 70 * num4), 0f);
+				programMetadataDisplay.Root.transform.localPosition = new Vector3((num5 == 0) ? -230 : 230, 270 - 70 * num4, 0f);
 				PLPriorityMetadata_ProgramPriorityArray priorityMetadata_ScientistPrograms = playerFromPlayerID.priorityMetadata_ScientistPrograms;
 				for (int j = 0; j < programMetadataDisplay.PriorityBtns.Length; j++)
 				{

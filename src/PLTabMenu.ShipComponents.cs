@@ -167,7 +167,7 @@ public partial class PLTabMenu : MonoBehaviour
 			// collected is destroyed below.
 			this.processedSCDs.Clear();
             {
-			using (IEnumerator<PLSlot> enumerator = ((PLInventory)PLEncounterManager.Instance.PlayerShip.MyStats).GetAllSlots().GetEnumerator())
+			using (IEnumerator<PLSlot> enumerator = PLEncounterManager.Instance.PlayerShip.MyStats.GetAllSlots().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -241,7 +241,7 @@ public partial class PLTabMenu : MonoBehaviour
 								eventTrigger.triggers.Add(entry3);
 								if (component != null)
 								{
-									image.sprite = Sprite.Create(component.IconTexture(), new Rect(0f, 0f, (float)component.IconTexture().width, (float)component.IconTexture().height), new Vector2(0f, 0f));
+									image.sprite = Sprite.Create(component.IconTexture(), new Rect(0f, 0f, component.IconTexture().width, component.IconTexture().height), new Vector2(0f, 0f));
 								}
 								else
 								{
@@ -640,7 +640,7 @@ public partial class PLTabMenu : MonoBehaviour
 				// With 50 lines and 36 visible, maxOffset is 14 and the offset stays in 0..14;
 				// with fewer than 36 lines maxOffset is negative and the outer clamp pins the
 				// offset to 0.
-				float maxOffset = (float)(logLinesLeft.Length - visibleLines);
+				float maxOffset = logLinesLeft.Length - visibleLines;
 				this.ShipLogLineOffset = Mathf.Clamp(Mathf.Clamp(this.ShipLogLineOffset, 0f, maxOffset), 0f, float.MaxValue);
 				float scrollFraction = 0f;
 				if (maxOffset != 0f)

@@ -145,12 +145,12 @@ public partial class PLTabMenu : MonoBehaviour
 								gameObject4.transform.SetParent(gameObject.transform);
 								gameObject4.transform.localRotation = Quaternion.identity;
 								gameObject4.transform.localScale = Vector3.one;
-								gameObject4.transform.localPosition = new Vector3(200f + (float)j * 30f, 0f);
+								gameObject4.transform.localPosition = new Vector3(200f + j * 30f, 0f);
 								talentDisplay.Ranks[j] = gameObject4.AddComponent<Image>();
 								talentDisplay.Ranks[j].sprite = this.TalentRankSprite;
 								gameObject4.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 24f);
 								gameObject4.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 24f);
-								gameObject4.transform.localPosition = new Vector3(200f + (float)j * 30f, 0f);
+								gameObject4.transform.localPosition = new Vector3(200f + j * 30f, 0f);
 							}
 							this.allTDs.Add(talentDisplay);
 							list.Add(talentDisplay);
@@ -376,7 +376,7 @@ public partial class PLTabMenu : MonoBehaviour
 				}
 				// Equipped items are stacked 40 units apart by their equip ID, so each slot keeps
 				// a fixed position however many items are equipped.
-				pawnItemDisplay6.Button.transform.localPosition = new Vector3(0f, -40f * (float)pawnItemDisplay6.Item.EquipID, 0f);
+				pawnItemDisplay6.Button.transform.localPosition = new Vector3(0f, -40f * pawnItemDisplay6.Item.EquipID, 0f);
 			}
 		}
 		float num = 0f;
@@ -437,7 +437,7 @@ public partial class PLTabMenu : MonoBehaviour
 				PLGlobal.SafeGameObjectSetActive(this.BotInvBtns[num6].gameObject, false);
 			}
 		}
-		this.InvContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 300f + 40f * (float)num2);
+		this.InvContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 300f + 40f * num2);
 		bool flag16 = this.prevSelectedPID != null && this.m_TabMenuActive && this.CurrentTabIndex == 2 && this.prevSelectedPID.Item.PawnItemType != EPawnItemType.None;
 		if (flag16)
 		{

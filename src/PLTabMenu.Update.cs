@@ -464,7 +464,7 @@ public partial class PLTabMenu : MonoBehaviour
                 // screen pushes the menu forward. When closed, the menu tilts 15° about the X
                 // axis.
                 float fovFactor = Mathf.Clamp01(0.02f * (PLCameraSystem.GetACamera().fieldOfView - 60f));
-                float aspectFactor = Mathf.Clamp((float)Screen.height / (float)Screen.width - 0.5f, 0f, float.MaxValue);
+                float aspectFactor = Mathf.Clamp(Screen.height / (float)Screen.width - 0.5f, 0f, float.MaxValue);
                 this.TabMenuRoot.transform.localPosition = new Vector3(0f, 0f, -530f) * (fovFactor + -1.5f * aspectFactor);
                 this.TabMenuRoot.transform.localRotation = Quaternion.Slerp(this.TabMenuRoot.transform.localRotation, Quaternion.identity, Mathf.Clamp01(Time.deltaTime * 4f));
             }
@@ -483,7 +483,7 @@ public partial class PLTabMenu : MonoBehaviour
         {
             // The expanded view shrinks the menu to fit the screen width. On a 16:9 screen, 16 /
             // (9 × 2.3) × 1.2 ≈ 0.93, so the scale heads toward about 0.74.
-            float widthFactor = Mathf.Clamp01((float)Screen.width / ((float)Screen.height * 2.3f) * 1.2f);
+            float widthFactor = Mathf.Clamp01(Screen.width / (Screen.height * 2.3f) * 1.2f);
             this.TabMenuRoot.transform.localScale = Vector3.one * Mathf.Lerp(this.TabMenuRoot.transform.localScale.x, 0.8f * widthFactor, Mathf.Clamp01(7f * Time.deltaTime));
             this.ExpandedComponentsViewBG.color = Color.Lerp(this.ExpandedComponentsViewBG.color, Color.black * 0.95f, Mathf.Clamp01(7f * Time.deltaTime));
         }
@@ -504,7 +504,7 @@ public partial class PLTabMenu : MonoBehaviour
         // expects a top origin.
         if (this.TabMenuActive && this.m_CurrentTabIndex == 1 && this.HoverSCD != null && this.HoverSCD.Component != null)
         {
-            PLTooltip.AddRequest(new PLTooltipRequest(this.HoverSCD.Component, new Vector3((float)Input.mousePosition.x, (float)Screen.height - (float)Input.mousePosition.y), -1));
+            PLTooltip.AddRequest(new PLTooltipRequest(this.HoverSCD.Component, new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y), -1));
         }
         int index = 0;
         for (int j = 0; j < this.TabObjects.Length; j++)

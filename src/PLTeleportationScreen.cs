@@ -168,7 +168,7 @@ public class PLTeleportationScreen : PLUIScreen
         // Eases the panel toward the target offset. The factor deltaTime × 8 is clamped to 1, so a
         // long frame snaps straight to the target instead of overshooting.
         this.clippingPanelOffsetX = Mathf.Lerp(this.clippingPanelOffsetX, this.clippingPanelOffsetXTarget, Mathf.Clamp01(Time.deltaTime * 8f));
-        this.clippingPanelOffsetX = Mathf.Clamp(this.clippingPanelOffsetX, 0f, (float)(num - 1) * 512f);
+        this.clippingPanelOffsetX = Mathf.Clamp(this.clippingPanelOffsetX, 0f, (num - 1) * 512f);
         // The panel moves left by the offset while its clip region moves right by the same amount.
         // The visible window therefore stays fixed on screen while the content scrolls.
         this.ClippingPanel.transform.localPosition = new Vector2(-this.clippingPanelOffsetX, -20f);
@@ -430,7 +430,7 @@ public class PLTeleportationScreen : PLUIScreen
                 }
                 // The sort key is the index in the list, so the next frame's sort keeps the
                 // existing order.
-                pLTeleporterLocationDrawObject3.TotalDistOfAllTTIs_ForSorting = (float)num3 * 1f;
+                pLTeleporterLocationDrawObject3.TotalDistOfAllTTIs_ForSorting = num3 * 1f;
                 num += 15f;
             }
             else

@@ -68,7 +68,7 @@ public class PLThruster : PLPoweredShipComponent
 			PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass((int)EClass.Pilot);
 			if (cachedFriendlyPlayerOfClass != null)
 			{
-				return m_CurrentOutput * (1f + (float)cachedFriendlyPlayerOfClass.Talents[8] * 0.1f);
+				return m_CurrentOutput * (1f + cachedFriendlyPlayerOfClass.Talents[8] * 0.1f);
 			}
 		}
 		return m_CurrentOutput;

@@ -30,8 +30,8 @@ public class PLTooltipRequest
 			this.tooltipRect = new Rect(this.MousePos.x + num3 * (4f + num4), this.MousePos.y + 15f, num2, num);
 			// Clamping keeps the box plus its border on screen; the left limit of 15 leaves room
 			// for the wider left border.
-			this.tooltipRect.x = Mathf.Clamp(this.tooltipRect.x, num3 * (1f + num4), (float)Screen.width - (num2 + num3 * 2f));
-			this.tooltipRect.y = Mathf.Clamp(this.tooltipRect.y, num3, (float)Screen.height - (num + num3 * 2f));
+			this.tooltipRect.x = Mathf.Clamp(this.tooltipRect.x, num3 * (1f + num4), Screen.width - (num2 + num3 * 2f));
+			this.tooltipRect.y = Mathf.Clamp(this.tooltipRect.y, num3, Screen.height - (num + num3 * 2f));
 			// Border rect is 15 pixels wider on the left and 3 on the other sides, so the white
 			// frame shows around the black body.
 			Rect position = new Rect(this.tooltipRect.x - num3 * (1f + num4), this.tooltipRect.y - num3, this.tooltipRect.width + num3 * (2f + num4), this.tooltipRect.height + num3 * 2f);

@@ -86,7 +86,7 @@ public partial class PLTrackerMissile : PLShipComponent
     {
         // SubTypeData holds the rounds left, so price scales by the fraction still loaded: base
         // 1000 with 3 of 4 rounds sells for 750. A zero AmmoCapacity divides by zero.
-        return Mathf.RoundToInt((float)base.GetScaledMarketPrice(inIsSellPrice) * ((float)this.SubTypeData / (float)AmmoCapacity));
+        return Mathf.RoundToInt(base.GetScaledMarketPrice(inIsSellPrice) * (this.SubTypeData / (float)AmmoCapacity));
     }
 
     public static PLShipComponent CreateRandom(float inRarity, int inSeed)

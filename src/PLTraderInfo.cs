@@ -277,7 +277,7 @@ public class PLTraderInfo : PLMonoBehaviour
 	public int GetWarePrice(bool isSellPrice, PLWare ware)
 	{
 		float wareBuyPriceScalar = GetWareBuyPriceScalar();
-		int num = Mathf.RoundToInt(Mathf.RoundToInt((float)ware.GetScaledMarketPrice(inIsSellPrice: false) * wareBuyPriceScalar));
+		int num = Mathf.RoundToInt(Mathf.RoundToInt(ware.GetScaledMarketPrice(inIsSellPrice: false) * wareBuyPriceScalar));
 		if (isSellPrice)
 		{
 			return Mathf.Min(ware.GetScaledMarketPrice(inIsSellPrice: true), num - 1);

@@ -132,7 +132,7 @@ public class PLTradingMenu : PLMenu
 				int num3 = plTrackerMissile.AmmoCapacity - plTrackerMissile.SubTypeData;
 				if (num3 > 0)
 				{
-					if (GUI.Button(new Rect(num, 520f + (float)num2 * 50f, 400f, 40f), string.Concat(new string[]
+					if (GUI.Button(new Rect(num, 520f + num2 * 50f, 400f, 40f), string.Concat(new string[]
 					{
 						"Buy 1 ",
 						plTrackerMissile.Name,
@@ -154,7 +154,7 @@ public class PLTradingMenu : PLMenu
 					// missing; 3 missing at 100 Cr each offers 300 Cr.
 					if (num3 > 1)
 					{
-						if (GUI.Button(new Rect(num, 520f + (float)num2 * 50f, 400f, 40f), string.Concat(new string[]
+						if (GUI.Button(new Rect(num, 520f + num2 * 50f, 400f, 40f), string.Concat(new string[]
 						{
 							"Buy ",
 							num3.ToString(),
@@ -189,7 +189,7 @@ public class PLTradingMenu : PLMenu
 		int num2 = inIndex / 2;
 		float num3 = inSpecialsRect.width * 0.5f;
 		float num4 = 120f;
-		Rect position = new Rect(inSpecialsRect.x + (float)num * num3, inSpecialsRect.y + (float)num2 * num4, num3, num3);
+		Rect position = new Rect(inSpecialsRect.x + num * num3, inSpecialsRect.y + num2 * num4, num3, num3);
 		GUI.DrawTexture(new Rect(position.x + num3 * 0.5f - 24f, position.y, 48f, 48f), inShipComp.IconTexture());
 		GUI.Label(new Rect(position.x, position.y + 70f, num3, 50f), inShipComp.Name, PLGlobal.Instance.guiStyleTraderRightMenuItemName);
 	}
@@ -333,10 +333,10 @@ public class PLTradingMenu : PLMenu
 		}
 		// Mouse position is converted to GUI coordinates (Y flipped), then into the scroll view's
 		// content space so it can be tested against the icon rect.
-		Vector2 vector = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y) - new Vector2(this.BuySellAreaRect.x, this.BuySellAreaRect.y) + this.BuySellArea_ScrollPos;
+		Vector2 vector = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) - new Vector2(this.BuySellAreaRect.x, this.BuySellAreaRect.y) + this.BuySellArea_ScrollPos;
 		if (rect.Contains(vector))
 		{
-			PLTooltip.AddRequest(new PLTooltipRequest(inShipComp, new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y), int.Parse(text)));
+			PLTooltip.AddRequest(new PLTooltipRequest(inShipComp, new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y), int.Parse(text)));
 		}
 		return 40f;
 	}

@@ -247,7 +247,7 @@ public class PLTurret : PLPoweredShipComponent
 			if (plplayer != null)
 			{
 				// Each level of the operator's talent at index 15 adds 0.05 to the charge factor.
-				num2 += (float)plplayer.Talents[15] * 0.05f;
+				num2 += plplayer.Talents[15] * 0.05f;
 			}
 		}
 		// A full charge takes about FireDelay / (power input × factor × 1.3) seconds. For example,
@@ -358,7 +358,7 @@ public class PLTurret : PLPoweredShipComponent
 				{
 					// Each level of talent 17 adds 25% to the lock rate. A missile defense system
 					// on the target cuts the rate to 20%.
-					num6 += 0.25f * (float)plplayer.Talents[17];
+					num6 += 0.25f * plplayer.Talents[17];
 				}
 				if (this.TargetedMissileLockShip.HasModifier(EShipModifierType.MISSILE_DEFENSE_SYSTEM))
 				{
@@ -950,7 +950,7 @@ public class PLTurret : PLPoweredShipComponent
 		// m_BurstShotTiming, on the server object's coroutines.
 		for (int i = 1; i < this.m_BurstShotCount; i++)
 		{
-			PLServer.Instance.StartCoroutine(this.LateFire((float)i * this.m_BurstShotTiming));
+			PLServer.Instance.StartCoroutine(this.LateFire(i * this.m_BurstShotTiming));
 		}
 	}
 
@@ -1396,7 +1396,7 @@ public class PLTurret : PLPoweredShipComponent
 		shouldShow = this.HasTrackingMissileCapability;
 		if (shouldShow && base.ShipStats.Ship.SelectedMissileLauncher != null)
 		{
-			fillValue = Mathf.Clamp01((float)base.ShipStats.Ship.SelectedMissileLauncher.SubTypeData / (float)base.ShipStats.Ship.SelectedMissileLauncher.AmmoCapacity);
+			fillValue = Mathf.Clamp01(base.ShipStats.Ship.SelectedMissileLauncher.SubTypeData / (float)base.ShipStats.Ship.SelectedMissileLauncher.AmmoCapacity);
 			fillValue2 = Mathf.Clamp01((Time.time - this.LastFireMissileTime) / this.TrackerMissileReloadTime);
 			labelText = base.ShipStats.Ship.SelectedMissileLauncher.Name.ToUpper();
 			return;

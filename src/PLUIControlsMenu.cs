@@ -855,7 +855,7 @@ public class PLUIControlsMenu : PLUIMenu
 			float num4 = 110f;
 			// Edit elements are centred vertically, spaced 110 apart. With 3 elements the first
 			// sits at y=165, then 55, then -55.
-			float num5 = (float)DisplayedEditActionBaseElements.Count * num4 * 0.5f;
+			float num5 = DisplayedEditActionBaseElements.Count * num4 * 0.5f;
 			foreach (ActionUIElementBase displayedEditActionBaseElement in DisplayedEditActionBaseElements)
 			{
 				displayedEditActionBaseElement.Root.transform.localPosition = new Vector3(0f, num5, 0f);

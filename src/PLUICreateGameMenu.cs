@@ -228,7 +228,7 @@ using UnityEngine.UI;
 			{
 				// A ship with no salvage slot, or one with zero capacity, is listed as having no
 				// extractors.
-				PLSlot salvageSlot = ((PLInventory)AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats).GetSlot(ESlotType.E_COMP_SALVAGE_SYSTEM);
+				PLSlot salvageSlot = AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats.GetSlot(ESlotType.E_COMP_SALVAGE_SYSTEM);
 				if (salvageSlot == null || salvageSlot.MaxItems == 0)
 				{
 					featureText += "Нет экстракторов";
@@ -245,7 +245,7 @@ using UnityEngine.UI;
 			ShipStats3.text = featureText;
 			// Assumes every preview ship has a cargo slot; GetSlot returning null here would throw
 			// each frame.
-			ShipStats4.text = AllCreatedShipInfos[CurrentSelectedShipIndex].GetShipAttributes() + "\n" + ((PLInventory)AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats).GetSlot(ESlotType.E_COMP_CARGO).MaxItems + " Слотов багажа";
+			ShipStats4.text = AllCreatedShipInfos[CurrentSelectedShipIndex].GetShipAttributes() + "\n" + AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats.GetSlot(ESlotType.E_COMP_CARGO).MaxItems + " Слотов багажа";
 			// The reactor is likewise taken as present on every preview ship.
 			PLReactor reactor = AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats.GetShipComponent<PLReactor>(ESlotType.E_COMP_REACTOR, false);
 			ShipStats5.text = reactor.EnergyOutputMax.ToString("N0") + " Энергии реактора                   " + AllCreatedShipInfos[CurrentSelectedShipIndex].MyStats.ReactorTempMax.ToString("N0") + " Макс температура реактора";

@@ -23,7 +23,7 @@ public class PLUIEditableHorizontalBar
     private float ApplyStepping(float inFloat)
     {
         // Rounds up to steps of 0.1. For example, 0.31 becomes 0.4.
-        return (float)Mathf.CeilToInt(inFloat * 10f) / 10f;
+        return Mathf.CeilToInt(inFloat * 10f) / 10f;
     }
     public void OnInput(Vector2 mousePos, bool inCapturingMouse)
     {
@@ -91,7 +91,7 @@ public class PLUIEditableReactorEditBar
     public static float ApplyStepping(float inFloat)
     {
         // Rounds up to steps of 0.04. For example, 0.41 becomes 0.44.
-        return (float)Mathf.CeilToInt(inFloat * 25f) / 25f;
+        return Mathf.CeilToInt(inFloat * 25f) / 25f;
     }
     public void OnInput(Vector2 mousePos, float maxConduitInput, bool inCapturingMouse)
     {

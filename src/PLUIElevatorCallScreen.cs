@@ -40,8 +40,8 @@ public class PLUIElevatorCallScreen : PLUIScreen
 			float num2 = 25f;
 			float num3 = 15f;
 			float num4 = num2;
-			float num5 = num3 * (float)numDotsBetween + num2;
-			float num6 = num4 + num5 * (float)(num - 1);
+			float num5 = num3 * numDotsBetween + num2;
+			float num6 = num4 + num5 * (num - 1);
 			float num7 = 256f - num6 * 0.5f;
 			// Widgets are added in display order, floor then its dots, so floor i sits at index
 			// i*(numDotsBetween+1), which Update relies on.

@@ -250,7 +250,7 @@ public class PLUIInsideWorldUI : PLUIMenu
 					if (num < val)
 					{
 						int num2 = Mathf.Abs(num - val);
-						targetUIElement.DamageLabel.transform.localScale += Vector3.one * (float)num2 * 0.01f;
+						targetUIElement.DamageLabel.transform.localScale += Vector3.one * num2 * 0.01f;
 						targetUIElement.DamageLabel.transform.localScale = Vector3.one * Mathf.Clamp(targetUIElement.DamageLabel.transform.localScale.x, 0.4f, 1f);
 						targetUIElement.DamageLabel.text = val.ToString();
 					}

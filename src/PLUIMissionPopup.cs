@@ -29,8 +29,8 @@ public class PLUIMissionPopup
 		float width = Mathf.Min(inArea.x, inArea.y * inAspect.x / inAspect.y) * inScale;
 		float height = width * inAspect.y / inAspect.x;
 		int step = Mathf.Max(1, inPixelStep);
-		width = (float)(Mathf.RoundToInt(width / (float)step) * step);
-		height = (float)(Mathf.RoundToInt(height / (float)step) * step);
+		width = Mathf.RoundToInt(width / step) * step;
+		height = Mathf.RoundToInt(height / step) * step;
 		outRect = new Rect((inArea.x - width) * 0.5f, (inArea.y - height) * 0.5f, width, height);
 		if (s_LoadedResourcePath != inResourcePath)
 		{

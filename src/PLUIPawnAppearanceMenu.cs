@@ -170,7 +170,7 @@ public class PLUIPawnAppearanceMenu : PLUIMenu
 	/// </summary>
 	public float GetTargetFOVForMenu()
 	{
-		float num = (float)Screen.width / (float)Screen.height;
+		float num = Screen.width / (float)Screen.height;
 		if (num < 1.4f)
 		{
 			float num2 = 1.4f - num;
@@ -444,9 +444,9 @@ public class PLUIPawnAppearanceMenu : PLUIMenu
 		{
 			// Stored values are divided by 255 and clamped, so out-of-range data still gives a
 			// valid colour.
-			this.HairColorPicker.CurrentColor = new Color(Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(9) / 255f), Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(10) / 255f), Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(11) / 255f));
-			this.LipColorPicker.CurrentColor = new Color(Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(17) / 255f), Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(18) / 255f), Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(19) / 255f));
-			this.EyeColorPicker.CurrentColor = new Color(Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(23) / 255f), Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(24) / 255f), Mathf.Clamp01((float)this.PreviewPlayer.GetCurrentCustomPawnData().GetData(25) / 255f));
+			this.HairColorPicker.CurrentColor = new Color(Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(9) / 255f), Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(10) / 255f), Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(11) / 255f));
+			this.LipColorPicker.CurrentColor = new Color(Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(17) / 255f), Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(18) / 255f), Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(19) / 255f));
+			this.EyeColorPicker.CurrentColor = new Color(Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(23) / 255f), Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(24) / 255f), Mathf.Clamp01(this.PreviewPlayer.GetCurrentCustomPawnData().GetData(25) / 255f));
 			foreach (PLUIPawnAppearanceMenu.PreviewButton_WithThumb previewButton_WithThumb in this.faceButtons)
 			{
 				if (previewButton_WithThumb != null && previewButton_WithThumb.Thumbnail != null)
@@ -745,7 +745,7 @@ public class PLUIPawnAppearanceMenu : PLUIMenu
 					float num2 = 0.74f;
 					for (int i = 0; i < this.SkinColorButtons.Length; i++)
 					{
-						Color pixel = this.SkinColors_CachedTexture.GetPixel(Mathf.RoundToInt(num * (float)this.SkinColors_CachedTexture.width), Mathf.RoundToInt(num2 * (float)this.SkinColors_CachedTexture.height));
+						Color pixel = this.SkinColors_CachedTexture.GetPixel(Mathf.RoundToInt(num * this.SkinColors_CachedTexture.width), Mathf.RoundToInt(num2 * this.SkinColors_CachedTexture.height));
 						ColorBlock colors = this.SkinColorButtons[i].colors;
 						colors.normalColor = pixel * 0.95f;
 						colors.highlightedColor = pixel;

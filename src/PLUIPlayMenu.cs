@@ -300,7 +300,7 @@ public class PLUIPlayMenu : PLUIMenu
 			yOffset -= 55f;
 		}
 		// Height is 55 per row plus 50 padding, e.g. 4 rows give 270.
-		this.JoinGameScrollContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)this.m_JoinGameElements.Count * 55f + 50f);
+		this.JoinGameScrollContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, this.m_JoinGameElements.Count * 55f + 50f);
 		using (List<PLUIPlayMenu.UIJoinGameElement>.Enumerator elementEnumerator = this.m_JoinGameElements.GetEnumerator())
 		{
 			while (elementEnumerator.MoveNext())

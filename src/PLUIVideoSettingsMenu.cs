@@ -110,7 +110,7 @@ public class PLUIVideoSettingsMenu : PLUIMenu
 
 	private void ResetQualityOptionsToCurrent()
 	{
-		this.FOVSlider.value = (float)PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("FieldOfView");
+		this.FOVSlider.value = PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("FieldOfView");
 		this.BrightnessSlider.value = PLXMLOptionsIO.Instance.CurrentOptions.GetFloatValue("Brightness");
 		this.FramerateDropdown.value = PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("GameFrameRateLimitSelector");
 		this.FramerateDropdown.RefreshShownValue();

@@ -308,7 +308,7 @@ public class PLUnlockCosmeticManager : MonoBehaviour
 			{
 				info.Data.IsAvailable = false;
 			}
-			info.Data.ProgressPercent = (float)currentAmt / (float)info.UnlockMethodAmtRequired;
+			info.Data.ProgressPercent = currentAmt / (float)info.UnlockMethodAmtRequired;
 			return "<color=#ff0000ff>Locked</color>\n" + info.Description + "\n\n" + currentAmt.ToString("N0") + " / " + info.UnlockMethodAmtRequired.ToString("N0") + " " + postString;
 		}
 	}

@@ -210,7 +210,7 @@ public partial class PLVirus : PLShipComponent
 			if (PhotonNetwork.isMasterClient)
 			{
 				InitialInfectionTime = PLServer.Instance.GetEstimatedServerMs();
-				Debug.Log((object)"PLVirus::Equip");
+				Debug.Log("PLVirus::Equip");
 			}
 			else if (PLServer.Instance != null)
 			{
@@ -241,7 +241,7 @@ public partial class PLVirus : PLShipComponent
 				if (Time.time - LastSiphenAttemptTime > 0.5f)
 				{
 					LastSiphenAttemptTime = Time.time;
-					if (Random.Range(0, Mathf.CeilToInt((float)num3 * 0.04f)) == 0)
+					if (Random.Range(0, Mathf.CeilToInt(num3 * 0.04f)) == 0)
 					{
 						// When the sender is the player ship, the victim loses the amount and the
 						// crew gains double. Otherwise the crew pays the sender the plain amount.

@@ -165,17 +165,17 @@ public class PLWare
 		{
 			if (flag)
 			{
-				return Mathf.RoundToInt((float)this.m_MarketPrice * 0.3f);
+				return Mathf.RoundToInt(this.m_MarketPrice * 0.3f);
 			}
-			return Mathf.RoundToInt((float)this.m_MarketPrice * 0.5f);
+			return Mathf.RoundToInt(this.m_MarketPrice * 0.5f);
 		}
 		else
 		{
 			if (flag)
 			{
-				return Mathf.RoundToInt((float)this.m_MarketPrice * 1.4f);
+				return Mathf.RoundToInt(this.m_MarketPrice * 1.4f);
 			}
-			return Mathf.RoundToInt((float)this.m_MarketPrice * 1.2f);
+			return Mathf.RoundToInt(this.m_MarketPrice * 1.2f);
 		}
 	}
 

@@ -309,7 +309,7 @@ public partial class PLWarpDriveProgram : PLShipComponent
 		{
 			return m_MarketPrice;
 		}
-		return Mathf.RoundToInt((float)m_MarketPrice * 1.2f);
+		return Mathf.RoundToInt(m_MarketPrice * 1.2f);
 	}
 
 	public virtual void Execute()
@@ -517,7 +517,7 @@ public partial class PLWarpDriveProgram : PLShipComponent
 			// Viruses need priority 20 set and a target. The chance per call is 0.01 divided by
 			// the roll range. Priority 1 gives a range of 1.6, about 0.6%. At priority 5 the range
 			// is 0, so it always passes.
-			return inBot.PlayerOwner.GetPriorityLevel(20) != 0 && numVirusTargets > 0 && Random.Range(0f, 2f - (float)inBot.PlayerOwner.GetPriorityLevel(20) * 0.4f) < 0.01f;
+			return inBot.PlayerOwner.GetPriorityLevel(20) != 0 && numVirusTargets > 0 && Random.Range(0f, 2f - inBot.PlayerOwner.GetPriorityLevel(20) * 0.4f) < 0.01f;
 		}
 		switch (SubType)
 		{

@@ -37,8 +37,8 @@ public class PLWarpDriveScreen : PLUIScreen
 		{
 			// Each charge stage row sits 40 units below the previous one; the bar is right-aligned
 			// with the jump button's right edge (46 + 420 - 220 = 246).
-			this.ChargeStage_Label[i] = this.CreateLabel("Label", new Vector3(num2, -135f - num4 * (float)i, 0f), 13, Color.white, this.JumpComputerPanel.cachedTransform, UIWidget.Pivot.Left);
-			this.ChargeStage_Bar[i] = this.CreateHorizontalBar(new Vector3(num2 + num - num3, -120f - num4 * (float)i, 0f), new Vector2(num3, 30f), 0.5f, Color.blue, this.JumpComputerPanel.cachedTransform, out this.ChargeStage_BarMask[i], this.UI_White);
+			this.ChargeStage_Label[i] = this.CreateLabel("Label", new Vector3(num2, -135f - num4 * i, 0f), 13, Color.white, this.JumpComputerPanel.cachedTransform, UIWidget.Pivot.Left);
+			this.ChargeStage_Bar[i] = this.CreateHorizontalBar(new Vector3(num2 + num - num3, -120f - num4 * i, 0f), new Vector2(num3, 30f), 0.5f, Color.blue, this.JumpComputerPanel.cachedTransform, out this.ChargeStage_BarMask[i], this.UI_White);
 		}
 		this.BlindJumpBtn = this.CreateButtonEditable("BlindJump", "Экстренный", new Vector3(80f, -125f), new Vector2(360f, 110f), Color.red, out this.BlindJumpBtnLabel, this.WarpDrivePanel.transform, UIWidget.Pivot.TopLeft);
 		this.BlindJumpBtnLabel.fontSize = 170;
@@ -256,7 +256,7 @@ public class PLWarpDriveScreen : PLUIScreen
 			case EWarpChargeStage.E_WCS_ACTIVE:
 				// Same 8-second master-only rule as the label in Update; the long cast keeps the
 				// subtraction from losing precision.
-				if (PLNetworkManager.Instance != null && PLNetworkManager.Instance.LocalPlayer != null && PhotonNetwork.isMasterClient && PLServer.Instance != null && PLServer.Instance.AllPlayersLoaded() && PLEncounterManager.Instance.PlayerShip != null && Mathf.Abs((float)((long)PLServer.Instance.GetEstimatedServerMs() - (long)PLEncounterManager.Instance.PlayerShip.LastBeginWarpServerTime)) > 8000f)
+				if (PLNetworkManager.Instance != null && PLNetworkManager.Instance.LocalPlayer != null && PhotonNetwork.isMasterClient && PLServer.Instance != null && PLServer.Instance.AllPlayersLoaded() && PLEncounterManager.Instance.PlayerShip != null && Mathf.Abs(PLServer.Instance.GetEstimatedServerMs() - (long)PLEncounterManager.Instance.PlayerShip.LastBeginWarpServerTime) > 8000f)
 				{
 					PLInGameUI.Instance.WarpSkipButtonClicked();
 				}

@@ -53,7 +53,7 @@ public class PLWeaponsNukeScreen : PLUIScreen
 		for (int i = 0; i < 4; i++)
 		{
 			// Stacks the stage labels 28 units apart, e.g. stage 3 sits at y = 200 - 84 = 116.
-			NuclearDeviceLaunchStepLabels[i].transform.localPosition = new Vector3(-200f, 200f - 28f * (float)i);
+			NuclearDeviceLaunchStepLabels[i].transform.localPosition = new Vector3(-200f, 200f - 28f * i);
 		}
 		DrawerScrollRoot = CreateBlankPanel("DrawerScrollRoot", new Vector3(0f, 20f), new Vector2(512f, 512f), ClippingPanel.transform);
 		LoadNuclearDeviceLabel = CreateLabel("загрузить ядерную ракету", new Vector3(0f, 20f), 15, UI_White, DrawerScrollRoot.transform, UIWidget.Pivot.Top);
@@ -122,7 +122,7 @@ public class PLWeaponsNukeScreen : PLUIScreen
 			if (allNuclearDeviceDrawObject != null && allNuclearDeviceDrawObject.NuclearDevice != null && list.Contains(allNuclearDeviceDrawObject.NuclearDevice) && allNuclearDeviceDrawObject.RootPanel != null)
 			{
 				// Rows sit 50 units apart from -50 down, e.g. the third kept row is at y = -150.
-				allNuclearDeviceDrawObject.RootPanel.transform.localPosition = new Vector3(0f, -50f - 50f * (float)num);
+				allNuclearDeviceDrawObject.RootPanel.transform.localPosition = new Vector3(0f, -50f - 50f * num);
 				num++;
 				allNuclearDeviceDrawObject.NameLabel.text = allNuclearDeviceDrawObject.NuclearDevice.Name;
 				// Device rows are choosable only while nothing is loaded (stage 0), and they are

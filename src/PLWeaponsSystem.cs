@@ -29,7 +29,7 @@ public class PLWeaponsSystem : PLMainSystem {
     if (this.IsArmingNuke) {
       // At 0.2 per second, arming from zero takes 5 seconds. The value is then held at exactly 1.
       this.NukeArmingFactor += Time.deltaTime * 0.2f;
-      if ((double) this.NukeArmingFactor >= 1.0) {
+      if (this.NukeArmingFactor >= 1.0) {
         this.NukeArmingFactor = 1f;
         this.IsArmingNuke = false;
       }
@@ -37,7 +37,7 @@ public class PLWeaponsSystem : PLMainSystem {
 
     // Any seat whose controller ID matches no entry in AllPlayers is reset to -1, so a departed
     // player can't keep it locked.
-    if ((Object) PLServer.Instance != (Object) null && (Object) this.MyShipInfo != (Object) null)
+    if (PLServer.Instance != null && this.MyShipInfo != null)
       for (int turretIndex = 0; turretIndex < this.MyShipInfo.GetCurrentTurretControllerMaxTurretIndex(); ++turretIndex) {
         int controllerPlayerId = this.MyShipInfo.GetCurrentTurretControllerPlayerID(turretIndex);
         if (controllerPlayerId != -1) {
@@ -57,10 +57,10 @@ public class PLWeaponsSystem : PLMainSystem {
     PLShipInfo shipInfo = this.MyShipInfo as PLShipInfo;
     this.TurretActivateStringToDraw = string.Empty;
 
-    if ((Object) this.MyShipInfo != (Object) null && (Object) shipInfo != (Object) null && (Object) PLNetworkManager.Instance.MyLocalPawn != (Object) null) {
+    if (this.MyShipInfo != null && shipInfo != null && PLNetworkManager.Instance.MyLocalPawn != null) {
       // Regular and main turrets share one list. The loop walks a ToArray copy of it.
       List<PLShipComponent> componentList = this.MyShipInfo.MyStats.GetComponentsOfType(ESlotType.E_COMP_TURRET, false);
-      componentList.AddRange((IEnumerable<PLShipComponent>) this.MyShipInfo.MyStats.GetComponentsOfType(ESlotType.E_COMP_MAINTURRET, false));
+      componentList.AddRange(this.MyShipInfo.MyStats.GetComponentsOfType(ESlotType.E_COMP_MAINTURRET, false));
       bool flag1 = false;
       bool flag2 = false;
 
@@ -71,10 +71,10 @@ public class PLWeaponsSystem : PLMainSystem {
           if (component != null && this.MyShipInfo.GetCurrentTurretControllerPlayerID(component.TurretID) == PLNetworkManager.Instance.LocalPlayerID) {
             // Release on a key press, or when the switchboard is missing, its late status 0 is
             // false, or the turret is no longer equipped.
-            if (PLInput.Instance.GetButtonDown(PLInput.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping || (Object) shipInfo.StartupSwitchBoard == (Object) null || !shipInfo.StartupSwitchBoard.GetLateStatus(0) || !((PLShipComponent) component).IsEquipped) {
+            if (PLInput.Instance.GetButtonDown(PLInput.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping || shipInfo.StartupSwitchBoard == null || !shipInfo.StartupSwitchBoard.GetLateStatus(0) || !component.IsEquipped) {
               if (this.MyShipInfo.GetTurretAtID(component.TurretID) != null) {
                 if (!PhotonNetwork.isMasterClient)
-                  this.MyShipInfo.photonView.RPC("RequestTurretControl", PhotonTargets.MasterClient, (object) component.TurretID, (object) -1);
+                  this.MyShipInfo.photonView.RPC("RequestTurretControl", PhotonTargets.MasterClient, component.TurretID, -1);
                 else
                   this.MyShipInfo.RequestTurretControl(component.TurretID, -1);
                 // flag1 means a release was requested and flag2 means the local player holds a
@@ -95,9 +95,9 @@ public class PLWeaponsSystem : PLMainSystem {
         // 3 is a squared distance, so stations within about 1.73 units qualify. Each accepted
         // station lowers the bound, so the nearest one wins.
         this.ClosestTurretSqDist = 3f;
-        this.ActivatableTurret = (PLTurret) null;
+        this.ActivatableTurret = null;
 
-        if ((Object) this.MainTurretStationTransform != (Object) null)
+        if (this.MainTurretStationTransform != null)
           this.CheckTurretTransform(this.MainTurretStationTransform, this.MyShipInfo.MyStats.GetMainTurret());
 
         // The main turret station takes precedence. Regular stations are checked only if it wasn't
@@ -115,7 +115,7 @@ public class PLWeaponsSystem : PLMainSystem {
 
         if (PLInput.Instance.GetButtonDown(PLInput.EInputActionName.activate_station) && this.ActivatableTurret != null) {
           if (!PhotonNetwork.isMasterClient)
-            this.MyShipInfo.photonView.RPC("RequestTurretControl", PhotonTargets.MasterClient, (object) this.ActivatableTurret.TurretID, (object) PLNetworkManager.Instance.LocalPlayerID);
+            this.MyShipInfo.photonView.RPC("RequestTurretControl", PhotonTargets.MasterClient, this.ActivatableTurret.TurretID, PLNetworkManager.Instance.LocalPlayerID);
           else
             this.MyShipInfo.RequestTurretControl(this.ActivatableTurret.TurretID, PLNetworkManager.Instance.LocalPlayerID);
         }
@@ -129,13 +129,13 @@ public class PLWeaponsSystem : PLMainSystem {
   /// left as it was.
   /// </summary>
   private void CheckTurretTransform(Transform tap, PLTurret inTurret) {
-    if (inTurret != null && (Object) PLNetworkManager.Instance.MyLocalPawn != (Object) null && (Object) tap != (Object) null) {
+    if (inTurret != null && PLNetworkManager.Instance.MyLocalPawn != null && tap != null) {
       float sqrMagnitude = (PLNetworkManager.Instance.MyLocalPawn._transform.position - tap.position).sqrMagnitude;
 
-      if ((double)sqrMagnitude < (double)this.ClosestTurretSqDist) {
+      if ((double)sqrMagnitude < this.ClosestTurretSqDist) {
         PLPlayer controllingPlayer = PLServer.Instance.GetPlayerFromPlayerID(this.MyShipInfo.GetCurrentTurretControllerPlayerID(inTurret.TurretID));
 
-        if ((Object) controllingPlayer == (Object) null || controllingPlayer.IsBot) {
+        if (controllingPlayer == null || controllingPlayer.IsBot) {
           if (this.MyShipInfo.MyStats.GetMainTurret() != inTurret || PLNetworkManager.Instance.LocalPlayer.Talents[4] > 0) {
             this.ClosestTurretSqDist = sqrMagnitude;
             this.ActivatableTurret = inTurret;
@@ -149,7 +149,7 @@ public class PLWeaponsSystem : PLMainSystem {
           var controllingPlayerId = this.MyShipInfo.GetCurrentTurretControllerPlayerID(inTurret.TurretID);
 
           foreach (PLPlayer controlingPlayer in PLServer.Instance.AllPlayers) {
-            if ((Object) controlingPlayer != (Object) null && controlingPlayer.GetPlayerID() == controllingPlayerId)
+            if (controlingPlayer != null && controlingPlayer.GetPlayerID() == controllingPlayerId)
               this.TurretActivateStringToDraw = "in use by <" +
                                                 PLReadableStringManager.Instance.GetFormattedResultFromInputString(controlingPlayer.GetPlayerName(false)) + ">";
           }
@@ -159,7 +159,7 @@ public class PLWeaponsSystem : PLMainSystem {
   }
 
   public void LaunchNuke() {
-    PLShipInfo currentShip = ((PLCombatTarget) PLNetworkManager.Instance.MyLocalPawn).CurrentShip;
+    PLShipInfo currentShip = PLNetworkManager.Instance.MyLocalPawn.CurrentShip;
   }
 
   /// <summary>

@@ -159,8 +159,8 @@ public class PLWorkerDrone : MonoBehaviour
 			int totalDurationMs = this.GetTotalDurationMs();
 			// Adding int.MaxValue keeps the sum positive so the modulo gives a valid cycle
 			// position; Cycle_MsOffset shifts drones sharing a path.
-			int num = (int)((PLServer.Instance.GetEstimatedServerMs() + 2147483647L + (long)this.Cycle_MsOffset) % (long)totalDurationMs);
-			float f = Mathf.Clamp01((float)num / (float)totalDurationMs);
+			int num = (int)((PLServer.Instance.GetEstimatedServerMs() + 2147483647L + this.Cycle_MsOffset) % totalDurationMs);
+			float f = Mathf.Clamp01(num / (float)totalDurationMs);
 			WorkerDrone_KeyFrame currentKeyFrame = this.GetCurrentKeyFrame(num);
 			WorkerDrone_KeyFrame workerDrone_KeyFrame;
 			if (currentKeyFrame.Calculated_Index < this.KeyFrames.Count - 1)
@@ -174,7 +174,7 @@ public class PLWorkerDrone : MonoBehaviour
 			int value = num - currentKeyFrame.Calculated_StartTime;
 			// Movement fraction reaches 1 at the end of the move and holds there through the
 			// pause.
-			float num2 = Mathf.Clamp01((float)value / (float)currentKeyFrame.Calculated_MovementDuration);
+			float num2 = Mathf.Clamp01(value / (float)currentKeyFrame.Calculated_MovementDuration);
 			if (this.SpecialPauseObject != null)
 			{
 				// The special object shows only during the pause before a frame flagged

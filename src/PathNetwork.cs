@@ -25,7 +25,7 @@ public class PathNetwork
 				for (int k = 0; k < gridSize; k++)
 				{
 					PathNode gridNode = new PathNode();
-					gridNode.Position = new Vector3((float)(i - gridSize / 2), (float)(j - gridSize / 2), (float)(k - gridSize / 2)) * gridSpacing;
+					gridNode.Position = new Vector3(i - gridSize / 2, j - gridSize / 2, k - gridSize / 2) * gridSpacing;
 					this.AllStaticPathNodes.Add(gridNode);
 				}
 			}

@@ -38,7 +38,7 @@ public class PawnStatusEffect
 		}
 		// Duration scales with strength, e.g. start 1000, strength 1.5, 120000 ms gives EndTime
 		// 181000.
-		this.EndTime = start + Mathf.RoundToInt((float)this.DefaultDurationMs * strength);
+		this.EndTime = start + Mathf.RoundToInt(this.DefaultDurationMs * strength);
 	}
 
 	public string GetTypeAsString()

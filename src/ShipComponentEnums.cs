@@ -179,9 +179,9 @@ public enum EShipBridgeType
 /// </summary>
 public enum EShipComponentType
 {
-    E_ENGINE = (int)ESlotType.E_COMP_THRUSTER,
-    E_MODULATOR = (int)ESlotType.E_COMP_MANEUVER_THRUSTER,
-    E_BRIDGE = (int)ESlotType.E_COMP_CAPTAINS_CHAIR,
+    E_ENGINE = ESlotType.E_COMP_THRUSTER,
+    E_MODULATOR = ESlotType.E_COMP_MANEUVER_THRUSTER,
+    E_BRIDGE = ESlotType.E_COMP_CAPTAINS_CHAIR,
 }
 
 /// <summary>

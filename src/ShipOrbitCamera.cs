@@ -15,7 +15,7 @@ public class ShipOrbitCamera : MonoBehaviour
 		{
 			this.m_FixedCameraMode = !this.m_FixedCameraMode;
 		}
-		base.GetComponent<Camera>().fieldOfView = (float)PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("FieldOfView");
+		base.GetComponent<Camera>().fieldOfView = PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("FieldOfView");
 		base.GetComponent<Camera>().layerCullSpherical = true;
 		if (this.PostProcessBloom != null)
 		{

@@ -155,7 +155,7 @@ public class TestGOTO : MonoBehaviour
                     List<GraphNode> reachableNodes = PathUtilities.GetReachableNodes(node, -1);
                     List<Vector3> pointsOnNodes = PathUtilities.GetPointsOnNodes(reachableNodes, reachableNodes.Count, 0f);
                     // The int overload excludes the max, so the index stays within the list.
-                    TargetLoc = pointsOnNodes[(int)UnityEngine.Random.Range(0, pointsOnNodes.Count)];
+                    TargetLoc = pointsOnNodes[UnityEngine.Random.Range(0, pointsOnNodes.Count)];
                 }
             }
 
