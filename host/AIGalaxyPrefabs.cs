@@ -18,7 +18,7 @@ public static partial class Prefabs
 
         // The inventory on the player prefab belongs to that player.
         PLPlayer player = Resources.Load<GameObject>("NetworkPrefabs/PLPlayer").GetComponent<PLPlayer>();
-        ((PLPawnInventory)player.MyInventory).MyPlayer = player;
+        player.MyInventory.MyPlayer = player;
 
         // The crew pawns' flashlights (bots switch theirs with the crew's around them) and arm poses.
         foreach (string name in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })

@@ -290,7 +290,7 @@ public static partial class Prefabs
         ship.CaptainsChairPivot = Child(ship.InteriorStatic, "CaptainsChair").transform;
         // The chair is empty (player ID -1).
         ship.CaptainsChairPlayerID = -1;
-        PLWeaponsSystem weapons = (PLWeaponsSystem)ship.WeaponsSystem;
+        PLWeaponsSystem weapons = ship.WeaponsSystem;
         weapons.MainTurretStationTransform = Child(ship.InteriorStatic, "MainTurretStation").transform;
         weapons.RegularTurretStationTransforms = Points(ship.InteriorStatic, "TurretStation", 3);
     }

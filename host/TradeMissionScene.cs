@@ -205,7 +205,7 @@ public static partial class Scenes
         post.transform.position = new Vector3(0f, 0f, 20f);
         PhotonView view = post.AddComponent<PhotonView>();
         PLShop shop = encounter is PLExoticShop1Encounter ? post.AddComponent<PLShop_Exotic1>()
-            : encounter is PLExoticShop2Encounter ? post.AddComponent<PLShop_Exotic2>() : (PLShop)post.AddComponent<PLShop_Exotic3>();
+            : encounter is PLExoticShop2Encounter ? post.AddComponent<PLShop_Exotic2>() : post.AddComponent<PLShop_Exotic3>();
         shop.MySensorObject = post.AddComponent<PLSensorObject>();
         view.ObservedComponents.Add(shop);
         view.viewID = ExoticShopViewID;

@@ -44,7 +44,7 @@ public static partial class Prefabs
         {
             PLShipInfo ship = Resources.Load<GameObject>("NetworkPrefabs/" + name).GetComponent<PLShipInfo>();
             // The turret seats in a row behind the class spawners: main, then the regular ones 3 units apart.
-            PLWeaponsSystem weapons = (PLWeaponsSystem)ship.WeaponsSystem;
+            PLWeaponsSystem weapons = ship.WeaponsSystem;
             weapons.MainTurretStationTransform.localPosition = new Vector3(-4f, 0f, 8f);
             for (int i = 0; i < weapons.RegularTurretStationTransforms.Length; i++)
             {
