@@ -371,7 +371,7 @@ public class NetworkingPeer : PhotonPeer
         // wakes with its own), then are cleared; the data, which is not serialized, goes to the woken views by their IDs.
         PhotonView[] prefabViews = prefab.GetComponentsInChildren<PhotonView>(true);
         for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(viewIDs[i], viewIDs[0]);
-        var go = (GameObject)Object.Instantiate(prefab, position, rotation);
+        var go = Object.Instantiate(prefab, position, rotation);
         for (int i = 0; i < viewCount; i++) prefabViews[i].SetPrefabViewID(0, 0);
         foreach (int viewID in viewIDs)
             if (GetPhotonView(viewID) is PhotonView view) view.instantiationData = data;
