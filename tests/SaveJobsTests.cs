@@ -359,7 +359,7 @@ public class SaveJobsTests
 
     static uint[] ComponentHashes(PLShipInfo ship)
     {
-        return ship.MyStats.AllComponents.Where(c => c != null).Select(c => ((PLWare)c).getHash()).OrderBy(h => h).ToArray();
+        return ship.MyStats.AllComponents.Where(c => c != null).Select(c => c.getHash()).OrderBy(h => h).ToArray();
     }
 
     static Button LoadRow(string file)

@@ -456,7 +456,7 @@ public class TabMenuJobsTests
             PLTurret fitted = Assert.IsType<PLDefenderTurret>(ship.MyStats.GetRegularTurretAtIndex(0));
             Assert.True(fitted.IsEquipped);
 
-            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), ((PLWeaponsSystem)ship.WeaponsSystem).RegularTurretStationTransforms[fitted.TurretID - 1].position);
+            InGame.MovePawn(InGame.LocalPlayer().GetPawn(), ship.WeaponsSystem.RegularTurretStationTransforms[fitted.TurretID - 1].position);
             run.Frames(2);
             Press(run, KeyCode.E);
             Engine.SetKey(KeyCode.Mouse0, true);

@@ -540,7 +540,7 @@ public class WeaponsScienceJobsTests
 
     static PLWeaponsSystem Weapons(PLShipInfo ship)
     {
-        return (PLWeaponsSystem)ship.WeaponsSystem;
+        return ship.WeaponsSystem;
     }
 
     // An enemy W.D. cruiser in the sector, spawned as the encounters spawn theirs (a persistent ship info of the
