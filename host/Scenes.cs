@@ -107,8 +107,7 @@ public static partial class Scenes
         events.AddComponent<PLStandaloneInputModule>();
         events.AddComponent<TeamUtility.IO.InputManager>();
 
-        GameObject global = Persistent("PLGlobal");
-        PLGlobal plGlobal = global.AddComponent<PLGlobal>();
+        PLGlobal plGlobal = Persistent("PLGlobal").AddComponent<PLGlobal>();
         plGlobal.GalaxyRootObject = Persistent("GalaxyRoot");
         plGlobal.Galaxy = plGlobal.GalaxyRootObject.AddComponent<PLGalaxy>();
         // A colour per faction ID (0 colonial union, 1 outlaws, 2 W.D., 3 fluffy biscuit, 4 infected, 5 unaligned).

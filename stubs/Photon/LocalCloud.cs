@@ -86,8 +86,7 @@ namespace PhotonStandIn
         // actor number takes over and the game hears OnMasterClientSwitched.
         public static void LeaveRemotePlayer(PhotonPlayer player)
         {
-            Room room = PhotonNetwork.room;
-            PhotonPlayer newMaster = RemovePlayer(room, player);
+            PhotonPlayer newMaster = RemovePlayer(PhotonNetwork.room, player);
             PhotonHandler.Enqueue(() =>
             {
                 PhotonHandler.SendMonoMessage("OnPhotonPlayerDisconnected", player);
