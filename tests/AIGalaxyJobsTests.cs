@@ -13,7 +13,7 @@ using Xunit;
 // so a hit on a ship is the game's own damage handler called with the shooting ship.
 public class AIGalaxyJobsTests
 {
-    const int Pilot = 1, Engineer = 4;
+    const int Pilot = (int)EClass.Pilot, Engineer = (int)EClass.Engineer;
 
     [Fact]
     public void CrewBotsManTheirStations()

@@ -11,8 +11,8 @@ using Xunit;
 // ship it touched), and the target is an enemy ship spawned the way the game's encounters spawn theirs.
 public class WeaponsScienceJobsTests
 {
-    const int ScientistClass = 2;
-    const int WeaponsClass = 3;
+    const int ScientistClass = (int)EClass.Scientist;
+    const int WeaponsClass = (int)EClass.Weapons;
 
     [Fact]
     public void MansATurretAndFires()
