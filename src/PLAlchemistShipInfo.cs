@@ -143,7 +143,7 @@ public class PLAlchemistShipInfo : PLCarrierInfo
 		if (this.SurroundingGas != null)
 		{
 			// The emission module is cached only when the gas system exists. Update writes to it
-			// every frame.
+			// every frame while the gas system exists.
 			this.SurroundingGas_Emm = this.SurroundingGas.emission;
 		}
 	}

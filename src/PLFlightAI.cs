@@ -211,7 +211,7 @@ public class PLFlightAI : PLFlightAI_Assist
 			int fromIndex = 0;
 			int toIndex = 1;
 			// Walks consecutive pairs of race locations and keeps the segment closest to the ship.
-			// The range checks skip any pair whose index has run past the end of the list.
+			// toIndex wraps to 0, so the last pair runs from the last location back to the first.
 			for (int i = 0; i < base.MyShipInfo.CurrentRace.Locations.Count; i++)
 			{
 				if (fromIndex < base.MyShipInfo.CurrentRace.Locations.Count && toIndex < base.MyShipInfo.CurrentRace.Locations.Count)

@@ -2245,7 +2245,7 @@ public class PLGlobal : MonoBehaviour
 		
 		foreach (PLDoor door in PLDoor.AllDoors)
 		{
-			// `==` binds tighter than `^`, and `^` tighter than `&&`, so this reads
+			// `!=` binds tighter than `^`, and `^` tighter than `&&`, so this reads
 			// `(door.MyShipInfo != null) ^ planetNetwork`. With planetNetwork true it keeps only
 			// doors without a ship; with it false it keeps only doors that have one.
 			if (door != null && door.MyShipInfo != null ^ planetNetwork 

@@ -337,8 +337,8 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
 					masterClient_KeeperSectors.Add(value2);
 				}
 			}
-			// The ID array is resized to match the keeper count. Serialization reads indices 0 and
-			// 1, so the array needs at least two entries.
+			// The ID array is resized to match the keeper count, but never below two entries, since
+			// serialization reads indices 0 and 1.
 			if (Client_KeeperSectorIDs.Length != Mathf.Max(2, masterClient_KeeperSectors.Count))
 			{
 				Client_KeeperSectorIDs = new int[Mathf.Max(2, masterClient_KeeperSectors.Count)];
