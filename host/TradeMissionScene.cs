@@ -76,11 +76,11 @@ public static partial class Scenes
         Child<Image>(ui.AmmoRefillUIPrefab, "Fill");
     }
 
-    // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory; a general store's
-    // sector holds the trading post alone.
     // The station's interior (its teleport location), which the screen hubs of the warp station and repair depot stand in.
     static PLTeleportationLocationInstance s_StationTLI;
 
+    // The station of a sector whose encounter is the colonial hub or the first fluffy biscuit factory; a general store's
+    // sector holds the trading post alone.
     static void BuildStation()
     {
         PLPersistantEncounterInstance encounter = PLEncounterManager.Instance.GetCPEI();
