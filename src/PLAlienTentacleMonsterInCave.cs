@@ -47,7 +47,7 @@ public class PLAlienTentacleMonsterInCave : PLMonoBehaviour
 
 	public ParticleSystem BeamPS1;
 
-	private int TotalChargeTimeMs;
+	private int TotalChargeTimeMs = 3000;
 
 	[HideInInspector]
 	public int FireTimeMs;
@@ -176,8 +176,6 @@ public class PLAlienTentacleMonsterInCave : PLMonoBehaviour
 				if (PLServer.Instance.GetEstimatedServerMs() < FireTimeMs)
 				{
 					// Charge progress runs from 0 to 1 as server time nears FireTimeMs.
-					// TotalChargeTimeMs is never set here, so it stays 0 and the division gives
-					// infinity or NaN, which Clamp01 handles.
 					float num4 = 1f - Mathf.Clamp01((FireTimeMs - PLServer.Instance.GetEstimatedServerMs()) / (float)TotalChargeTimeMs);
 					ChargingLight.intensity = num4 * Mathf.Abs(Mathf.Sin(Time.time * 3f)) * 7f;
 					ChargingPS1_Emm.rateOverTimeMultiplier = (1f - num4) * 16f;

@@ -530,7 +530,7 @@ public class BridgeJobsTests
     }
 
     // A blind jump that ends in the alien cave (a new sector, as the seed draws it): its creature's eye turns to
-    // the player ship, charges and fires its beam, which hits.
+    // the player ship, charges (its charging particles show) and fires its beam, which hits.
     [Fact]
     public void TheAlienCaveEyeFiresAtTheShip()
     {
@@ -544,7 +544,8 @@ public class BridgeJobsTests
             PLAlienTentacleMonsterInCave eye = Object.FindObjectOfType<PLAlienTentacleMonsterInCave>();
             float hull = ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent;
             InGame.Step(run, "the eye charges", () => eye.FiringProcessActive, 60 * 30);
-            InGame.Step(run, "the eye fires", () => !eye.FiringProcessActive, 60);
+            InGame.Step(run, "the charging particles show", () => eye.ChargingPS1.emission.rateOverTimeMultiplier > 0f, 60);
+            InGame.Step(run, "the eye fires", () => !eye.FiringProcessActive, 60 * 4);
             Assert.True(ship.MyStats.HullCurrent + ship.MyStats.ShieldsCurrent < hull);
             Assert.Empty(run.Errors);
         }
