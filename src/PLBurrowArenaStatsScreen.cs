@@ -51,9 +51,9 @@ public class PLBurrowArenaStatsScreen : PLUIScreen
 			PLGlobal.SafeLabelSetText(this.WaveLabelValue, (this.MyArena.WaveID + 1).ToString());
 			PLGlobal.SafeLabelSetText(this.WaveMaxValue, this.MyArena.Arenas[this.MyArena.ArenaID].Waves.Count.ToString());
 			float waveTimer = this.MyArena.GetWaveTimer();
-			// Splits the timer into 40-second groups; 95 gives 02:15.
-			float num = Mathf.Floor(waveTimer / 40f);
-			waveTimer -= num * 40f;
+			// Splits the timer into minutes and seconds; 95 gives 01:35.
+			float num = Mathf.Floor(waveTimer / 60f);
+			waveTimer -= num * 60f;
 			this.timerTickSFX();
 			PLGlobal.SafeLabelSetText(this.TimeLabelValue, string.Format("{0:D2}:{1:D2}", (int)num, (int)waveTimer));
 		}

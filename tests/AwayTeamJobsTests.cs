@@ -696,6 +696,14 @@ public class AwayTeamJobsTests
             Assert.Equal(new[] { player.GetPlayerName(false), "IN", "-" }, players.Take(3));
             Assert.True(launcher.AmmoCurrent >= 3);
             Assert.True(PLEncounterManager.Instance.PlayerShip.MyAmmoRefills.Single().SupplyAmount < 1f);
+            // The stats screen's wave timer reads minutes and seconds (the pawn is kept alive while the wave lasts).
+            InGame.Step(run, "the wave timer passes 45 s", () =>
+            {
+                pawn.Health = pawn.MaxHealth;
+                return arena.GetWaveTimer() >= 45f;
+            }, 60 * 45);
+            run.Frames(1);
+            Assert.Matches("^00:4[5-9]$", Labels(Object.FindObjectOfType<PLBurrowArenaStatsScreen>()).Last());
             // A bolt's hit, as the shooter's bolt reports it.
             creature.photonView.RPC("TakeBoltDamage", PhotonTargets.All, 1000f, 1, pawn.CombatTargetID, false);
             InGame.Step(run, "the arena is won", () => arena.GetArenaIDCleared() == 0, 60 * 10);
