@@ -161,11 +161,12 @@ public class PLFluffyRankingUI : PLMonoBehaviour
 			}
 		}
 		// Layout: 15 rows per column, 65 units per row; rows are laid out downward from half the
-		// column height (487.5).
+		// column height (487.5), and each further column starts 1650 units to the right.
 		int num3 = 15;
 		float num4 = 65f;
 		float num5 = num3 * num4;
 		float num6 = num5 * 0.5f;
+		float num7 = 0f;
 		foreach (PLFluffyRankingUI.RankingUIElement_Rival rankingUIElement_Rival2 in this.DisplayedRankingUIElements_Rivals)
 		{
 			if (rankingUIElement_Rival2 != null)
@@ -208,7 +209,7 @@ public class PLFluffyRankingUI : PLMonoBehaviour
 		{
 			if (rankingUIElement_Rival4 != null)
 			{
-				Vector3 b = new Vector3(0f, num6, 0f);
+				Vector3 b = new Vector3(num7, num6, 0f);
 				Quaternion identity = Quaternion.identity;
 				if (rankingUIElement_Rival4.PSI.WonFBContest)
 				{
@@ -231,11 +232,11 @@ public class PLFluffyRankingUI : PLMonoBehaviour
 				{
 					num6 -= num4;
 				}
-				// After every 15th rank the offset resets to the top, although x stays the same,
-				// so later rows reuse the same heights.
+				// After every 15th rank the offset resets to the top of the next column.
 				if (rankingUIElement_Rival4.Rank > 0 && rankingUIElement_Rival4.Rank % num3 == 0)
 				{
 					num6 = num5 * 0.5f;
+					num7 += 1650f;
 				}
 				int num8 = (this.cachedRivalOrder != null) ? Array.IndexOf<PLPersistantShipInfo_FBRival>(this.cachedRivalOrder, rankingUIElement_Rival4.PSI) : -1;
 				if (rankingUIElement_Rival4.PSI == null || !rankingUIElement_Rival4.PSI.IsShipDestroyed)

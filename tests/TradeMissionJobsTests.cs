@@ -324,6 +324,16 @@ public class TradeMissionJobsTests
                 .Count(p => p.BiscuitsSold > 12 || p.BiscuitsSold == 12 && p.ShipName.CompareTo(ship.ShipName) > 0);
             Assert.Equal(new[] { "#" + (ahead + 1), "12" }, BoardRow(board, "RankingUI", ship.ShipName));
             Assert.Equal(new[] { "#1", "2" }, BoardRow(board, "RankingUIElement_Crew", InGame.LocalPlayer().GetPlayerName(false)));
+            // With four rival ships more (17 on the board), the rows past the first column's start a second one.
+            PLSectorInfo sector = PLServer.Instance.AllPSIs.OfType<PLPersistantShipInfo_FBRival>().First().MyCurrentSector;
+            for (int i = 0; i < 4; i++)
+            {
+                PLServer.Instance.AllPSIs.Add(new PLPersistantShipInfo_FBRival(EShipType.E_FLUFFY_RIVAL_GENERIC, 3, sector, "Late Rival " + i, 0));
+            }
+            run.Frames(2);
+            Transform[] rows = board.GetComponentsInChildren<RectTransform>().Where(t => t.name == "RankingUI").ToArray<Transform>();
+            Assert.Equal(17, rows.Length);
+            Assert.Equal(17, rows.Select(t => t.localPosition).Distinct().Count());
             // Beside it the crate count (full from the start: sales by hand take no crates) and the navigation
             // display's interest level (none in the factory's sector, which starts at 32,767 biscuits sold).
             Assert.Equal("32 / 32", Label(ship, "SupplyLabel"));
