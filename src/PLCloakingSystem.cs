@@ -53,11 +53,9 @@ public partial class PLCloakingSystem : PLPoweredShipComponent
 				{
 					lowPowerTime = 0f;
 					base.ShipStats.Ship.SetIsCloakingSystemActive(false);
-					// This dereferences CloakingPanel before the null check on the next line, so a
-					// null panel throws here.
-					PLMusic.PostEvent("stop_sx_ship_stargazer_cloaking_fail", base.ShipStats.Ship.CloakingPanel.gameObject);
 					if (base.ShipStats.Ship.CloakingPanel != null)
 					{
+						PLMusic.PostEvent("stop_sx_ship_stargazer_cloaking_fail", base.ShipStats.Ship.CloakingPanel.gameObject);
 						PLMusic.PostEvent("play_sx_ship_stargazer_cloaking_latch", base.ShipStats.Ship.CloakingPanel.gameObject);
 					}
 				}
