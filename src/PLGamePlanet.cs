@@ -81,7 +81,6 @@ public class PLGamePlanet : PLGameShip
 		base.InitAtHubID(inHubID);
 		this.PlanetRoot.SetActive(true);
 		this.SetPlanetSurfaceVisibility(true, false);
-		this.SetPlanetLightsVisibility(true);
 		// The order of rand calls matters: adding or moving one changes every later value and all
 		// clients must agree.
 		PLRand rand = new PLRand(PLServer.Instance.GalaxySeed + inHubID);
@@ -89,6 +88,7 @@ public class PLGamePlanet : PLGameShip
 		{
 			this.IsNighttime = (rand.Next() > rand.Next());
 		}
+		this.SetPlanetLightsVisibility(true);
 		// Offsets the space-view planet by up to ±600 units on x and y.
 		this.planetPosOffset = new Vector3((rand.NextFloat() - 0.5f) * 1200f, (rand.NextFloat() - 0.5f) * 1200f, 0f);
 		PLRandomChildItem[] randomChildItems = this.PlanetRoot.GetComponentsInChildren<PLRandomChildItem>();
