@@ -142,11 +142,11 @@ public class PLGameShip : PLGame
 
     public void EndWarp()
     {
-        PLEncounterManager.Instance.PlayerShip.SetInWarp(false);
-        // After the jump, steering aims 35 units ahead along the ship's current forward axis.
-        PLEncounterManager.Instance.PlayerShip.MyShipControl.targetPos = PLEncounterManager.Instance.PlayerShip.Exterior.transform.forward * 35f;
         if (PLEncounterManager.Instance.PlayerShip != null)
         {
+            PLEncounterManager.Instance.PlayerShip.SetInWarp(false);
+            // After the jump, steering aims 35 units ahead along the ship's current forward axis.
+            PLEncounterManager.Instance.PlayerShip.MyShipControl.targetPos = PLEncounterManager.Instance.PlayerShip.Exterior.transform.forward * 35f;
             // The ship goes to the encounter's start location when there is an encounter, and to
             // the world origin otherwise.
             Vector3 position = Vector3.zero;
