@@ -17,6 +17,12 @@ public class PLLoadGameMenu : PLMenu
 		PLUILoadMenu.Instance.Enter();
 	}
 
+	public override void OnEnter()
+	{
+		base.OnEnter();
+		this.canLoad = true;
+	}
+
 	public override void Draw(bool inputEnabled = true)
 	{
 		PLUILoadMenu.Instance.Activate();
@@ -59,7 +65,8 @@ public class PLLoadGameMenu : PLMenu
 			clicked = true;
 			this.mouseUpThisFrame = false;
 		}
-		// After one incompatible file, clicks load nothing until the menu is created again.
+		// After an incompatible file, clicks load nothing until the error is closed and this menu is
+		// entered again.
 		if (clicked && this.canLoad)
 		{
 			this.LoadFromFile(inFile.FileName);
