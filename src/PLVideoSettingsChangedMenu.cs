@@ -14,6 +14,7 @@ public class PLVideoSettingsChangedMenu : PLMenu
 
         borderWidth = 0.6f;
         borderHeight = 0.4f;
+        TimeLeft = 15f;
         // The player cannot close it, so they must choose Keep or Discard or let the timer run
         // out.
         userCanClose = false;
