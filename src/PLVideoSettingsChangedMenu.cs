@@ -8,6 +8,11 @@ public class PLVideoSettingsChangedMenu : PLMenu
     float TimeLeft;
     PLOptionsData m_PrevOptionsData;
 
+    public PLVideoSettingsChangedMenu(PLOptionsData inPrevOptionsData)
+    {
+        m_PrevOptionsData = inPrevOptionsData;
+    }
+
     public override void Start(PLMainMenu inMainMenu)
     {
         base.Start(inMainMenu);
