@@ -31,14 +31,14 @@ public class PLPawnItem_HandShotgun : PLPawnItem_PhasePistol
 		if (base.AmmoCurrent > 0)
 		{
 			// One round of ammo fires four pellets.
+			InternalFireSingleShot();
+			MySetupPawn.CurrentAccuracyRating = currentAccuracyRating;
+			InternalFireSingleShot();
+			MySetupPawn.CurrentAccuracyRating = currentAccuracyRating;
+			InternalFireSingleShot();
+			MySetupPawn.CurrentAccuracyRating = currentAccuracyRating;
+			InternalFireSingleShot();
 			base.AmmoCurrent--;
-			InternalFireSingleShot();
-			MySetupPawn.CurrentAccuracyRating = currentAccuracyRating;
-			InternalFireSingleShot();
-			MySetupPawn.CurrentAccuracyRating = currentAccuracyRating;
-			InternalFireSingleShot();
-			MySetupPawn.CurrentAccuracyRating = currentAccuracyRating;
-			InternalFireSingleShot();
 		}
 	}
 

@@ -167,11 +167,11 @@ public class PLPawnItem_PhasePistol : PLPawnItem_Gun
 
 	protected virtual void InternalFireShot()
 	{
+		InternalFireSingleShot();
 		if (UsesAmmo)
 		{
 			AmmoCurrent--;
 		}
-		InternalFireSingleShot();
 		OnFire_ChanceForAmmo();
 		if (MySetupPawn != null)
 		{

@@ -201,6 +201,18 @@ public class AwayTeamJobsTests
             Assert.Equal(4, LocalCloud.Rpcs.Count(rpc => rpc.methodName == "PhasePistol_FireShot" && (int)rpc.parameters[1] == cannonID));
             Assert.Equal(cannon.AmmoMax - 1, cannon.AmmoCurrent);
             Assert.True(cannon.Heat > 0.5f, "four pellets heat the hand cannon by 0.56: " + cannon.Heat);
+            // The last round in the magazine fires too.
+            cannon.AmmoCurrent = 1;
+            float heat = cannon.Heat;
+            Press(run, KeyCode.Mouse0);
+            Assert.Equal(0, cannon.AmmoCurrent);
+            Assert.True(cannon.Heat > heat + 0.5f, "the last round fires four pellets: " + cannon.Heat);
+            Press(run, KeyCode.Alpha5);
+            beam.AmmoCurrent = 1;
+            heat = beam.Heat;
+            Press(run, KeyCode.Mouse0);
+            Assert.Equal(0, beam.AmmoCurrent);
+            Assert.True(beam.Heat > heat, "the last round fires a beam: " + beam.Heat);
             run.Frames(60);
             Assert.Empty(run.Errors);
         }
