@@ -124,8 +124,8 @@ public partial class PLServer : PLServerBase
 				base.photonView.RPC("ClientInitialGetSectorData", PhotonTargets.Others, StarmapDataFromSector(sectorInfo), sectorInfo.Position);
 				base.photonView.RPC("ClientUpdateSectorName", PhotonTargets.Others, sectorInfo.ID, sectorInfo.Name);
 				base.photonView.RPC("ClientUpdateMissionID", PhotonTargets.Others, sectorInfo.ID, sectorInfo.MissionSpecificID);
-				AllMissions.Add(component);
 			}
+			AllMissions.Add(component);
 			break;
 		}
 	}

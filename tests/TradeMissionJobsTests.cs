@@ -545,6 +545,27 @@ public class TradeMissionJobsTests
         }
     }
 
+    // A pickup mission whose data has two sectors (as a campaign's <sector> nodes give it) makes both and is listed
+    // once.
+    [Fact]
+    public void PickupMissionSectorRules()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            ToStation(run);
+            Talk(run);
+            PickupMissionData supplyData = PLCampaignIO.Instance.GetAllPickupMissionData().Single();
+            supplyData.Sectors.Add(new PickupSectorData { Name = "Depot", Distance = 0.1f });
+            supplyData.Sectors.Add(new PickupSectorData { Name = "Cache", Distance = 0.1f });
+            int sectors = PLGlobal.Instance.Galaxy.AllSectorInfos.Count;
+            Choose(run, "Anything else?");
+            Assert.Equal(sectors + 2, PLGlobal.Instance.Galaxy.AllSectorInfos.Count);
+            Assert.IsType<PLPickupMissionBase>(Assert.Single(PLServer.Instance.AllMissions));
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // The second choice opens the ship page of the tab menu; closing the transmission clears the selection and its
     // choices.
     [Fact]
