@@ -54,7 +54,10 @@ public class PLAIIO : MonoBehaviour
 				CustomPawnAppearanceData_Male = pLPlayer.MyCustomPawnData[0],
 				CustomPawnAppearanceData_Female = pLPlayer.MyCustomPawnData[1],
 				CustomPawnAppearanceData_Sylvassi = pLPlayer.MyCustomPawnData[2],
-				CustomPawnAppearanceData_Robot = pLPlayer.MyCustomPawnData[3]
+				CustomPawnAppearanceData_Robot = pLPlayer.MyCustomPawnData[3],
+				PlayerName = pLPlayer.GetAIData().PlayerName,
+				Gender_IsMale = pLPlayer.GetAIData().Gender_IsMale,
+				RaceID = pLPlayer.GetAIData().RaceID
 			};
 		}
 		return new AIDataIndividual();

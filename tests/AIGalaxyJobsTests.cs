@@ -101,6 +101,11 @@ public class AIGalaxyJobsTests
             InGame.Step(run, "the bot's AI data loads", () => engineer.GetAIData() != null, 60 * 15);
             PLTabMenu tab = OpenAIPage(run);
             Assert.Equal("EngBot", tab.OrderAIPlayerName.text);
+            // The crew's current AI state keeps the bot's name, gender and race.
+            AIDataIndividual current = PLAIIO.CreateAIDataFromCurrentState().ClassData[Engineer - 1];
+            Assert.Equal("EngBot", current.PlayerName);
+            Assert.True(current.Gender_IsMale);
+            Assert.Equal(2, current.RaceID);
             // The first page lists the bot's main and class priorities.
             Assert.Contains(RowNames(tab), name => name == RowName(EAIPriorityListDisplayed.MAN_TURRET));
             ClickRow(run, tab, EAIPriorityListDisplayed.MAN_STATION);
