@@ -23,7 +23,7 @@ public class PLMissionBase : PLMonoBehaviour
 
 	private bool HasSetupWithServer;
 
-	public int MissionTypeID;
+	public int MissionTypeID = -1;
 
 	public bool Abandoned;
 

@@ -381,6 +381,26 @@ public class NetworkJobsTests
         }
     }
 
+    // The host's mission reaches this client before its type ID does: the client waits for the ID, then builds the
+    // mission's objectives.
+    [Fact]
+    public void ClientMissionWaitsForItsTypeID()
+    {
+        using (var run = new GameRun())
+        {
+            PhotonPlayer host = JoinRemoteGame(run);
+            PLMissionBase mission = LocalCloud.RemoteInstantiate(host, "NetworkPrefabs/Missions/BasicMission", Vector3.zero, Quaternion.identity, null).GetComponent<PLMissionBase>();
+            run.Frames(10);
+            Assert.Null(mission.MyMissionData);
+            // The host's serialization of the mission brings its type ID: the clerk's parcel job.
+            mission.MissionTypeID = 1;
+            run.Frames(2);
+            Assert.Equal("Parcel", mission.MyMissionData.Name);
+            Assert.Single(mission.Objectives);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // ---- helpers ----
 
     static PLPlayer CrewMemberOf(PhotonPlayer player)
