@@ -2294,8 +2294,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 				AI_TargetTLI = outTarget.MyCurrentTLI;
 			}
 			PLPriorityMetadata_FloatRange priorityMetadata = PlayerOwner.GetPriorityMetadata<PLPriorityMetadata_FloatRange>(EAIPriorityListDisplayed.REPEL_INVADERS, 0);
-			// This assumes outTarget is set. With no collision spheres, Range(0, 0) returns 0 and
-			// the indexing at the end of the branch throws.
+			// The target is aimed at one of its collision spheres, or at itself when it has none.
 			int num4 = UnityEngine.Random.Range(0, outTarget.MyCollisionSpheres.Length);
 			if (MyBotController != null && MyBotController.MyPawn != null)
 			{
@@ -2359,7 +2358,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 						// 10% roll.
 						MyBotController.AI_ShouldUseActiveItem &= (Time.time - MyBotController.LastCloakedActivatedTime > 10f && UnityEngine.Random.value < 0.1f);
 					}
-					MyBotController.AI_Item_Target = outTarget.MyCollisionSpheres[num4].transform;
+					MyBotController.AI_Item_Target = (outTarget.MyCollisionSpheres.Length > 0) ? outTarget.MyCollisionSpheres[num4].transform : outTarget.transform;
 				}
 				else
 				{

@@ -13,7 +13,7 @@ using Xunit;
 // so a hit on a ship is the game's own damage handler called with the shooting ship.
 public class AIGalaxyJobsTests
 {
-    const int Pilot = (int)EClass.Pilot, Engineer = (int)EClass.Engineer;
+    const int Pilot = (int)EClass.Pilot, Weapons = (int)EClass.Weapons, Engineer = (int)EClass.Engineer;
 
     [Fact]
     public void CrewBotsManTheirStations()
@@ -329,6 +329,36 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // Repel Invaders set first on the AI page, the weapons bot teleported down beside the captain on a planet stays
+    // there; a ground turret (spawned as an encounter's marker with AllPlayers targeting spawns it) aims at the captain,
+    // and the bot aims at the turret itself, as it has no collision sphere.
+    [Fact]
+    public void CrewBotAimsAtAGroundTurret()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLPlayer player = InGame.LocalPlayer();
+            PLPlayer bot = AddBot(run, Weapons);
+            AwayTeamJobsTests.WarpToPlanet(run);
+            SetFirst(run, EAIPriorityListDisplayed.REPEL_INVADERS);
+            AwayTeamJobsTests.SelectTeleportTarget(run, "Landing Site");
+            InGame.Step(run, "the captain is on the planet", () => player.OnPlanet, 120);
+            Transform marker = ((PLGamePlanet)PLNetworkManager.Instance.CurrentGame).PlanetRoot.transform.Find("SpiderSpawn");
+            PhotonNetwork.Destroy(Object.FindObjectOfType<PLSpider>().gameObject);
+            InGame.MovePawn(player.GetPawn(), marker.position + Vector3.forward * 4f);
+            TeleportBot(run, bot, player.SubHubID, marker.position + new Vector3(3f, 0f, 4f));
+            GameObject spawned = PhotonNetwork.Instantiate("NetworkPrefabs/GroundTurret", marker.position, marker.rotation, 0, null);
+            spawned.transform.parent = marker.parent;
+            PLPersistantEncounterInstance.SetupTarget(spawned, marker);
+            PLGroundTurret turret = spawned.GetComponent<PLGroundTurret>();
+            turret.MyTargetingComponent = spawned.AddComponent<PLGroundTurretTargeting_AllPlayers>();
+            var controller = (PLBotController)bot.GetPawn().MyController;
+            InGame.Step(run, "the bot aims at the turret", () => controller.AI_Item_Target == turret.transform, 60 * 10);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // An abandoned ship lies crewless; hit by the player ship, it stays at alert 0 and fights not.
     [Fact]
     public void AbandonedShipStaysAtAlertZero()
@@ -493,6 +523,28 @@ public class AIGalaxyJobsTests
         tab.SetCrewPage(2);
         run.Frames(3);
         return tab;
+    }
+
+    // The AI page's priority row, its base importance set to the top pip; the tab menu closed again.
+    static void SetFirst(GameRun run, EAIPriorityListDisplayed type)
+    {
+        PLTabMenu tab = OpenAIPage(run);
+        ClickRow(run, tab, type);
+        ClickBasePip(run, tab, 5);
+        Engine.SetKey(KeyCode.Tab, true);
+        run.Frames(1);
+        Engine.SetKey(KeyCode.Tab, false);
+        run.Frames(1);
+    }
+
+    // The bot is teleported (as the teleport screen sends it) once it heads for no other place (else it walks back
+    // through the teleporter it lands on), and moved off the pad to the point.
+    static void TeleportBot(GameRun run, PLPlayer bot, int subHubID, Vector3 point)
+    {
+        InGame.Step(run, "the bot heads for no other place", () => bot.MyBot.AI_TargetTLI == null, 60 * 5);
+        bot.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, subHubID, 0);
+        run.Frames(1);
+        InGame.MovePawn(bot.GetPawn(), point);
     }
 
     static string[] RowNames(PLTabMenu tab)

@@ -883,7 +883,7 @@ public class AwayTeamJobsTests
 
     // The captain looks at the Select button of the named target on the ship's teleport screen and clicks; returns the
     // target.
-    static PLTeleportationTargetInstance SelectTeleportTarget(GameRun run, string name)
+    internal static PLTeleportationTargetInstance SelectTeleportTarget(GameRun run, string name)
     {
         PLTeleportationScreen screen = PLEncounterManager.Instance.PlayerShip.InteriorStatic.GetComponentInChildren<PLTeleportationScreen>();
         UIWidget select = null;
