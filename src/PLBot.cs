@@ -2253,7 +2253,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		}
 		PLCombatTarget outTarget = null;
 		Transform nearestEnemyTargetTransform = GetNearestEnemyTargetTransform(ref outTarget);
-		if (nearestEnemyTargetTransform != null && outTarget != null && MyBotController != null)
+		if (nearestEnemyTargetTransform != null && MyBotController != null)
 		{
 			if (PlayerOwner.GetClassID() == -1)
 			{
@@ -2294,20 +2294,21 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 				AI_TargetTLI = outTarget.MyCurrentTLI;
 			}
 			PLPriorityMetadata_FloatRange priorityMetadata = PlayerOwner.GetPriorityMetadata<PLPriorityMetadata_FloatRange>(EAIPriorityListDisplayed.REPEL_INVADERS, 0);
-			// The target is aimed at one of its collision spheres, or at itself when it has none.
-			int num4 = UnityEngine.Random.Range(0, outTarget.MyCollisionSpheres.Length);
+			// A live target is aimed at one of its collision spheres, or at itself when it has none;
+			// a ship system (outTarget null) at itself.
+			int num4 = (outTarget != null) ? UnityEngine.Random.Range(0, outTarget.MyCollisionSpheres.Length) : 0;
 			if (MyBotController != null && MyBotController.MyPawn != null)
 			{
 				if (nearestEnemyTargetTransform != null)
 				{
 					Vector3 vector3;
-					if (outTarget.MyCollisionSpheres.Length > 0)
+					if (outTarget != null && outTarget.MyCollisionSpheres.Length > 0)
 					{
 						vector3 = (outTarget.MyCollisionSpheres[num4].transform.position - MyBotController.MyPawn.PawnCamera.position).normalized;
 					}
 					else
 					{
-						vector3 = (outTarget.transform.position - MyBotController.MyPawn.PawnCamera.position).normalized;
+						vector3 = (nearestEnemyTargetTransform.position - MyBotController.MyPawn.PawnCamera.position).normalized;
 					}
 					if (Vector3.SqrMagnitude(nearestEnemyTargetTransform.position - MyBotController.transform.position) < 1f)
 					{
@@ -2358,7 +2359,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 						// 10% roll.
 						MyBotController.AI_ShouldUseActiveItem &= (Time.time - MyBotController.LastCloakedActivatedTime > 10f && UnityEngine.Random.value < 0.1f);
 					}
-					MyBotController.AI_Item_Target = (outTarget.MyCollisionSpheres.Length > 0) ? outTarget.MyCollisionSpheres[num4].transform : outTarget.transform;
+					MyBotController.AI_Item_Target = (outTarget != null && outTarget.MyCollisionSpheres.Length > 0) ? outTarget.MyCollisionSpheres[num4].transform : nearestEnemyTargetTransform;
 				}
 				else
 				{

@@ -359,6 +359,24 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // Repel Invaders set first on the AI page, the weapons bot teleported aboard a crewless enemy hull finds no one to
+    // fight there, and aims at the nearest of the hull's systems instead.
+    [Fact]
+    public void CrewBotAboardAnEmptyEnemyShipAimsAtItsSystems()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            var hull = (PLShipInfo)BridgeJobsTests.SpawnShip(run, PLEncounterManager.Instance.PlayerShip, true);
+            PLPlayer bot = AddBot(run, Weapons);
+            SetFirst(run, EAIPriorityListDisplayed.REPEL_INVADERS);
+            TeleportBot(run, bot, hull.MyTLI.SubHubID, hull.MyTLI.AllTTIs[0].transform.position);
+            var controller = (PLBotController)bot.GetPawn().MyController;
+            InGame.Step(run, "the bot aims at a system", () => hull.RepairableSystemInstances.Any(s => s != null && controller.AI_Item_Target == s.transform), 60 * 5);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // An abandoned ship lies crewless; hit by the player ship, it stays at alert 0 and fights not.
     [Fact]
     public void AbandonedShipStaysAtAlertZero()
@@ -538,7 +556,7 @@ public class AIGalaxyJobsTests
     }
 
     // The bot is teleported (as the teleport screen sends it) once it heads for no other place (else it walks back
-    // through the teleporter it lands on), and moved off the pad to the point.
+    // through the teleporter it lands on), then moved to the point.
     static void TeleportBot(GameRun run, PLPlayer bot, int subHubID, Vector3 point)
     {
         InGame.Step(run, "the bot heads for no other place", () => bot.MyBot.AI_TargetTLI == null, 60 * 5);
