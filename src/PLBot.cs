@@ -2135,12 +2135,15 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 			if (pLUIScreen != null)
 			{
 				PLPathfinderGraphEntity pGEforPlayer = PLPathfinder.GetInstance().GetPGEforPlayer(PlayerOwner);
-				NNInfo nearest = pGEforPlayer.Graph.GetNearest(pLUIScreen.transform.position, GetContraintForPGE(ref myPGEConstraint, pGEforPlayer));
-				if (nearest.node != null)
+				if (pGEforPlayer != null)
 				{
-					AI_TargetPos = (Vector3)nearest.node.position;
-					AI_TargetPos_Raw = AI_TargetPos;
-					EnablePathing = true;
+					NNInfo nearest = pGEforPlayer.Graph.GetNearest(pLUIScreen.transform.position, GetContraintForPGE(ref myPGEConstraint, pGEforPlayer));
+					if (nearest.node != null)
+					{
+						AI_TargetPos = (Vector3)nearest.node.position;
+						AI_TargetPos_Raw = AI_TargetPos;
+						EnablePathing = true;
+					}
 				}
 			}
 			// Gives NaN when every screen is cloned or auto-capture, because num3 is then 0. A NaN

@@ -377,6 +377,30 @@ public class AIGalaxyJobsTests
         }
     }
 
+    // By a planet (its ground has a navigation graph of its own) a crewless enemy hull has none for a bot to walk. Told
+    // on the AI page to board enemy ships and capture their screens, the weapons bot teleported aboard (off the pad, at
+    // the screen farthest from it) goes about it without a fault.
+    [Fact]
+    public void CrewBotCapturesScreensAboardAShipWithoutGraph()
+    {
+        using (var run = new GameRun())
+        {
+            InGame.Start(run, 0);
+            PLPlayer bot = AddBot(run, Weapons);
+            AwayTeamJobsTests.WarpToPlanet(run);
+            var hull = (PLShipInfo)BridgeJobsTests.SpawnShip(run, PLEncounterManager.Instance.PlayerShip, true);
+            SetFirst(run, EAIPriorityListDisplayed.BOARD_ENEMY_SHIP);
+            SetFirst(run, EAIPriorityListDisplayed.CAPTURE_SCREENS);
+            bot.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, hull.MyTLI.SubHubID, 0);
+            run.Frames(1);
+            Vector3 pad = hull.MyTLI.AllTTIs[0].transform.position;
+            InGame.MovePawn(bot.GetPawn(), hull.MyScreenBase.AllScreens.OrderByDescending(s => Vector3.Distance(s.transform.position, pad))
+                .First().transform.position);
+            run.Frames(60 * 5);
+            Assert.Empty(run.Errors);
+        }
+    }
+
     // An abandoned ship lies crewless; hit by the player ship, it stays at alert 0 and fights not.
     [Fact]
     public void AbandonedShipStaysAtAlertZero()
