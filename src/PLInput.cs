@@ -258,9 +258,7 @@ public class PLInput : MonoBehaviour
 		EInputActionNameToString[(int)PLInput.EInputActionName.menu] = "menu";
 		EInputActionNameToString[(int)PLInput.EInputActionName.menu_down] = "menu_down";
 		EInputActionNameToString[(int)PLInput.EInputActionName.menu_forward] = "menu_forward";
-		// The string here differs from the enum name, so lookups for menu_up only match an action
-		// whose id is this exact string.
-		EInputActionNameToString[(int)PLInput.EInputActionName.menu_up] = "menu_";
+		EInputActionNameToString[(int)PLInput.EInputActionName.menu_up] = "menu_up";
 		EInputActionNameToString[(int)PLInput.EInputActionName.mouse_scrollwheel] = "mouse_scrollwheel";
 		EInputActionNameToString[(int)PLInput.EInputActionName.move_back] = "move_back";
 		EInputActionNameToString[(int)PLInput.EInputActionName.move_forward] = "move_forward";
